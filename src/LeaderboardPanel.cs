@@ -1,0 +1,74 @@
+using UnityEngine;
+using TMPro;
+using DoozyUI;
+
+public class LeaderboardPanel : MonoBehaviour
+{
+    public GlobalLeaderboardList GlobalLeaderboard;
+    public FacebookFriendList FacebookLeaderboard;
+    public TextMeshProUGUI PanelTitle;
+    public TextMeshProUGUI GlobalLeaderboardTabTitle;
+
+    private void Start()
+    {
+        UpdateInfoLabels();
+    }
+
+    private void UpdateInfoLabels()
+    {
+        if (PanelTitle != null)
+        {
+            var locText = LocalizationManager.GetText("UI_CITY_GLOBAL_LEADERBOARD_TEXT");
+            PanelTitle.text = locText;
+        }
+
+        if (GlobalLeaderboardTabTitle != null)
+        {
+            var locText = LocalizationManager.GetText("UI_CITY_GLOBAL_LEADERBOARD_TAB_TEXT");
+            GlobalLeaderboardTabTitle.text = locText;
+        }
+    }
+
+    public void ShowGlobalLeaderboard()
+    {
+        if (GlobalLeaderboard != null)
+        {
+            GlobalLeaderboard.ShowLeaderboard();
+        }
+        ToggleVisibility(true);
+        ToggleFacebookLeaderboard(false);
+    }
+
+    private void ToggleGlobalLeaderboard(bool flag)
+    {
+        if (GlobalLeaderboard != null)
+        {
+            GlobalLeaderboard.ToggleVisibility(flag);
+        }
+    }
+
+    private void ToggleFacebookLeaderboard(bool flag)
+    {
+        if (FacebookLeaderboard != null)
+        {
+            FacebookLeaderboard.ToggleVisibility(flag);
+        }
+    }
+
+    public void ToggleVisibility(bool flag)
+    {
+        UIElement uiElement = GetComponent<UIElement>();
+        UIUtil.ShowHideUiElement(uiElement, flag, false);
+    }
+
+    public void OnShow()
+    {
+
+    }
+
+    public void OnHide()
+    {
+        ToggleGlobalLeaderboard(false);
+        ToggleFacebookLeaderboard(false);
+    }
+}

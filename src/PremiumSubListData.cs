@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PremiumSubListData {
+	public SubscriptionPackageType PremiumSubPackageType;
+
+	public PremiumSubListData (SubscriptionPackageType subPackageType) {
+		PremiumSubPackageType = subPackageType;
+	}
+}

@@ -1,0 +1,7 @@
+using Newtonsoft.Json;
+
+public class SaveEventScoreResponseData
+{
+    [JsonProperty("leaderboard")]
+    public GetLeaderboardResponseData Leaderboard;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TimedContent : MonoBehaviour {
+    void Start () {
+	}
+	
+	void Update () {
+	}
+}

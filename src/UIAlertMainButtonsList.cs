@@ -1,0 +1,5 @@
+public class UIAlertMainButtonsList : UIAlertIcon {
+    protected override bool ShouldShow() {
+        return HospitalAlertManager.Instance.ShouldShowMainUIAlert;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using DoozyUI;
+
+public class UIAlertWarehouseFull : UIAlertIcon {
+    protected override bool ShouldShow() {
+        return Warehouse.PlayerWarehouse != null && Warehouse.PlayerWarehouse.ShouldShowOverflowDialog();
+    }
+
+    protected override void ToggleDisplay(bool flag) {
+        base.ToggleDisplay(flag);
+        if (flag) {
+            //We could alert on the main button
+            HospitalAlertManager.Instance.ShouldShowMainUIAlert = true;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Newtonsoft.Json;
+
+public class UpdatePlayerResponseData
+{
+    [JsonProperty("player")]
+    public PlayerContainer Player;
+}
