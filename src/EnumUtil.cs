@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 public class EnumUtil
 {
-	public static IEnumerable<T> GetValues<T>()
+	public static T[] GetValues<T>()
 	{
-		return Enum.GetValues(typeof(T)).Cast<T>();
+		return (T[])Enum.GetValues(typeof(T));
 	}
 
 	public static int GetLength<T>()

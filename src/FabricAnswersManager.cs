@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fabric.Answers;
-using Hossimlibrary.Managers;
 using UnityEngine;
 
 public class FabricAnswersManager

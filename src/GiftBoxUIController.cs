@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using MovementEffects;
 using DG.Tweening;
 
 public class GiftBoxUIController : UISingleton<GiftBoxUIController>

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Lean.Pool;
 using DG.Tweening;
 
 public class LoaderBar : MonoBehaviour

@@ -2,9 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Lean.Pool;
 using DG.Tweening;
-using Common.Utilities;
 
 public class LoaderBarWithIcon : LoaderBar
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PathFinding;
 using UnityEngine;
-using PathfinderStrategy = PathFinding.PathfinderStrategy;
 
 public abstract class Person : IInfoObject
 {

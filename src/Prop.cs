@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Torravia.Tycoon.Hospital;
 
 //prop class
 //holds all the info for a prop, such as whether a prop is walkable or whether a prop is interactable,

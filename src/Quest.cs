@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Hossimlibrary.Managers;
 using JetBrains.Annotations;
 
 public class Quest

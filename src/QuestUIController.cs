@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections.Generic;
-using TheraBytes.BetterUi;
 using DoozyUI;
 using TMPro;
 using UnityEngine;
@@ -172,7 +171,7 @@ public class QuestUIController : MonoBehaviour
 
         // A null timer means there is no daily quest countdown, so the panel stays hidden and the
         // text is cleared to an empty string.
-        Timer questTimer = QuestManager.DailyQuestTimer;
+        TimeObject questTimer = QuestManager.DailyQuestTimer;
         if (questTimer == null)
         {
             DailyQuestTimerPanel.gameObject.SetActive(false);
@@ -180,9 +179,9 @@ public class QuestUIController : MonoBehaviour
         else
         {
             showPanel = true;
-            // The remaining time is reformatted every fixed step in the short layout, so the label
+            // The remaining time is reformatted every fixed step, so the label
             // follows the timer without any extra callbacks.
-            timeRemainingString = StringUtil.GetTimeString(questTimer.TimeRemaining, isShortLayout: true);
+            timeRemainingString = StringUtil.GetTimeString(questTimer.TimeRemaining, true);
         }
 
         if (DailyQuestTimerPanel != null)

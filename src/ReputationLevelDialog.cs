@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TheLastStand.Manager.Staff;
 using TMPro;
 using UnityEngine;
 

@@ -149,7 +149,7 @@ public class RoomController : GridItemController, IRoomController
         }
 
         bool active;
-        if (room.CurrentItemRotation == ItemRotation.NONE || room.CurrentItemRotation == ItemRotation.DOWN)
+        if (room.CurrentItemRotation == ItemRotation.DOWN)
         {
             active = false;
         }
@@ -321,7 +321,7 @@ public class RoomController : GridItemController, IRoomController
         if (room != null && room.DesiredExit != null)
         {
             InteractionMesh.transform.position = room.DesiredExit.Position;
-            if (room.CurrentItemRotation == ItemRotation.DOWN || room.CurrentItemRotation == ItemRotation.NONE)
+            if (room.CurrentItemRotation == ItemRotation.DOWN)
             {
                 InteractionMesh.transform.localScale = new Vector3(0.3f, 0, 0.1f);
             }

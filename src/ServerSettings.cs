@@ -1,7 +1,5 @@
 using System;
 using System.Security.Cryptography;
-using Hossimlibrary.Network;
-using Hossimlibrary.Managers;
 using UnityEngine;
 
 #if UNITY_IOS

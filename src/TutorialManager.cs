@@ -1171,6 +1171,16 @@ public class TutorialManager
 
     public const int BeautyTutorial = 8;
 
+    // The names TutorialActionManager reads for the same tutorials
+    public const int TUTORIAL_OPTIONS = FirstTutorial;
+    public const int TUTORIAL_PATIENT_DIAGNOSIS_COMPLETION = TrackPatientTutorial;
+    public const int TUTORIAL_FIRST_CURE = ClaimCurePatientRewardsTutorial;
+    public const int TUTORIAL_ROOM_CONSTRUCTION = PlaceHandymanTutorial;
+    public const int TUTORIAL_GIVE_CURES = GiveCuresTutorial;
+    public const int TUTORIAL_SPECIAL_PATIENT_TREATMENT = ManualCureTutorial;
+    public const int TUTORIAL_RESEARCH = ResearchTutorial;
+    public const int TUTORIAL_BEAUTY = BeautyTutorial;
+
     public const IllnessType FirstPatientIllnessType = IllnessType.CommonCold;
 
     public const WarehouseItemType PatientDialogCureType = WarehouseItemType.Booster_HerbalTea;

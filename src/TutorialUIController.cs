@@ -1,5 +1,5 @@
 using System.Collections;
-using HardCodeLab.TutorialMaster;
+using HardCodeLab;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,4 @@
+// Kinds of player analytics actions.
+public enum ActionType
+{
+}

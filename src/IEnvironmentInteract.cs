@@ -1,0 +1,6 @@
+/// <summary>
+/// A piece of the hospital's surroundings the player can interact with (e.g. TreeAnimation).
+/// </summary>
+public interface IEnvironmentInteract
+{
+}

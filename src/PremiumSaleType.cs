@@ -1,0 +1,5 @@
+// Kinds of premium sales.
+public enum PremiumSaleType
+{
+	General
+}

@@ -1,0 +1,33 @@
+// The props that stand on the grid: decorations, benches, bins, vending machines, the lobby desk, construction sites and the props in the centre of rooms.
+public enum PropType
+{
+	VendingMachine,
+	WaitingBench,
+	Statue,
+	LobbyDesk,
+	Plant,
+	Bin,
+	ConstructionSite,
+	GPCenterProp,
+	ORLCenterProp,
+	MRICenterProp,
+	ORCenterProp,
+	PharmacyCenterProp,
+	PulmoCenterProp,
+	LabCenterProp,
+	XRayCenterProp,
+	InfirmaryCenterProp,
+	CardioCenterProp,
+	HandyCenterProp,
+	StaffRoomCenterProp,
+	ToiletCenterProp,
+	CafeCenterProp,
+	PsychiatristCenterProp,
+	WardCenterProp,
+	GastrologistCenterProp,
+	UltrasoundCenterProp,
+	OphtamologyCenterProp,
+	DermatologyCenterProp,
+	CTCenterProp,
+	LaserCenterProp
+}

@@ -1,0 +1,31 @@
+// The quest chains: tutorial, general tasks, daily quests and achievement chains. NONE is the same value as None.
+public enum QuestChainType
+{
+	None,
+	TutorialStart,
+	TutorialApplyBooster,
+	TutorialAmbulance,
+	TutorialVip,
+	TutorialResearch,
+	GeneralMain,
+	GeneralTreatPatients,
+	GeneralProps,
+	GeneralProduceCures,
+	DailyCurePatients,
+	DailyIncreaseRep,
+	DailyGiveItems,
+	AchievementCurePatients,
+	AchievementCureSpecialRequestPatients,
+	AchievementCureVipPatients,
+	AchievementDiagnosePatients,
+	AchievementBuildGPs,
+	AchievementBuildLabs,
+	AchievementPlaceBenches,
+	AchievementVendingMachineCoins,
+	AchievementExpandHospital,
+	AchievementOpenBox,
+	AchievementHireStaff,
+	AchievementEquipRooms,
+	AchievementEquipStaff,
+	NONE = None
+}

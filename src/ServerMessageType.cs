@@ -1,0 +1,30 @@
+// Server message types, sent as these numbers in "message_type".
+public enum ServerMessageType
+{
+	Login = 0,
+	Register = 1,
+	Hospital_Update = 2,
+	Ping = 3,
+	City_Get = 4,
+	Hospital_Neighbour_Get = 5,
+	Player_Name_Change = 6,
+	Refresh_Session = 7,
+	Get_Leaderboard = 8,
+	Get_Facebook_Leaderboard = 9,
+	Get_Event_Leaderboard = 10,
+	Register_Event_Participant = 11,
+	Get_Current_Event_Data = 12,
+	Get_Event_Calendar = 13,
+	Save_Event_Score = 14,
+	Claim_Gift = 15,
+	Get_League_Group = 16,
+	Feedback_Request = 17,
+	Player_Update = 18,
+	Link_Facebook = 19,
+	Link_Google = 20,
+	Autosave = 21,
+	Sale_Info = 22,
+	Timed_Content_Info = 23,
+	Ab_Group_Settings = 24,
+	SavePurchase = 25
+}

@@ -1,0 +1,5 @@
+// Groups of special symptoms; a treatment's distractors come from its group.
+public enum SpecialSymptomGroup
+{
+	None
+}

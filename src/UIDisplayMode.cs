@@ -1,0 +1,7 @@
+// What the world UI currently shows.
+public enum UIDisplayMode
+{
+	None,
+	Alerts,
+	Neutral
+}

@@ -1,0 +1,33 @@
+// Items the warehouse holds: boosters, crafted cures, blueprints, room equipment. NONE = empty (None: same value, other spelling).
+public enum WarehouseItemType
+{
+	NONE,
+	Booster_HerbalTea,
+	Booster_Vitamins,
+	Booster_Antibiotics,
+	Booster_Painkillers,
+	Booster_Syringe,
+	Booster_Antidepressants,
+	Booster_Infusion,
+	Booster_BloodBag,
+	Craft_BoosterTea,
+	Craft_Corticosteroids,
+	Craft_VitaminComplex,
+	Craft_Anaesthetic,
+	Craft_AdvancedAntibiotics,
+	Craft_Immunobooster,
+	Craft_BetaBlocker,
+	Craft_CaffeineExtract,
+	Craft_REMBooster,
+	Craft_Neurostimulant,
+	Craft_Diazepam,
+	Craft_ReinvigoratingElixir,
+	Craft_RehydrationElixir,
+	Craft_Omega3,
+	Craft_AminoAcids,
+	Craft_SuperAntibiotics,
+	Craft_CalciumBlockers,
+	Misc_Blueprint,
+	Room_AntibacterialSoap,
+	None = NONE
+}

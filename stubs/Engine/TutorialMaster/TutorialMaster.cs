@@ -1,0 +1,119 @@
+// Stand-in for the HardCodeLab Tutorial Master plug-in's static API: the playing tutorial, its
+// frame, and the completion data kept in PlayerPrefs.
+#pragma warning disable CS8981 // the plug-in's API names tutorial, frame and data are lower case
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace HardCodeLab
+{
+	public static class TutorialMaster
+	{
+		static TutorialMasterScript script;
+
+		static List<TutorialMasterScript.tutorialClass> Tutorials
+		{
+			get { var tm = tutorial.tmObject; return tm != null ? tm.myTutorials : new List<TutorialMasterScript.tutorialClass>(); }
+		}
+
+		public static class tutorial
+		{
+			public static int id { get; private set; }
+			public static bool isPlaying { get; private set; }
+
+			public static TutorialMasterScript tmObject
+			{
+				get { if (script == null) script = Object.FindObjectOfType<TutorialMasterScript>(); return script; }
+			}
+
+			/// <summary>Plays tutorial id from its first frame; with skipIfComplete a completed one is left alone.</summary>
+			public static void Start(int id, bool skipIfComplete)
+			{
+				var list = Tutorials;
+				if (id < 0 || id >= list.Count) { Debug.LogError("Tutorial Master: there is no tutorial " + id); return; }
+				if (skipIfComplete && list[id].isComplete) return;
+				tutorial.id = id;
+				isPlaying = true;
+				list[id].inProgress = true;
+				data.UpdatePlayerPrefs();
+				frame.Show(0);
+				tmObject.onTutorialStart.Invoke();
+			}
+
+			/// <summary>Ends the playing tutorial, which then counts as completed.</summary>
+			public static void Stop()
+			{
+				if (!isPlaying) return;
+				var t = Tutorials[id];
+				t.isComplete = true;
+				t.inProgress = false;
+				isPlaying = false;
+				data.UpdatePlayerPrefs();
+				tmObject.onTutorialEnd.Invoke();
+			}
+
+			internal static void Halt() { isPlaying = false; }
+		}
+
+		public static class frame
+		{
+			public static int id { get; private set; }
+
+			/// <summary>The next frame; past the last one the tutorial ends.</summary>
+			public static void Next()
+			{
+				if (!tutorial.isPlaying) return;
+				if (id + 1 >= Tutorials[tutorial.id].myFrames.Count) { tutorial.Stop(); return; }
+				Goto(id + 1);
+			}
+
+			public static void Goto(int id)
+			{
+				Show(id);
+				tutorial.tmObject.onFrameStart.Invoke();
+			}
+
+			internal static void Show(int id)
+			{
+				frame.id = id;
+				var frames = Tutorials[tutorial.id].myFrames;
+				tutorial.tmObject.frame_data = id < frames.Count ? frames[id] : null;
+			}
+		}
+
+		public static class data
+		{
+			public static int tutorialsCompleted { get { return Tutorials.Count(t => t.isComplete); } }
+
+			static string Key(int i) { return "TutorialMaster_" + i; }
+
+			/// <summary>Saves each tutorial's state (0 not started, 1 in progress, 2 complete).</summary>
+			public static void UpdatePlayerPrefs()
+			{
+				var list = Tutorials;
+				for (int i = 0; i < list.Count; i++) PlayerPrefs.SetInt(Key(i), list[i].isComplete ? 2 : list[i].inProgress ? 1 : 0);
+			}
+
+			/// <summary>Reads each tutorial's state back from PlayerPrefs.</summary>
+			public static void AssignData()
+			{
+				var list = Tutorials;
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (!PlayerPrefs.HasKey(Key(i))) continue;
+					int state = PlayerPrefs.GetInt(Key(i));
+					list[i].isComplete = state == 2;
+					list[i].inProgress = state == 1;
+				}
+			}
+
+			/// <summary>Forgets all progress: no tutorial playing, none started or completed.</summary>
+			public static void Reset()
+			{
+				tutorial.Halt();
+				foreach (var t in Tutorials) t.isComplete = t.inProgress = false;
+				UpdatePlayerPrefs();
+			}
+		}
+	}
+}

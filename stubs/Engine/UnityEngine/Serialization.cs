@@ -1,0 +1,132 @@
+// Stand-in for what Unity's serializer does for scenes and prefabs that don't exist here: the
+// serialized fields (public or [SerializeField]) of a game component that a scene or prefab would
+// have set get blank objects (reusing the scene's live instance of a game type), arrays and lists
+// start empty, strings empty; Instantiate copies serialized fields and points references at copies.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Serialization
+	{
+		static readonly Assembly engine = typeof(Object).Assembly;
+		static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
+
+		internal static FieldInfo[] Fields(Type type)
+		{
+			FieldInfo[] fields;
+			if (cache.TryGetValue(type, out fields)) return fields;
+			var list = new List<FieldInfo>();
+			for (var t = type; t != null && t.Assembly != engine; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsNotSerialized
+						&& !f.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)
+						&& Serializable(f.FieldType))
+						list.Add(f);
+			return cache[type] = list.ToArray();
+		}
+
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsInterface || t.IsAbstract && !typeof(Object).IsAssignableFrom(t) || t.IsGenericType && !typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(t)) return false;
+			return t.IsValueType || t.IsSerializable;
+		}
+
+		static bool IsGameType(Type t) { return t.Assembly != engine; }
+
+		internal static void FillReferences(Component c)
+		{
+			if (!IsGameType(c.GetType())) return;
+			foreach (var f in Fields(c.GetType()))
+			{
+				var ft = f.FieldType;
+				if (f.GetValue(c) != null) continue;
+				if (ft == typeof(string)) f.SetValue(c, "");
+				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Blank(ft, f.Name, c));
+				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null
+					&& !typeof(IEnumerable).IsAssignableFrom(ft))
+					f.SetValue(c, Activator.CreateInstance(ft));
+			}
+		}
+
+		static Object Blank(Type type, string name, Component owner)
+		{
+			if (type == typeof(GameObject))
+			{
+				var g = GameObject.CreatePlaceholder(name, owner.gameObject.isAsset);
+				g.transform.SetParentRaw(owner.transform);
+				if (owner.gameObject.live) g.live = true;
+				return g;
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				if (type.IsAbstract || type.IsInterface) return null;
+				if (IsGameType(type))
+				{
+					var existing = GameObject.All.Where(g => !g.destroyed && !g.isAsset)
+						.Select(g => g.GetComponentDirect(type)).FirstOrDefault(x => x != null);
+					if (existing != null) return existing;
+				}
+				var go = GameObject.CreatePlaceholder(name, owner.gameObject.isAsset);
+				go.transform.SetParentRaw(owner.transform);
+				Component comp = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AttachComponent(type);
+				FillReferences(comp);
+				if (owner.gameObject.live) go.Activate();
+				return comp;
+			}
+			if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			var art = (Object)Activator.CreateInstance(type, true);
+			art.name = name;
+			return art;
+		}
+
+		internal static void CopyFields(Component from, Component to)
+		{
+			var fields = IsGameType(from.GetType()) ? Fields(from.GetType()) : EngineFields(from.GetType());
+			foreach (var f in fields)
+			{
+				var v = f.GetValue(from);
+				var list = v as IList;
+				if (v is Array) v = ((Array)v).Clone();
+				else if (list != null && v.GetType().IsGenericType) v = Activator.CreateInstance(v.GetType(), list);
+				f.SetValue(to, v);
+			}
+		}
+
+		static FieldInfo[] EngineFields(Type type)
+		{
+			var list = new List<FieldInfo>();
+			for (var t = type; t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && f.Name != "coroutines" && f.Name != "awoken" && f.Name != "started") list.Add(f);
+			return list.ToArray();
+		}
+
+		internal static void Remap(Component c, Dictionary<Object, Object> map)
+		{
+			var fields = IsGameType(c.GetType()) ? Fields(c.GetType()) : EngineFields(c.GetType());
+			foreach (var f in fields)
+			{
+				var v = f.GetValue(c);
+				var o = v as Object;
+				Object mapped;
+				if (o != null) { if (map.TryGetValue(o, out mapped)) f.SetValue(c, mapped); continue; }
+				var list = v as IList;
+				if (list == null || list.IsReadOnly && !(v is Array)) continue;
+				for (int i = 0; i < list.Count; i++)
+				{
+					var item = list[i] as Object;
+					if (item != null && map.TryGetValue(item, out mapped)) list[i] = mapped;
+				}
+			}
+		}
+	}
+}
