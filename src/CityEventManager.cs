@@ -66,7 +66,7 @@ public class CityEventGoal
 
         if(this.TargetIllness != IllnessType.None)
         {
-            IllnessDefinition illnessDef = IllnessManager.GetIllnessByType(this.TargetIllness);
+            Illness illnessDef = IllnessManager.GetIllnessByType(this.TargetIllness);
             s = illnessDef.Name;
         }
         else
@@ -88,7 +88,7 @@ public class CityEventGoal
         if (this.TargetIllness != IllnessType.None)
         {
             text = LocalizationManager.GetText("UI_EVENTS_PATIENTS_TASK_DESC");
-            IllnessDefinition illnessDef = IllnessManager.GetIllnessByType(this.TargetIllness);
+            Illness illnessDef = IllnessManager.GetIllnessByType(this.TargetIllness);
             s = string.Format(text, illnessDef.Name);
         }
         else

@@ -3,6 +3,131 @@ using System.Collections.Generic;
 using AlleTro.Analytics;
 using UnityEngine;
 
+/// <summary>
+/// The base of every quest goal: a watched value (rooms built, reputation, patients cured, ...) that has
+/// to reach TargetGoal. A delta goal counts from Start, the watched value when the goal is initialized;
+/// goals that count events add them up in CurrentValue and watch that.
+/// </summary>
+public abstract class QuestGoal
+{
+    public int Start;
+    public int TargetGoal;
+    public int CurrentValue;
+    public bool IsDeltaGoal;
+
+    public QuestGoal()
+    {
+    }
+
+    public QuestGoal(QuestGoalDefinition goalDefinition)
+    {
+        if (goalDefinition == null)
+        {
+            return;
+        }
+
+        TargetGoal = goalDefinition.TargetGoal;
+        IsDeltaGoal = goalDefinition.IsDeltaGoal;
+    }
+
+    public abstract QuestGoalType GoalType { get; }
+
+    public abstract int GetWatchedValue();
+
+    public abstract string GetGoalTitle();
+
+    public virtual Sprite GetGoalSprite()
+    {
+        return null;
+    }
+
+    public static QuestGoal CreateNewGoal(QuestGoalDefinition goalDefinition)
+    {
+        if (goalDefinition is PlaceRoomGoalDefinition) return new PlaceRoomQuestGoal(goalDefinition as PlaceRoomGoalDefinition);
+        if (goalDefinition is PlacePropGoalDefinition) return new PlacePropQuestGoal(goalDefinition as PlacePropGoalDefinition);
+        if (goalDefinition is CurePatientGoalDefinition) return new CurePatientQuestGoal(goalDefinition as CurePatientGoalDefinition);
+        if (goalDefinition is ReputationGoalDefinition) return new ReputationQuestGoal(goalDefinition as ReputationGoalDefinition);
+        if (goalDefinition is ReplaceDoctorGoalDefinition) return new ReplaceDoctorQuestGoal(goalDefinition as ReplaceDoctorGoalDefinition);
+        if (goalDefinition is UpgradeRoomGoalDefinition) return new UpgradeRoomQuestGoal(goalDefinition as UpgradeRoomGoalDefinition);
+        if (goalDefinition is PurchaseBlockGoalDefinition) return new PurchaseBlockQuestGoal(goalDefinition as PurchaseBlockGoalDefinition);
+        if (goalDefinition is IncreaseCureRateGoalDefinition) return new IncreaseCureRateQuestGoal(goalDefinition as IncreaseCureRateGoalDefinition);
+        if (goalDefinition is SendItemPackageGoalDefinition) return new SendItemPackageQuestGoal(goalDefinition as SendItemPackageGoalDefinition);
+        if (goalDefinition is ResearchItemGoalDefinition) return new ResearchItemQuestGoal(goalDefinition as ResearchItemGoalDefinition);
+        if (goalDefinition is GoogleAchievementGoalDefinition) return new GoogleAchievementQuestGoal(goalDefinition as GoogleAchievementGoalDefinition);
+
+        Debug.LogError("No quest goal defined for goal definition " + goalDefinition);
+        return null;
+    }
+
+    /// <summary>
+    /// Called when the quest becomes active: event counts restart and a delta goal starts from the present value.
+    /// </summary>
+    public virtual void Init()
+    {
+        CurrentValue = 0;
+        Start = IsDeltaGoal ? GetWatchedValue() : 0;
+    }
+
+    public virtual void InitForDaily()
+    {
+    }
+
+    public virtual bool CanComplete()
+    {
+        return GetWatchedValue() - Start >= TargetGoal;
+    }
+
+    public virtual float GetGoalProgress()
+    {
+        if (TargetGoal == 0)
+        {
+            return 1;
+        }
+
+        return Mathf.Clamp01((float)(GetWatchedValue() - Start) / TargetGoal);
+    }
+
+    public virtual string GetGoalProgressString()
+    {
+        int value = Mathf.Clamp(GetWatchedValue() - Start, 0, TargetGoal);
+        return ($"{value} / {TargetGoal}");
+    }
+
+    public virtual void QuestCompleted()
+    {
+    }
+
+    #region Daily quest rewards
+    // Rewards grow with the player's level and the size of the goal; the seed makes them the same for the whole day.
+    private float GetRewardFactor(int playerLevel, int randSeed)
+    {
+        System.Random rand = new System.Random(randSeed);
+        float size = Mathf.Sqrt(Mathf.Max(1, TargetGoal - Start));
+        return (4 + playerLevel) * size * (0.8f + 0.4f * (float)rand.NextDouble());
+    }
+
+    public virtual int GetExpReward(int playerLevel, int randSeed)
+    {
+        return Mathf.RoundToInt(GetRewardFactor(playerLevel, randSeed));
+    }
+
+    public virtual int GetMoneyReward(int playerLevel, int randSeed)
+    {
+        return Mathf.RoundToInt(25 * GetRewardFactor(playerLevel, randSeed));
+    }
+
+    public virtual int GetRepReward(int playerLevel, int randSeed)
+    {
+        return Mathf.RoundToInt(GetRewardFactor(playerLevel, randSeed) / 5);
+    }
+
+    public virtual int GetPremiumMoneyReward(int playerLevel, int randSeed)
+    {
+        return 0;
+    }
+    #endregion
+}
+
 #region Quest Goal Definition Classes
 
 public class IncreaseCureRateQuestGoal : QuestGoal

@@ -12,5 +12,6 @@ public enum QuestGoalType
 	IncreaseCureRate,
 	SendItemPackage,
 	ResearchItem,
-	DiagnosePatient
+	DiagnosePatient,
+	GoogleAchievement
 }

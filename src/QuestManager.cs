@@ -55,7 +55,7 @@ public class QuestManager
 
 		TutorialActionManager.QuestCompleted (quest);
 
-		AnalyticsManager.QuestCompleted (quest);
+		AnalyticsManager.QuestCompleted (quest, true);
 
 		QuestTrigger.CheckQuestTriggers();
 

@@ -25,6 +25,8 @@ public class ServerSettings{
 
 	private static string DefaultDeviceId;
 
+	private static string SettingAddress => Environment.GetEnvironmentVariable("GAME_SERVER");
+
 	static ServerSettings(){
 		DefaultDeviceId = SystemInfo.deviceUniqueIdentifier;
 	}
@@ -50,6 +52,7 @@ public class ServerSettings{
 	}
 
 	public static string GetWsUrl(){
+		if (SettingAddress != null) return "ws://" + SettingAddress + "/sockets";
 		if (UsingProductionServer){
 			return "ws://" + ProductionServerIp + ":" + productionSocketPort + "/sockets";
 		}
@@ -57,12 +60,15 @@ public class ServerSettings{
 	}
 
 	public static string GetHttpUrl(){
+		if (SettingAddress != null) return "http://" + SettingAddress + "/hossim";
 		return "http://" + iOSServerIp + ":" + httpPort + "/hossim";
 	}
 	public static string GetDirectHttpGatekeeperUrl(){
+		if (SettingAddress != null) return "http://" + SettingAddress + "/hossim";
 		return "http://" + httpGatekeeperIp + ":" + httpPort + "/hossim";
 	}
 	public static string GetProxyHttpGatekeeperUrl(){
+		if (SettingAddress != null) return "http://" + SettingAddress + "/hossim";
 		return "http://" + dropletProxyHttpGatekeeperIp + ":" + dropletProxyHttpGatekeeperPort + "/hossim";
 	}
 

@@ -139,7 +139,7 @@ public class QuestProgressContainer : DataContainer {
 			for (int i = 0; i < ActiveQuests.Count; i++) {
 				Quest questToAdd = ActiveQuests[i].CreateQuestFromContainer ();
 				if (questToAdd != null) {
-					QuestManager.AddActiveQuest (questToAdd, serverLoad: false);
+					QuestManager.AddActiveQuest (questToAdd, initQuest: false);
 				}
 			}
 		}
@@ -585,7 +585,7 @@ public class HospitalPeopleContainer {
 				
 				if( container == null ) continue;
 				container.UpdateLoadedContainer();
-				container.CreateStaffFromContainer( loading: true );
+				container.CreateStaffFromContainer( loadedFromServer: true );
 			}
 		}
 
@@ -595,7 +595,7 @@ public class HospitalPeopleContainer {
 				
 				if( container == null ) continue;
 				container.UpdateLoadedContainer();
-				container.CreateStaffFromContainer( loading: true );
+				container.CreateStaffFromContainer( loadedFromServer: true );
 			}
 		}
 

@@ -57,29 +57,32 @@ namespace UnityEngine
 			}
 		}
 
+		// A field named as a prefab gets a blank prefab asset (not in the scene, copied by Instantiate);
+		// any other reference gets a blank scene object under its owner.
 		static Object Blank(Type type, string name, Component owner)
 		{
+			bool asset = owner.gameObject.isAsset || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 			if (type == typeof(GameObject))
 			{
-				var g = GameObject.CreatePlaceholder(name, owner.gameObject.isAsset);
-				g.transform.SetParentRaw(owner.transform);
-				if (owner.gameObject.live) g.live = true;
+				var g = GameObject.CreatePlaceholder(name, asset);
+				if (!asset) g.transform.SetParentRaw(owner.transform);
+				if (owner.gameObject.live && !asset) g.live = true;
 				return g;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract || type.IsInterface) return null;
-				if (IsGameType(type))
+				if (IsGameType(type) && !asset)
 				{
 					var existing = GameObject.All.Where(g => !g.destroyed && !g.isAsset)
 						.Select(g => g.GetComponentDirect(type)).FirstOrDefault(x => x != null);
 					if (existing != null) return existing;
 				}
-				var go = GameObject.CreatePlaceholder(name, owner.gameObject.isAsset);
-				go.transform.SetParentRaw(owner.transform);
+				var go = GameObject.CreatePlaceholder(name, asset);
+				if (!asset) go.transform.SetParentRaw(owner.transform);
 				Component comp = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AttachComponent(type);
-				FillReferences(comp);
-				if (owner.gameObject.live) go.Activate();
+				if (!asset) FillReferences(comp);
+				if (owner.gameObject.live && !asset) go.Activate();
 				return comp;
 			}
 			if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;

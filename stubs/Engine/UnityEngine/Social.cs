@@ -64,7 +64,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
 
 		public static ILocalUser localUser { get { return user; } }
-		internal static void SignOut() { user.authenticated = false; }
+		public static void SignOut() { user.authenticated = false; }
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
