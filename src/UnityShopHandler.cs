@@ -133,7 +133,7 @@ public class UnityShopHandler : MonoBehaviour, IStoreListener {
             UnityMainThreadDispatcher.Instance().Enqueue(HandleOnFailure(product));
         }
 
-        if (GameStateManager.LocalPlay || GalvoviaSettings.IsDebug) {
+        if (GameStateManager.LocalPlay || HossimSettings.IsDebug) {
             return;
         }
 

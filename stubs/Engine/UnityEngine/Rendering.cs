@@ -57,6 +57,12 @@ namespace UnityEngine
 		public void Render() { }
 	}
 
+	/// <summary>No sound device here: the listener only keeps its settings.</summary>
+	public class AudioListener : Behaviour
+	{
+		public static bool pause { get; set; }
+	}
+
 	public struct Ray
 	{
 		public Vector3 origin, direction;

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class PropUIControllerDummy : IPropUIController
+{
+    public void Init(GridItem gridItem)
+    {
+        //none
+    }
+
+    public void ToggleRangeImage(bool flag)
+    {
+        //none
+    }
+
+    public void ToggleUnreachableImage(bool flag)
+    {
+        //none
+    }
+
+    public Vector3 GetClaimMoneyMarkerPosition()
+    {
+        return Vector3.zero;
+    }
+
+    public void UpdateBinReachability(bool isUnreachable)
+    {
+        //none
+    }
+}
