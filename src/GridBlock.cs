@@ -216,7 +216,7 @@ public class GridBlock : IInfoObject
     public bool IsPointInBlock(Vector3 point)
     {
         GridCell bottomLeftCell = GridManager.Instance.GetGridCell(MinX, MinY);
-        GridCell topRightCell = GridManager.Instance.GetGridCell(MaxX, MaxY);
+        GridCell topRightCell = GridManager.Instance.GetGridCell(MaxX - 1, MaxY - 1);
 
         if (bottomLeftCell == null || topRightCell == null)
         {

@@ -48,9 +48,9 @@ public class RoomContainer : GridItemContainer {
 			UpgradeEnd = TimeManager.DateTimeToUnixTimeStamp(room.UpgradeTimer.EndTime);
 		}
 
-		Equipment = new List<EquipmentContainer>();
 		for (int i = 0; i < room.PermanentEquipment.Count; i++) {
 			if (room.PermanentEquipment[i].HasEquipment()) {
+				if (Equipment == null) Equipment = new List<EquipmentContainer>();
 				Equipment.Add(new EquipmentContainer(room.PermanentEquipment[i].GetCurrentEquipment()));
 			}
 		}

@@ -16,7 +16,7 @@ public class RoomManager
     private static readonly float[] UpgradeTimes = { 300f, 1800f, 3600f, 7200f };
 
     // finishing a timer at once costs a diamond per minute left
-    private const float InstantCostPerSecond = 1f / 60f;
+    private const float SecondsPerDiamond = 60f;
 
     // the prop each room type stands around
     private static readonly Dictionary<RoomType, PropType> RoomCenterProps = new Dictionary<RoomType, PropType>(new RoomTypeComparer())
@@ -313,12 +313,12 @@ public class RoomManager
         {
             return 0;
         }
-        return Mathf.Max(1, Mathf.CeilToInt(seconds * InstantCostPerSecond));
+        return Mathf.Max(1, Mathf.CeilToInt(seconds / SecondsPerDiamond));
     }
 
     private static int GetInstantTime(float requiredTime, int diamonds)
     {
-        return (int)Mathf.Min(requiredTime, diamonds / InstantCostPerSecond);
+        return (int)Mathf.Min(requiredTime, diamonds * SecondsPerDiamond);
     }
 
     #endregion

@@ -1,7 +1,6 @@
 /// <summary>
 /// The place of one staff member in a room: a doctor or a nurse as the room asks, or the handyman
-/// of a handyman closet. When the last staff member leaves an open room, the people it was treating
-/// and queuing stop.
+/// of a handyman closet.
 /// </summary>
 public class RoomStaffSlot
 {
@@ -34,15 +33,9 @@ public class RoomStaffSlot
 
     public void RemoveStaff(Staff staff)
     {
-        if (Staff != staff)
+        if (Staff == staff)
         {
-            return;
-        }
-
-        Staff = null;
-        if (Room.IsRoomOpen && !Room.IsRoomActive)
-        {
-            Room.CancelPeopleRoomInteraction();
+            Staff = null;
         }
     }
 

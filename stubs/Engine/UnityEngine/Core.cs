@@ -92,7 +92,7 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[OpenURL] " + url); }
-		public static void Quit() { Debug.Log("[Application] Quit"); }
+		public static void Quit() { PlayerLoop.Broadcast("OnApplicationQuit"); }
 	}
 
 	public static class PlayerPrefs

@@ -67,6 +67,11 @@ namespace UnityEngine
 					if (co.endOfFrame && b.gameObject.Running) co.Advance();
 		}
 
+		internal static void Broadcast(string message, object arg = null)
+		{
+			foreach (var b in Running()) Lifecycle.Call(b, message, arg);
+		}
+
 		internal static void Clear()
 		{
 			invokes.Clear();
@@ -114,6 +119,14 @@ namespace UnityEngine
 				PlayerLoop.Step(FrameDelta);
 			}
 			return true;
+		}
+
+		/// <summary>The player leaves the app: it loses focus, is paused, then quits.</summary>
+		public static void Quit()
+		{
+			PlayerLoop.Broadcast("OnApplicationFocus", false);
+			PlayerLoop.Broadcast("OnApplicationPause", true);
+			Application.Quit();
 		}
 
 		/// <summary>Destroys every object and forgets the loaded scene (between tests).</summary>

@@ -43,6 +43,7 @@ namespace UnityEngine
 		internal static void FillReferences(Component c)
 		{
 			if (!IsGameType(c.GetType())) return;
+			var taken = new HashSet<Object>();
 			foreach (var f in Fields(c.GetType()))
 			{
 				var ft = f.FieldType;
@@ -50,7 +51,7 @@ namespace UnityEngine
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Blank(ft, f.Name, c));
+				else if (typeof(Object).IsAssignableFrom(ft)) { var o = Blank(ft, f.Name, c, taken); taken.Add(o); f.SetValue(c, o); }
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null
 					&& !typeof(IEnumerable).IsAssignableFrom(ft))
 					f.SetValue(c, Activator.CreateInstance(ft));
@@ -59,7 +60,7 @@ namespace UnityEngine
 
 		// A field named as a prefab gets a blank prefab asset (not in the scene, copied by Instantiate);
 		// any other reference gets a blank scene object under its owner.
-		static Object Blank(Type type, string name, Component owner)
+		static Object Blank(Type type, string name, Component owner, HashSet<Object> taken)
 		{
 			bool asset = owner.gameObject.isAsset || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 			if (type == typeof(GameObject))
@@ -75,7 +76,7 @@ namespace UnityEngine
 				if (IsGameType(type) && !asset)
 				{
 					var existing = GameObject.All.Where(g => !g.destroyed && !g.isAsset)
-						.Select(g => g.GetComponentDirect(type)).FirstOrDefault(x => x != null);
+						.Select(g => g.GetComponentDirect(type)).FirstOrDefault(x => x != null && !taken.Contains(x));
 					if (existing != null) return existing;
 				}
 				var go = GameObject.CreatePlaceholder(name, asset);

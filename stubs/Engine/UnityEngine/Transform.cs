@@ -111,11 +111,21 @@ namespace UnityEngine
 			{
 				Transform found = null;
 				foreach (var c in t.children) if (c.name == part) { found = c; break; }
+				if (found == null && t.gameObject.isPlaceholder) found = t.BlankChild(part);
 				if (found == null) return null;
 				t = found;
 			}
 			return t;
 		}
+		// A placeholder (a scene or prefab that isn't here) answers for a named child with a blank one.
+		Transform BlankChild(string childName)
+		{
+			var g = GameObject.CreatePlaceholder(childName, gameObject.isAsset);
+			g.transform.SetParentRaw(this);
+			if (gameObject.live) g.live = true;
+			return g.transform;
+		}
+
 		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
 		public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)

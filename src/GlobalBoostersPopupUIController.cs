@@ -1,0 +1,54 @@
+/*
+ * Popup over the hospital with the timed global booster slots: what runs in each and for how long,
+ * with its effects. Its button opens the global boosters window.
+ */
+using System.Collections.Generic;
+using DoozyUI;
+using UnityEngine;
+
+public class GlobalBoostersPopupUIController : MonoBehaviour
+{
+	public GameObject SlotsList;
+	public GlobalTimedBoosterPopupSlotUIItem SlotPrefab;
+
+	private List<GlobalTimedBoosterPopupSlotUIItem> slotItems;
+
+	public void ToggleVisibility(bool flag)
+	{
+		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+		if (flag)
+		{
+			Refresh();
+		}
+	}
+
+	private void Refresh()
+	{
+		if (slotItems == null)
+		{
+			slotItems = new List<GlobalTimedBoosterPopupSlotUIItem>(SlotsList.GetComponentsInChildren<GlobalTimedBoosterPopupSlotUIItem>(true));
+		}
+
+		List<GlobalTimedBoosterSlot> slots = HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots;
+		int i = 0;
+		for (; i < slots.Count; i++)
+		{
+			if (i >= slotItems.Count)
+			{
+				slotItems.Add(Instantiate(SlotPrefab, SlotsList.transform, false));
+			}
+			slotItems[i].Init(slots[i]);
+			slotItems[i].gameObject.SetActive(true);
+		}
+		for (; i < slotItems.Count; i++)
+		{
+			slotItems[i].gameObject.SetActive(false);
+		}
+	}
+
+	public void OpenGlobalBoostersButtonClicked()
+	{
+		ToggleVisibility(false);
+		UIController.Instance.GlobalEffectsController.ToggleVisibility(true);
+	}
+}
