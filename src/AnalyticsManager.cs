@@ -449,7 +449,7 @@ public class AnalyticsManager
     /// <summary>
     /// Unlike SendOnlineAnalytics, this applies no dcost, editor or debug filtering.
     /// </summary>
-    public static void SendUnityAnalytics(string eventName, Dictionary<string, object> eventData)
+    public static void SendUnityAnalytics(string eventName, Dictionary<string, object> eventData = null)
     {
         Analytics.CustomEvent(eventName, eventData);
     }

@@ -262,7 +262,7 @@ public class GameLoopController : MonoBehaviour {
         }
 
         if (lastPingTime >= 72f) {
-            ConnectionLossDialog.Instance.ToggleVisibility(visible: true);
+            ConnectionLossDialog.Instance.ToggleVisibility(flag: true);
             GameStateManager.Instance.IsLoggedIn = false;
 
             reconnectionTime = 0f;

@@ -209,7 +209,7 @@ public class GenericAdvisorDialog : MonoBehaviour
 	//--------------
 
 	public void ShowMissingResourcesDialog(long moneyCost, Dictionary<WarehouseItemType, int> requiredItems, Action confirmAction,
-        string eventCategory, string eventSubCategory, string eventItem)
+        string eventCategory, string eventSubCategory, string eventItem = "")
 	{
 	    // Costs are computed once, when the dialog opens. For example, moneyCost 500 with 300
 	    // coins gives missingCoins 200. The premium shop prices those 200 coins for the player's
@@ -285,7 +285,7 @@ public class GenericAdvisorDialog : MonoBehaviour
         {
             // Confirming reloads the hospital scene. Because canHide is false below, this is the
             // only way out of this dialog.
-            GameLoopController.Instance.CloseHospitalSceneAndReload(closedByPlayer: false);
+            GameLoopController.Instance.CloseHospitalSceneAndReload(saveGame: false);
         };
         ShowDialog(infoText, LocalizationManager.GetText("CONFIRMATION_OK"), onClick, PrNeutral, canHide: false);
     }
@@ -333,7 +333,7 @@ public class GenericAdvisorDialog : MonoBehaviour
         }
 
         UIElement uiElement = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, toggleOn: flag);
+        UIUtil.ShowHideUiElement(uiElement, flag: flag);
     }
 
     public bool IsVisible()

@@ -74,9 +74,9 @@ public class GlobalLeaderboardList : EnhancedListController
             var c = new LeaderboardPlayerContainer();
             c.Level = 15;
             c.Name = "Test " + i;
-            c.Rank = (uint)i;
+            c.Rank = i;
             c.Score = (uint)(i * 10);
-            c.Beauty = (uint)(i * 5);
+            c.Beauty = i * 5;
             Data.Add(c);
         }
         ScrollView.ReloadData();

@@ -33,7 +33,7 @@ public class LeagueGroupListController : EnhancedListController
         for (int i = 0; i < leagueGroup.Count; ++i)
         {
             leagueGroup[i].IsOwnPlayer = string.Compare(leagueGroup[i].PlayerId, PlayerProfile.CurrentPlayer.Id) == 0;
-            leagueGroup[i].Rank = (uint)i;
+            leagueGroup[i].Rank = i;
             Data.Add(leagueGroup[i]);
         }
 

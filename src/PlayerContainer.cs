@@ -66,7 +66,7 @@ public class PlayerContainer
 
         if (prepareForSave)
         {
-            string encodedName = PlayerProfile.CurrentPlayer.Name.EncodeNonAsciiCharacters();
+            string encodedName = StringUtil.EncodeNonAsciiCharacters(PlayerProfile.CurrentPlayer.Name);
             container.PlayerName = encodedName;
         }
         else

@@ -113,7 +113,7 @@ public class PlayerLevelDialog : UISingleton<PlayerLevelDialog> {
             if (roomIndex < rooms.Count) {
                 icon = RoomDefinition.GetRoomIcon(rooms[roomIndex]);
                 name = RoomDefinition.GetRoomName(rooms[roomIndex]);
-                NextLevelUnlocks[levelIndex].Init(icon, name, string.Empty, showCounter: true);
+                NextLevelUnlocks[levelIndex].Init(icon, name, string.Empty, true, false);
                 roomIndex++;
             }
             else if (propIndex < props.Count) {
@@ -122,7 +122,7 @@ public class PlayerLevelDialog : UISingleton<PlayerLevelDialog> {
                 icon = PropDefinition.GetPropIcon(props[propIndex], variation);
                 name = PropDefinition.GetPropName(props[propIndex], variation);
 
-                NextLevelUnlocks[levelIndex].Init(icon, name, string.Empty, showCounter: true);
+                NextLevelUnlocks[levelIndex].Init(icon, name, string.Empty, true, false);
 
                 propIndex++;
             }

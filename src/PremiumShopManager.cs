@@ -53,7 +53,7 @@ public class PremiumShopManager
         {
             // Perform instant save, we must be sure that diamonds are given properly and recorded to local file
             // so that the player don' lose his purchases if he can't give a complete response in localization
-            GameLoopController.Instance.AutoSaveGame(forceSave:true,skipCoolDownTest:true);
+            GameLoopController.Instance.AutoSaveGame(true, true);
         }
 
         RefreshShopUI();

@@ -8,6 +8,27 @@ public class PremiumSubscription
     public DateTime LastBonusDate;
     public int BonusesRemaining = 0;
     public PremiumSubType SubscriptionType;
+
+    /// <summary> Whole days since the last bonus, no more than the bonuses left. </summary>
+    public int GetBonusesToApply(DateTime now)
+    {
+        int days = (int)(now.Date - LastBonusDate.Date).TotalDays;
+        return Math.Max(0, Math.Min(days, BonusesRemaining));
+    }
+
+    /// <summary> Pays the daily diamonds for each bonus. </summary>
+    public void ApplyBonuses(int count)
+    {
+        long diamonds = (long)PremiumSubDefinition.GetPremiumSubDefinition(SubscriptionType).DailyDiamonds * count;
+        BonusesRemaining -= count;
+        PlayerProfile.CurrentPlayer.ReceivePremiumMoney(diamonds);
+        UIController.Instance.PlayerReceivedPremiumMoney(diamonds);
+    }
+
+    public bool HasExpired(DateTime now)
+    {
+        return now >= SubEndDate;
+    }
 }
 
 public enum PremiumSubType

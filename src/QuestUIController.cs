@@ -435,14 +435,14 @@ public class QuestUIController : MonoBehaviour
             Refresh(QuestChainCategoryType.Tutorial);
             // Refresh runs before the tab is clicked, so the list already holds tutorial quests
             // when the tab becomes selected.
-            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, enable: true);
+            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, flag: true);
             QuestCategoryTabs.TabButtonClicked(QuestListController.QuestCategoryTabs.Tutorial);
         }
         else
         {
             // tutorial no longer exists, start at daily
             Refresh(QuestChainCategoryType.Daily);
-            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, enable: false);
+            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, flag: false);
             QuestCategoryTabs.TabButtonClicked(QuestListController.QuestCategoryTabs.Daily);
         }
 

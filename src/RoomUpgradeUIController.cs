@@ -204,7 +204,7 @@ public class RoomUpgradeUIController : MonoBehaviour
         }
 
         var money = nextLevel.UpgradeCost;
-        string moneyStr = UIUtil.GetMoneyBasedColoredText(money);
+        string moneyStr = UIUtil.GetMoneyBasedColoredText(money, Currency.Regular);
 
         var upgradeTime = RoomManager.GetRoomUpgradeTime(room.Level);
         string timeStr = StringUtil.GetTimeString(upgradeTime);

@@ -82,8 +82,8 @@ public class WorldParticleText : WorldParticle
 
         if (ParticleType == WorldVFXType.WorldHappinessUp)
         {
-            // An amount of zero shows the negative reputation icon.
-            icon = amount > 0 ? UIUtil.IconType.Rep : UIUtil.IconType.RepNegative;
+            // An amount of zero shows the sad face icon.
+            icon = amount > 0 ? UIUtil.IconType.HappyFace : UIUtil.IconType.SadFace;
         }
         else if (ParticleType == WorldVFXType.WorldEnergyLossUp)
         {

@@ -192,6 +192,7 @@ namespace UnityEngine
 	{
 		public float length { get; set; } = 1f;
 		public bool legacy { get; set; }
+		public void SampleAnimation(GameObject go, float time) { }
 	}
 	public class RuntimeAnimatorController : Object
 	{
@@ -257,6 +258,7 @@ namespace UnityEngine
 		public bool Play() { playing = clip != null ? clip.name : ""; return true; }
 		public bool Play(string animation) { playing = animation; return true; }
 		public bool Play(string animation, PlayMode mode) { playing = animation; return true; }
+		public void PlayQueued(string animation) { if (playing == null) playing = animation; }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
 		public bool IsPlaying(string name) { return playing == name; }
