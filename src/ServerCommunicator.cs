@@ -150,9 +150,8 @@ public class ServerCommunicator
     {
         if (currentComm != null)
         {
-            // The login timeout timer starts before the transport connects, so the timeout covers
-            // the whole connect attempt.
-            LoginController.InitTimeoutTimer();
+            // The login timeout timer is not restarted here: the login screen retries every few
+            // seconds, so the timeout covers all the attempts made with this transport.
             currentComm.EstablishConnection();
         }                   
         else

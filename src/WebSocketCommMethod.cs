@@ -111,7 +111,8 @@ public class WebSocketCommMethod : BaseServerCommMethod
         socket.OnClose += OnSocketClose;
         socket.OnOpen += OnSocketOpen;
         socket.OnError += OnSocketError;
-        socket.ConnectAsync();
+        // The library's ConnectAsync starts through a delegate's BeginInvoke, which .NET doesn't run.
+        System.Threading.Tasks.Task.Run(() => socket.Connect());
     }
 
     private void OnSocketOpen(object sender, EventArgs args)

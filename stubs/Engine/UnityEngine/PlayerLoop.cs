@@ -41,10 +41,9 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			Time.Advance(dt);
-			foreach (var b in Running()) if (b.gameObject.Running && b.enabled) Lifecycle.Call(b, "FixedUpdate");
-			var all = Running();
-			foreach (var b in all)
+			foreach (var b in Running())
 				if (!b.started && b.gameObject.Running && b.enabled) { b.started = true; Lifecycle.Call(b, "Start"); }
+			foreach (var b in Running()) if (b.started && b.gameObject.Running && b.enabled) Lifecycle.Call(b, "FixedUpdate");
 			foreach (var b in Running())
 				if (b.started && b.gameObject.Running && b.enabled) Lifecycle.Call(b, "Update");
 			Updating?.Invoke();
@@ -95,7 +94,13 @@ namespace UnityEngine
 		/// <summary>A scene's root objects: one object per type, created when the scene loads.</summary>
 		public static void RegisterScene(string name, params Type[] rootTypes)
 		{
-			SceneManagement.SceneManager.Register(name, rootTypes);
+			SceneManagement.SceneManager.Register(name, rootTypes, new string[0]);
+		}
+
+		/// <summary>A scene's root objects, and the plain named objects (no components) it holds.</summary>
+		public static void RegisterScene(string name, string[] namedObjects, params Type[] rootTypes)
+		{
+			SceneManagement.SceneManager.Register(name, rootTypes, namedObjects);
 		}
 
 		public static void Step(int frames = 1)

@@ -48,11 +48,13 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		static readonly List<KeyValuePair<string, Type[]>> scenes = new List<KeyValuePair<string, Type[]>>();
+		static readonly Dictionary<string, string[]> namedObjects = new Dictionary<string, string[]>();
 		static Scene active;
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		internal static void Register(string name, Type[] roots)
+		internal static void Register(string name, Type[] roots, string[] named)
 		{
+			namedObjects[name] = named;
 			scenes.RemoveAll(s => s.Key == name);
 			scenes.Add(new KeyValuePair<string, Type[]>(name, roots));
 		}
@@ -91,6 +93,7 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single)
 				foreach (var g in GameObject.All.ToArray())
 					if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroy) Object.Destroy(g);
+			foreach (var n in namedObjects[scenes[index].Key]) new GameObject(n);
 			var roots = scenes[index].Value.Select(t => GameObject.CreatePlaceholder(t.Name, false)).ToList();
 			var comps = roots.Select((g, i) => g.AttachComponent(scenes[index].Value[i])).ToList();
 			foreach (var c in comps) Serialization.FillReferences(c);
