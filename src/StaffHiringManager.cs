@@ -13,7 +13,7 @@ public static class StaffHiringManager
 	public static List<StaffContainer> NurseSelection = new List<StaffContainer>();
 	public static List<StaffContainer> HandymanSelection = new List<StaffContainer>();
 
-	public static TimeObject RefreshTimer;
+	public static TimeObject RefreshTimer = new TimeObject(TimeManager.Now, TimeManager.Now);
 
 	/// <summary>
 	/// Empties the lists, with a finished timer: a new hospital gets its lists on the first update,

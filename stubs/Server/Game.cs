@@ -18,7 +18,7 @@ public enum MessageType
 
 public class Game
 {
-    class Session { public string Key, PlayerId; public bool Socket, Lost; public long LastSeen; }
+    class Session { public string Key, PlayerId, DeviceId; public bool Socket, Lost; public long LastSeen; }
 
     const long HttpSessionLife = 120;   // an HTTP session counts as active this long after its last request
     readonly Store store;
@@ -99,13 +99,13 @@ public class Game
         }
     }
 
-    // the player's own sessions elsewhere that still count as active
-    List<Session> OtherSessions(string key, Player p, long now) =>
-        sessions.Values.Where(s => s.Key != key && s.PlayerId == p.Id && !s.Lost && (s.Socket || now - s.LastSeen < HttpSessionLife)).ToList();
+    // the player's own sessions on other devices that still count as active
+    List<Session> OtherSessions(string key, string device, Player p, long now) =>
+        sessions.Values.Where(s => s.Key != key && s.DeviceId != device && s.PlayerId == p.Id && !s.Lost && (s.Socket || now - s.LastSeen < HttpSessionLife)).ToList();
 
-    void Bind(string key, bool socket, Player p, long now)
+    void Bind(string key, string device, bool socket, Player p, long now)
     {
-        sessions[key] = new Session { Key = key, PlayerId = p.Id, Socket = socket, LastSeen = now };
+        sessions[key] = new Session { Key = key, DeviceId = device, PlayerId = p.Id, Socket = socket, LastSeen = now };
         p.LastSeen = now;
     }
 
@@ -118,14 +118,14 @@ public class Game
             ["is_maintenance"] = false, ["should_update_game"] = false, ["soomla_enabled"] = false,
         };
         if (p == null) return (false, reply);
-        List<Session> others = OtherSessions(key, p, now);
+        List<Session> others = OtherSessions(key, (string)data["device_id"], p, now);
         if (others.Count > 0 && !((bool?)data["remove_other_sessions"] ?? false))
         {
             reply["active_session_exists"] = true;
             return (false, reply);
         }
         others.ForEach(s => s.Lost = true);
-        Bind(key, socket, p, now);
+        Bind(key, (string)data["device_id"], socket, p, now);
         reply["player"] = PlayerJson(p, true);
         reply["hospital"] = p.Hospital;
         reply["lifetime_stats"] = p.LifetimeStats;
@@ -154,9 +154,9 @@ public class Game
     {
         Player p = store.Find((string)data["device_id"], (string)data["facebook_id"], (string)data["google_id"]);
         var reply = new JObject { ["current_utc"] = now, ["time_spent_away"] = 0 };
-        if (p == null || OtherSessions(key, p, now).Count > 0) return (false, reply);
+        if (p == null || OtherSessions(key, (string)data["device_id"], p, now).Count > 0) return (false, reply);
         reply["time_spent_away"] = now - Math.Max(p.LastSeen, p.SavedAt);
-        Bind(key, socket, p, now);
+        Bind(key, (string)data["device_id"], socket, p, now);
         return (true, reply);
     }
 

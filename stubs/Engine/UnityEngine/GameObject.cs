@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> All = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
-		internal bool isPlaceholder, isAsset, dontDestroy, live = true;
+		internal bool isPlaceholder, isAsset, dontDestroy, namedOnDemand, live = true;
 		bool active = true;
 		Transform tr;
 

@@ -83,6 +83,23 @@ namespace UnityEngine
 	{
 		public static float FrameDelta = 1f / 30f;
 
+		/// <summary>When set, frames are not run ahead of the real clock (as on a device, so the network keeps pace).</summary>
+		public static bool RealTime = true;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		static double realAhead;
+
+		static void Frame()
+		{
+			if (RealTime)
+			{
+				realAhead += FrameDelta;
+				double wait = realAhead - clock.Elapsed.TotalSeconds;
+				if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+				else realAhead = clock.Elapsed.TotalSeconds;
+			}
+			PlayerLoop.Step(FrameDelta);
+		}
+
 		/// <summary>Where PlayerPrefs and the game's files are kept (Application.persistentDataPath).</summary>
 		public static void SetDataPath(string path)
 		{
@@ -105,13 +122,13 @@ namespace UnityEngine
 
 		public static void Step(int frames = 1)
 		{
-			for (int i = 0; i < frames; i++) PlayerLoop.Step(FrameDelta);
+			for (int i = 0; i < frames; i++) Frame();
 		}
 
 		public static void RunSeconds(float seconds)
 		{
 			float end = Time.time + seconds;
-			while (Time.time < end) PlayerLoop.Step(FrameDelta);
+			while (Time.time < end) Frame();
 		}
 
 		/// <summary>Steps frames until the condition holds or the time runs out; says whether it held.</summary>
@@ -121,7 +138,7 @@ namespace UnityEngine
 			while (!condition())
 			{
 				if (Time.time >= end) return false;
-				PlayerLoop.Step(FrameDelta);
+				Frame();
 			}
 			return true;
 		}

@@ -263,7 +263,13 @@ namespace UnityEngine
 		public void Stop(string name) { if (playing == name) playing = null; }
 		public bool IsPlaying(string name) { return playing == name; }
 		public void AddClip(AnimationClip c, string newName) { clips[newName] = c; }
-		public AnimationClip GetClip(string name) { AnimationClip c; return clips.TryGetValue(name, out c) ? c : null; }
+		// On a blank object (a prefab that isn't here) every clip asked for is a blank clip.
+		public AnimationClip GetClip(string name)
+		{
+			AnimationClip c;
+			if (!clips.TryGetValue(name, out c) && gameObject.isPlaceholder) clips[name] = c = new AnimationClip { name = name };
+			return c;
+		}
 		public System.Collections.IEnumerator GetEnumerator() { return clips.Values.GetEnumerator(); }
 	}
 

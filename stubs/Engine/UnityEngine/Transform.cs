@@ -23,7 +23,15 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
-		public int childCount { get { return children.Count; } }
+		// A blank object made because code asked for it by name stands for a group: it holds one blank item.
+		public int childCount
+		{
+			get
+			{
+				if (children.Count == 0 && gameObject.isPlaceholder && gameObject.namedOnDemand) BlankChild(name + " item");
+				return children.Count;
+			}
+		}
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
@@ -121,6 +129,7 @@ namespace UnityEngine
 		Transform BlankChild(string childName)
 		{
 			var g = GameObject.CreatePlaceholder(childName, gameObject.isAsset);
+			g.namedOnDemand = childName != name + " item";
 			g.transform.SetParentRaw(this);
 			if (gameObject.live) g.live = true;
 			return g.transform;
