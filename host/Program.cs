@@ -5,7 +5,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-public static class Program
+public static class Host
 {
 	/// <summary>The login scene's root objects.</summary>
 	public static readonly Type[] LoginScene =

@@ -231,8 +231,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-		internal static void Clear() { loaded.Clear(); }
-
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type)

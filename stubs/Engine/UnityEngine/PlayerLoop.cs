@@ -151,15 +151,13 @@ namespace UnityEngine
 			Application.Quit();
 		}
 
-		/// <summary>Destroys every object and forgets the loaded scene (between tests).</summary>
+		/// <summary>Destroys every scene object and forgets the loaded scene (between tests); assets stay, as in a running player.</summary>
 		public static void Reset()
 		{
 			foreach (var g in GameObject.All.ToArray())
-				if (!g.destroyed && g.transform.parent == null) Object.Destroy(g);
-			GameObject.All.Clear();
+				if (!g.destroyed && !g.isAsset && g.transform.parent == null) Object.Destroy(g);
 			PlayerLoop.Clear();
 			SceneManagement.SceneManager.Clear();
-			Resources.Clear();
 		}
 	}
 }

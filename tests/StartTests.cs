@@ -1,0 +1,35 @@
+using System.Linq;
+using Xunit;
+
+public class StartTests
+{
+	// Job 1: with no server the game falls back to local play and a new player gets the starting layout.
+	[Fact]
+	public void WithoutServerFallsBackToLocalPlayWithStartingLayout()
+	{
+		TestGame.StartLocal();
+		Assert.True(GameStateManager.LocalPlay);
+		var types = RoomManager.PlacedRooms.Select(r => r.RoomType).ToList();
+		Assert.Contains(RoomType.Reception, types);
+		Assert.Contains(RoomType.GP, types);
+		Assert.Contains(RoomType.Pharmacy, types);
+		TestGame.Quit();
+	}
+
+	// Job 1: against the server stand-in a new device registers, logs in and loads its hospital.
+	[Fact]
+	public void AgainstServerRegistersLogsInAndLoads()
+	{
+		int port = TestGame.FreePort();
+		var server = Program.Start(port, TestGame.NewDataFolder());
+		try
+		{
+			TestGame.Start(TestGame.NewDataFolder(), "127.0.0.1:" + port, true);
+			Assert.False(GameStateManager.LocalPlay);
+			Assert.True(GameStateManager.Instance.IsLoggedIn);
+			Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
+			TestGame.Quit();
+		}
+		finally { server.Stop(); }
+	}
+}
