@@ -1,5 +1,7 @@
 // Stand-in for the HardCodeLab Tutorial Master plug-in's static API: the playing tutorial, its
-// frame, and the completion data kept in PlayerPrefs.
+// frame, and the completion data kept in PlayerPrefs. The tutorials and their frames are the
+// scene's data, which isn't here: a tutorial or frame asked for that the scene didn't hold is a
+// blank one (no target, no text position), made when it is first asked for.
 #pragma warning disable CS8981 // the plug-in's API names tutorial, frame and data are lower case
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +18,11 @@ namespace HardCodeLab
 			get { var tm = tutorial.tmObject; return tm != null ? tm.myTutorials : new List<TutorialMasterScript.tutorialClass>(); }
 		}
 
+		static void Blanks<T>(List<T> list, int index) where T : new()
+		{
+			while (list.Count <= index) list.Add(new T());
+		}
+
 		public static class tutorial
 		{
 			public static int id { get; private set; }
@@ -30,7 +37,8 @@ namespace HardCodeLab
 			public static void Start(int id, bool skipIfComplete)
 			{
 				var list = Tutorials;
-				if (id < 0 || id >= list.Count) { Debug.LogError("Tutorial Master: there is no tutorial " + id); return; }
+				if (id < 0 || tmObject == null) { Debug.LogError("Tutorial Master: there is no tutorial " + id); return; }
+				Blanks(list, id);
 				if (skipIfComplete && list[id].isComplete) return;
 				tutorial.id = id;
 				isPlaying = true;
@@ -59,11 +67,10 @@ namespace HardCodeLab
 		{
 			public static int id { get; private set; }
 
-			/// <summary>The next frame; past the last one the tutorial ends.</summary>
+			/// <summary>The next frame.</summary>
 			public static void Next()
 			{
 				if (!tutorial.isPlaying) return;
-				if (id + 1 >= Tutorials[tutorial.id].myFrames.Count) { tutorial.Stop(); return; }
 				Goto(id + 1);
 			}
 
@@ -77,7 +84,8 @@ namespace HardCodeLab
 			{
 				frame.id = id;
 				var frames = Tutorials[tutorial.id].myFrames;
-				tutorial.tmObject.frame_data = id < frames.Count ? frames[id] : null;
+				Blanks(frames, id);
+				tutorial.tmObject.frame_data = frames[id];
 			}
 		}
 
@@ -98,6 +106,7 @@ namespace HardCodeLab
 			public static void AssignData()
 			{
 				var list = Tutorials;
+				while (PlayerPrefs.HasKey(Key(list.Count))) Blanks(list, list.Count);
 				for (int i = 0; i < list.Count; i++)
 				{
 					if (!PlayerPrefs.HasKey(Key(i))) continue;
