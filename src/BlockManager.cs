@@ -196,6 +196,7 @@ public class BlockManager
         {
             HospitalEnvironmentManager.Instance.UpdateEnvironment();
         }
+        AchievementsManager.Instance.AddProgress(AchievementType.ExpandHospital);
         return true;
     }
 

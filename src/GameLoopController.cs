@@ -95,6 +95,7 @@ public class GameLoopController : MonoBehaviour {
 
         Hospital.DataContainer = null;
         Hospital.DestroyHospital();
+        GameStateManager.IsVisitingHospital = false;
     }
 
     private void CheckAutoLogout() {

@@ -263,6 +263,7 @@ public class PaintShopCard : EnhancedScrollerCellView
             {
                 // Update UI for HUD units
                 UIController.Instance.PlayerReceivedMoney(-purchasePrice, purchaseCurrency);
+                Warehouse.PlayerWarehouse.RemoveItem(WarehouseItemType.Misc_Blueprint, GetBlueprintsPrice());
 
                 Purchase();
                 return true;

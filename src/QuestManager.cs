@@ -80,7 +80,7 @@ public class QuestManager
 			QuestDefinition def = chain.GetQuestDefinition (quest.ChainIndex + 1);
 			if (def != null) {
 				Quest newQuest = new Quest (def);
-				ActiveQuests.Add (newQuest);
+				AddActiveQuest (newQuest);
 			}
 		}
 	}

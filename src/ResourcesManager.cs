@@ -282,11 +282,13 @@ public class ResourcesManager : MonoBehaviour
 	#endregion
 
 	/// <summary>
-	/// Forgets the assets loaded by name, so the next hospital loads them afresh.
+	/// Forgets the assets loaded by name and empties the pools of world objects (they go with the
+	/// hospital scene), so the next hospital loads and pools them afresh.
 	/// </summary>
 	public void Clear()
 	{
 		loadedAssets.Clear();
+		PooledResourceManager.Instance.Clear();
 		Resources.UnloadUnusedAssets();
 	}
 

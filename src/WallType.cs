@@ -12,6 +12,7 @@ public enum WallType
 	Cross,
 	CrossDark,
 	Door,
-	Regular,
-	RegularDark
+	// the corner posts as the wall cases name them: the left and right corners, the up and down ones
+	Regular = CornerLR,
+	RegularDark = CornerUD
 }

@@ -129,6 +129,7 @@ public class Game
         reply["player"] = PlayerJson(p, true);
         reply["hospital"] = p.Hospital;
         reply["lifetime_stats"] = p.LifetimeStats;
+        GrantEventRewards(p, now);
         reply["support_gifts"] = new JArray(p.Gifts);
         reply["leagues"] = Tables.LeagueLogin(p.League, now);
         reply["event_data"] = EventData(p, now);
@@ -167,6 +168,8 @@ public class Game
         if (hospital != null && hospital.Type != JTokenType.Null) { me.Hospital = hospital; me.SavedAt = now; }
         if (stats != null && stats.Type != JTokenType.Null) me.LifetimeStats = stats;
         if (player != null) me.Data = player;
+        // the client names a new player itself; later names come checked through Player_Name_Change
+        if (!string.IsNullOrEmpty((string)player?["player_name"])) me.Name = (string)player["player_name"];
         if (beauty != null) me.Beauty = beauty.Value;
         store.Save(me);
         return (true, new JObject());
@@ -249,6 +252,17 @@ public class Game
             ["active_event_score"] = entry?.Score ?? 0, ["goal_scores"] = new JArray(entry?.GoalScores ?? new int[0]),
             ["rewards"] = Tables.EventRewards, ["goal_tiers"] = Tables.GoalTiers,
         };
+    }
+
+    // each ended event the player took part in gives him, once, the ranking reward for his rank in it
+    void GrantEventRewards(Player p, long now)
+    {
+        foreach (var e in p.Events.Where(e => e.Key < Tables.WeekOf(now) && !e.Value.Rewarded).ToList())
+        {
+            p.Gifts.Add(Tables.EventReward((int)EventBoard(e.Key, p)["player_rank"], ++p.LastGiftId, e.Key));
+            e.Value.Rewarded = true;
+            store.Save(p);
+        }
     }
 
     (bool, JToken) RegisterEvent(Player me, long now)

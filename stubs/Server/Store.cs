@@ -27,6 +27,7 @@ public class EventEntry
 {
     public int Score;
     public int[] GoalScores = new int[0];
+    public bool Rewarded;                               // its ranking reward was given (after the event)
 }
 
 public class Store

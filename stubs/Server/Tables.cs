@@ -29,6 +29,15 @@ public static class Tables
         ["25"] = Gift(0, 150, 0, 5, 0, new int[0]),
     };
 
+    // the ranking reward for a rank (0-based) of the event, as the player's gift
+    public static JObject EventReward(int rank, int giftId, int eventId)
+    {
+        var gift = (JObject)EventRewards[EventRewards.Properties().Select(r => int.Parse(r.Name)).Where(first => first <= rank).Max().ToString()].DeepClone();
+        gift["id"] = giftId;
+        gift["event_id"] = eventId;
+        return gift;
+    }
+
     record LeagueDef(string Name, int Promoted, int Relegated, int[] Rewards, float Income, float GiftBox, float Production);
     static readonly LeagueDef[] Leagues =
     {
@@ -113,11 +122,12 @@ public static class Tables
         });
     }
 
-    // one content a calendar month, in turn from the table: this month's and next month's
+    // one content a calendar month, in turn from the table: the running month's (the client offers
+    // what it is sent until its end date)
     public static JArray TimedContentAt(long now)
     {
         DateTime today = Epoch.AddSeconds(now), month = new DateTime(today.Year, today.Month, 1, 0, 0, 0, DateTimeKind.Utc);
-        return new JArray(Enumerable.Range(0, 2).Select(i => new JObject
+        return new JArray(Enumerable.Range(0, 1).Select(i => new JObject
         {
             ["start_date"] = month.AddMonths(i), ["end_date"] = month.AddMonths(i + 1),
             ["content_data"] = JsonConvert.SerializeObject(TimedContent[(month.Year * 12 + month.Month + i) % TimedContent.Length]),

@@ -30,7 +30,8 @@ namespace HardCodeLab
 
 			public static TutorialMasterScript tmObject
 			{
-				get { if (script == null) script = Object.FindObjectOfType<TutorialMasterScript>(); return script; }
+				// the playing tutorial belongs to the scene's object: a new scene's object plays none yet
+				get { if (script == null) { script = Object.FindObjectOfType<TutorialMasterScript>(); isPlaying = false; } return script; }
 			}
 
 			/// <summary>Plays tutorial id from its first frame; with skipIfComplete a completed one is left alone.</summary>
@@ -51,8 +52,9 @@ namespace HardCodeLab
 			/// <summary>Ends the playing tutorial, which then counts as completed.</summary>
 			public static void Stop()
 			{
+				var list = Tutorials;
 				if (!isPlaying) return;
-				var t = Tutorials[id];
+				var t = list[id];
 				t.isComplete = true;
 				t.inProgress = false;
 				isPlaying = false;

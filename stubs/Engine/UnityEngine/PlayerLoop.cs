@@ -114,7 +114,7 @@ namespace UnityEngine
 			SceneManagement.SceneManager.Register(name, rootTypes, new string[0]);
 		}
 
-		/// <summary>A scene's root objects, and the plain named objects (no components) it holds.</summary>
+		/// <summary>A scene's root objects, and the plain named objects (no components) it keeps across scene loads.</summary>
 		public static void RegisterScene(string name, string[] namedObjects, params Type[] rootTypes)
 		{
 			SceneManagement.SceneManager.Register(name, rootTypes, namedObjects);
@@ -151,11 +151,20 @@ namespace UnityEngine
 			Application.Quit();
 		}
 
-		/// <summary>Destroys every scene object and forgets the loaded scene (between tests); assets stay, as in a running player.</summary>
+		/// <summary>The app goes to the background (hasFocus false: focus lost, then paused) or comes back to the front.</summary>
+		public static void Focus(bool hasFocus)
+		{
+			if (hasFocus) PlayerLoop.Broadcast("OnApplicationPause", false);
+			PlayerLoop.Broadcast("OnApplicationFocus", hasFocus);
+			if (!hasFocus) PlayerLoop.Broadcast("OnApplicationPause", true);
+		}
+
+		/// <summary>Destroys every scene object and forgets the loaded scene (between tests); assets and
+		/// DontDestroyOnLoad objects stay, as in a running player (the game's static singletons still hold them).</summary>
 		public static void Reset()
 		{
 			foreach (var g in GameObject.All.ToArray())
-				if (!g.destroyed && !g.isAsset && g.transform.parent == null) Object.Destroy(g);
+				if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroy) Object.Destroy(g);
 			PlayerLoop.Clear();
 			SceneManagement.SceneManager.Clear();
 		}

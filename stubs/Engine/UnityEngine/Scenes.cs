@@ -93,7 +93,8 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single)
 				foreach (var g in GameObject.All.ToArray())
 					if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroy) Object.Destroy(g);
-			foreach (var n in namedObjects[scenes[index].Key]) new GameObject(n);
+			foreach (var n in namedObjects[scenes[index].Key])
+				if (GameObject.Find(n) == null) Object.DontDestroyOnLoad(new GameObject(n));
 			var roots = scenes[index].Value.Select(t => GameObject.CreatePlaceholder(t.Name, false)).ToList();
 			var comps = roots.Select((g, i) => g.AttachComponent(scenes[index].Value[i])).ToList();
 			foreach (var c in comps) Serialization.FillReferences(c);

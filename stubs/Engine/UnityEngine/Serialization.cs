@@ -40,9 +40,25 @@ namespace UnityEngine
 
 		static bool IsGameType(Type t) { return t.Assembly != engine; }
 
+		static readonly List<Component> filling = new List<Component>();
+
+		static bool IsSingleton(Type type)
+		{
+			const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+			return type.GetProperty("Instance", flags) != null || type.GetMethod("Instance", flags, null, Type.EmptyTypes, null) != null
+				|| type.GetField("instance", flags) != null || type.GetField("Instance", flags) != null;
+		}
+
 		internal static void FillReferences(Component c)
 		{
 			if (!IsGameType(c.GetType())) return;
+			filling.Add(c);
+			try { Fill(c); }
+			finally { filling.Remove(c); }
+		}
+
+		static void Fill(Component c)
+		{
 			var taken = new HashSet<Object>();
 			foreach (var f in Fields(c.GetType()))
 			{
@@ -59,28 +75,33 @@ namespace UnityEngine
 		}
 
 		// A field named as a prefab gets a blank prefab asset (not in the scene, copied by Instantiate);
-		// any other reference gets a blank scene object under its owner.
+		// any other reference gets a blank object under its owner (in the scene, or part of the owner's prefab).
 		static Object Blank(Type type, string name, Component owner, HashSet<Object> taken)
 		{
-			bool asset = owner.gameObject.isAsset || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+			bool part = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0;
+			bool asset = owner.gameObject.isAsset || !part;
 			if (type == typeof(GameObject))
 			{
 				var g = GameObject.CreatePlaceholder(name, asset);
-				if (!asset) g.transform.SetParentRaw(owner.transform);
+				if (part) g.transform.SetParentRaw(owner.transform);
 				if (owner.gameObject.live && !asset) g.live = true;
 				return g;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract || type.IsInterface) return null;
+				// A scene singleton (a type with a static Instance) is the scene's one object; an owner
+				// being filled is what its parts point back to; anything else gets its own blank.
 				if (IsGameType(type) && !asset)
 				{
-					var existing = GameObject.All.Where(g => !g.destroyed && !g.isAsset)
+					var chain = filling.FirstOrDefault(type.IsInstanceOfType);
+					if (chain != null) return chain;
+					var existing = !IsSingleton(type) ? null : GameObject.All.Where(g => !g.destroyed && !g.isAsset)
 						.Select(g => g.GetComponentDirect(type)).FirstOrDefault(x => x != null && !taken.Contains(x));
 					if (existing != null) return existing;
 				}
 				var go = GameObject.CreatePlaceholder(name, asset);
-				if (!asset) go.transform.SetParentRaw(owner.transform);
+				if (part) go.transform.SetParentRaw(owner.transform);
 				Component comp = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AttachComponent(type);
 				if (!asset) FillReferences(comp);
 				if (owner.gameObject.live && !asset) go.Activate();

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using HardCodeLab;
+using System.Reflection;
+using EnhancedUI.EnhancedScroller;
+using UnityEngine;
+using Xunit;
+
+public class BoosterTests
+{
+	// The scene's part for the global boosters window: its own booster lists (the placeholder scene
+	// shares one list panel among every window that has one) with cells of the concrete type, and
+	// the three timed booster slot items under its slot list; they start with the loaded scene.
+	internal static void SceneBoostersWindow()
+	{
+		var window = UIController.Instance.GlobalEffectsController;
+		var timed = window.TimedBoostersPanel;
+		var parts = new GameObject[] { window.gameObject, timed.gameObject };
+		var shown = parts.Select(g => g.activeSelf).ToArray();
+		window.gameObject.SetActive(false);
+		timed.boosterSelectionList = OwnList(timed, "BoosterSelectionList");
+		window.InstantBoostersList = OwnList(window, "InstantBoostersList");
+		var slotList = (GameObject)typeof(GlobalTimedBoostUIPanel).GetField("boosterSlotList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timed);
+		for (int i = 0; i < GlobalBoosterSlotComponent.MaxBoosterSlots; i++)
+			slotList.transform.Find("slot " + i).GetComponent<GlobalTimedBoosterSlotUIItem>();
+		foreach (var g in parts) g.SetActive(true);
+		typeof(GlobalTimedBoostUIPanel).GetMethod("CreateBoosterSlotUiItems", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timed, null);
+		EngineHost.Step();
+		for (int i = parts.Length - 1; i >= 0; i--) parts[i].SetActive(shown[i]);
+	}
+
+	static EquippableItemsListPanel OwnList(Component owner, string name)
+	{
+		var panel = owner.transform.Find(name).GetComponent<EquippableItemsListPanel>();
+		panel.EquipmentList = panel.transform.Find("EquipmentList").GetComponent<EquipmentListController>();
+		FieldInfo prefab = typeof(EnhancedListController).GetField("CellPrefab", BindingFlags.NonPublic | BindingFlags.Instance);
+		prefab.SetValue(panel.EquipmentList, ((Component)prefab.GetValue(panel.EquipmentList)).gameObject.GetComponent<EquipmentUIItem>());
+		return panel;
+	}
+
+	static GlobalTimedBoosterSlot Slot(int i)
+	{
+		return HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots[i];
+	}
+
+	// Job 17: a timed booster started in the global boosters window is taken from the warehouse and
+	// boosts patients' health from treatments until its time runs out.
+	[Fact]
+	public void TimedBoosterBoostsTreatmentsUntilItRunsOut()
+	{
+		TestGame.StartLocal();
+		PlayerProfile.CurrentPlayer.Level = 15; // timed boosters unlock at level 15
+		SceneBoostersWindow();
+		var warehouse = Warehouse.PlayerWarehouse;
+		warehouse.AddItem(WarehouseItemType.Craft_Immunobooster, 1);
+		var window = UIController.Instance.GlobalEffectsController;
+		window.ToggleVisibility(true);
+		window.TimedBoostersPanel.boosterSelectionList.EquipButtonClicked();
+
+		Assert.Equal(0, warehouse.GetItemStocks(WarehouseItemType.Craft_Immunobooster));
+		Assert.True(Slot(0).IsActive);
+		Assert.Equal(WarehouseItemType.Craft_Immunobooster, Slot(0).GetCurrentEquipment());
+		Assert.Equal(0.10f, HospitalGlobalEffects.Instance.PatientHealthBoost);
+
+		WarehouseTests.Pass(GlobalBoosterDefinition.GetTimedBoosterDuration(WarehouseItemType.Craft_Immunobooster, 0));
+		Assert.False(Slot(0).IsActive);
+		Assert.Equal(0f, HospitalGlobalEffects.Instance.PatientHealthBoost);
+		TestGame.Quit();
+	}
+
+	// Job 17: an instant booster used in the window heals at once the patients with the illnesses it treats.
+	[Fact]
+	public void InstantBoosterHealsPatientsWithItsIllnesses()
+	{
+		TestGame.StartLocal();
+		var tutorials = TutorialMaster.tutorial.tmObject.myTutorials; // the scene's tutorial list
+		while (tutorials.Count < 9) tutorials.Add(new TutorialMasterScript.tutorialClass());
+		TutorialManager.Instance.SkipAllTutorials();
+		PlayerProfile.CurrentPlayer.Level = 12; // instant boosters unlock at level 12
+		SceneBoostersWindow();
+		var illnesses = GlobalBoosterDefinition.GetInstantBoosterIllnesses(WarehouseItemType.Craft_BoosterTea);
+		Func<Patient[]> targets = () => PersonManager.PatientsInHospital.Where(p => illnesses.Contains(p.Illness.IllnessType)).ToArray();
+		Assert.True(EngineHost.RunUntil(() => { WarehouseTests.Pass(EngineHost.FrameDelta); return targets().Length > 0; }, 300f));
+		var patients = targets();
+		var health = patients.Select(p => p.Health).ToArray();
+		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Craft_BoosterTea, 1);
+
+		var window = UIController.Instance.GlobalEffectsController;
+		window.ToggleVisibility(true);
+		window.InstantBoostersList.EquipButtonClicked();
+		Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+		float boost = GlobalBoosterDefinition.GetPatientInstantHealthBoost(WarehouseItemType.Craft_BoosterTea, 0);
+		for (int i = 0; i < patients.Length; i++) Assert.Equal(Mathf.Min(health[i] + boost, patients[i].MaxHealth), patients[i].Health, 3);
+		TestGame.Quit();
+	}
+
+	// Job 17: a booster the player does not own is not started.
+	[Fact]
+	public void BoosterNotOwnedIsNotStarted()
+	{
+		TestGame.StartLocal();
+		PlayerProfile.CurrentPlayer.Level = 15;
+		SceneBoostersWindow();
+		var window = UIController.Instance.GlobalEffectsController;
+		window.ToggleVisibility(true);
+		window.TimedBoostersPanel.boosterSelectionList.EquipButtonClicked();
+		Assert.False(Slot(0).IsActive);
+		Assert.Equal(0f, HospitalGlobalEffects.Instance.PatientHealthBoost);
+		TestGame.Quit();
+	}
+
+	// Job 17: a running booster keeps running, with its effect, on the next run.
+	[Fact]
+	public void RunningBoosterKeepsItsEffectOnTheNextRun()
+	{
+		string folder = TestGame.NewDataFolder();
+		TestGame.StartLocal(folder);
+		PlayerProfile.CurrentPlayer.Level = 15;
+		SceneBoostersWindow();
+		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Craft_CaffeineExtract, 1);
+		var window = UIController.Instance.GlobalEffectsController;
+		window.ToggleVisibility(true);
+		var list = window.TimedBoostersPanel.boosterSelectionList;
+		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().First(c => c.ItemType == WarehouseItemType.Craft_CaffeineExtract).OnClick();
+		list.EquipButtonClicked();
+		Assert.True(HospitalGlobalEffects.Instance.StaffEnergyLossBlocked);
+		TestGame.Quit();
+
+		TestGame.StartLocal(folder);
+		Assert.True(Slot(0).IsActive);
+		Assert.Equal(WarehouseItemType.Craft_CaffeineExtract, Slot(0).GetCurrentEquipment());
+		Assert.True(HospitalGlobalEffects.Instance.StaffEnergyLossBlocked);
+		TestGame.Quit();
+	}
+
+	// Job 17: a second booster slot is bought with diamonds; the next one is refused when they run short.
+	[Fact]
+	public void BoosterSlotBoughtWithDiamondsRefusedWhenShort()
+	{
+		TestGame.StartLocal();
+		var player = PlayerProfile.CurrentPlayer;
+		player.Level = 15;
+		SceneBoostersWindow();
+		var slots = HospitalGlobalEffects.Instance.TimedBoosterSlots;
+		int count = slots.BoosterSlots.Count;
+		int price = slots.GetBoosterSlotUnlockPrice();
+		player.PremiumMoney = price;
+		var panel = UIController.Instance.GlobalEffectsController.TimedBoostersPanel;
+		panel.OnUnlockSlotButtonClick();
+		Assert.Equal(count + 1, slots.BoosterSlots.Count);
+		Assert.Equal(0, player.PremiumMoney);
+		panel.OnUnlockSlotButtonClick();
+		Assert.Equal(count + 1, slots.BoosterSlots.Count);
+		TestGame.Quit();
+	}
+}

@@ -1,0 +1,78 @@
+using DoozyUI;
+using Xunit;
+
+public class ProgressionTests
+{
+	// Job 13: experience past the level's need levels the player up and pops up the new level; the
+	// level dialog shows it. Reputation past a reputation level pops that level up and brings a basic
+	// gift box; the reputation dialog shows the new level and the next one.
+	[Fact]
+	public void LevelAndReputationLevelUpsShowTheirDialogsAndRewards()
+	{
+		TestGame.StartLocal();
+		TutorialManager.Instance.SkipAllTutorials();
+		var player = PlayerProfile.CurrentPlayer;
+		var ui = UIController.Instance;
+
+		player.ReceiveExp(HossimSettings.PlayerLevels[0]);
+		Assert.Equal(1, player.Level);
+		Assert.True(ui.LevelUpUIController.GetComponent<UIElement>().isVisible);
+		Assert.Equal("2", ui.LevelUpUIController.LevelText.text);
+		ui.LevelUpUIController.ContinueButtonClicked();
+		ui.MainUIController.PlayerLevelDialogClicked();
+		Assert.Contains(">2<", UISingleton<PlayerLevelDialog>.Instance.CurrentLevelText.text);
+		Assert.Equal("3", UISingleton<PlayerLevelDialog>.Instance.NextLevelText.text);
+
+		int boxes = GiftManager.Instance.GetGiftBoxCount(GiftBoxType.Basic);
+		var second = PlayerReputationManager.GetPlayerNextReputationLevel(0);
+		player.ReceiveReputation(second.RequiredReputation);
+		Assert.Equal(boxes + 1, GiftManager.Instance.GetGiftBoxCount(GiftBoxType.Basic));
+		Assert.True(ui.ReputationLevelUpUIController.GetComponent<UIElement>().isVisible);
+		Assert.Contains(second.Name, ui.ReputationLevelUpUIController.LevelNameText.text);
+		ui.MainUIController.ReputationLevelDialogClicked();
+		var dialog = UISingleton<ReputationLevelDialog>.Instance;
+		Assert.Contains(second.Name, dialog.CurrentLevelName.text);
+		Assert.Contains(PlayerReputationManager.GetPlayerNextReputationLevel(player.Reputation).Name, dialog.NextLevelName.text);
+		TestGame.Quit();
+	}
+
+	// Job 13: reputation lost never takes the hospital below the reputation level it has reached.
+	[Fact]
+	public void ReputationLossStopsAtTheReachedLevel()
+	{
+		TestGame.StartLocal();
+		var player = PlayerProfile.CurrentPlayer;
+		int floor = PlayerReputationManager.GetPlayerNextReputationLevel(0).RequiredReputation;
+		player.ReceiveReputation(floor + 2);
+		player.ReceiveReputation(-3);
+		Assert.Equal(floor + 2, player.Reputation);
+		player.ReceiveReputation(-2);
+		Assert.Equal(floor, player.Reputation);
+		TestGame.Quit();
+	}
+
+	// Job 13: the reputation dialog's happy-patients gift is claimable only once enough patients left
+	// happily cured; claiming gives a basic box and starts the count over.
+	[Fact]
+	public void HappyPatientsGiftNeedsEnoughHappyCures()
+	{
+		TestGame.StartLocal();
+		TutorialManager.Instance.SkipAllTutorials();
+		UIController.Instance.MainUIController.ReputationLevelDialogClicked();
+		var dialog = UISingleton<ReputationLevelDialog>.Instance;
+		var gifts = GiftManager.Instance;
+		int boxes = gifts.GetGiftBoxCount(GiftBoxType.Basic), needed = GiftManager.GetRequiredHappyPatientsForGift(0);
+
+		gifts.HappilyCuredPatients = needed - 1;
+		dialog.ClaimHappyPatientsRewardClick();
+		Assert.Equal(boxes, gifts.GetGiftBoxCount(GiftBoxType.Basic));
+
+		gifts.HappilyCuredPatients = needed;   // the patients' part: one more happily cured
+		dialog.RefreshHappyPatientsText();
+		Assert.Contains(needed + " / " + needed, dialog.HappyPatientsForRewardHeadline.text);
+		dialog.ClaimHappyPatientsRewardClick();
+		Assert.Equal(boxes + 1, gifts.GetGiftBoxCount(GiftBoxType.Basic));
+		Assert.Equal(0, gifts.HappilyCuredPatients);
+		TestGame.Quit();
+	}
+}

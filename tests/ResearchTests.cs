@@ -1,0 +1,136 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ResearchTests
+{
+	static ResearchCraftManager Manager { get { return ResearchCraftManager.Instance; } }
+
+	// Opens the research window (its show callback runs, as the scene wires it) on the node the player tapped.
+	static ResearchItemInfoPanel OpenResearch(ResearchCraftType node)
+	{
+		var research = UIController.Instance.ResearchUIController;
+		research.ResearchWorldButtonClicked();
+		research.OnShow();
+		research.ResearchTreePanel.ResearchTreeItemClicked(node);
+		return (ResearchItemInfoPanel)typeof(ResearchTreePanel).GetField("ResearchInfoPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(research.ResearchTreePanel);
+	}
+
+	static int Stock(WarehouseItemType item)
+	{
+		return Warehouse.PlayerWarehouse.GetItemStocks(item);
+	}
+
+	// Job 11: researching a recipe costs coins, takes its time and gives the first cure; the
+	// discovered recipe is then crafted in the pharma factory from its ingredients.
+	[Fact]
+	public void ResearchedRecipeIsCraftedFromItsIngredients()
+	{
+		TestGame.StartLocal();
+		BoosterTests.SceneBoostersWindow();
+		var player = PlayerProfile.CurrentPlayer;
+		player.Level = 12; // research unlocks at level 12
+		long money = player.Money;
+		OpenResearch(ResearchCraftType.Research_BoosterTea).ResearchButtonClicked();
+		Assert.Equal(money - CraftingDefinition.GetResearchUnlockPrice(ResearchCraftType.Research_BoosterTea, 0), player.Money);
+		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
+
+		WarehouseTests.Pass(CraftingDefinition.GetRecipeUpgradeTime(ResearchCraftType.Research_BoosterTea, 0));
+		Assert.True(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
+		Assert.False(Manager.IsResearchUnderway());
+		Assert.Equal(1, Stock(WarehouseItemType.Craft_BoosterTea));
+
+		var recipe = ResearchCraftManager.GetCraftingRecipe(ResearchCraftType.Research_BoosterTea);
+		Warehouse.PlayerWarehouse.AddItems(recipe.Ingredients.FrequencyDict());
+		UIController.Instance.WarehouseShopController.ShowPharmaFactory();
+		var crafting = UIController.Instance.CraftingUIController;
+		crafting.RecipesListParent.GetComponentsInChildren<CraftingRecipeSmallUIItem>().First().OnClick();
+		crafting.CraftButtonClicked();
+		Assert.All(recipe.Ingredients, i => Assert.Equal(0, Stock(i)));
+		var slot = Manager.InstantProduction.ProductionSlots[0];
+		Assert.Equal(WarehouseItemType.Craft_BoosterTea, slot.ItemType);
+
+		WarehouseTests.Pass(WarehouseItemDefinition.GetItemProductionTime(WarehouseItemType.Craft_BoosterTea));
+		Assert.True(slot.ClaimItem());
+		Assert.Equal(2, Stock(WarehouseItemType.Craft_BoosterTea));
+		TestGame.Quit();
+	}
+
+	// Job 11: a research underway goes on over a restart and finishes after its time.
+	[Fact]
+	public void ResearchUnderwayFinishesAfterRestart()
+	{
+		string folder = TestGame.NewDataFolder();
+		TestGame.StartLocal(folder);
+		PlayerProfile.CurrentPlayer.Level = 12;
+		OpenResearch(ResearchCraftType.Research_BoosterTea).ResearchButtonClicked();
+		TestGame.Quit();
+
+		TestGame.StartLocal(folder);
+		BoosterTests.SceneBoostersWindow();
+		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
+		Assert.False(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
+		WarehouseTests.Pass(CraftingDefinition.GetRecipeUpgradeTime(ResearchCraftType.Research_BoosterTea, 0));
+		Assert.True(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
+		TestGame.Quit();
+	}
+
+	// Job 11: research short of coins waits for the player to pay the shortfall in diamonds and can
+	// be finished at once for diamonds; the lab runs one research at a time.
+	[Fact]
+	public void ShortCoinsPaidWithDiamondsAndOneResearchAtATime()
+	{
+		TestGame.StartLocal();
+		BoosterTests.SceneBoostersWindow();
+		var player = PlayerProfile.CurrentPlayer;
+		player.Level = 12;
+		player.Money = 0;
+		var info = OpenResearch(ResearchCraftType.Research_BoosterTea);
+		info.ResearchButtonClicked();
+		Assert.False(Manager.IsResearchUnderway());
+		long diamonds = player.PremiumMoney;
+		GenericAdvisorDialog.Instance.OnConfirmClick();
+		Assert.True(player.PremiumMoney < diamonds);
+		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
+		diamonds = player.PremiumMoney;
+		info.InstantFinishButtonClicked();
+		Assert.True(player.PremiumMoney < diamonds);
+		Assert.True(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
+
+		player.Money = 10000;
+		Warehouse.PlayerWarehouse.AddItems(CraftingDefinition.GetResearchUnlockIngredients(ResearchCraftType.Research_VitaminComplex, 0));
+		OpenResearch(ResearchCraftType.Research_VitaminComplex).ResearchButtonClicked();
+		Assert.Equal(ResearchCraftType.Research_VitaminComplex, Manager.ItemBeingResearched);
+		long money = player.Money;
+		OpenResearch(ResearchCraftType.Research_BoosterTea).ResearchButtonClicked(); // its next level waits
+		Assert.Equal(money, player.Money);
+		Assert.Equal(ResearchCraftType.Research_VitaminComplex, Manager.ItemBeingResearched);
+		TestGame.Quit();
+	}
+
+	// Job 11: crafting without the ingredients takes nothing until the player pays the missing ones in diamonds.
+	[Fact]
+	public void CraftingWithMissingIngredientsPaidWithDiamonds()
+	{
+		TestGame.StartLocal();
+		var player = PlayerProfile.CurrentPlayer;
+		player.Level = 12;
+		Manager.AddResearchedItem(ResearchCraftType.Research_BoosterTea); // researched earlier
+		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Booster_HerbalTea, 2);
+		UIController.Instance.WarehouseShopController.ShowPharmaFactory();
+		var crafting = UIController.Instance.CraftingUIController;
+		crafting.RecipesListParent.GetComponentsInChildren<CraftingRecipeSmallUIItem>().First().OnClick();
+		crafting.CraftButtonClicked();
+		var slot = Manager.InstantProduction.ProductionSlots[0];
+		Assert.True(slot.IsAvailable);
+		Assert.Equal(2, Stock(WarehouseItemType.Booster_HerbalTea));
+
+		long diamonds = player.PremiumMoney;
+		GenericAdvisorDialog.Instance.OnConfirmClick();
+		Assert.True(player.PremiumMoney < diamonds);
+		Assert.Equal(0, Stock(WarehouseItemType.Booster_HerbalTea));
+		Assert.Equal(WarehouseItemType.Craft_BoosterTea, slot.ItemType);
+		TestGame.Quit();
+	}
+}

@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests
+{
+	// Job 23: in the settings the player turns the sound off; he renames his hospital (the server
+	// checks and keeps the name) and sends feedback (the server records it); the next start brings
+	// the name back from the server.
+	[Fact]
+	public void SoundNameChangeAndFeedback()
+	{
+		string serverFolder = TestGame.NewDataFolder(), device = TestGame.NewDataFolder();
+		OnlineTests.WithServer(server =>
+		{
+			OnlineTests.StartDevice(device, server);
+			var settings = UISingleton<SettingsUIController>.Instance;
+			settings.SettingsButtonClicked();
+			bool muted = AudioManager.SoundFxMuted;
+			settings.ToggleSoundButtonClicked();
+			Assert.Equal(!muted, AudioManager.SoundFxMuted);
+			Assert.Equal("Sound effects: " + (muted ? "On" : "Off"), settings.SoundFxInfoLabel.text);
+
+			var nameDialog = UIController.Instance.PlayerNameDialog;
+			nameDialog.NameInputField.text = "  Doctor Quinn ";
+			nameDialog.OnConfirmButtonClick();
+			Assert.True(EngineHost.RunUntil(() => PlayerProfile.CurrentPlayer.Name == "Doctor Quinn", 5f), "the name was not taken");
+			Assert.Equal("Doctor Quinn", UIController.Instance.MainUIController.HospitalSignNameText.text);
+
+			var feedback = UIController.Instance.FeedbackDialog;
+			OnlineTests.Field<TMP_InputField>(feedback, "FeedbackInputField").text = "More toilets, please.";
+			feedback.OnConfirmButtonClick();
+			Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Thank you for your feedback!", 5f));
+			OnlineTests.Quit();
+
+			OnlineTests.StartDevice(device, server);
+			Assert.Equal("Doctor Quinn", PlayerProfile.CurrentPlayer.Name);
+			OnlineTests.Quit();
+		}, serverFolder);
+		JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(serverFolder, "players", "1.json")));
+		Assert.Equal("More toilets, please.", (string)stored["Feedback"].Single()["text"]);
+	}
+
+	// Job 23: a name the server refuses (too short) is not taken; the dialog says why.
+	[Fact]
+	public void NameRefusedByServerIsNotTaken()
+	{
+		OnlineTests.WithServer(server =>
+		{
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+			string name = PlayerProfile.CurrentPlayer.Name;
+			var dialog = UISingleton<GenericOptionDialog>.Instance;
+			dialog.InfoText.text = "";
+			UIController.Instance.PlayerNameDialog.NameInputField.text = "Doc";
+			UIController.Instance.PlayerNameDialog.OnConfirmButtonClick();
+			Assert.True(EngineHost.RunUntil(() => dialog.InfoText.text != "", 5f), "no answer shown");
+			Assert.Equal("The name must be 6 to 30 characters long.", dialog.InfoText.text);
+			Assert.Equal(name, PlayerProfile.CurrentPlayer.Name);
+			OnlineTests.Quit();
+		});
+	}
+
+	// Job 23 (and 18): the player links his hospital to Facebook in the settings; his friends board
+	// shows him with his score from the server; a new device of his, logged in to Facebook, gets
+	// the linked hospital back.
+	[Fact]
+	public void FacebookLinkFriendsBoardAndNewDevice()
+	{
+		OnlineTests.WithServer(server =>
+		{
+			try
+			{
+				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", "fb-quinn");
+				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				PlayerProfile.CurrentPlayer.ReceiveReputation(25);
+				UISingleton<SettingsUIController>.Instance.LinkFacebookButtonClicked();
+				Assert.True(FacebookManager.IsFacebookLoggedIn());
+				Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Your hospital is now linked to Facebook.", 5f));
+				GameLoopController.Instance.AutoSaveGame();   // the periodic autosave takes the score to the server
+
+				var panel = UIController.Instance.LeaguePanel;
+				var list = OnlineTests.Field<FacebookFriendList>(panel, "FacebookListController");
+				OnlineTests.UseCell<FacebookUserItem>(list);
+				panel.ShowFacebookList();
+				Assert.True(EngineHost.RunUntil(() => FacebookManager.CurrentPlayerFbData != null && FacebookManager.CurrentPlayerFbData.Score == 25, 5f), "no score from the server");
+				var row = OnlineTests.Field<EnhancedUI.EnhancedScroller.EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<FacebookUserItem>().Single();
+				Assert.Equal("25", row.FriendScore.text);
+				OnlineTests.Quit();
+
+				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
+				Assert.Equal(25, PlayerProfile.CurrentPlayer.Reputation);
+				OnlineTests.Quit();
+			}
+			finally
+			{
+				FacebookManager.LogoutFacebook();
+				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", null);
+			}
+		});
+	}
+
+	// Job 23: a Facebook account already linked to another hospital is not linked again: the game
+	// offers that hospital; declining logs out of Facebook and keeps the player's own hospital.
+	[Fact]
+	public void FacebookOfAnotherHospitalIsOfferedAndDeclined()
+	{
+		OnlineTests.WithServer(server =>
+		{
+			try
+			{
+				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", "fb-shared");
+				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				UISingleton<SettingsUIController>.Instance.LinkFacebookButtonClicked();
+				Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Your hospital is now linked to Facebook.", 5f));
+				string otherName = PlayerProfile.CurrentPlayer.Name;
+				OnlineTests.Quit();
+				FacebookManager.LogoutFacebook();
+
+				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				Assert.Equal("2", PlayerProfile.CurrentPlayer.Id);
+				var dialog = UISingleton<GenericOptionDialog>.Instance;
+				UISingleton<SettingsUIController>.Instance.LinkFacebookButtonClicked();
+				Assert.True(EngineHost.RunUntil(() => dialog.TitleText.text == "Hospital found", 5f), "no offer of the linked hospital");
+				Assert.True(dialog.InfoText.text.Contains(otherName), dialog.InfoText.text);
+				Assert.True(GameStateManager.AutosaveManuallyBlocked);
+				dialog.OnCancelClick();
+				Assert.False(FacebookManager.IsFacebookLoggedIn());
+				Assert.False(GameStateManager.AutosaveManuallyBlocked);
+				Assert.Equal("Facebook linking cancelled.", OnlineTests.InfoMessage());
+				Assert.Equal("2", PlayerProfile.CurrentPlayer.Id);
+				OnlineTests.Quit();
+			}
+			finally
+			{
+				FacebookManager.LogoutFacebook();
+				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", null);
+			}
+		});
+	}
+
+	// Job 23: a player not signed in to Google taps the settings' Google button: he signs in and
+	// his hospital is linked to the account; a new device signed in with it gets that hospital.
+	[Fact]
+	public void GoogleLinkAndNewDevice()
+	{
+		OnlineTests.WithServer(server =>
+		{
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server, "g-quinn");
+			PlayGamesManager.SignOut();   // he had signed out of the account
+			PlayerProfile.CurrentPlayer.ReceiveReputation(15);
+			UISingleton<SettingsUIController>.Instance.LinkGooglePlayGames();
+			Assert.True(PlayGamesManager.IsSignedIn());
+			Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Your hospital is now linked to Google Play.", 5f));
+			OnlineTests.Quit();
+
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server, "g-quinn");
+			Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
+			Assert.Equal(15, PlayerProfile.CurrentPlayer.Reputation);
+			OnlineTests.Quit();
+		});
+	}
+
+	// Job 23: the player taps rate us, goes to the store and comes back: two diamonds and thanks,
+	// once.
+	[Fact]
+	public void RatingRewardsOnReturnOnce()
+	{
+		OnlineTests.WithServer(server =>
+		{
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+			long diamonds = PlayerProfile.CurrentPlayer.PremiumMoney;
+			UISingleton<SettingsUIController>.Instance.RateUsButtonClicked();
+			Assert.Contains("play.google.com", Application.OpenedUrls.Last());
+			EngineHost.Focus(false);
+			EngineHost.Step();
+			EngineHost.Focus(true);
+			Assert.True(EngineHost.RunUntil(() => PlayerProfile.CurrentPlayer.PremiumMoney == diamonds + 2, 5f), "no reward");
+
+			UISingleton<SettingsUIController>.Instance.RateUsButtonClicked();
+			EngineHost.Focus(false);
+			EngineHost.Step();
+			EngineHost.Focus(true);
+			EngineHost.RunSeconds(2f);
+			Assert.Equal(diamonds + 2, PlayerProfile.CurrentPlayer.PremiumMoney);
+			OnlineTests.Quit();
+		});
+	}
+}
