@@ -30,6 +30,7 @@ public static class Host
 		EngineHost.SetDataPath(dataFolder);
 		if (Environment.GetEnvironmentVariable("GAME_SERVER") == null) Environment.SetEnvironmentVariable("GAME_SERVER", server);
 		if (Environment.GetEnvironmentVariable("GAME_SURVEY_URL") == null) Environment.SetEnvironmentVariable("GAME_SURVEY_URL", "http://" + server);
+		if (Environment.GetEnvironmentVariable("GAME_IAP_VALIDATOR_URL") == null) Environment.SetEnvironmentVariable("GAME_IAP_VALIDATOR_URL", "http://" + server + "/receiptAndroid");
 		EngineHost.RegisterScene(SceneController.LoginSceneName, LoginScene);
 		EngineHost.RegisterScene(SceneController.HospitalSceneName, new[] { "Pooled objects" }, HospitalScene);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneController.LoginSceneName);

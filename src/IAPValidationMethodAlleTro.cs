@@ -18,7 +18,7 @@ public class IAPValidationMethodAlleTro : IAPValidationMethod
 
     static string GetPurchaseValidationTarget()
     {
-        return AlleTroAndroidIapTarget;
+        return Environment.GetEnvironmentVariable("GAME_IAP_VALIDATOR_URL") ?? AlleTroAndroidIapTarget;
     }
 
     #endregion

@@ -31,6 +31,7 @@ public static class TestGame
 		EngineHost.RealTime = realTime;
 		Environment.SetEnvironmentVariable("GAME_SERVER", server);
 		Environment.SetEnvironmentVariable("GAME_SURVEY_URL", "http://" + server);
+		Environment.SetEnvironmentVariable("GAME_IAP_VALIDATOR_URL", "http://" + server + "/receiptAndroid");
 		Host.Start(dataFolder, server);
 		EngineHost.Step();
 		Assert.True(EngineHost.RunUntil(() => GameStateManager.HospitalLoadedSuccessfully, 120f), "the hospital did not load");

@@ -145,7 +145,6 @@ public class Game
         if (p == null)
         {
             p = store.Create(deviceId, string.IsNullOrEmpty(googleId) ? null : googleId);
-            p.Gifts.Add(Tables.Gift(++p.LastGiftId, 500, 10, 0, 0, new[] { 1 }));   // the welcome gift
             store.Save(p);
         }
         return (true, new JObject { ["player_id"] = p.Id });
