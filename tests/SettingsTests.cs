@@ -190,4 +190,24 @@ public class SettingsTests
 			OnlineTests.Quit();
 		});
 	}
+
+	// Job 23: a language button of the settings saves the player's choice and reloads the game in it.
+	[Fact]
+	public void LanguageChoiceIsSavedAndTheGameReloadsInIt()
+	{
+		TestGame.StartLocal();
+		try
+		{
+			var button = new GameObject("German").AddComponent<LanguageSelectButton>();   // as the settings panel holds it
+			button.gameObject.AddComponent<UnityEngine.UI.Button>();
+			button.ButtonLanguage = LanguageType.German;
+			EngineHost.Step();
+			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Assert.Equal("de", PlayerPrefsManager.GetLanguage());
+			Assert.True(EngineHost.RunUntil(() => !GameStateManager.HospitalLoadedSuccessfully, 5f), "the game did not reload");
+			Assert.True(EngineHost.RunUntil(() => GameStateManager.HospitalLoadedSuccessfully, 120f), "the hospital did not load again");
+			Assert.Equal(LanguageType.German, LocalizationManager.CurrentLanguage);
+		}
+		finally { TestGame.Quit(); }
+	}
 }
