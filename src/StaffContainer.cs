@@ -140,6 +140,11 @@ public abstract class StaffContainer : PersonContainer
 			return;
 		}
 
+		// a loaded id must not be handed out again to a new person
+		if (ItemId >= Person.IdGenerator) {
+			Person.IdGenerator = ItemId + 1;
+		}
+
 		staff.ModelVariation = ModelVariation;
 		staff.Skill = Skill;
 		staff.Charisma = Charisma;

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using HardCodeLab;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PatientTests
@@ -94,5 +96,101 @@ public class PatientTests
 		Assert.True(PlayUntil(() => machine.StoredMoney > 0, 300), "nobody bought a drink");
 		Assert.Contains(PersonManager.PatientsInHospital, p => p.IsNeedSatedSuccessfully(PatientNeedType.Drinks) && p.PatientThoughts.Contains(ThoughtType.Drink));
 		TestGame.Quit();
+	}
+
+	static string Label(Component button)
+	{
+		return button.GetComponentInChildren<TextMeshProUGUI>().text;
+	}
+
+	// Job 7 (manual cure): a special patient waits for the player; the player opens his manual cure,
+	// picks for each symptom the treatment that examines it, the patient is examined in its room and
+	// the symptom shows; with all shown the player diagnoses the illness and the patient, diagnosed
+	// right, asks for his cures instead of waiting.
+	[Fact]
+	public void ManualCureRevealsSymptomsAndRightDiagnosisLetsPatientGoOn()
+	{
+		OnlineTests.StartLocal();
+		SkipTutorials();
+		var container = PatientGenerator.CreatePatientContainer(IllnessType.Special_Flu, PatientClass.Special,
+			PatientGenerator.GetRandomPatientSubclass(PatientClass.Special, PersonGender.Female));
+		Patient patient = PatientGenerator.Instance.AdmitPatientIntoHospital(container);
+		Assert.True(PlayUntil(() => patient.CurrentBlocker is PatientSpecialIllnessBlocker, 300), "the special patient does not wait for his manual cure");
+
+		// the scene's body: a node for each symptom with its three treatment buttons
+		var cure = UIController.Instance.ManualCureUIController;
+		var illness = (SpecialIllness)patient.Illness;
+		Assert.Empty(cure.BodyPanel.BodyNodes);
+		for (int n = 0; n < illness.SpecialSymptoms.Count; n++)
+		{
+			var node = SpecialPatientTests.ScenePart<ManualCureBodyNode>(cure.BodyPanel.BodyNodesParent.transform);
+			for (int i = 0; i < 3; i++) node.TreatmentButtons.Add(SpecialPatientTests.ScenePart<Button>(node.transform));
+			cure.BodyPanel.BodyNodes.Add(node);
+		}
+		Action openManualCure = () =>
+		{
+			GameController.Instance.DetailsTapped(patient);
+			UIController.Instance.UpdateUIState();
+			Assert.True(UIController.Instance.PatientInfoController.ManualCureButton.activeSelf);
+			UIController.Instance.PatientInfoController.ManualCureButtonClicked();
+		};
+
+		foreach (ManualCureBodyNode node in cure.BodyPanel.BodyNodes)
+		{
+			openManualCure();
+			Assert.False(cure.DiagnosisPanel.activeSelf);
+			Assert.Equal("?", node.SymptomText.text);
+			string right = TreatmentManager.GetTreatmentName(TreatmentManager.GetTreatmentForSymptom(node.Symptom));
+			node.OnClick();
+			node.TreatmentButtons.Single(b => Label(b) == right).onClick.Invoke();
+			Assert.True(PlayUntil(() => patient.SpecialSymptoms.Contains(node.Symptom) && patient.CurrentBlocker != null, 300), "the treatment did not reveal " + node.Symptom);
+		}
+
+		openManualCure();
+		Assert.True(cure.DiagnosisPanel.activeSelf);
+		Assert.All(cure.BodyPanel.BodyNodes, n => Assert.NotEqual("?", n.SymptomText.text));
+		var diagnoses = cure.DiagnosisButtonsParent.GetComponentsInChildren<Button>();
+		diagnoses.Single(b => Label(b) == illness.Name).onClick.Invoke();
+		Assert.True(patient.IsCuredSuccessfully);
+		Assert.IsType<PatientItemsDialogBlocker>(patient.CurrentBlocker);
+		Assert.NotEqual(Patient.PatientState.Leaving, patient.CurrentPatientState);
+		OnlineTests.Quit();
+	}
+
+	// Job 7 (patient dialogs): a VIP, diagnosed, stops before his treatment room and asks for cures;
+	// the player taps him, reads the request and gives them: the cures leave the warehouse, the
+	// VIP's rewards are paid, and he goes on to his treatment.
+	[Fact]
+	public void PatientAskingForCuresIsGivenThemAndGoesOn()
+	{
+		OnlineTests.StartLocal();
+		SkipTutorials();
+		StaffTests.HireAndAssign(RoomType.Pharmacy);
+		Patient vip = PatientGenerator.Instance.AdmitPatientIntoHospital(SpecialPatientGenerator.GetGenerator(PatientClass.Vip).CreateNewSpecialPatient());
+		Assert.True(PlayUntil(() => vip.CurrentBlocker is PatientItemsDialogBlocker, 600), "the VIP asked for nothing");
+		Assert.DoesNotContain(vip.Illness.TreatmentRoomType, vip.VisitedRooms);
+		var request = (PatientItemsDialogBlocker)vip.CurrentBlocker;
+		Assert.NotEmpty(request.RequiredItems);
+		var warehouse = Warehouse.PlayerWarehouse;
+		warehouse.AddItems(request.RequiredItems);
+
+		var panel = UIController.Instance.VipPatientDialogPanel;
+		var option = SpecialPatientTests.ScenePart<PatientDialogOptionItem>(panel.transform);
+		panel.optionButtons.Add(option);
+		GameController.Instance.DetailsTapped(vip);
+		UIController.Instance.UpdateUIState();
+		Assert.Equal(request.GetReason(vip), panel.DialogReasonText.text);
+		Assert.True(option.OptionButton.interactable);
+
+		var player = PlayerProfile.CurrentPlayer;
+		long money = player.Money;
+		RewardItem rewards = vip.VipData.GetReceivedRewards();
+		option.OptionButton.onClick.Invoke();
+		Assert.All(request.RequiredItems.Keys, item => Assert.Equal(0, warehouse.GetItemStocks(item)));
+		Assert.Equal(money + rewards.MoneyReward, player.Money);
+		Assert.True(panel.DialogResultPanel.SuccessPanel.activeSelf);
+		Assert.Null(GameController.Instance.CurrentPerson);
+		Assert.True(PlayUntil(() => vip.VisitedRooms.Contains(vip.Illness.TreatmentRoomType), 300), "the VIP was not treated");
+		OnlineTests.Quit();
 	}
 }
