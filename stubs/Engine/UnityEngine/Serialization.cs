@@ -41,6 +41,8 @@ namespace UnityEngine
 		static bool IsGameType(Type t) { return t.Assembly != engine; }
 
 		static readonly List<Component> filling = new List<Component>();
+		// A scene's prefab references are the project's assets: a scene loaded again points at the same ones.
+		static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 
 		static bool IsSingleton(Type type)
 		{
@@ -67,7 +69,7 @@ namespace UnityEngine
 				if (ft == typeof(string)) f.SetValue(c, "");
 				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (typeof(Object).IsAssignableFrom(ft)) { var o = Blank(ft, f.Name, c, taken); taken.Add(o); f.SetValue(c, o); }
+				else if (typeof(Object).IsAssignableFrom(ft)) { var o = Prefab(ft, f.Name, c, taken); taken.Add(o); f.SetValue(c, o); }
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null
 					&& !typeof(IEnumerable).IsAssignableFrom(ft))
 					f.SetValue(c, Activator.CreateInstance(ft));
@@ -76,6 +78,15 @@ namespace UnityEngine
 
 		// A field named as a prefab gets a blank prefab asset (not in the scene, copied by Instantiate);
 		// any other reference gets a blank object under its owner (in the scene, or part of the owner's prefab).
+		static Object Prefab(Type type, string name, Component owner, HashSet<Object> taken)
+		{
+			if (owner.gameObject.isAsset || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0) return Blank(type, name, owner, taken);
+			string key = owner.GetType().FullName + "." + name + ":" + type.FullName;
+			Object o;
+			if (!prefabs.TryGetValue(key, out o) || o == null) prefabs[key] = o = Blank(type, name, owner, taken);
+			return o;
+		}
+
 		static Object Blank(Type type, string name, Component owner, HashSet<Object> taken)
 		{
 			bool part = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0;
