@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using Xunit;
 
@@ -81,6 +83,46 @@ public class StaffTests
 		panel.RestButtonClicked();
 		Assert.False(doctor.IsResting);
 		Assert.Equal(happiness - HossimSettings.ForceWorkHappinessLossPerEnergy * missing, doctor.Happiness);
+		TestGame.Quit();
+	}
+
+	// The scene's part for the staff panel's booster list: its own list panel (the placeholder scene
+	// shares one among every window that has one) with cells of the concrete type.
+	static EquippableItemsListPanel SceneBoosterList(StaffPanelController panel)
+	{
+		var list = panel.transform.Find("EquippableItemsPanel").GetComponent<EquippableItemsListPanel>();
+		list.EquipmentList = list.transform.Find("EquipmentList").GetComponent<EquipmentListController>();
+		FieldInfo prefab = typeof(EnhancedListController).GetField("CellPrefab", BindingFlags.NonPublic | BindingFlags.Instance);
+		prefab.SetValue(list.EquipmentList, ((Component)prefab.GetValue(list.EquipmentList)).gameObject.GetComponent<EquipmentUIItem>());
+		panel.EquippableItemsPanel = list;
+		EngineHost.Step();
+		return list;
+	}
+
+	// Job 6: a doctor tired and unhappy from his treatments is picked in the staff panel; the player
+	// opens the booster slot, picks the herbal tea he holds and gives it: the tea leaves the
+	// warehouse and the doctor's energy and happiness rise by its bonus.
+	[Fact]
+	public void StaffBoosterFromThePanelRestoresEnergyAndHappiness()
+	{
+		TestGame.StartLocal();
+		PatientTests.SkipTutorials();
+		var doctor = (Doctor)StaffManager.Instance.GetStaffMembersOfType(PersonType.Doctor)[0];
+		int stamina = doctor.GetTotalStamina();
+		Assert.True(PatientTests.PlayUntil(() => doctor.Happiness <= doctor.MaxHappiness - 5 && !doctor.IsResting, 600), "the doctor did not work");
+		var panel = StaffPanelController.Instance;
+		var list = SceneBoosterList(panel);
+		var warehouse = Warehouse.PlayerWarehouse;
+		warehouse.AddItem(WarehouseItemType.Booster_HerbalTea, 2);
+		panel.ToggleVisibility(true);
+		float energy = doctor.CurrentEnergy, happiness = doctor.Happiness;
+
+		panel.BoosterSlotClicked();
+		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().First(c => c.ItemType == WarehouseItemType.Booster_HerbalTea).OnClick();
+		list.EquipButtonClicked();
+		Assert.Equal(1, warehouse.GetItemStocks(WarehouseItemType.Booster_HerbalTea));
+		Assert.Equal(Mathf.Min(stamina, energy + 10), doctor.CurrentEnergy, 3);
+		Assert.Equal(happiness + 5, doctor.Happiness, 3);
 		TestGame.Quit();
 	}
 }
