@@ -229,8 +229,8 @@ public class OnlineTests
 		WithServer(server =>
 		{
 			StartDevice(TestGame.NewDataFolder(), server);
-			Assert.True(EngineHost.RunUntil(() => PremiumSaleManager.Instance.CurrentSale != null && AbGroupTestingManager.PlayerGroup != ""
-				&& TimedContentManager.Instance.TimedContent.Count > 0, 10f), "sale, content or group missing");
+			Assert.True(EngineHost.RunUntil(() => PremiumSaleManager.Instance.CurrentSale != null
+				&& TimedContentManager.Instance.TimedContent.Count > 0, 10f), "sale or content missing");
 
 			var sale = Newtonsoft.Json.JsonConvert.DeserializeObject<PremiumSaleContainer>(Tables.SaleAt(TimeManager.DateTimeToUnixTimeStamp(TimeManager.Now)).ToString());
 			Assert.Equal(sale.SaleTitle, PremiumSaleManager.Instance.CurrentSale.SaleTitle);
@@ -247,7 +247,8 @@ public class OnlineTests
 			TimedContentContainer content = TimedContentManager.Instance.TimedContent[0];
 			Assert.True(TimedContentManager.Instance.IsPropAvailable(content.ContentData.Props[0], content.ContentData.PropVariations[0]));
 
-			Assert.Equal("B", AbGroupTestingManager.PlayerGroup);   // the stand-in's group of player 1
+			// the stand-in's group of player 1 (an earlier login in this process may have left another)
+			Assert.True(EngineHost.RunUntil(() => AbGroupTestingManager.PlayerGroup == "B", 10f), "the group was not applied");
 			Assert.False(HossimSettings.BlueprintRVEnabled);
 			Assert.Equal(5, RewardVideoDefinition.GetMaxRVsOfType(RewardVideoType.DiamondReward));
 			Quit();
