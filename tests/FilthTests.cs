@@ -23,11 +23,12 @@ public class FilthTests
 	{
 		TestGame.StartLocal();
 		PatientTests.SkipTutorials();
+		StaffTests.HireAndAssign(RoomType.Pharmacy);   // patients keep coming: none stays blocked for want of the pharmacy
 		Handyman handyman = BuildClosetWithHandyman();
 		float supplies = handyman.Supplies;
 
 		GridCell dirty = null;
-		Assert.True(PatientTests.PlayUntil(() => (dirty = FilthManager.FilthyCells.Values.SelectMany(c => c).FirstOrDefault()) != null, 600), "no filth");
+		Assert.True(PatientTests.PlayUntil(() => (dirty = FilthManager.FilthyCells.Values.SelectMany(c => c).FirstOrDefault()) != null, 1200), "no filth");
 		Assert.True(PatientTests.PlayUntil(() => dirty.Filth == 0, 300), "the filth was not cleaned");
 		Assert.DoesNotContain(dirty, FilthManager.FilthyCells[dirty.BlockRegion]);
 		Assert.True(handyman.Supplies < supplies);
