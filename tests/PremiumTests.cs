@@ -142,12 +142,10 @@ public class PremiumTests
 	[Fact]
 	public void PaidPackageOnSaleGivesSaleBonuses()
 	{
-		int port = TestGame.FreePort();
 		string serverFolder = TestGame.NewDataFolder();
-		var server = Program.Start(port, serverFolder);
-		try
+		OnlineTests.WithServer(server =>
 		{
-			TestGame.Start(TestGame.NewDataFolder(), "127.0.0.1:" + port, true);
+			TestGame.Start(TestGame.NewDataFolder(), server, true);
 			var sales = PremiumSaleManager.Instance;
 			Assert.True(EngineHost.RunUntil(() => sales.IsCurrentSaleActive(), 10f), "no sale from the server");
 			var sale = sales.CurrentSale;
@@ -179,8 +177,7 @@ public class PremiumTests
 			string record = System.IO.Path.Combine(serverFolder, "players", "1.json");
 			Assert.True(EngineHost.RunUntil(() => System.IO.File.ReadAllText(record).Contains(PremiumPackageDefinitions.GetDiamondPackage(type).IapID), 10f), "the server has no record of the purchase");
 			TestGame.Quit();
-		}
-		finally { server.Stop(); }
+		}, serverFolder);
 	}
 
 	// Job 15: a paid subscription pays its daily diamonds at once and again on a later day's start, and

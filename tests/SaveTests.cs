@@ -48,12 +48,10 @@ public class SaveTests
 	[Fact]
 	public void ServerGivesSavedHospitalBackOnNextStart()
 	{
-		int port = TestGame.FreePort();
-		var server = Program.Start(port, TestGame.NewDataFolder());
-		try
+		OnlineTests.WithServer(server =>
 		{
 			string folder = TestGame.NewDataFolder();
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			string id = Player.Id;
 			GridCell bench = PlaceBench();
 			Player.ReceiveMoney(1234);
@@ -65,14 +63,13 @@ public class SaveTests
 			PlayerPrefsManager.SetSavedPlayer(null);
 			PlayerPrefsManager.Commit();
 
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			Assert.False(GameStateManager.LocalPlay);
 			Assert.Equal(id, Player.Id);
 			Assert.Equal(money, Player.Money);
 			AssertBenchAt(bench);
 			TestGame.Quit();
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	// Job 2: the local autosave runs while playing, so progress survives the app being killed.
@@ -95,12 +92,10 @@ public class SaveTests
 	[Fact]
 	public void TamperedLocalSaveIsIgnoredForTheServerSave()
 	{
-		int port = TestGame.FreePort();
-		var server = Program.Start(port, TestGame.NewDataFolder());
-		try
+		OnlineTests.WithServer(server =>
 		{
 			string folder = TestGame.NewDataFolder();
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			long money = Player.Money;
 			TestGame.Quit();
 
@@ -109,23 +104,20 @@ public class SaveTests
 			PlayerPrefsManager.Commit();
 			Assert.False(LoginController.VerifyLocalSave());
 
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			Assert.Equal(money, Player.Money);
 			TestGame.Quit();
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	// Job 2: progress made in local play while the server was out of reach is kept when the server is back.
 	[Fact]
 	public void ProgressMadeOfflineIsKeptWhenTheServerIsBack()
 	{
-		int port = TestGame.FreePort();
-		var server = Program.Start(port, TestGame.NewDataFolder());
-		try
+		OnlineTests.WithServer(server =>
 		{
 			string folder = TestGame.NewDataFolder();
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			string id = Player.Id;
 			TestGame.Quit();
 
@@ -135,13 +127,12 @@ public class SaveTests
 			long money = Player.Money;
 			TestGame.Quit();
 
-			TestGame.Start(folder, "127.0.0.1:" + port, true);
+			TestGame.Start(folder, server, true);
 			Assert.False(GameStateManager.LocalPlay);
 			Assert.Equal(id, Player.Id);
 			Assert.Equal(money, Player.Money);
 			TestGame.Quit();
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	// Job 2: a room left building is restored with its timer, and finishes building after the restart.

@@ -20,16 +20,13 @@ public class StartTests
 	[Fact]
 	public void AgainstServerRegistersLogsInAndLoads()
 	{
-		int port = TestGame.FreePort();
-		var server = Program.Start(port, TestGame.NewDataFolder());
-		try
+		OnlineTests.WithServer(server =>
 		{
-			TestGame.Start(TestGame.NewDataFolder(), "127.0.0.1:" + port, true);
+			TestGame.Start(TestGame.NewDataFolder(), server, true);
 			Assert.False(GameStateManager.LocalPlay);
 			Assert.True(GameStateManager.Instance.IsLoggedIn);
 			Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
 			TestGame.Quit();
-		}
-		finally { server.Stop(); }
+		});
 	}
 }

@@ -23,10 +23,10 @@ public static class Tables
     // ranking rewards, keyed by the first rank (0-based) each one is for
     public static readonly JObject EventRewards = new JObject
     {
-        ["0"] = Gift(0, 0, 100, 50, 1500, new[] { 3 }),
-        ["3"] = Gift(0, 1000, 30, 20, 500, new[] { 2 }),
-        ["10"] = Gift(0, 500, 0, 10, 200, new[] { 1 }),
-        ["25"] = Gift(0, 150, 0, 5, 0, new int[0]),
+        ["0"] = Gift(0, 100, 50, 1500, new[] { 3 }),
+        ["3"] = Gift(1000, 30, 20, 500, new[] { 2 }),
+        ["10"] = Gift(500, 0, 10, 200, new[] { 1 }),
+        ["25"] = Gift(150, 0, 5, 0, new int[0]),
     };
 
     // the ranking reward for a rank (0-based) of the event, as the player's gift
@@ -79,10 +79,10 @@ public static class Tables
     public static int WeekOf(long now) => (int)((now - FirstMonday) / Week);
     public static long WeekStart(int week) => FirstMonday + week * Week;
 
-    public static JObject Gift(int id, int money, int premium, int reputation, int exp, int[] boxes, int eventId = -1) => new JObject
+    static JObject Gift(int money, int premium, int reputation, int exp, int[] boxes) => new JObject
     {
-        ["id"] = id, ["money"] = money, ["premium_money"] = premium, ["reputation"] = reputation, ["exp"] = exp,
-        ["gift_boxes"] = new JArray(boxes), ["warehouse_items"] = new JObject(), ["event_id"] = eventId,
+        ["money"] = money, ["premium_money"] = premium, ["reputation"] = reputation, ["exp"] = exp,
+        ["gift_boxes"] = new JArray(boxes), ["warehouse_items"] = new JObject(),
     };
 
     // the event of a week: it runs Monday 00:00 to the next Monday 00:00 UTC and has the week's number as id
