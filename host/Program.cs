@@ -31,6 +31,7 @@ public static class Host
 		if (Environment.GetEnvironmentVariable("GAME_SERVER") == null) Environment.SetEnvironmentVariable("GAME_SERVER", server);
 		if (Environment.GetEnvironmentVariable("GAME_SURVEY_URL") == null) Environment.SetEnvironmentVariable("GAME_SURVEY_URL", "http://" + server);
 		if (Environment.GetEnvironmentVariable("GAME_IAP_VALIDATOR_URL") == null) Environment.SetEnvironmentVariable("GAME_IAP_VALIDATOR_URL", "http://" + server + "/receiptAndroid");
+		SceneParts.Register();
 		EngineHost.RegisterScene(SceneController.LoginSceneName, LoginScene);
 		EngineHost.RegisterScene(SceneController.HospitalSceneName, new[] { "Pooled objects" }, HospitalScene);
 		UnityEngine.SceneManagement.SceneManager.LoadScene(SceneController.LoginSceneName);

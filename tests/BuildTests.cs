@@ -39,7 +39,6 @@ public class BuildTests
 	static ShopUIController OpenShop()
 	{
 		ShopUIController shop = UIController.Instance.ShopUIController;
-		SetCellPrefab(ShopList("roomListController"), "CellPrefab", typeof(ShopCardRoom));
 		SetCellPrefab(ShopList("propListController"), "CellPrefab", typeof(ShopCardProp));
 		Component premium = ShopList("premiumListController");
 		SetCellPrefab(premium, "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));

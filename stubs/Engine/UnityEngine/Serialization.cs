@@ -62,17 +62,76 @@ namespace UnityEngine
 		static void Fill(Component c)
 		{
 			var taken = new HashSet<Object>();
-			foreach (var f in Fields(c.GetType()))
+			var fields = Fields(c.GetType());
+			foreach (var f in fields)
 			{
 				var ft = f.FieldType;
 				if (f.GetValue(c) != null) continue;
+				var part = SceneData.Find(c.GetType(), f.Name);
 				if (ft == typeof(string)) f.SetValue(c, "");
-				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				else if (typeof(Object).IsAssignableFrom(ft)) { var o = Prefab(ft, f.Name, c, taken); taken.Add(o); f.SetValue(c, o); }
+				else if (ft.IsArray)
+				{
+					var items = Items(ft.GetElementType(), f.Name, c, taken, part);
+					var array = Array.CreateInstance(ft.GetElementType(), items.Count);
+					for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+					f.SetValue(c, array);
+				}
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					var list = (IList)Activator.CreateInstance(ft);
+					foreach (var item in Items(ft.GetGenericArguments()[0], f.Name, c, taken, part)) list.Add(item);
+					f.SetValue(c, list);
+				}
+				else if (typeof(Object).IsAssignableFrom(ft)) { var o = Make(ft, f.Name, c, taken, part); taken.Add(o); f.SetValue(c, o); }
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null
 					&& !typeof(IEnumerable).IsAssignableFrom(ft))
 					f.SetValue(c, Activator.CreateInstance(ft));
+			}
+			// A named child that no field points at (found by the code with Find).
+			foreach (var part in SceneData.For(c.GetType()))
+				if (fields.All(f => f.Name != part.name) && c.transform.children.All(t => t.name != part.name))
+					Group(Blank(typeof(Transform), part.name, c, taken), c, part);
+			if (!c.gameObject.isAsset) SceneData.Wire(c);
+		}
+
+		// A list's or array's items: none, or as many as the scene data holds.
+		static List<object> Items(Type element, string name, Component owner, HashSet<Object> taken, SceneData.Part part)
+		{
+			var items = new List<object>();
+			if (part == null || !typeof(Object).IsAssignableFrom(element)) return items;
+			for (int i = 0; i < part.count; i++)
+			{
+				var o = Make(element, name + " " + i, owner, taken, part);
+				taken.Add(o);
+				items.Add(o);
+			}
+			return items;
+		}
+
+		// A reference's object: of the field's type, or of the component the scene data puts there; a
+		// GameObject or Transform the scene data names holds its items as children.
+		static Object Make(Type type, string name, Component owner, HashSet<Object> taken, SceneData.Part part)
+		{
+			if (part != null && part.component != null && type.IsAssignableFrom(part.component)) type = part.component;
+			var o = Prefab(type, name, owner, taken);
+			if (part != null && (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))) Group(o, owner, part);
+			return o;
+		}
+
+		static void Group(Object o, Component owner, SceneData.Part part)
+		{
+			var group = o as Transform ?? (o as GameObject)?.transform;
+			if (group == null) return;
+			for (int i = 0; i < part.count; i++)
+			{
+				var item = GameObject.CreatePlaceholder(part.name + " " + i, group.gameObject.isAsset);
+				item.transform.SetParentRaw(group);
+				if (part.component != null && !typeof(Transform).IsAssignableFrom(part.component))
+				{
+					var comp = item.AttachComponent(part.component);
+					if (!item.isAsset) FillReferences(comp);
+				}
+				if (group.gameObject.live && !item.isAsset) item.Activate();
 			}
 		}
 
