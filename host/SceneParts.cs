@@ -2,6 +2,7 @@
 // them (each list's cell type, the child groups that code counts or walks, named windows, world
 // buttons, show events and button wiring). Unity keeps these in the scene and prefab files; here
 // the host registers them with the engine, which applies them as it makes each object.
+using DoozyUI;
 using UnityEngine;
 
 public static partial class SceneParts
@@ -14,7 +15,14 @@ public static partial class SceneParts
 		if (registered) return;
 		registered = true;
 		WorldParts();
+		InputParts();
 		ShopParts();
+		ManagementParts();
+		PatientParts();
+		StaffParts();
+		OnlineParts();
+		SettingsParts();
+		TutorialParts();
 	}
 
 	static void WorldParts()
@@ -23,8 +31,11 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(GridItemController), "MovementArrows", null, 4);
 	}
 
-	static void ShopParts()
+	/// <summary>The scene's DoozyUI element on that object, under the name the code shows and hides it by.</summary>
+	static UIElement Element(GameObject on, string elementName)
 	{
-		SceneData.Holds(typeof(RoomListController), "CellPrefab", typeof(ShopCardRoom));
+		UIElement element = on.GetComponent<UIElement>() ?? on.AddComponent<UIElement>();
+		element.elementName = elementName;
+		return element;
 	}
 }

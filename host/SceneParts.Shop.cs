@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static partial class SceneParts
+{
+	static void ShopParts()
+	{
+		SceneData.Holds(typeof(RoomListController), "CellPrefab", typeof(ShopCardRoom));
+	}
+}
