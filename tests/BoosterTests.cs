@@ -1,43 +1,10 @@
 using System;
 using System.Linq;
-using HardCodeLab;
-using System.Reflection;
-using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using Xunit;
 
 public class BoosterTests
 {
-	// The scene's part for the global boosters window: its own booster lists (the placeholder scene
-	// shares one list panel among every window that has one) with cells of the concrete type, and
-	// the three timed booster slot items under its slot list; they start with the loaded scene.
-	internal static void SceneBoostersWindow()
-	{
-		var window = UIController.Instance.GlobalEffectsController;
-		var timed = window.TimedBoostersPanel;
-		var parts = new GameObject[] { window.gameObject, timed.gameObject };
-		var shown = parts.Select(g => g.activeSelf).ToArray();
-		window.gameObject.SetActive(false);
-		timed.boosterSelectionList = OwnList(timed, "BoosterSelectionList");
-		window.InstantBoostersList = OwnList(window, "InstantBoostersList");
-		var slotList = (GameObject)typeof(GlobalTimedBoostUIPanel).GetField("boosterSlotList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(timed);
-		for (int i = 0; i < GlobalBoosterSlotComponent.MaxBoosterSlots; i++)
-			slotList.transform.Find("slot " + i).GetComponent<GlobalTimedBoosterSlotUIItem>();
-		foreach (var g in parts) g.SetActive(true);
-		typeof(GlobalTimedBoostUIPanel).GetMethod("CreateBoosterSlotUiItems", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timed, null);
-		EngineHost.Step();
-		for (int i = parts.Length - 1; i >= 0; i--) parts[i].SetActive(shown[i]);
-	}
-
-	static EquippableItemsListPanel OwnList(Component owner, string name)
-	{
-		var panel = owner.transform.Find(name).GetComponent<EquippableItemsListPanel>();
-		panel.EquipmentList = panel.transform.Find("EquipmentList").GetComponent<EquipmentListController>();
-		FieldInfo prefab = typeof(EnhancedListController).GetField("CellPrefab", BindingFlags.NonPublic | BindingFlags.Instance);
-		prefab.SetValue(panel.EquipmentList, ((Component)prefab.GetValue(panel.EquipmentList)).gameObject.GetComponent<EquipmentUIItem>());
-		return panel;
-	}
-
 	static GlobalTimedBoosterSlot Slot(int i)
 	{
 		return HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots[i];
@@ -50,7 +17,6 @@ public class BoosterTests
 	{
 		TestGame.StartLocal();
 		PlayerProfile.CurrentPlayer.Level = 15; // timed boosters unlock at level 15
-		SceneBoostersWindow();
 		var warehouse = Warehouse.PlayerWarehouse;
 		warehouse.AddItem(WarehouseItemType.Craft_Immunobooster, 1);
 		var window = UIController.Instance.GlobalEffectsController;
@@ -73,11 +39,8 @@ public class BoosterTests
 	public void InstantBoosterHealsPatientsWithItsIllnesses()
 	{
 		TestGame.StartLocal();
-		var tutorials = TutorialMaster.tutorial.tmObject.myTutorials; // the scene's tutorial list
-		while (tutorials.Count < 9) tutorials.Add(new TutorialMasterScript.tutorialClass());
-		TutorialManager.Instance.SkipAllTutorials();
+		PatientTests.SkipTutorials();
 		PlayerProfile.CurrentPlayer.Level = 12; // instant boosters unlock at level 12
-		SceneBoostersWindow();
 		var illnesses = GlobalBoosterDefinition.GetInstantBoosterIllnesses(WarehouseItemType.Craft_BoosterTea);
 		Func<Patient[]> targets = () => PersonManager.PatientsInHospital.Where(p => illnesses.Contains(p.Illness.IllnessType)).ToArray();
 		Assert.True(EngineHost.RunUntil(() => { WarehouseTests.Pass(EngineHost.FrameDelta); return targets().Length > 0; }, 300f));
@@ -100,7 +63,6 @@ public class BoosterTests
 	{
 		TestGame.StartLocal();
 		PlayerProfile.CurrentPlayer.Level = 15;
-		SceneBoostersWindow();
 		var window = UIController.Instance.GlobalEffectsController;
 		window.ToggleVisibility(true);
 		window.TimedBoostersPanel.boosterSelectionList.EquipButtonClicked();
@@ -116,7 +78,6 @@ public class BoosterTests
 		string folder = TestGame.NewDataFolder();
 		TestGame.StartLocal(folder);
 		PlayerProfile.CurrentPlayer.Level = 15;
-		SceneBoostersWindow();
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Craft_CaffeineExtract, 1);
 		var window = UIController.Instance.GlobalEffectsController;
 		window.ToggleVisibility(true);
@@ -140,7 +101,6 @@ public class BoosterTests
 		TestGame.StartLocal();
 		var player = PlayerProfile.CurrentPlayer;
 		player.Level = 15;
-		SceneBoostersWindow();
 		var slots = HospitalGlobalEffects.Instance.TimedBoosterSlots;
 		int count = slots.BoosterSlots.Count;
 		int price = slots.GetBoosterSlotUnlockPrice();

@@ -28,7 +28,6 @@ public class ResearchTests
 	public void ResearchedRecipeIsCraftedFromItsIngredients()
 	{
 		TestGame.StartLocal();
-		BoosterTests.SceneBoostersWindow();
 		var player = PlayerProfile.CurrentPlayer;
 		player.Level = 12; // research unlocks at level 12
 		long money = player.Money;
@@ -68,7 +67,6 @@ public class ResearchTests
 		TestGame.Quit();
 
 		TestGame.StartLocal(folder);
-		BoosterTests.SceneBoostersWindow();
 		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
 		Assert.False(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
 		WarehouseTests.Pass(CraftingDefinition.GetRecipeUpgradeTime(ResearchCraftType.Research_BoosterTea, 0));
@@ -82,7 +80,6 @@ public class ResearchTests
 	public void ShortCoinsPaidWithDiamondsAndOneResearchAtATime()
 	{
 		TestGame.StartLocal();
-		BoosterTests.SceneBoostersWindow();
 		var player = PlayerProfile.CurrentPlayer;
 		player.Level = 12;
 		player.Money = 0;
