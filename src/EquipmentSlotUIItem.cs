@@ -176,6 +176,7 @@ public class EquipmentSlotUIItem : MonoBehaviour
 			}
 			return;
 		}
+		QuestManager.ItemEquipped(Slot.GetSlotType());
 		
 		if(onEquipItemAction != null)
 		{

@@ -1,8 +1,8 @@
 /*
  * The list of items that fit an equipment slot (staff gear, boosters, global boosters), opened for
  * the slot the player clicked. Picking an item in the list shows it on the card; the equip button
- * puts it in the slot, or hands it to the action set with SetEquipAction (e.g. starting a global
- * booster). An item the player does not own cannot be used.
+ * puts it in the slot (gear leaves the warehouse), or hands it to the action set with SetEquipAction
+ * (e.g. starting a global booster). An item the player does not own cannot be used.
  */
 using System;
 using DoozyUI;
@@ -68,6 +68,11 @@ public class EquippableItemsListPanel : MonoBehaviour
 		else
 		{
 			slotItem.EquipItem(selectedItem);
+			// gear put in its slot leaves the warehouse (a booster's slot uses the booster up itself)
+			if (slotItem.Slot is EquipmentSlot && slotItem.GetCurrentEquipment() == selectedItem)
+			{
+				Warehouse.PlayerWarehouse.RemoveItem(selectedItem, 1);
+			}
 		}
 		EquipmentList.RefreshData();
 		if (SelectedItemCard != null)

@@ -134,6 +134,16 @@ public class WarehouseItemDefinition
 		// rewards only
 		{ WarehouseItemType.Misc_Blueprint, new WarehouseItemDefinition("WH_ITEM_BLUEPRINT_NAME", "blueprint", 250, 0, 0, 100) },
 		{ WarehouseItemType.Room_AntibacterialSoap, new WarehouseItemDefinition("WH_ITEM_ANTIBACTERIAL_SOAP_NAME", "antibacterial_soap", 500, 0, 0, 5, isRoomEquipment: true, quality: GearQuality.Common, roomHealthBonus: 5) },
+		// staff gear, one of each GearQuality for each staff slot type: doctors gain skill, nurses charisma, handymen stamina
+		{ WarehouseItemType.Doctor_Stethoscope, new WarehouseItemDefinition("WH_ITEM_STETHOSCOPE_NAME", "stethoscope", 500, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Common, skillBonus: 2) },
+		{ WarehouseItemType.Doctor_Otoscope, new WarehouseItemDefinition("WH_ITEM_OTOSCOPE_NAME", "otoscope", 1000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Uncommon, skillBonus: 4) },
+		{ WarehouseItemType.Doctor_GoldenScalpel, new WarehouseItemDefinition("WH_ITEM_GOLDEN_SCALPEL_NAME", "golden_scalpel", 2000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Rare, skillBonus: 6) },
+		{ WarehouseItemType.Nurse_Cap, new WarehouseItemDefinition("WH_ITEM_NURSE_CAP_NAME", "nurse_cap", 500, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Common, charismaBonus: 2) },
+		{ WarehouseItemType.Nurse_FobWatch, new WarehouseItemDefinition("WH_ITEM_FOB_WATCH_NAME", "fob_watch", 1000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Uncommon, charismaBonus: 4) },
+		{ WarehouseItemType.Nurse_SilverBadge, new WarehouseItemDefinition("WH_ITEM_SILVER_BADGE_NAME", "silver_badge", 2000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Rare, charismaBonus: 6) },
+		{ WarehouseItemType.Handyman_WorkGloves, new WarehouseItemDefinition("WH_ITEM_WORK_GLOVES_NAME", "work_gloves", 500, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Common, staminaBonus: 2) },
+		{ WarehouseItemType.Handyman_ToolBelt, new WarehouseItemDefinition("WH_ITEM_TOOL_BELT_NAME", "tool_belt", 1000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Uncommon, staminaBonus: 4) },
+		{ WarehouseItemType.Handyman_PowerDrill, new WarehouseItemDefinition("WH_ITEM_POWER_DRILL_NAME", "power_drill", 2000, 0, 0, 5, isStaffEquipment: true, quality: GearQuality.Rare, staminaBonus: 6) },
 	};
 
 	// items the warehouse produces (and the store offers), in table order

@@ -1,4 +1,4 @@
-// Items the warehouse holds: boosters, crafted cures, blueprints, room equipment. NONE = empty (None: same value, other spelling).
+// Items the warehouse holds: boosters, crafted cures, blueprints, room equipment, staff gear. NONE = empty (None: same value, other spelling).
 public enum WarehouseItemType
 {
 	NONE,
@@ -29,5 +29,14 @@ public enum WarehouseItemType
 	Craft_CalciumBlockers,
 	Misc_Blueprint,
 	Room_AntibacterialSoap,
+	Doctor_Stethoscope,
+	Doctor_Otoscope,
+	Doctor_GoldenScalpel,
+	Nurse_Cap,
+	Nurse_FobWatch,
+	Nurse_SilverBadge,
+	Handyman_WorkGloves,
+	Handyman_ToolBelt,
+	Handyman_PowerDrill,
 	None = NONE
 }

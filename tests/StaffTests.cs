@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Reflection;
-using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using Xunit;
 
@@ -73,7 +71,7 @@ public class StaffTests
 		var doctor = (Doctor)StaffManager.Instance.GetStaffMembersOfType(PersonType.Doctor)[0];
 		Assert.True(PatientTests.PlayUntil(() => doctor.CurrentEnergy < doctor.GetTotalStamina() && !doctor.IsResting, 300), "the doctor did not work");
 		var panel = StaffPanelController.Instance;
-		panel.ToggleVisibility(true);
+		UIController.Instance.MainUIController.StaffPanelButtonClicked();
 
 		panel.RestButtonClicked();
 		Assert.True(doctor.IsResting);
@@ -84,19 +82,6 @@ public class StaffTests
 		Assert.False(doctor.IsResting);
 		Assert.Equal(happiness - HossimSettings.ForceWorkHappinessLossPerEnergy * missing, doctor.Happiness);
 		TestGame.Quit();
-	}
-
-	// The scene's part for the staff panel's booster list: its own list panel (the placeholder scene
-	// shares one among every window that has one) with cells of the concrete type.
-	static EquippableItemsListPanel SceneBoosterList(StaffPanelController panel)
-	{
-		var list = panel.transform.Find("EquippableItemsPanel").GetComponent<EquippableItemsListPanel>();
-		list.EquipmentList = list.transform.Find("EquipmentList").GetComponent<EquipmentListController>();
-		FieldInfo prefab = typeof(EnhancedListController).GetField("CellPrefab", BindingFlags.NonPublic | BindingFlags.Instance);
-		prefab.SetValue(list.EquipmentList, ((Component)prefab.GetValue(list.EquipmentList)).gameObject.GetComponent<EquipmentUIItem>());
-		panel.EquippableItemsPanel = list;
-		EngineHost.Step();
-		return list;
 	}
 
 	// Job 6: a doctor tired and unhappy from his treatments is picked in the staff panel; the player
@@ -111,10 +96,10 @@ public class StaffTests
 		int stamina = doctor.GetTotalStamina();
 		Assert.True(PatientTests.PlayUntil(() => doctor.Happiness <= doctor.MaxHappiness - 5 && !doctor.IsResting, 600), "the doctor did not work");
 		var panel = StaffPanelController.Instance;
-		var list = SceneBoosterList(panel);
+		var list = panel.EquippableItemsPanel;
 		var warehouse = Warehouse.PlayerWarehouse;
 		warehouse.AddItem(WarehouseItemType.Booster_HerbalTea, 2);
-		panel.ToggleVisibility(true);
+		UIController.Instance.MainUIController.StaffPanelButtonClicked();
 		float energy = doctor.CurrentEnergy, happiness = doctor.Happiness;
 
 		panel.BoosterSlotClicked();
@@ -123,6 +108,52 @@ public class StaffTests
 		Assert.Equal(1, warehouse.GetItemStocks(WarehouseItemType.Booster_HerbalTea));
 		Assert.Equal(Mathf.Min(stamina, energy + 10), doctor.CurrentEnergy, 3);
 		Assert.Equal(happiness + 5, doctor.Happiness, 3);
+		TestGame.Quit();
+	}
+
+	// Job 6 (staff gear): an epic gift box's gear lands in the warehouse; in the staff panel the player
+	// taps the first doctor's first gear slot, picks the gear and equips it: it leaves the warehouse,
+	// the doctor's stats rise by its bonus, an equip quest counts it and the next run keeps it on him.
+	[Fact]
+	public void GiftBoxGearEquippedOnADoctorFromTheStaffPanelIsKept()
+	{
+		string folder = TestGame.NewDataFolder();
+		TestGame.StartLocal(folder);
+		var warehouse = Warehouse.PlayerWarehouse;
+		var gear = WarehouseItemType.NONE;
+		while (gear == WarehouseItemType.NONE)   // the box's own draw; room gear (soap) fits no staff slot
+		{
+			GiftManager.Instance.AddGiftBox(GiftBoxType.Epic);
+			foreach (var reward in GiftManager.Instance.GetGiftBoxRewards(GiftBoxType.Epic)) reward.OpenPackage();
+			GiftManager.Instance.GiftBoxRewardsReceived(GiftBoxType.Epic);
+			gear = EnumUtil.GetValues<WarehouseItemType>().FirstOrDefault(i => warehouse.GetItemStocks(i) > 0 && WarehouseItemDefinition.GetItemDefinition(i).IsStaffEquipment);
+		}
+		int stock = warehouse.GetItemStocks(gear);
+		var definition = WarehouseItemDefinition.GetItemDefinition(gear);
+		UIController.Instance.MainUIController.StaffPanelButtonClicked();
+		var panel = StaffPanelController.Instance;
+		var doctor = (Doctor)panel.StaffListController.GetSelectedStaff();
+		int skill = doctor.GetTotalSkill(), charisma = doctor.GetTotalCharisma(), stamina = doctor.GetTotalStamina();
+		var goal = new EquipItemQuestGoal { TargetSlotType = EquipmentSlotType.Doctor, TargetGoal = 1 };
+		QuestManager.ActiveQuests[0].QuestGoals.Add(goal);   // a quest that asks for it (the game's own quests don't yet)
+
+		panel.SelectedStaffInfoPanel.EquipmentSlotsParent.GetComponentsInChildren<EquipmentSlotUIItem>()[0].OnButtonClick();
+		var list = panel.EquippableItemsPanel;
+		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().First(c => c.ItemType == gear).OnClick();
+		list.EquipButtonClicked();
+		Assert.Equal(stock - 1, warehouse.GetItemStocks(gear));
+		Assert.Equal(gear, doctor.EquipmentSlots[0].GetCurrentEquipment());
+		Assert.Equal(skill + definition.SkillBonus, doctor.GetTotalSkill());
+		Assert.Equal(charisma + definition.CharismaBonus, doctor.GetTotalCharisma());
+		Assert.Equal(stamina + definition.StaminaBonus, doctor.GetTotalStamina());
+		Assert.Equal(1, goal.EquippedItemsCount);
+		TestGame.Quit();
+
+		TestGame.StartLocal(folder);
+		doctor = (Doctor)StaffManager.Instance.GetStaffMembersOfType(PersonType.Doctor).First(d => d.PersonId == doctor.PersonId);
+		Assert.Equal(gear, doctor.EquipmentSlots[0].GetCurrentEquipment());
+		Assert.Equal(skill + definition.SkillBonus, doctor.GetTotalSkill());
+		Assert.Equal(stock - 1, Warehouse.PlayerWarehouse.GetItemStocks(gear));
 		TestGame.Quit();
 	}
 }
