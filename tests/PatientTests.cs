@@ -77,8 +77,9 @@ public class PatientTests
 		TestGame.Quit();
 	}
 
-	// Job 7 (needs): at the reputation where patients expect drinks, a waiting patient walks to the
-	// player's vending machine, pays for a drink there, and his drinks need is met with a happy thought.
+	// Job 7 (needs): at the reputation where patients expect drinks, a patient's panel shows the needs
+	// he expects; a waiting patient walks to the player's vending machine, pays for a drink there, and
+	// his drinks need is met with a happy thought.
 	[Fact]
 	public void PatientWithDrinksNeedBuysFromVendingMachine()
 	{
@@ -92,6 +93,14 @@ public class PatientTests
 		Assert.True(GameController.Instance.BuyNewProp(PropType.VendingMachine, PropDefinition.VendingMachineDrinks));
 		Assert.True(GameController.Instance.PlaceCurrentItem());
 		Prop machine = PropManager.GetPlacedPropsOfType(PropType.VendingMachine).Single();
+
+		Patient drinker = null;
+		Assert.True(PlayUntil(() => (drinker = PersonManager.PatientsInHospital.FirstOrDefault(p => p.IsNeedExpected(PatientNeedType.Drinks))) != null, 300));
+		GameController.Instance.DetailsTapped(drinker);   // his panel shows a card for each need he expects
+		UIController.Instance.UpdateUIState();
+		var cards = UIController.Instance.PatientInfoController.NeedCardsParent.GetComponentsInChildren<PatientNeedCard>();
+		Assert.Equal(EnumUtil.GetValues<PatientNeedType>().Count(drinker.IsNeedExpected), cards.Length);
+		GameController.Instance.RevertToIdle();
 
 		Assert.True(PlayUntil(() => machine.StoredMoney > 0, 300), "nobody bought a drink");
 		Assert.Contains(PersonManager.PatientsInHospital, p => p.IsNeedSatedSuccessfully(PatientNeedType.Drinks) && p.PatientThoughts.Contains(ThoughtType.Drink));
@@ -117,16 +126,8 @@ public class PatientTests
 		Patient patient = PatientGenerator.Instance.AdmitPatientIntoHospital(container);
 		Assert.True(PlayUntil(() => patient.CurrentBlocker is PatientSpecialIllnessBlocker, 300), "the special patient does not wait for his manual cure");
 
-		// the scene's body: a node for each symptom with its three treatment buttons
 		var cure = UIController.Instance.ManualCureUIController;
 		var illness = (SpecialIllness)patient.Illness;
-		Assert.Empty(cure.BodyPanel.BodyNodes);
-		for (int n = 0; n < illness.SpecialSymptoms.Count; n++)
-		{
-			var node = SpecialPatientTests.ScenePart<ManualCureBodyNode>(cure.BodyPanel.BodyNodesParent.transform);
-			for (int i = 0; i < 3; i++) node.TreatmentButtons.Add(SpecialPatientTests.ScenePart<Button>(node.transform));
-			cure.BodyPanel.BodyNodes.Add(node);
-		}
 		Action openManualCure = () =>
 		{
 			GameController.Instance.DetailsTapped(patient);
@@ -135,9 +136,11 @@ public class PatientTests
 			UIController.Instance.PatientInfoController.ManualCureButtonClicked();
 		};
 
+		Assert.Equal(illness.SpecialSymptoms.Count, cure.BodyPanel.BodyNodes.Count);
 		foreach (ManualCureBodyNode node in cure.BodyPanel.BodyNodes)
 		{
 			openManualCure();
+			Assert.True(node.gameObject.activeInHierarchy);
 			Assert.False(cure.DiagnosisPanel.activeSelf);
 			Assert.Equal("?", node.SymptomText.text);
 			string right = TreatmentManager.GetTreatmentName(TreatmentManager.GetTreatmentForSymptom(node.Symptom));
@@ -175,10 +178,11 @@ public class PatientTests
 		warehouse.AddItems(request.RequiredItems);
 
 		var panel = UIController.Instance.VipPatientDialogPanel;
-		var option = SpecialPatientTests.ScenePart<PatientDialogOptionItem>(panel.transform);
-		panel.optionButtons.Add(option);
 		GameController.Instance.DetailsTapped(vip);
 		UIController.Instance.UpdateUIState();
+		Assert.True(panel.MainDialogPanel.isVisible);
+		var option = panel.optionButtons.Single();
+		Assert.True(option.gameObject.activeInHierarchy);
 		Assert.Equal(request.GetReason(vip), panel.DialogReasonText.text);
 		Assert.True(option.OptionButton.interactable);
 
@@ -191,6 +195,41 @@ public class PatientTests
 		Assert.True(panel.DialogResultPanel.SuccessPanel.activeSelf);
 		Assert.Null(GameController.Instance.CurrentPerson);
 		Assert.True(PlayUntil(() => vip.VisitedRooms.Contains(vip.Illness.TreatmentRoomType), 300), "the VIP was not treated");
+		OnlineTests.Quit();
+	}
+
+	// Job 7 (mass cure): with instant boosters unlocked, the patient overview's world button opens
+	// the mass cure, listing the patients in the hospital; the player puts a ginger tea in its slot,
+	// the list narrows to the patients the tea reaches, and using it heals them at once.
+	[Fact]
+	public void MassCureHealsThePatientsItsBoosterReaches()
+	{
+		OnlineTests.StartLocal();
+		SkipTutorials();
+		SpecialPatientTests.ReachLevel(12);   // instant boosters unlock at level 12
+		var tea = WarehouseItemType.Craft_BoosterTea;
+		var illnesses = GlobalBoosterDefinition.GetInstantBoosterIllnesses(tea);
+		Assert.True(PlayUntil(() => PersonManager.PatientsInHospital.Any(p => illnesses.Contains(p.Illness.IllnessType)), 300), "no patient the tea cures");
+		ResearchCraftManager.Instance.AddResearchedItem(ResearchCraftType.Research_BoosterTea);   // the research tutorial's tea
+		Warehouse.PlayerWarehouse.AddItem(tea, 1);
+
+		SpecialPatientTests.TapWorldButton<WorldPatientOverviewButton>();
+		EngineHost.Step();
+		var overview = UIController.Instance.PatientMassCureController.PatientOverviewUIController;
+		Func<string[]> rows = () => overview.PatientItemsParent.GetComponentsInChildren<PatientDetailedListItem>().Select(r => r.Name.text).ToArray();
+		Assert.Equal(PersonManager.PatientsInHospital.Select(p => p.GetName()), rows());
+		overview.InstantBoosterSlotItem.OnButtonClick();
+		var list = overview.BoosterSelectionList;
+		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().Single(i => i.ItemType == tea).OnClick();
+		list.EquipButtonClicked();
+		Patient[] targets = HospitalGlobalEffects.Instance.GetInstantBoosterTargetedPatients(tea).ToArray();
+		Assert.Equal(targets.Select(p => p.GetName()), rows());
+		float[] health = targets.Select(p => p.Health).ToArray();
+
+		overview.UseBoosterButtonClicked();
+		Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(tea));
+		float boost = GlobalBoosterDefinition.GetPatientInstantHealthBoost(tea, 0);
+		for (int i = 0; i < targets.Length; i++) Assert.Equal(Mathf.Min(health[i] + boost, targets[i].MaxHealth), targets[i].Health, 3);
 		OnlineTests.Quit();
 	}
 }

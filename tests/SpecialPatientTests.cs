@@ -35,24 +35,41 @@ public class SpecialPatientTests
 		EngineHost.Step(2);
 	}
 
-	// The city map with one pin for the special patient (or VIP) waiting at the first place.
-	static MapSpecialPatientItem OpenCityWithPin(PatientClass generatorType = PatientClass.Special)
+	// The player opens the city map from the main buttons.
+	static void OpenCity()
 	{
-		var city = UIController.Instance.CityUIController;
-		var pins = new GameObject("Special patient pins");
-		pins.transform.SetParent(city.transform);
-		var pin = ScenePart<MapSpecialPatientItem>(pins.transform);
-		pin.GeneratorType = generatorType;
-		city.SpecialPatientItems.Add(pin);
 		UIController.Instance.MainUIController.CityButtonClicked();
 		EngineHost.Step(2);
+	}
+
+	// The shown city map's pin for the place of the generator's patients, tapped open.
+	static MapSpecialPatientItem Pin(PatientClass generatorType, int place = 0)
+	{
+		var city = UIController.Instance.CityUIController;
 		Assert.True(city.IsShowingCityMap);
+		MapSpecialPatientItem pin = city.SpecialPatientItems.Single(p => p.GeneratorType == generatorType && p.Index == place);
+		pin.OnMapPinClick();
 		return pin;
 	}
 
+	// The player taps the world button and its panel shows.
+	internal static void TapWorldButton<T>() where T : WorldUI.WorldUIButton
+	{
+		T button = Object.FindObjectOfType<T>();
+		Assert.True(button.DisplayObject.activeInHierarchy, typeof(T).Name + " is not shown");
+		button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
+	// The group pin at the place of the city's patient group.
+	static MapPatientGroupItem GroupPin(int place)
+	{
+		return UIController.Instance.CityUIController.GetComponentsInChildren<MapPatientGroupItem>(true).Single(p => p.transform.GetSiblingIndex() == place);
+	}
+
 	// Job 8: from level 6 two ambulances stand ready and special patients wait in the city; the
-	// player sends an ambulance from a patient's pin and, its trip over, the patient is in the
-	// hospital and a new one waits at his place.
+	// player opens the ambulances from their world button, goes on to the map and sends one from a
+	// patient's pin; its trip over, the patient is in the hospital, the ambulance panel names him
+	// and a new patient waits at his place.
 	[Fact]
 	public void AmbulanceBringsSpecialPatientFromCity()
 	{
@@ -65,7 +82,13 @@ public class SpecialPatientTests
 		Assert.Equal(2, generator.GetAmbulanceSlotsCount());
 		Assert.True(EngineHost.RunUntil(() => HospitalAlertManager.Instance.Alerts.Any(a => a.Name == "Ambulance ready"), 2f), "no advisor alert");
 
-		MapSpecialPatientItem pin = OpenCityWithPin();
+		var panel = UIController.Instance.AmbulanceUIController;
+		TapWorldButton<WorldAmbulanceButton>();
+		Assert.True(panel.gameObject.activeInHierarchy);
+		Assert.Equal(new[] { "Ready", "Ready" }, panel.SlotStatusTexts.Select(t => t.text));
+		panel.GoToCityButtonClicked();
+		EngineHost.Step(2);
+		MapSpecialPatientItem pin = Pin(PatientClass.Special);
 		PatientContainer waiting = pin.Patient;
 		Assert.NotNull(waiting);
 		Assert.Equal(waiting.Name, pin.PatientName.text);
@@ -78,10 +101,15 @@ public class SpecialPatientTests
 		Assert.Equal(waiting.Name, patient.GetName());
 		Assert.Same(patient, generator.GetAmbulanceSlot(0).TrackedPatient);
 		Assert.NotNull(generator.GetSpecialPatient(0));   // the next one waits
+		UIController.Instance.CityUIController.ShowCityButtonClicked();
+		TapWorldButton<WorldAmbulanceButton>();
+		Assert.Equal(waiting.Name, panel.SlotStatusTexts[0].text);
 		OnlineTests.Quit();
 	}
 
-	// Job 8: from level 9 a helicopter flies VIPs in: sent from the VIP's pin, it comes back with him.
+	// Job 8: from level 9 a helicopter flies VIPs in: the helicopters' panel, opened from its world
+	// button, shows the one helicopter; sent from the VIP's pin, it comes back with him, and his
+	// panel shows the rewards he may give.
 	[Fact]
 	public void HelicopterBringsVip()
 	{
@@ -95,14 +123,25 @@ public class SpecialPatientTests
 		EngineHost.Step();
 		Assert.Equal(1, generator.GetAmbulanceSlotsCount());
 
-		MapSpecialPatientItem pin = OpenCityWithPin(PatientClass.Vip);
+		var panel = UIController.Instance.HelicopterUIController;
+		TapWorldButton<WorldHelicopterButton>();
+		Assert.Equal("Helicopters", panel.TitleText.text);
+		Assert.Equal(new[] { true, false }, panel.SlotStatusTexts.Select(t => t.gameObject.activeSelf));
+		panel.GoToCityButtonClicked();
+		EngineHost.Step(2);
+		MapSpecialPatientItem pin = Pin(PatientClass.Vip);
 		PatientContainer vip = pin.Patient;
 		Assert.Equal(PatientClass.Vip, vip.PatientClass);
 		pin.OnRequestClick();
 		Wait(SpecialPatientGenerator.GetPatientCollectionTime(vip) - 10);
 		Assert.Empty(PersonManager.VipPatientsInHospital);
 		Wait(11);
-		Assert.Equal(vip.Name, PersonManager.VipPatientsInHospital.Single().GetName());
+		Patient patient = PersonManager.VipPatientsInHospital.Single();
+		Assert.Equal(vip.Name, patient.GetName());
+		GameController.Instance.DetailsTapped(patient);   // his panel shows the rewards he may give
+		UIController.Instance.UpdateUIState();
+		var rewards = UIController.Instance.VipPatientInfoController.VipPatientRewards.RewardItemsParent;
+		Assert.Equal(patient.VipData.ProgressiveRewards.Rewards.Count, rewards.GetComponentsInChildren<VipRewardDisplayItem>().Length);
 		OnlineTests.Quit();
 	}
 
@@ -121,7 +160,8 @@ public class SpecialPatientTests
 		generator.SendSpecialRequest(1);
 		Assert.False(generator.CanSendSpecialRequest());
 
-		MapSpecialPatientItem pin = OpenCityWithPin();
+		OpenCity();
+		MapSpecialPatientItem pin = Pin(PatientClass.Special);
 		PatientContainer waiting = pin.Patient;
 		Assert.NotNull(waiting);
 		pin.OnRequestClick();
@@ -130,8 +170,8 @@ public class SpecialPatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 8: a patient group in the city is paid for and fetched by an ambulance; its patients are
-	// admitted when it is back, then the ambulance refuels before it is free again.
+	// Job 8: a patient group in the city is paid for from its pin and fetched by an ambulance; its
+	// patients are admitted when it is back, then the ambulance refuels before it is free again.
 	[Fact]
 	public void PatientGroupIsPaidForAndAdmitted()
 	{
@@ -142,10 +182,10 @@ public class SpecialPatientTests
 		CityPatientGroup group = CityPatientGroupManager.Instance.GetPatientGroup(0);
 		Assert.NotNull(group);
 		int count = group.GroupCount;
-		var city = UIController.Instance.CityUIController;
-		var pin = ScenePart<MapPatientGroupItem>(new GameObject("Group pins").transform);
-		pin.transform.parent.SetParent(city.transform);
-		EngineHost.Step();
+		OpenCity();
+		MapPatientGroupItem pin = GroupPin(0);
+		Assert.True(pin.IsVisible());
+		pin.OnMapPinClick();
 		long money = PlayerProfile.CurrentPlayer.Money;
 		pin.OnSendButtonClick();
 		Assert.Equal(money - group.GetPrice(), PlayerProfile.CurrentPlayer.Money);
@@ -172,9 +212,9 @@ public class SpecialPatientTests
 		ReachLevel(HossimSettings.AmbulanceUnlockLevel);
 		EngineHost.Step();
 		CityPatientGroup group = CityPatientGroupManager.Instance.GetPatientGroup(0);
-		var pin = ScenePart<MapPatientGroupItem>(new GameObject("Group pins").transform);
+		OpenCity();
 		PlayerProfile.CurrentPlayer.Money = group.GetPrice() - 1;
-		pin.OnSendButtonClick();
+		GroupPin(0).OnSendButtonClick();
 		Assert.Equal(group.GetPrice() - 1, PlayerProfile.CurrentPlayer.Money);
 		Assert.Same(group, CityPatientGroupManager.Instance.GetPatientGroup(0));
 		Assert.True(SpecialPatientGenerator.GetGenerator(PatientClass.Special).GetAmbulanceSlot(0).IsAvailable);
