@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using HardCodeLab;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,12 +7,10 @@ using Xunit;
 
 public class PatientTests
 {
-	/// <summary>The player has been through the tutorials (the scene's nine), skipped as the game skips them.</summary>
+	/// <summary>The player has been through the tutorials, skipped as the game skips them, with the level that gives.</summary>
 	internal static void SkipTutorials()
 	{
-		var tm = TutorialMaster.tutorial.tmObject;
-		while (tm.myTutorials.Count < 9) tm.myTutorials.Add(new TutorialMasterScript.tutorialClass());
-		TutorialManager.Instance.SkipAllTutorials();
+		SpecialPatientTests.SkipTutorials();
 		TutorialManager.Instance.LevelPlayerForTutorialSkip();
 		EngineHost.Step();
 	}

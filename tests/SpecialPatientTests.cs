@@ -101,7 +101,7 @@ public class SpecialPatientTests
 		Assert.Equal(waiting.Name, patient.GetName());
 		Assert.Same(patient, generator.GetAmbulanceSlot(0).TrackedPatient);
 		Assert.NotNull(generator.GetSpecialPatient(0));   // the next one waits
-		UIController.Instance.CityUIController.ShowCityButtonClicked();
+		UIController.Instance.CityUIController.ShowCityButtonClicked();   // the player leaves the map
 		TapWorldButton<WorldAmbulanceButton>();
 		Assert.Equal(waiting.Name, panel.SlotStatusTexts[0].text);
 		OnlineTests.Quit();
