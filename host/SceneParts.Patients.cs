@@ -39,8 +39,6 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(PatientInfoController), "NeedCardsParent", typeof(PatientNeedCard), 5);
 		SceneData.Holds(typeof(VipPatientRewardsPanel), "RewardItemsParent", typeof(VipRewardDisplayItem), 5);
 		SceneData.Holds(typeof(PatientOverviewUIController), "PatientItemsParent", typeof(PatientDetailedListItem), 30);
-		// The booster list the mass cure picks its booster from (the same cell as the staff screens' lists).
-		SceneData.Holds(typeof(EquipmentListController), "CellPrefab", typeof(EquipmentUIItem));
 
 		// Manual cure: a body node per symptom of a special illness (three), each with the three
 		// treatments that may reveal it.
