@@ -1,12 +1,12 @@
 using System.Linq;
-using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using Xunit;
 
 public class AdvisorTests
 {
 	// Job 24: with an ambulance free and a special patient waiting, the advisor's info list has the
-	// ambulance alert and its count; tapping it opens the city map; removed, it is gone.
+	// ambulance alert and its count; opening the drawer tells the player once what the alerts are and
+	// lists a patient's complaint; tapping the ambulance alert opens the city map; removed, it is gone.
 	[Fact]
 	public void AmbulanceAlertOpensCityAndIsRemoved()
 	{
@@ -14,13 +14,15 @@ public class AdvisorTests
 		SpecialPatientTests.SkipTutorials();
 		SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
 		var advisor = UIController.Instance.AdvisorUIController;
-		var list = OnlineTests.Field<AdvisorListControllerInfoAlerts>(advisor, "InfoAlertsList");
-		OnlineTests.UseCell<HospitalAlertListItem>(list);
 		Assert.True(EngineHost.RunUntil(() => advisor.InfoAlertsCountText.text == "1", 3f), "no alert counted");
 		Assert.True(advisor.InfoAlertsCountBubble.activeSelf);
 
+		PatientThoughtManager.Instance.AddThought(GridManager.Instance.GetGridCell(10, 10), ThoughtType.FilthyFloor);
+		advisor.MainAlertsButtonClicked();   // opens on the general alerts
+		Assert.True(PlayerPrefsManager.GetIsInfoDialogShown(PlayerPrefsManager.AlertInfoDialogShownKey));
+		Assert.Single(advisor.GetComponentsInChildren<PatientThoughtListItem>());
 		advisor.ShowInfoAlerts();
-		var row = OnlineTests.Field<EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<HospitalAlertListItem>().Single();
+		var row = advisor.GetComponentsInChildren<HospitalAlertListItem>().Single();
 		Assert.Equal("Ambulance ready", row.AlertName.text);
 		row.AlertClicked();
 		Assert.True(UIController.Instance.CityUIController.IsShowingCityMap);
@@ -31,8 +33,9 @@ public class AdvisorTests
 		OnlineTests.Quit();
 	}
 
-	// Job 24: the patient library shows the overall cure rate and, in its stats tab, each discovered
-	// illness with its admitted and cured patients.
+	// Job 24: the patient library, opened from its button in the hospital, shows the overall cure
+	// rate, the rooms the selected illness needs and, in its stats tab, each discovered illness with
+	// its admitted and cured patients.
 	[Fact]
 	public void LibraryShowsCureRateAndIllnessStats()
 	{
@@ -41,14 +44,16 @@ public class AdvisorTests
 		OnlineTests.CurePatient(IllnessType.CommonCold);
 		OnlineTests.CurePatient(IllnessType.CommonCold);
 		PatientGenerator.Instance.AdmitPatientIntoHospital(PatientGenerator.CreatePatientContainer(IllnessType.CommonCold)).LeaveHospital();   // one leaves uncured
-		var library = UISingleton<PatientLibraryPanel>.Instance;
-		OnlineTests.UseCell<IllnessStatsListItem>(library.IllnessStatsList);
-		UIController.Instance.LibraryButtonClicked();
+		var button = Object.FindObjectOfType<WorldLibraryButton>();
+		button.OnClick();
 		EngineHost.Step();
+		var library = UISingleton<PatientLibraryPanel>.Instance;
 		library.ToggleVisibility(false);
-		UIController.Instance.LibraryButtonClicked();   // (the stand-in's scroller builds its cells when asked, not when its list first starts)
+		button.OnClick();   // (the stand-in's scroller builds its cells when asked, not when its list first starts)
 		Assert.Contains("67", library.OverallCureRateText.text);
-		var rows = OnlineTests.Field<EnhancedScroller>(library.IllnessStatsList, "ScrollView").GetComponentsInChildren<IllnessStatsListItem>();
+		Assert.Equal(new[] { RoomDefinition.GetRoomName(RoomType.GP), RoomDefinition.GetRoomName(RoomType.Pharmacy) },
+			library.CardRequiredRooms.Where(c => c.gameObject.activeSelf).Select(c => c.CardName.text));   // the common cold's card, shown first
+		var rows = library.IllnessStatsList.GetComponentsInChildren<IllnessStatsListItem>();
 		var cold = rows.Single(r => r.IllnessNameText.text == IllnessManager.GetIllnessByType(IllnessType.CommonCold).Name);
 		Assert.Equal("3", cold.AdmittedText.text);
 		Assert.Equal("2", cold.CuredText.text);

@@ -18,12 +18,13 @@ public class QuestTests
 		return QuestManager.ActiveQuests.FirstOrDefault(q => q.ChainType == chain && q.ChainIndex == index);
 	}
 
-	// The player opens the quest panel on a category tab; its list cells, one per quest shown.
+	// The player opens the quest panel, which lists the quests of the tab it opens on, and taps a
+	// category tab; its list cells, one per quest shown.
 	static QuestListItem[] OpenQuestTab(QuestChainCategoryType category)
 	{
 		var ui = UIController.Instance.QuestUIController;
-		SetCellPrefab<QuestListItem>(ui.QuestList);
-		ui.OnShow();
+		ui.ToggleVisibility(true);
+		Assert.NotEmpty(ui.QuestList.GetComponentsInChildren<QuestListItem>());
 		ui.OnCategoryButtonClick(category);
 		return ui.QuestList.GetComponentsInChildren<QuestListItem>();
 	}

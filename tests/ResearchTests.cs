@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,14 +6,14 @@ public class ResearchTests
 {
 	static ResearchCraftManager Manager { get { return ResearchCraftManager.Instance; } }
 
-	// Opens the research window (its show callback runs, as the scene wires it) on the node the player tapped.
+	// The player opens the research window and taps the node of the research tree; its info panel.
 	static ResearchItemInfoPanel OpenResearch(ResearchCraftType node)
 	{
-		var research = UIController.Instance.ResearchUIController;
-		research.ResearchWorldButtonClicked();
-		research.OnShow();
-		research.ResearchTreePanel.ResearchTreeItemClicked(node);
-		return (ResearchItemInfoPanel)typeof(ResearchTreePanel).GetField("ResearchInfoPanel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(research.ResearchTreePanel);
+		var tree = UIController.Instance.ResearchUIController.ResearchTreePanel;
+		UIController.Instance.ResearchUIController.ResearchWorldButtonClicked();
+		EngineHost.Step();
+		tree.GetComponentsInChildren<ResearchTreeListItem>().Single(n => n.ResearchType == node).OnClick();
+		return tree.GetComponentsInChildren<ResearchItemInfoPanel>().Single();
 	}
 
 	static int Stock(WarehouseItemType item)
@@ -22,17 +21,19 @@ public class ResearchTests
 		return Warehouse.PlayerWarehouse.GetItemStocks(item);
 	}
 
-	// Job 11: researching a recipe costs coins, takes its time and gives the first cure; the
-	// discovered recipe is then crafted in the pharma factory from its ingredients.
+	// Job 11: researching a recipe from its node in the research tree costs coins, takes its time
+	// and gives the first cure, shown in the open window; the discovered recipe is then crafted in
+	// the pharma factory from its ingredients and claimed from its production slot.
 	[Fact]
 	public void ResearchedRecipeIsCraftedFromItsIngredients()
 	{
 		TestGame.StartLocal();
-		BoosterTests.SceneBoostersWindow();
 		var player = PlayerProfile.CurrentPlayer;
 		player.Level = 12; // research unlocks at level 12
 		long money = player.Money;
-		OpenResearch(ResearchCraftType.Research_BoosterTea).ResearchButtonClicked();
+		var info = OpenResearch(ResearchCraftType.Research_BoosterTea);
+		Assert.NotEqual("", info.BoosterStats.StatNames[0].text);   // what the cure does
+		info.ResearchButtonClicked();
 		Assert.Equal(money - CraftingDefinition.GetResearchUnlockPrice(ResearchCraftType.Research_BoosterTea, 0), player.Money);
 		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
 
@@ -40,6 +41,7 @@ public class ResearchTests
 		Assert.True(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
 		Assert.False(Manager.IsResearchUnderway());
 		Assert.Equal(1, Stock(WarehouseItemType.Craft_BoosterTea));
+		Assert.Equal(WarehouseItemDefinition.GetItemName(WarehouseItemType.Craft_BoosterTea), UIController.Instance.ResearchUIController.ResearchSuccessPanel.NameText.text);   // shown in the open window
 
 		var recipe = ResearchCraftManager.GetCraftingRecipe(ResearchCraftType.Research_BoosterTea);
 		Warehouse.PlayerWarehouse.AddItems(recipe.Ingredients.FrequencyDict());
@@ -52,7 +54,7 @@ public class ResearchTests
 		Assert.Equal(WarehouseItemType.Craft_BoosterTea, slot.ItemType);
 
 		WarehouseTests.Pass(WarehouseItemDefinition.GetItemProductionTime(WarehouseItemType.Craft_BoosterTea));
-		Assert.True(slot.ClaimItem());
+		crafting.GetComponentsInChildren<CraftingProductionSlotUIItem>().First().OnClaimButtonClick();
 		Assert.Equal(2, Stock(WarehouseItemType.Craft_BoosterTea));
 		TestGame.Quit();
 	}
@@ -68,7 +70,6 @@ public class ResearchTests
 		TestGame.Quit();
 
 		TestGame.StartLocal(folder);
-		BoosterTests.SceneBoostersWindow();
 		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
 		Assert.False(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));
 		WarehouseTests.Pass(CraftingDefinition.GetRecipeUpgradeTime(ResearchCraftType.Research_BoosterTea, 0));
@@ -82,7 +83,6 @@ public class ResearchTests
 	public void ShortCoinsPaidWithDiamondsAndOneResearchAtATime()
 	{
 		TestGame.StartLocal();
-		BoosterTests.SceneBoostersWindow();
 		var player = PlayerProfile.CurrentPlayer;
 		player.Level = 12;
 		player.Money = 0;

@@ -107,7 +107,7 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: the trade offer takes its items for a blueprint, once a day.
+	// Job 10: the trade offer shows the items it asks for and takes them for a blueprint, once a day.
 	[Fact]
 	public void BlueprintTradedForItemsOncePerDay()
 	{
@@ -118,6 +118,7 @@ public class WarehouseTests
 		var panel = UISingleton<BlueprintStoreUIPanel>.Instance;
 		panel.ToggleVisibility(true);
 		panel.Refresh();
+		Assert.Equal(price.Keys, panel.RequiredItems.Where(i => i.gameObject.activeSelf).Select(i => i.ItemType));
 		panel.OnPurchaseButtonClick();
 		Assert.Equal(1, Stock(WarehouseItemType.Misc_Blueprint));
 		Assert.All(price, p => Assert.Equal(p.Value, Stock(p.Key)));
