@@ -279,7 +279,7 @@ public class PlayerProfile
         }
 
         CurrentPlayer = new PlayerProfile(
-            container.PlayerName,
+            StringUtil.DecodeEncodedNonAsciiCharacters(container.PlayerName),
             container.Money,
             container.Exp,
             container.PremiumMoney,
