@@ -47,7 +47,7 @@ public class OnlineTests
 	// owner signs in to the platform service with an account of their own.
 	internal static void StartDevice(string folder, string server, string signInUser = null)
 	{
-		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", signInUser ?? "user-" + Path.GetFileName(folder));
+		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", signInUser);
 		lock (exceptions) exceptions.Clear();
 		EngineHost.SetDataPath(folder);
 		typeof(ServerSettings).GetField("DefaultDeviceId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SystemInfo.deviceUniqueIdentifier);

@@ -1,9 +1,14 @@
 // Stand-in for the Unity engine's Social API (the platform's sign-in and achievements service).
-// Signing in signs in one local user whose id comes from the GAME_SIGNIN_USER setting (environment
-// variable); achievements reported are kept and loaded back; friend lists are empty.
+// Signing in signs in the device's user: the one the GAME_SIGNIN_USER setting (environment variable)
+// names, else the device's own account (from its device id). As the platform does, once the player
+// has signed out, the sign-in the game asks for at its start (in the first scene) is declined until
+// the player signs in from within the game; the device (its data folder) keeps that state.
+// Achievements reported are kept and loaded back; friend lists are empty.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -31,19 +36,51 @@ namespace UnityEngine.SocialPlatforms
 
 	public class LocalUser : ILocalUser
 	{
-		public bool authenticated { get; internal set; }
-		public string id { get { return authenticated ? Environment.GetEnvironmentVariable("GAME_SIGNIN_USER") ?? "local-user" : ""; } }
+		string signedInOn;   // the device signed in
+		public bool authenticated { get { return signedInOn == Application.persistentDataPath; } }
+		public string id
+		{
+			get
+			{
+				if (!authenticated) return "";
+				string setting = Environment.GetEnvironmentVariable("GAME_SIGNIN_USER");
+				return string.IsNullOrEmpty(setting) ? "g-" + SystemInfo.deviceUniqueIdentifier : setting;
+			}
+		}
 		public string userName { get { return authenticated ? "Player " + id : ""; } }
 		public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 		public void Authenticate(Action<bool> callback)
 		{
-			authenticated = true;
-			callback?.Invoke(true);
+			callback?.Invoke(SignIn());
 		}
 		public void Authenticate(Action<bool, string> callback)
 		{
-			authenticated = true;
-			callback?.Invoke(true, null);
+			bool success = SignIn();
+			callback?.Invoke(success, success ? null : "Sign-in declined.");
+		}
+
+		static string SignedOutFile { get { return Path.Combine(Application.persistentDataPath, "signed-out"); } }
+
+		bool SignIn()
+		{
+			if (File.Exists(SignedOutFile))
+			{
+				if (SceneManager.GetActiveScene().buildIndex == 0)
+				{
+					Debug.Log("[Social] sign-in at start declined: the player signed out");
+					return false;
+				}
+				File.Delete(SignedOutFile);
+			}
+			signedInOn = Application.persistentDataPath;
+			return true;
+		}
+
+		internal void SignOut()
+		{
+			signedInOn = null;
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllText(SignedOutFile, "");
 		}
 	}
 
@@ -64,7 +101,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
 
 		public static ILocalUser localUser { get { return user; } }
-		public static void SignOut() { user.authenticated = false; }
+		public static void SignOut() { user.SignOut(); }
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
