@@ -8,13 +8,12 @@ using Xunit;
 
 public class SettingsTests
 {
-	// Job 23: in the settings the player turns the sound off; he renames his hospital (the server
-	// checks and keeps the name) and sends feedback (the server records it); the next start brings
-	// the name back from the server.
+	// Job 23: in the settings the player turns the sound off; he renames his hospital with a name
+	// with accents (the server checks and keeps it); the next start brings the name back as typed.
 	[Fact]
-	public void SoundNameChangeAndFeedback()
+	public void SoundAndNameWithAccentsKeptAcrossRestart()
 	{
-		string serverFolder = TestGame.NewDataFolder(), device = TestGame.NewDataFolder();
+		string device = TestGame.NewDataFolder();
 		OnlineTests.WithServer(server =>
 		{
 			OnlineTests.StartDevice(device, server);
@@ -26,23 +25,34 @@ public class SettingsTests
 			Assert.Equal("Sound effects: " + (muted ? "On" : "Off"), settings.SoundFxInfoLabel.text);
 
 			var nameDialog = UIController.Instance.PlayerNameDialog;
-			nameDialog.NameInputField.text = "  Doctor Quinn ";
+			nameDialog.ZoomToDialog();
+			Assert.Equal(PlayerProfile.CurrentPlayer.Name, nameDialog.NameInputField.text);
+			nameDialog.NameInputField.text = "  Doctor Ångström ";
 			nameDialog.OnConfirmButtonClick();
-			Assert.True(EngineHost.RunUntil(() => PlayerProfile.CurrentPlayer.Name == "Doctor Quinn", 5f), "the name was not taken");
-			Assert.Equal("Doctor Quinn", UIController.Instance.MainUIController.HospitalSignNameText.text);
-
-			var feedback = UIController.Instance.FeedbackDialog;
-			OnlineTests.Field<TMP_InputField>(feedback, "FeedbackInputField").text = "More toilets, please.";
-			feedback.OnConfirmButtonClick();
-			Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Thank you for your feedback!", 5f));
+			Assert.True(EngineHost.RunUntil(() => PlayerProfile.CurrentPlayer.Name == "Doctor Ångström", 5f), "the name was not taken");
+			Assert.Equal("Doctor Ångström", UIController.Instance.MainUIController.HospitalSignNameText.text);
 			OnlineTests.Quit();
 
 			OnlineTests.StartDevice(device, server);
-			Assert.Equal("Doctor Quinn", PlayerProfile.CurrentPlayer.Name);
+			Assert.Equal("Doctor Ångström", PlayerProfile.CurrentPlayer.Name);
 			OnlineTests.Quit();
-		}, serverFolder);
-		JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(serverFolder, "players", "1.json")));
-		Assert.Equal("More toilets, please.", (string)stored["Feedback"].Single()["text"]);
+		});
+	}
+
+	// Job 23 (local play): the name with accents is kept by the local save across a restart.
+	[Fact]
+	public void NameWithAccentsKeptInLocalPlay()
+	{
+		string device = TestGame.NewDataFolder();
+		TestGame.StartLocal(device);
+		UIController.Instance.PlayerNameDialog.ZoomToDialog();
+		UIController.Instance.PlayerNameDialog.NameInputField.text = "Clínica Zoë";
+		UIController.Instance.PlayerNameDialog.OnConfirmButtonClick();
+		TestGame.Quit();
+
+		TestGame.StartLocal(device);
+		Assert.Equal("Clínica Zoë", PlayerProfile.CurrentPlayer.Name);
+		TestGame.Quit();
 	}
 
 	// Job 23: a name the server refuses (too short) is not taken; the dialog says why.
@@ -84,7 +94,6 @@ public class SettingsTests
 
 				var panel = UIController.Instance.LeaguePanel;
 				var list = OnlineTests.Field<FacebookFriendList>(panel, "FacebookListController");
-				OnlineTests.UseCell<FacebookUserItem>(list);
 				panel.ShowFacebookList();
 				Assert.True(EngineHost.RunUntil(() => FacebookManager.CurrentPlayerFbData != null && FacebookManager.CurrentPlayerFbData.Score == 25, 5f), "no score from the server");
 				var row = OnlineTests.Field<EnhancedUI.EnhancedScroller.EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<FacebookUserItem>().Single();
@@ -143,15 +152,22 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23: a player not signed in to Google taps the settings' Google button: he signs in and
-	// his hospital is linked to the account; a new device signed in with it gets that hospital.
+	// Job 23: the player taps the settings' Google button: he is signed out and the game starts again
+	// signed out (the platform declines the sign-in at the start), on his hospital; tapping it again
+	// signs him in and links the hospital; a new device signed in with that account gets it.
 	[Fact]
-	public void GoogleLinkAndNewDevice()
+	public void GoogleSignOutThenSignInAndLinkFromTheSettings()
 	{
 		OnlineTests.WithServer(server =>
 		{
 			OnlineTests.StartDevice(TestGame.NewDataFolder(), server, "g-quinn");
-			PlayGamesManager.SignOut();   // he had signed out of the account
+			Assert.True(PlayGamesManager.IsSignedIn());
+			UISingleton<SettingsUIController>.Instance.LinkGooglePlayGames();
+			Assert.True(EngineHost.RunUntil(() => !GameStateManager.HospitalLoadedSuccessfully, 5f), "the game did not start again");
+			Assert.True(EngineHost.RunUntil(() => GameStateManager.HospitalLoadedSuccessfully, 60f), "the hospital did not load again");
+			Assert.False(PlayGamesManager.IsSignedIn());
+			Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
+
 			PlayerProfile.CurrentPlayer.ReceiveReputation(15);
 			UISingleton<SettingsUIController>.Instance.LinkGooglePlayGames();
 			Assert.True(PlayGamesManager.IsSignedIn());
@@ -163,6 +179,37 @@ public class SettingsTests
 			Assert.Equal(15, PlayerProfile.CurrentPlayer.Reputation);
 			OnlineTests.Quit();
 		});
+	}
+
+	// Job 23: closing a quest-complete popup at level 8 brings the rating prompt; "Not really" opens
+	// the feedback dialog, whose feedback the server records.
+	[Fact]
+	public void RatingPromptAfterQuestCompleteLeadsToFeedback()
+	{
+		string serverFolder = TestGame.NewDataFolder();
+		OnlineTests.WithServer(server =>
+		{
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+			PatientTests.SkipTutorials();
+			var player = PlayerProfile.CurrentPlayer;
+			player.ReceiveExp(HossimSettings.PlayerLevels[7] - player.Experience);
+			var quests = UIController.Instance.QuestUIController;
+			quests.ShowQuestCompletePopup();   // as a quest claimed on the panel does
+			quests.ToggleVisibility(false);   // the player closes the quest panel and its popup
+			var dialog = UISingleton<GenericOptionDialog>.Instance;
+			Assert.Equal("Enjoying the game?", dialog.TitleText.text);
+			Assert.Equal("Not really", dialog.CancelButtonText.text);
+			var feedback = UIController.Instance.FeedbackDialog;
+			Assert.False(feedback.IsVisible());
+			dialog.OnCancelClick();
+			Assert.True(feedback.IsVisible());
+			OnlineTests.Field<TMP_InputField>(feedback, "FeedbackInputField").text = "More toilets, please.";
+			feedback.OnConfirmButtonClick();
+			Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Thank you for your feedback!", 5f));
+			OnlineTests.Quit();
+		}, serverFolder);
+		JObject stored = JObject.Parse(File.ReadAllText(Path.Combine(serverFolder, "players", "1.json")));
+		Assert.Equal("More toilets, please.", (string)stored["Feedback"].Single()["text"]);
 	}
 
 	// Job 23: the player taps rate us, goes to the store and comes back: two diamonds and thanks,
@@ -198,10 +245,10 @@ public class SettingsTests
 		TestGame.StartLocal();
 		try
 		{
-			var button = new GameObject("German").AddComponent<LanguageSelectButton>();   // as the settings panel holds it
-			button.gameObject.AddComponent<UnityEngine.UI.Button>();
-			button.ButtonLanguage = LanguageType.German;
+			var settings = UISingleton<SettingsUIController>.Instance;
+			settings.SettingsButtonClicked();
 			EngineHost.Step();
+			var button = settings.GetComponentsInChildren<LanguageSelectButton>().Single(b => b.ButtonLanguage == LanguageType.German);
 			button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			Assert.Equal("de", PlayerPrefsManager.GetLanguage());
 			Assert.True(EngineHost.RunUntil(() => !GameStateManager.HospitalLoadedSuccessfully, 5f), "the game did not reload");
