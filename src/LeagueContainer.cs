@@ -24,7 +24,7 @@ public class LeagueContainer : DataContainer
     [JsonProperty("group_standing_rewards")]
     public List<GiftBoxType> GroupStandingRewards;
 
-    [JsonProperty("bonuses")]
+    [JsonProperty("league_bonuses")]
     public LeagueBonusesContainer LeagueBonuses;
 
     [JsonConstructor]

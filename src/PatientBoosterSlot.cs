@@ -36,6 +36,7 @@ public class PatientBoosterSlot : IEquipmentSlot
 		}
 
 		Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
+		CityEventManager.ItemGiven(itemType);
 		patient.Health += patient.MaxHealth * WarehouseItemDefinition.GetPatientEffectiveHealthBonus(itemType);
 		patient.Happiness += patient.MaxHappiness * WarehouseItemDefinition.GetPatientEffectiveHappinessBonus(itemType);
 		if (patient.VipData != null)

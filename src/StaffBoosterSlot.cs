@@ -34,6 +34,7 @@ public class StaffBoosterSlot : IEquipmentSlot
 		}
 
 		Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
+		CityEventManager.ItemGiven(itemType);
 
 		Handyman handy = staff as Handyman;
 		if (handy != null)

@@ -7,14 +7,14 @@ using Newtonsoft.Json.Linq;
 
 public static class Tables
 {
-    // goals: { value, illness (IllnessType number), item (WarehouseItemType number) }; art: CityEventArtType
+    // goals: { value, illness (IllnessType number), item (WarehouseItemType number: a booster the player can give his staff) }; art: CityEventArtType
     record EventDef(string Name, string Desc, int Art, int[][] Goals);
     static readonly EventDef[] Events =
     {
         new("Flu season", "Colds and flu fill the city's waiting rooms. Cure them and send vitamins.", 1,
             new[] { new[] { 2, 1, 0 }, new[] { 3, 2, 0 }, new[] { 5, 0, 2 } }),
-        new("City marathon", "Runners twist wrists and break noses. Treat the injured and hand out painkillers.", 2,
-            new[] { new[] { 3, 11, 0 }, new[] { 4, 9, 0 }, new[] { 5, 0, 4 } }),
+        new("City marathon", "Runners twist wrists and break noses. Treat the injured and give your tired staff infusions.", 2,
+            new[] { new[] { 3, 11, 0 }, new[] { 4, 9, 0 }, new[] { 5, 0, 7 } }),
         new("Food festival", "Too much street food: cure intoxications and skin rashes, and send herbal tea.", 1,
             new[] { new[] { 4, 8, 0 }, new[] { 2, 3, 0 }, new[] { 5, 0, 1 } }),
     };
@@ -58,11 +58,12 @@ public static class Tables
         new("Colour sale", "20% more diamonds and new paints with the small packs.", new[] { 0, 1, 2 }, 0.2f, new int[0], 0, new[] { 2 }, new[] { 2 }, new[] { 2 }),
     };
 
-    // props: PropType numbers with their variations; paints: the paint type numbers
+    // the props and paints the client holds as timed (extra) content: props: PropType numbers with
+    // their variations (Statue 9-11, Plant 13); paints: the paint type numbers (Halloween_1, _2)
     static readonly object[] TimedContent =
     {
-        new { props = new[] { 2, 4 }, prop_variations = new[] { 1, 1 }, outer_walls = new[] { 2 }, inner_walls = new int[0], floors = new[] { 2 } },
-        new { props = new[] { 4 }, prop_variations = new[] { 2 }, outer_walls = new int[0], inner_walls = new[] { 2 }, floors = new int[0] },
+        new { props = new[] { 2, 4 }, prop_variations = new[] { 9, 13 }, outer_walls = new[] { 5 }, inner_walls = new int[0], floors = new[] { 9 } },
+        new { props = new[] { 2, 2 }, prop_variations = new[] { 10, 11 }, outer_walls = new[] { 6 }, inner_walls = new[] { 5, 6 }, floors = new[] { 10 } },
     };
 
     static readonly JObject[] AbGroups =
