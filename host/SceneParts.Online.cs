@@ -1,8 +1,47 @@
+using DoozyUI;
 using UnityEngine;
 
 public static partial class SceneParts
 {
 	static void OnlineParts()
 	{
+		// Leagues and leaderboards: each list's cell, the league group's zone rows.
+		SceneData.Holds(typeof(AllLeaguesListController), "CellPrefab", typeof(LeagueListItem));
+		SceneData.Holds(typeof(LeagueGroupListController), "CellPrefab", typeof(LeaguePlayerListItem));
+		SceneData.Holds(typeof(LeagueGroupListController), "PromotionCellPrefab", typeof(RelegationPromotionListItem));
+		SceneData.Holds(typeof(LeagueGroupListController), "RelegationCellPrefab", typeof(RelegationPromotionListItem));
+		SceneData.Holds(typeof(GlobalLeaderboardList), "CellPrefab", typeof(PlayerLeaderboardListItem));
+		// The rankings panel: a page for each MultiplayerRankingsPanelContent, the two league tab
+		// buttons (league group, all leagues), the Facebook part refreshed on show.
+		SceneData.Holds(typeof(MultiplayerRankingsUIPanel), "ContentPanels", null, 4);
+		SceneData.Holds(typeof(MultiplayerRankingsUIPanel), "LeagueControlButtons", null, 2);
+		SceneData.Wires<MultiplayerRankingsUIPanel>(panel => panel.GetComponent<UIElement>().OnInAnimationsStart.AddListener(panel.OnShow));
+
+		// The city map: a pin and a building for each neighbour the server sends (at most 20), and a
+		// local leaderboard row for each of them and the player.
+		SceneData.Holds(typeof(CityUIController), "NeighbourHospitalItems", typeof(CityPlayerDetailsPanel), 20);
+		SceneData.Holds(typeof(CityUIController), "NeighbourBuildings", null, 20);
+		SceneData.Holds(typeof(LocalLeaderboardPanel), "leaderboardItems", typeof(PlayerLeaderboardListItem), 21);
+
+		// City events: the ranking rewards list's cell, a reward card for each kind of reward a gift
+		// shows (money, exp, diamonds, reputation, boxes), the reward opening panel refreshed on show.
+		SceneData.Holds(typeof(CityEventRewardsListController), "CellPrefab", typeof(CityEventRankingRewardListItem));
+		SceneData.Holds(typeof(CityEventRankingRewardListItem), "RewardsParent", typeof(RewardsListItem), 5);
+		SceneData.Wires<CityEventRewardsOpeningPanel>(panel => panel.GetComponent<UIElement>().OnInAnimationsStart.AddListener(panel.OnShow));
+
+		// The trade offer: its world button in the hospital, and a card for each item the offer asks.
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldButtonTradeOffer", typeof(WorldButtonTradeOffer));
+		SceneData.Holds(typeof(BlueprintStoreUIPanel), "RequiredItems", typeof(WarehouseUIItemWithCount), BlueprintStore.PriceItemsCount);
+
+		// The shop's cells (the shop's part: the timed props show in the prop list, and the shop
+		// refreshes its premium list with it) and the booster list's cell (the staff panel's part: an
+		// event's item goal is scored by giving a booster).
+		SceneData.Holds(typeof(PropListController), "CellPrefab", typeof(ShopCardProp));
+		SceneData.Holds(typeof(PremiumShopListController), "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));
+		SceneData.Holds(typeof(PremiumShopListController), "DiamondPackageListPrefab", typeof(ShopCardDiamondPackage));
+		SceneData.Holds(typeof(PremiumShopListController), "GiftBoxListPrefab", typeof(ShopCardGiftBox));
+		SceneData.Holds(typeof(PremiumShopListController), "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
+		SceneData.Holds(typeof(PremiumShopListController), "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
+		SceneData.Holds(typeof(EquipmentListController), "CellPrefab", typeof(EquipmentUIItem));
 	}
 }

@@ -85,10 +85,11 @@ public class OnlineTests
 		return Field<TextMeshProUGUI>(UIController.Instance, "GeneralInfoText").text;
 	}
 
-	// Job 18: the global leaderboard ranks the stored players by reputation, the own row marked;
-	// the league group lists the players of the player's league.
+	// Job 18: the leagues button opens the player's league group; the panel's tabs show the global
+	// leaderboard, ranking the stored players by reputation with the own row marked, and every
+	// league with its bonuses.
 	[Fact]
-	public void LeaderboardAndLeagueGroupRankTwoStoredPlayers()
+	public void LeaguesAndLeaderboardShowTheirRows()
 	{
 		WithServer(server =>
 		{
@@ -97,29 +98,36 @@ public class OnlineTests
 			PlayAndLeave(b, server, 40);
 			StartDevice(a, server);
 			var panel = UIController.Instance.LeaguePanel;
-			var list = Field<GlobalLeaderboardList>(panel, "GlobalLeaderboardListController");
-			UseCell<PlayerLeaderboardListItem>(list);
+			UIController.Instance.MainUIController.LeaguesButtonClicked();
+			Assert.True(EngineHost.RunUntil(() => LeagueManager.Instance.LeagueGroupDataFetched, 10f));
+			Assert.Equal("Bronze", LeagueManager.Instance.CurrentLeague.Name);
+			var group = Field<LeagueGroupListController>(panel, "LeagueGroupList");
+			Assert.Equal(LeagueManager.Instance.CurrentLeagueGroup.GroupPlayers.Select(p => p.Name), Rows<LeaguePlayerListItem>(group).Select(r => r.PlayerNameText.text));
+			Assert.Equal(PlayerProfile.CurrentPlayer.Name, Rows<LeaguePlayerListItem>(group)[1].PlayerNameText.text);
+			Assert.NotEmpty(Rows<RelegationPromotionListItem>(group));   // the promotion zone below both
+
 			panel.ShowGlobalLeaderboard();
 			Assert.True(EngineHost.RunUntil(() => NeighbourRequestManager.Instance.LeaderboardData != null, 10f));
 			var board = NeighbourRequestManager.Instance.LeaderboardData;
 			Assert.Equal(new[] { "2", "1" }, board.LeaderboardPlayers.Select(p => p.PlayerId).ToArray());
-			Assert.Equal(1, board.PlayerRank);
-			var rows = Field<EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<PlayerLeaderboardListItem>();
+			var rows = Rows<PlayerLeaderboardListItem>(Field<GlobalLeaderboardList>(panel, "GlobalLeaderboardListController"));
 			Assert.Equal(new[] { "1.", "2." }, rows.Select(r => r.IndexText.text).ToArray());
 			Assert.Equal(PlayerProfile.CurrentPlayer.Name, rows[1].PlayerNameText.text);
 			Assert.False(rows[1].VisitButton.activeSelf);   // no visiting oneself
 			Assert.True(rows[0].VisitButton.activeSelf);
 
-			var group = Field<LeagueGroupListController>(panel, "LeagueGroupList");
-			UseCell<LeaguePlayerListItem>(group);
-			UseCell<RelegationPromotionListItem>(group, "PromotionCellPrefab");
-			UseCell<RelegationPromotionListItem>(group, "RelegationCellPrefab");
-			panel.ShowLeagueGroup();
-			Assert.True(EngineHost.RunUntil(() => LeagueManager.Instance.LeagueGroupDataFetched, 10f));
-			Assert.Equal(new[] { "2", "1" }, LeagueManager.Instance.CurrentLeagueGroup.GroupPlayers.Select(p => p.PlayerId).ToArray());
-			Assert.Equal("Bronze", LeagueManager.Instance.CurrentLeague.Name);
+			panel.ShowAllLeagues();
+			var leagues = Rows<LeagueListItem>(Field<AllLeaguesListController>(panel, "AllLeaguesList"));
+			Assert.Equal(LeagueManager.Instance.AllLeagues.Select(l => l.Name), leagues.Select(r => Field<TextMeshProUGUI>(r, "LeagueName").text));
+			Assert.Equal("+5%", Field<TextMeshProUGUI>(leagues.Last(), "IncomeBonusText").text);   // the Diamond league's
 			Quit();
 		});
+	}
+
+	// The rows a list shows.
+	static T[] Rows<T>(EnhancedListController list) where T : Component
+	{
+		return Field<EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<T>();
 	}
 
 	// A patient with the illness is brought in and leaves cured, as after his treatment.
@@ -145,7 +153,6 @@ public class OnlineTests
 			Assert.True(e != null && e.IsActive, "no running event after the login");
 			Assert.True(CityEventManager.CanRegisterForEvent && !CityEventManager.IsParticipatingInEvent);
 			var panel = UIController.Instance.CityEventsPanel;
-			UseCell<PlayerLeaderboardListItem>(panel.EventLeaderboardPanel.LeaderboardList);
 			panel.ToggleVisibility(true);
 			panel.ToggleDefaultDisplay();
 			var goals = Field<CityEventGoalsPanel>(panel, "EventGoalsPanel");
@@ -166,13 +173,20 @@ public class OnlineTests
 			StartDevice(b, server);
 			Assert.False(CityEventManager.IsParticipatingInEvent);
 			panel = UIController.Instance.CityEventsPanel;
-			UseCell<PlayerLeaderboardListItem>(panel.EventLeaderboardPanel.LeaderboardList);
 			panel.ToggleVisibility(true);
 			Assert.True(EngineHost.RunUntil(() => CityEventManager.CurrentEventLeaderboard != null, 10f), "no event leaderboard");
 			var board = CityEventManager.CurrentEventLeaderboard;
 			Assert.Equal("1", board.LeaderboardPlayers.Single().PlayerId);
 			Assert.Equal(goal.GoalValue, board.LeaderboardPlayers.Single().Score);
 			Assert.Equal(-1, board.PlayerRank);
+			panel.LeaderboardButtonClicked();
+			var row = Rows<PlayerLeaderboardListItem>(panel.EventLeaderboardPanel.LeaderboardList).Single();
+			Assert.Equal(goal.GoalValue.ToString(), row.ReputationText.text);
+			// the rewards tab: a row for each range of ranks, with its rewards
+			panel.RewardsButtonClicked();
+			var rewards = Rows<CityEventRankingRewardListItem>(Field<CityEventRewardsListController>(Field<CityEventRewardsPanel>(panel, "EventRewardsPanel"), "RewardsList"));
+			Assert.Equal(new[] { "1 - 3", "4 - 10", "11 - 25", "26+" }, rewards.Select(r => r.RankText.text));
+			Assert.Equal(CityEventManager.Rewards[0].GetDisplaySprites().Count, rewards[0].RewardsParent.GetComponentsInChildren<RewardsListItem>().Length);
 			Quit();
 		});
 	}
@@ -188,25 +202,25 @@ public class OnlineTests
 			PlayAndLeave(a, server, 30);
 			StartDevice(b, server);
 			var city = UIController.Instance.CityUIController;
-			var pin = UnityEngine.Object.Instantiate(city.CurrentPlayerHospitalItem, city.transform);   // the map's neighbour pin
-			city.NeighbourHospitalItems.Add(pin);
-			city.NeighbourBuildings.Add(new GameObject("Neighbour building"));
 			var localRows = Field<System.Collections.Generic.List<PlayerLeaderboardListItem>>(city.LocalLeaderboard, "leaderboardItems");
-			for (int i = 0; i < 3; i++) localRows.Add(SpecialPatientTests.ScenePart<PlayerLeaderboardListItem>(city.LocalLeaderboard.transform));
 			UIController.Instance.MainUIController.CityButtonClicked();
 			Assert.True(EngineHost.RunUntil(() => city.IsShowingCityMap, 10f), "the city map did not open");
 			PlayerContainer neighbour = NeighbourRequestManager.Instance.CityNeighbours.Single();
 			Assert.Equal("1", neighbour.PlayerId);
-			Assert.True(pin.gameObject.activeSelf);
+			var pin = city.NeighbourHospitalItems[0];   // the map's first neighbour pin
+			Assert.True(pin.gameObject.activeSelf && city.NeighbourBuildings[0].activeSelf);
+			Assert.False(city.NeighbourHospitalItems[1].gameObject.activeSelf);
 			Assert.Equal(neighbour.PlayerName, pin.NameLabel.text);
 			Assert.Equal(neighbour.Reputation.ToString(), pin.ReputationLabel.text);
-			// the local leaderboard: the neighbour (30) above the player (0), the third row unused
+			// the local leaderboard: the neighbour (30) above the player (0), the other rows unused
 			Assert.Equal(new[] { neighbour.PlayerName, PlayerProfile.CurrentPlayer.Name }, localRows.Take(2).Select(r => r.PlayerNameText.text).ToArray());
 			Assert.False(localRows[0].OwnPlayerBgImage.gameObject.activeSelf);
 			Assert.True(localRows[1].OwnPlayerBgImage.gameObject.activeSelf);
 			Assert.False(localRows[2].gameObject.activeSelf);
 
 			long money = PlayerProfile.CurrentPlayer.Money;
+			pin.SmallDetailsButtonTapped();
+			Assert.True(pin.LargeDetailsPanel.activeSelf);
 			pin.VisitPlayerButtonClicked();
 			Assert.True(EngineHost.RunUntil(() => GameStateManager.IsVisitingHospital && GameStateManager.HospitalLoadedSuccessfully, 20f), "the visit did not load");
 			Assert.False(city.IsShowingCityMap);
@@ -243,9 +257,15 @@ public class OnlineTests
 			Assert.Equal(diamonds, PremiumSaleManager.Instance.GetPremiumPurchaseAmount(package));
 			TimeManager.ServerUTC = now;
 
-			Assert.All(TimedContentManager.Instance.TimedContent, c => Assert.True(c.StartDate <= TimeManager.Now && c.IsAvailable()));
-			TimedContentContainer content = TimedContentManager.Instance.TimedContent[0];
-			Assert.True(TimedContentManager.Instance.IsPropAvailable(content.ContentData.Props[0], content.ContentData.PropVariations[0]));
+			// the month's timed props are in the prop shop until the month ends
+			TimedContentContainer content = TimedContentManager.Instance.TimedContent.Last();   // this login's (earlier ones in this process left theirs)
+			Assert.True(content.StartDate <= TimeManager.Now && content.IsAvailable());
+			UIController.Instance.ShopUIController.OpenShopButtonClicked();
+			UIController.Instance.ShopUIController.ChangeStoreMode(1);   // the props tab
+			Assert.Equal(content.ContentData.Props.Select((p, i) => p + " " + content.ContentData.PropVariations[i]).OrderBy(c => c), TimedPropCards());
+			TimeManager.ServerUTC = content.EndDate.AddSeconds(1);
+			Assert.Empty(TimedPropCards());
+			TimeManager.ServerUTC = now;
 
 			// the stand-in's group of player 1 (an earlier login in this process may have left another)
 			Assert.True(EngineHost.RunUntil(() => AbGroupTestingManager.PlayerGroup == "B", 10f), "the group was not applied");
@@ -255,17 +275,67 @@ public class OnlineTests
 		});
 	}
 
+	// The timed (extra content) props the prop shop shows on its statue and plant tabs, in order.
+	static string[] TimedPropCards()
+	{
+		var shop = UIController.Instance.ShopUIController;
+		var cards = new System.Collections.Generic.List<string>();
+		foreach (var mode in new[] { ShopModeProps.Statues, ShopModeProps.Plants })
+		{
+			shop.ChangePropStoreMode((int)mode);
+			foreach (var card in Rows<ShopCardProp>(Field<PropListController>(shop, "propListController")))
+			{
+				PropType type = Field<PropType>(card, "PropType");
+				int variation = Field<int>(card, "Variation");
+				if (PropDefinition.GetIsPropExtraContent(type, variation)) cards.Add(type + " " + variation);
+			}
+		}
+		return cards.OrderBy(c => c).ToArray();
+	}
+
 	// The player registers for the running event on the open events panel and cures a patient of
 	// its first illness goal.
 	static void JoinEventAndScore()
 	{
+		JoinEvent();
+		CurePatient(CityEventManager.CurrentEvent.Goals.First(g => g.TargetIllness != IllnessType.None).TargetIllness);
+	}
+
+	static void JoinEvent()
+	{
 		var panel = UIController.Instance.CityEventsPanel;
-		UseCell<PlayerLeaderboardListItem>(panel.EventLeaderboardPanel.LeaderboardList);
 		panel.ToggleVisibility(true);
 		panel.ToggleDefaultDisplay();
 		Field<CityEventGoalsPanel>(panel, "EventGoalsPanel").RegisterButtonClicked();
 		Assert.True(EngineHost.RunUntil(() => CityEventManager.IsParticipatingInEvent, 10f), "registration not answered");
-		CurePatient(CityEventManager.CurrentEvent.Goals.First(g => g.TargetIllness != IllnessType.None).TargetIllness);
+	}
+
+	// Job 19: during the event the player gives the booster of its item goal to a doctor from the
+	// staff panel: the event score rises by the goal's value, and the server has it when he is back.
+	[Fact]
+	public void EventItemGoalScoresWhenItsBoosterIsGiven()
+	{
+		WithServer(server =>
+		{
+			string device = TestGame.NewDataFolder();
+			StartDevice(device, server);
+			JoinEvent();
+			CityEventGoal goal = CityEventManager.CurrentEvent.Goals.Single(g => g.TargetItem != WarehouseItemType.NONE);
+			Warehouse.PlayerWarehouse.AddItem(goal.TargetItem, 1);
+			var panel = StaffPanelController.Instance;
+			panel.ToggleVisibility(true);
+			panel.BoosterSlotClicked();
+			Rows<EquipmentUIItem>(panel.EquippableItemsPanel.EquipmentList).First(c => c.ItemType == goal.TargetItem).OnClick();
+			panel.EquippableItemsPanel.EquipButtonClicked();
+			Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(goal.TargetItem));
+			Assert.Equal(goal.GoalValue, CityEventManager.CurrentEventScore);
+			Assert.Equal(1, goal.TimesScored);
+			Quit();
+
+			StartDevice(device, server);
+			Assert.Equal(goal.GoalValue, CityEventManager.CurrentEventScore);
+			Quit();
+		});
 	}
 
 	// Job 19: without the coins for the entry fee the player is not registered and pays nothing.
@@ -320,10 +390,10 @@ public class OnlineTests
 			var panel = UIController.Instance.CityEventsPanel;
 			var opening = Field<CityEventRewardsOpeningPanel>(panel, "RewardsOpeningPanel");
 			var openingElement = opening.GetComponent<DoozyUI.UIElement>();
-			openingElement.OnInAnimationsStart.AddListener(opening.OnShow);   // the scene's wiring
 			panel.ToggleVisibility(true);
 			panel.ToggleDefaultDisplay();
 			Assert.True(openingElement.isVisible);
+			Assert.Equal(gift.GetDisplaySprites().Count, opening.RewardsPanel.RewardsParent.GetComponentsInChildren<RewardsListItem>().Length);
 			opening.OnConfirmButtonClick();
 			Assert.Equal(diamonds + gift.PremiumMoney, PlayerProfile.CurrentPlayer.PremiumMoney);
 			Assert.True(gift.PremiumMoney > 0);   // the top rank's reward
@@ -367,11 +437,11 @@ public class OnlineTests
 	public void TradeOfferButtonOpensBlueprintStore()
 	{
 		StartLocal();
-		var button = SpecialPatientTests.ScenePart<WorldButtonTradeOffer>(null);
-		button.OnClick();
+		UnityEngine.Object.FindObjectOfType<WorldButtonTradeOffer>().OnClick();
 		var store = UISingleton<BlueprintStoreUIPanel>.Instance;
 		Assert.True(store.ContentWindow.isVisible);
 		Assert.True(store.MainOfferPanel.isVisible);
+		Assert.Equal(BlueprintStore.Instance.ItemPrice.Keys, store.RequiredItems.Where(i => i.gameObject.activeSelf).Select(i => i.ItemType));
 		Quit();
 	}
 }

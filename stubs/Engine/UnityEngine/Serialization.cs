@@ -101,7 +101,7 @@ namespace UnityEngine
 			if (part == null || !typeof(Object).IsAssignableFrom(element)) return items;
 			for (int i = 0; i < part.count; i++)
 			{
-				var o = Make(element, name + " " + i, owner, taken, part);
+				var o = Make(element, name + " " + i, owner, taken, part, false);
 				taken.Add(o);
 				items.Add(o);
 			}
@@ -109,12 +109,12 @@ namespace UnityEngine
 		}
 
 		// A reference's object: of the field's type, or of the component the scene data puts there; a
-		// GameObject or Transform the scene data names holds its items as children.
-		static Object Make(Type type, string name, Component owner, HashSet<Object> taken, SceneData.Part part)
+		// GameObject or Transform the scene data names holds its items as children (a list's item is one of them).
+		static Object Make(Type type, string name, Component owner, HashSet<Object> taken, SceneData.Part part, bool group = true)
 		{
 			if (part != null && part.component != null && type.IsAssignableFrom(part.component)) type = part.component;
 			var o = Prefab(type, name, owner, taken);
-			if (part != null && (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))) Group(o, owner, part);
+			if (group && part != null && (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))) Group(o, owner, part);
 			return o;
 		}
 
