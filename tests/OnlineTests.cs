@@ -110,6 +110,7 @@ public class OnlineTests
 			Assert.True(EngineHost.RunUntil(() => NeighbourRequestManager.Instance.LeaderboardData != null, 10f));
 			var board = NeighbourRequestManager.Instance.LeaderboardData;
 			Assert.Equal(new[] { "2", "1" }, board.LeaderboardPlayers.Select(p => p.PlayerId).ToArray());
+			Assert.Equal(1, board.PlayerRank);
 			var rows = Rows<PlayerLeaderboardListItem>(Field<GlobalLeaderboardList>(panel, "GlobalLeaderboardListController"));
 			Assert.Equal(new[] { "1.", "2." }, rows.Select(r => r.IndexText.text).ToArray());
 			Assert.Equal(PlayerProfile.CurrentPlayer.Name, rows[1].PlayerNameText.text);
