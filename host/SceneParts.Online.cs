@@ -29,19 +29,16 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(CityEventRankingRewardListItem), "RewardsParent", typeof(RewardsListItem), 5);
 		SceneData.Wires<CityEventRewardsOpeningPanel>(panel => panel.GetComponent<UIElement>().OnInAnimationsStart.AddListener(panel.OnShow));
 
-		// The trade offer: its world button in the hospital, and a card for each item the offer asks.
+		// The trade offer's world button in the hospital.
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldButtonTradeOffer", typeof(WorldButtonTradeOffer));
-		SceneData.Holds(typeof(BlueprintStoreUIPanel), "RequiredItems", typeof(WarehouseUIItemWithCount), BlueprintStore.PriceItemsCount);
 
 		// The shop's cells (the shop's part: the timed props show in the prop list, and the shop
-		// refreshes its premium list with it) and the booster list's cell (the staff panel's part: an
-		// event's item goal is scored by giving a booster).
+		// refreshes its premium list with it).
 		SceneData.Holds(typeof(PropListController), "CellPrefab", typeof(ShopCardProp));
 		SceneData.Holds(typeof(PremiumShopListController), "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));
 		SceneData.Holds(typeof(PremiumShopListController), "DiamondPackageListPrefab", typeof(ShopCardDiamondPackage));
 		SceneData.Holds(typeof(PremiumShopListController), "GiftBoxListPrefab", typeof(ShopCardGiftBox));
 		SceneData.Holds(typeof(PremiumShopListController), "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
 		SceneData.Holds(typeof(PremiumShopListController), "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
-		SceneData.Holds(typeof(EquipmentListController), "CellPrefab", typeof(EquipmentUIItem));
 	}
 }
