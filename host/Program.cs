@@ -29,7 +29,6 @@ public static class Host
 	{
 		EngineHost.SetDataPath(dataFolder);
 		if (Environment.GetEnvironmentVariable("GAME_SERVER") == null) Environment.SetEnvironmentVariable("GAME_SERVER", server);
-		if (Environment.GetEnvironmentVariable("GAME_SURVEY_URL") == null) Environment.SetEnvironmentVariable("GAME_SURVEY_URL", "http://" + server);
 		if (Environment.GetEnvironmentVariable("GAME_IAP_VALIDATOR_URL") == null) Environment.SetEnvironmentVariable("GAME_IAP_VALIDATOR_URL", "http://" + server + "/receiptAndroid");
 		SceneParts.Register();
 		EngineHost.RegisterScene(SceneController.LoginSceneName, LoginScene);

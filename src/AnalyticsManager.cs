@@ -605,7 +605,6 @@ public class AnalyticsManager
 
     public static void SendAlleTroAnalytics(string placement, string item, string label, Dictionary<string, string> eventArgs)
     {
-        EventSender.Send(placement, item, label, eventArgs);
     }
 
     /// <summary>

@@ -75,14 +75,4 @@ public class CurePatientQuestGoal : QuestGoal
         string illnessName = illness != null ? illness.Name : string.Empty;
         return string.Format(LocalizationManager.GetText("QUEST_GOAL_CURE_ILLNESS_TEXT"), TargetGoal, illnessName);
     }
-
-    public override Sprite GetGoalSprite()
-    {
-        if (TargetIllness == IllnessType.None)
-        {
-            return ResourcesManager.Instance.RedCrossSprite;
-        }
-
-        return ResourcesManager.Instance.GetIllnessPortrait(TargetIllness);
-    }
 }

@@ -28,9 +28,4 @@ public class DiagnosePatientQuestGoal : QuestGoal
     {
         return string.Format(LocalizationManager.GetText("QUEST_GOAL_DIAGNOSE_PATIENTS_TEXT"), TargetGoal);
     }
-
-    public override Sprite GetGoalSprite()
-    {
-        return ResourcesManager.Instance.RedCrossSprite;
-    }
 }

@@ -85,7 +85,10 @@ public abstract class ShopCard : EnhancedScrollerCellView
 
 	protected abstract string GetName();
 
-	protected abstract long GetPrice();
+	protected virtual long GetPrice()
+	{
+		return 0;
+	}
 
 	protected abstract Sprite GetSprite();
 

@@ -51,10 +51,6 @@ public class ShopCardDiamondPackage : ShopCard
 		return package.Name;
 	}
 
-	protected override long GetPrice()
-	{
-		return 0;
-	}
 
 	protected override Sprite GetSprite()
 	{

@@ -51,10 +51,6 @@ public class ShopCardDiamondRewardVideo : ShopCard
 		return string.Format(LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT"), UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
 	}
 
-	protected override long GetPrice()
-	{
-		return 0;
-	}
 
 	protected override Sprite GetSprite()
 	{

@@ -59,10 +59,6 @@ public class ShopCardPremiumSub : ShopCard
 		return package.Name;
 	}
 
-	protected override long GetPrice()
-	{
-		return 0;
-	}
 
 	protected override Sprite GetSprite()
 	{

@@ -30,7 +30,6 @@ public static class TestGame
 		EngineHost.Reset();
 		EngineHost.RealTime = realTime;
 		Environment.SetEnvironmentVariable("GAME_SERVER", server);
-		Environment.SetEnvironmentVariable("GAME_SURVEY_URL", "http://" + server);
 		Environment.SetEnvironmentVariable("GAME_IAP_VALIDATOR_URL", "http://" + server + "/receiptAndroid");
 		Host.Start(dataFolder, server);
 		EngineHost.Step();

@@ -8,13 +8,11 @@ namespace GarvoBex
 {
     internal static class FlowServiceApi
     {
-        private static string BaseUrl => Environment.GetEnvironmentVariable("GAME_SURVEY_URL") ?? "http://api.survey-service.example";
-
         public static void PostFlow(int appId, int userId, int categoryId, int challenge, int skill)
         {
             try
             {
-                var r = (HttpWebRequest)WebRequest.Create(BaseUrl + "/api.php/flow");
+                var r = (HttpWebRequest)WebRequest.Create("http://api.survey-service.example/api.php/flow");
 
                 string text = "app_id=" + appId.ToString();
                 text += "&user_id=" + userId.ToString();
@@ -45,7 +43,7 @@ namespace GarvoBex
 
         public static void PostNps(int appId, int userId, int categoryId, int score, string answer)
         {
-            var r = (HttpWebRequest)WebRequest.Create(BaseUrl + "/api.php/nps");
+            var r = (HttpWebRequest)WebRequest.Create("http://api.survey-service.example/api.php/nps");
 
             string text = "app_id=" + appId.ToString();
             text += "&user_id=" + userId.ToString();

@@ -62,7 +62,6 @@ public class Game
                 MessageType.Get_Facebook_Leaderboard => (true, Board(store.Players.Values.Where(p => p == me || p.FacebookId != null
                     && (data["facebook_ids"] as JArray ?? new JArray()).Any(id => (string)id == p.FacebookId)), p => p.Reputation, me)),
                 MessageType.Get_League_Group => LeagueGroup(me),
-                MessageType.Get_Event_Calendar => (true, new JObject { ["events"] = new JArray(Enumerable.Range(Tables.WeekOf(now), 4).Select(Tables.EventJson)) }),
                 MessageType.Get_Current_Event_Data => (true, EventData(me, now)),
                 MessageType.Register_Event_Participant => RegisterEvent(me, now),
                 MessageType.Save_Event_Score => SaveEventScore(me, data, now),
@@ -80,22 +79,6 @@ public class Game
             if (session != null) session.LastSeen = now;
             if (me != null && type != MessageType.Login && type != MessageType.Refresh_Session) me.LastSeen = now;
             return new JObject { ["message_type"] = (int)type, ["data"] = reply, ["success"] = ok }.ToString(Formatting.None);
-        }
-    }
-
-    // surveys: the form fields of a flow or nps post, recorded in surveys.jsonl
-    public string Survey(string kind, string body)
-    {
-        lock (gate)
-        {
-            var fields = new JObject();
-            foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
-            {
-                string[] kv = pair.Split('=', 2);
-                fields[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "";
-            }
-            int n = store.Record("surveys.jsonl", new JObject { ["time"] = Now, ["survey"] = kind, ["fields"] = fields });
-            return new JObject { ["success"] = true, ["id"] = n }.ToString(Formatting.None);
         }
     }
 

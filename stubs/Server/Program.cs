@@ -1,6 +1,6 @@
 // Stand-in of the game's server: the start and the transports. One port on 127.0.0.1 serves the
-// WebSocket path /sockets, the HTTP path /hossim (cookie sessionid=<device id>), the survey
-// paths /api.php/flow and /api.php/nps, and the purchase validation path /receiptAndroid.
+// WebSocket path /sockets, the HTTP path /hossim (cookie sessionid=<device id>) and the purchase
+// validation path /receiptAndroid.
 using System;
 using System.IO;
 using System.Net;
@@ -58,8 +58,6 @@ public static class Program
         string reply = null;
         if (e.Request.HttpMethod == "POST" && path == "/hossim")
             reply = game.Handle("http:" + e.Request.Cookies["sessionid"]?.Value, body, false);
-        else if (e.Request.HttpMethod == "POST" && (path == "/api.php/flow" || path == "/api.php/nps"))
-            reply = game.Survey(path.Substring("/api.php/".Length), body);
         if (reply == null)
             // the purchase validation service: billing here takes no payment, so no receipt is valid
             e.Response.StatusCode = e.Request.HttpMethod == "POST" && path == "/receiptAndroid" ? 403 : 404;

@@ -1,5 +1,5 @@
-// Stand-in of the game's server: its store of players, one JSON file each in <data>/players, and
-// the survey posts appended to <data>/surveys.jsonl. A restart reads the players back.
+// Stand-in of the game's server: its store of players, one JSON file each in <data>/players. A
+// restart reads the players back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,12 +70,5 @@ public class Store
         string file = Path.Combine(folder, "players", p.Id + ".json");
         File.WriteAllText(file + ".tmp", JsonConvert.SerializeObject(p, Formatting.Indented));
         File.Move(file + ".tmp", file, true);
-    }
-
-    public int Record(string fileName, JObject entry)
-    {
-        string file = Path.Combine(folder, fileName);
-        File.AppendAllText(file, entry.ToString(Formatting.None) + "\n");
-        return File.ReadLines(file).Count();
     }
 }
