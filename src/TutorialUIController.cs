@@ -35,11 +35,6 @@ public class TutorialUIController : MonoBehaviour {
     {
         TutorialAdvisorImage.gameObject.SetActive(false);
         TutorialMasterTextPanel.gameObject.SetActive(false);
-
-        TutorialMasterScript tutorialMaster = TutorialMaster.tutorial.tmObject;
-        tutorialMaster.onTutorialStart.AddListener(TutorialStarted);
-        tutorialMaster.onTutorialEnd.AddListener(TutorialFinished);
-        tutorialMaster.onFrameStart.AddListener(FrameStarted);
     }
 
     public void HideTutorialDialog()

@@ -8,8 +8,6 @@ public class SpecialPatientTests
 	/// <summary>The player has been through the tutorials (the scene's nine), skipped as the game skips them.</summary>
 	internal static void SkipTutorials()
 	{
-		var tm = TutorialMaster.tutorial.tmObject;
-		while (tm.myTutorials.Count < 9) tm.myTutorials.Add(new TutorialMasterScript.tutorialClass());
 		TutorialManager.Instance.SkipAllTutorials();
 		EngineHost.Step();
 	}

@@ -1,32 +1,78 @@
-using HardCodeLab;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests
 {
-	// Job 22: a new player's hospital opens in the first guided tutorial, which holds patients back and
-	// moves on frame by frame as its targets are tapped; when it ends, the patient-tracking tutorial
-	// starts with the first patient.
+	/// <summary>The player taps a UI object (through the scene's input, which the tutorial gates).</summary>
+	internal static void Tap(GameObject go)
+	{
+		go.GetComponent<Button>().OnPointerClick(new PointerEventData(null));
+		EngineHost.Step();
+	}
+
+	/// <summary>The player taps the tutorial card's next button until the frame is reached.</summary>
+	internal static void TapCardUntil(int frame)
+	{
+		while (TutorialManager.Instance.CurrentTutorialFrame < frame) Tap(UIController.Instance.TutorialUIController.NextFrameCardButton);
+		Assert.Equal(frame, TutorialManager.Instance.CurrentTutorialFrame);
+	}
+
+	/// <summary>The player claims the tutorial quest (the quest list's cells are another area's scene parts: the claim goes through the quest's own completion, as the cell's claim button does).</summary>
+	internal static void ClaimTutorialQuest()
+	{
+		Quest quest = QuestManager.ActiveQuests.Single(q => q.ChainType == QuestChainType.TutorialStart);
+		Assert.True(quest.CanComplete());
+		quest.CompleteQuest();
+		EngineHost.Step();
+	}
+
+	// Job 22: a new player's hospital opens in the first guided tutorial, which holds patients back;
+	// the player goes through its frames by tapping the card and what the frames point at (the
+	// pharmacy, its staff, the hiring list, his new nurse, the quest's claim); after its last frame it
+	// ends and the patient-tracking tutorial starts with the first patient.
 	[Fact]
-	public void FirstTutorialRunsFrameByFrameAndHandsOnToTheFirstPatient()
+	public void FirstTutorialRunsThroughThePlayersTapsAndHandsOnToTheFirstPatient()
 	{
 		TestGame.StartLocal();
 		try
 		{
+			var ui = UIController.Instance;
 			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
 			Assert.Equal(TutorialManager.FirstTutorial, TutorialManager.Instance.CurrentTutorialIndex);
-			Assert.True(UIController.Instance.TutorialUIController.TutorialMasterTextPanel.activeSelf);
+			Assert.True(ui.TutorialUIController.TutorialMasterTextPanel.activeSelf);
 			Assert.False(TutorialActionManager.ArePatientsEnabled());
 
-			TutorialActionManager.FrameTargetTapped();
-			TutorialActionManager.FrameTargetTapped();
-			Assert.Equal(2, TutorialManager.Instance.CurrentTutorialFrame);
+			TapCardUntil(7);
+			Assert.False(ui.TutorialUIController.NextFrameCardButton.activeSelf);   // the frame points at the pharmacy
+			Room pharmacy = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy)[0];
+			GameController.Instance.DetailsTapped(pharmacy);
+			UIController.Instance.UpdateUIState();
+			Assert.Equal(8, TutorialManager.Instance.CurrentTutorialFrame);
 
+			Tap(ui.RoomUIController.StaffButton);
+			Assert.Equal(9, TutorialManager.Instance.CurrentTutorialFrame);
+			Tap(ui.RoomStaffUIController.transform.Find("HireButton").gameObject);
+			Assert.Equal(10, TutorialManager.Instance.CurrentTutorialFrame);
+			Transform candidates = ui.StaffHiringUIController.HiringListParentPanel.transform;
+			Tap(candidates.GetChild(0).gameObject);
+			Tap(ui.StaffHiringUIController.StaffSelectedPanel.transform.Find("HireButton").gameObject);
+			Assert.Equal(11, TutorialManager.Instance.CurrentTutorialFrame);
+			Tap(ui.RoomStaffUIController.StaffButtonsParent.transform.GetChild(0).gameObject);
+			Assert.Equal(12, TutorialManager.Instance.CurrentTutorialFrame);
+			Assert.Equal(PersonType.Nurse, pharmacy.CurrentDoctor.PersonType);
+
+			TapCardUntil(15);
+			ClaimTutorialQuest();
+			Assert.Equal(16, TutorialManager.Instance.CurrentTutorialFrame);
 			int patients = PersonManager.PatientsInHospital.Count;
-			TutorialManager.Instance.StopTutorial();
+			Tap(ui.TutorialUIController.NextFrameCardButton);
 			EngineHost.Step();
-			Assert.Equal(TutorialManager.TrackPatientTutorial, TutorialManager.Instance.CurrentTutorialIndex);
 			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.TrackPatientTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.Equal(0, TutorialManager.Instance.CurrentTutorialFrame);
 			Assert.Equal(patients + 1, PersonManager.PatientsInHospital.Count);
 			Assert.Equal(IllnessType.CommonCold, PersonManager.PatientsInHospital[patients].Illness.IllnessType);
 		}

@@ -1,7 +1,7 @@
 // Stand-in for the HardCodeLab Tutorial Master plug-in's static API: the playing tutorial, its
 // frame, and the completion data kept in PlayerPrefs. The tutorials and their frames are the
-// scene's data, which isn't here: a tutorial or frame asked for that the scene didn't hold is a
-// blank one (no target, no text position), made when it is first asked for.
+// scene's data (host/ registers them); a tutorial or frame asked for that the scene doesn't hold
+// is a blank one (no target, no text position), made when it is first asked for.
 #pragma warning disable CS8981 // the plug-in's API names tutorial, frame and data are lower case
 using System.Collections.Generic;
 using System.Linq;
@@ -69,11 +69,12 @@ namespace HardCodeLab
 		{
 			public static int id { get; private set; }
 
-			/// <summary>The next frame.</summary>
+			/// <summary>The next frame; after the last one the tutorial ends.</summary>
 			public static void Next()
 			{
 				if (!tutorial.isPlaying) return;
-				Goto(id + 1);
+				if (id + 1 < Tutorials[tutorial.id].myFrames.Count) Goto(id + 1);
+				else tutorial.Stop();
 			}
 
 			public static void Goto(int id)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI controls (UnityEngine.UI): Selectable and Button. They hold their state;
-// Button.onClick is a UnityEvent whose listeners run on Invoke or on a pointer click while the
-// button is interactable. Listeners added at run time are not copied by Instantiate, as in Unity.
+// Button.onClick is a UnityEvent whose listeners run on Invoke or on a pointer click (a tap) while
+// the button is interactable and the scene's input lets the tap through. Listeners added at run time are not copied by Instantiate, as in Unity.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -39,7 +39,7 @@ namespace UnityEngine.UI
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (eventData.button != PointerEventData.InputButton.Left) return;
-			if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+			if (IsActive() && IsInteractable() && EventSystem.LetsTap(gameObject)) m_OnClick.Invoke();
 		}
 	}
 }

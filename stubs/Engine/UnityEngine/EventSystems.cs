@@ -38,6 +38,9 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : Behaviour
 	{
+		/// <summary>The scene's gate on UI taps (set by the host): a tap reaches the object only when it allows it.</summary>
+		public static System.Func<GameObject, bool> tapFilter;
+		internal static bool LetsTap(GameObject go) { return tapFilter == null || tapFilter(go); }
 		public static EventSystem current { get { return Object.FindObjectOfType<EventSystem>(); } }
 		public GameObject currentSelectedGameObject { get; private set; }
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
