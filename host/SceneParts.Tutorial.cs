@@ -25,16 +25,30 @@ public static partial class SceneParts
 		});
 
 		// Buttons the frames point at: the room's staff button, the staff panel's hire button (the
-		// slot's empty place) and the hire button of the candidate's details.
+		// slot's empty place), the hire button of the candidate's details, the advisor's button, the
+		// special patient's cure button, a patient dialog's answer; the treatment timer over a room.
 		SceneData.Holds(typeof(StaffSelectionUIController), "HireButton", null, 0);
 		SceneData.Holds(typeof(StaffHireSelectionPanel), "HireButton", null, 0);
+		SceneData.Holds(typeof(AdvisorUIController), "MainAlertsButton", null, 0);
 		SceneData.Wires<CanvasUI.RoomUIController>(r => TargetButton(r.StaffButton, r.StaffButtonClicked));
 		SceneData.Wires<StaffSelectionUIController>(p => p.transform.Find("HireButton").GetComponent<Button>().onClick.AddListener(p.HireButtonClicked));
 		SceneData.Wires<StaffHireSelectionPanel>(p => TargetButton(p.transform.Find("HireButton").gameObject, p.HireButtonClicked));
+		SceneData.Wires<AdvisorUIController>(a => TargetButton(a.transform.Find("MainAlertsButton").gameObject, a.MainAlertsButtonClicked));
+		SceneData.Wires<PatientInfoController>(p => TargetButton(p.ManualCureButton, p.ManualCureButtonClicked));
+		SceneData.Wires<PatientDialogOptionItem>(o => o.OptionButton.onClick.AddListener(TutorialActionManager.FrameTargetTapped));
 
-		// The tutorials, one per tutorial id, each with a frame per frame text; a frame's target is
-		// the object the player taps to go on (the card: a tap anywhere on it; none: a tap in the
-		// hospital or the game's own events move it on).
+		// The advisor's patient list: a cell opens its patient when tapped.
+		SceneData.Holds(typeof(AdvisorListControllerPatientAlerts), "CellPrefab", typeof(BlockedPatientListItem));
+		SceneData.Wires<InstantTimeDisplay>(d =>
+		{
+			d.SmallDisplayBar.GetComponent<Button>().onClick.AddListener(d.SmallDisplayButtonClicked);
+			d.LargeDisplayBar.GetComponent<Button>().onClick.AddListener(d.LargeDisplayButtonClicked);
+		});
+
+		// The tutorials, one per tutorial id, each with a frame per frame text. A frame's target is
+		// what the player taps to go on: the card (its next button), a button, or a panel whose
+		// buttons he may tap; a frame with none waits for the game's own handlers (a room or patient
+		// tapped, a treatment started or finished, an item made, a quest claimed).
 		SceneData.Wires<UIController>(ui =>
 		{
 			GameObject card = ui.TutorialUIController.TutorialCard;
@@ -46,15 +60,45 @@ public static partial class SceneParts
 				for (int i = 0; i < LocalizationKeys.TutorialKeys[id].Count; i++) tutorial.myFrames.Add(Frame(card, false));
 				tutorials.Add(tutorial);
 			}
+			GameObject staffPanel = ui.RoomStaffUIController.gameObject, hiring = ui.StaffHiringUIController.gameObject;
+			GameObject staffList = ui.RoomStaffUIController.StaffButtonsParent;
 
-			// First tutorial: the pharmacy gets its nurse; the quest reward is claimed.
-			var first = tutorials[TutorialManager.FirstTutorial].myFrames;
-			first[7] = Frame(null, false);
-			first[8] = Frame(ui.RoomUIController.StaffButton, false);
-			first[9] = Frame(ui.RoomStaffUIController.gameObject, true);
-			first[10] = Frame(ui.StaffHiringUIController.gameObject, true);
-			first[11] = Frame(ui.RoomStaffUIController.StaffButtonsParent, true);
-			first[15] = Frame(null, false);
+			// First tutorial: the pharmacy gets a nurse; the quest's reward is claimed.
+			var frames = tutorials[TutorialManager.FirstTutorial].myFrames;
+			frames[7] = Frame(null, false);
+			frames[8] = Frame(ui.RoomUIController.StaffButton, false);
+			frames[9] = Frame(staffPanel, true);
+			frames[10] = Frame(hiring, true);
+			frames[11] = Frame(staffList, true);
+			frames[15] = Frame(null, false);
+
+			// The first patient goes from room to room; the player finishes each treatment with its timer
+			// and the tutorial ends as the cured patient leaves.
+			frames = tutorials[TutorialManager.TrackPatientTutorial].myFrames;
+			foreach (int i in new[] { 1, 4, 5, 8, 9, 11, 12 }) frames[i] = Frame(null, false);
+
+			// The cure's quest reward is claimed.
+			tutorials[TutorialManager.ClaimCurePatientRewardsTutorial].myFrames[4] = Frame(null, false);
+
+			// A handyman's closet is bought, placed, built and staffed; the quest's reward is claimed.
+			frames = tutorials[TutorialManager.PlaceHandymanTutorial].myFrames;
+			foreach (int i in new[] { 4, 5, 7, 14 }) frames[i] = Frame(null, false);
+			frames[8] = Frame(staffPanel, true);
+			frames[9] = Frame(hiring, true);
+			frames[10] = Frame(staffList, true);
+
+			// A patient asks for two herbal teas: found in the advisor's list, made in the medical store, given.
+			frames = tutorials[TutorialManager.GiveCuresTutorial].myFrames;
+			frames[1] = Frame(ui.AdvisorUIController.transform.Find("MainAlertsButton").gameObject, false);
+			frames[2] = Frame(ui.AdvisorUIController.GetComponentInChildren<AdvisorListControllerPatientAlerts>(true).gameObject, true);
+			foreach (int i in new[] { 8, 9, 10 }) frames[i] = Frame(null, false);
+			frames[11] = Frame(ui.PatientDialogPanel.gameObject, true);
+
+			// The first special patient: his manual cure opened, a symptom examined, the illness decided.
+			frames = tutorials[TutorialManager.ManualCureTutorial].myFrames;
+			frames[2] = Frame(ui.PatientInfoController.ManualCureButton, false);
+			frames[10] = Frame(null, false);
+			frames[14] = Frame(null, false);
 		});
 	}
 

@@ -27,7 +27,7 @@ public static class LocalizationKeys
     public static readonly Dictionary<int, List<string>> TutorialKeys = new Dictionary<int, List<string>>
     {
         { TutorialManager.FirstTutorial, NumberedKeys("TUTORIAL_FIRST_FRAME", 17) },
-        { TutorialManager.TrackPatientTutorial, NumberedKeys("TUTORIAL_TRACKPATIENT_FRAME", 12) },
+        { TutorialManager.TrackPatientTutorial, NumberedKeys("TUTORIAL_TRACKPATIENT_FRAME", 13) },
         { TutorialManager.ClaimCurePatientRewardsTutorial, NumberedKeys("TUTORIAL_CLAIMCUREREWARDS_FRAME", 5) },
         { TutorialManager.PlaceHandymanTutorial, NumberedKeys("TUTORIAL_PLACEHANDYMAN_FRAME", 16) },
         { TutorialManager.GiveCuresTutorial, NumberedKeys("TUTORIAL_GIVECURES_FRAME", 14) },

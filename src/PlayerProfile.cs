@@ -205,6 +205,12 @@ public class PlayerProfile
             AnalyticsManager.SendAlleTroPlayerLevelUpEvent(GetUserDisplayLevel(Level));
         }
 
+        // The playing player reaching the helicopter's level unlocks it (and its VIP tutorial)
+        if (currentPlayer == this && oldLevel < HossimSettings.HelicopterUnlockLevel && newLevel >= HossimSettings.HelicopterUnlockLevel)
+        {
+            TutorialActionManager.CheckVIPTutorialStart();
+        }
+
         QuestTrigger.CheckQuestTriggers();
     }
  

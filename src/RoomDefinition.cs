@@ -112,7 +112,7 @@ public class RoomDefinition
 		{ RoomType.Reception,      new RoomDefinition("RECEPTION",    5,   500, new[] { 0, 15 },       5f,   0,    0, 1, RoomKind.Reception, false, false, StandardLevels(1,   300, 1,  0,   0)) },
 		{ RoomType.GP,             new RoomDefinition("GP",           3,   800, new[] { 0, 5, 12 },   10f,  20,  200, 1, RoomKind.Diagnosis, true,  false, StandardLevels(1,   400, 1,  5,  50)) },
 		{ RoomType.Pharmacy,       new RoomDefinition("PHARMACY",     3,   800, new[] { 0, 3, 8, 14 }, 12f, 30,  300, 1, RoomKind.Treatment, true,  true,  StandardLevels(1,   500, 1,  8,  75)) },
-		{ RoomType.HandymanCloset, new RoomDefinition("HANDYMAN",     3,   300, new[] { 1, 10 },      10f,   0,    0, 1, RoomKind.Utility,   false, false, StandardLevels(1,   300, 1,  0,   0)) },
+		{ RoomType.HandymanCloset, new RoomDefinition("HANDYMAN",     3,   300, new[] { 0, 10 },      10f,   0,    0, 1, RoomKind.Utility,   false, false, StandardLevels(1,   300, 1,  0,   0)) },
 		{ RoomType.ORL,            new RoomDefinition("ORL",          3,  1500, new[] { 2, 11 },      15f,  35,  350, 1, RoomKind.Diagnosis, true,  false, StandardLevels(1,   750, 1,  9,  90)) },
 		{ RoomType.Toilet,         new RoomDefinition("TOILET",       3,  1000, new[] { 3, 7, 13 },    8f,   0,    0, 1, RoomKind.Needs,     false, false, StandardLevels(1,   400, 1,  0,   0)) },
 		{ RoomType.StaffRoom,      new RoomDefinition("STAFFROOM",    3,  2000, new[] { 4, 12 },      30f,   0,    0, 2, RoomKind.Utility,   false, false, StandardLevels(2,   600, 2,  0,   0)) },

@@ -472,6 +472,14 @@ public class TutorialActionManager
 
     public static void PatientEnteredHospital(Patient patient)
     {
+        // The first special patient brought in after the give-cures tutorial starts the
+        // special-patient treatment tutorial on him.
+        if (patient.PatientClass == PatientClass.Special && !TutorialManager.Instance.IsGuidedTutorialActive &&
+            TutorialManager.Instance.CurrentTutorialIndex == TutorialManager.TUTORIAL_SPECIAL_PATIENT_TREATMENT)
+        {
+            TutorialManager.Instance.StartTutorial(TutorialManager.TUTORIAL_SPECIAL_PATIENT_TREATMENT);
+        }
+
         if (!TutorialManager.Instance.IsGuidedTutorialActive)
         {
             return;

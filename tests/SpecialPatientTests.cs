@@ -5,10 +5,12 @@ using Xunit;
 
 public class SpecialPatientTests
 {
-	/// <summary>The player has been through the tutorials (the scene's nine), skipped as the game skips them.</summary>
+	/// <summary>The player has been through the tutorials (the scene's nine), skipped as the game skips them; the
+	/// VIP tutorial also by the flag the game keeps for it.</summary>
 	internal static void SkipTutorials()
 	{
 		TutorialManager.Instance.SkipAllTutorials();
+		PlayerPrefsManager.SetIsVipTutorialCompleted(true);
 		EngineHost.Step();
 	}
 

@@ -78,4 +78,59 @@ public class TutorialTests
 		}
 		finally { TestGame.Quit(); }
 	}
+
+	// The helicopter unlocking (the player reaching its level) starts the VIP tutorial on the VIP it
+	// flies in, once; the card ends it and the hospital plays on.
+	[Fact]
+	public void HelicopterUnlockStartsTheVipTutorialOnce()
+	{
+		TestGame.StartLocal();
+		try
+		{
+			TutorialManager.Instance.SkipAllTutorials();
+			SpecialPatientTests.ReachLevel(HossimSettings.HelicopterUnlockLevel - 1);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			SpecialPatientTests.ReachLevel(HossimSettings.HelicopterUnlockLevel);
+			EngineHost.Step();
+			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.VipTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.Single(PersonManager.VipPatientsInHospital);
+
+			TapCardUntil(1);
+			Tap(UIController.Instance.TutorialUIController.NextFrameCardButton);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			SpecialPatientTests.ReachLevel(HossimSettings.HelicopterUnlockLevel + 1);
+			EngineHost.Step();
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Single(PersonManager.VipPatientsInHospital);
+		}
+		finally { TestGame.Quit(); }
+	}
+
+	// After the give-cures tutorial, the first special patient an ambulance brings in starts the
+	// manual cure tutorial on him, and he stays while it runs.
+	[Fact]
+	public void FirstSpecialPatientStartsTheManualCureTutorial()
+	{
+		TestGame.StartLocal();
+		try
+		{
+			TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
+			SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
+			EngineHost.Step();
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			SpecialPatientGenerator.GetGenerator(PatientClass.Special).SendSpecialRequest(0);
+			SpecialPatientTests.Wait(SpecialPatientGenerator.GetPatientCollectionTime(null) + 1);
+			Patient patient = PersonManager.SpecialPatientsInHospital.Single();
+			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.ManualCureTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.False(TutorialActionManager.ShouldSpecialPatientLeaveHospital(patient));
+
+			TapCardUntil(2);
+			Assert.Same(patient, GameController.Instance.CurrentPerson);   // the frame shows him
+			Tap(UIController.Instance.PatientInfoController.ManualCureButton);
+			Assert.Equal(3, TutorialManager.Instance.CurrentTutorialFrame);
+		}
+		finally { TestGame.Quit(); }
+	}
 }
