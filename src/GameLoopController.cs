@@ -577,6 +577,7 @@ public class GameLoopController : MonoBehaviour {
         }
 
         GameStateManager.IsVisitingHospital = true;
+        InputManager.Instance.UpdateAllowedInput();
         GameStateManager.Instance.TimeLeftHospital = DateTime.Now;
 
         Hospital.RememberHospitalContainer(container);

@@ -240,11 +240,11 @@ public class BuildTests
 		GridCell from = bench.CenterCell;
 		ItemRotation rotation = bench.CurrentItemRotation;
 		Assert.True(GameController.Instance.BeginItemMovement(bench));
-		GameController.Instance.MoveCurrentItemToCell(GridManager.Instance.GetGridCell(from.GridX, from.GridY - 2));
+		GameController.Instance.MoveCurrentItemToCell(GridManager.Instance.GetGridCell(from.GridX, from.GridY + 2));
 		Bar.RotateButtonClicked();
 		Bar.ConfirmButtonClicked();
 		Assert.Equal(GameState.Idle, State);
-		Assert.Equal(from.GridY - 2, bench.CenterCell.GridY);
+		Assert.Equal(from.GridY + 2, bench.CenterCell.GridY);
 		Assert.NotEqual(rotation, bench.CurrentItemRotation);
 		TestGame.Quit();
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's core services: Time, Debug, Application, PlayerPrefs (kept in a
-// file in the data folder), SystemInfo, Screen, Input (no touches), Camera, Resources (text assets
-// read from the Resources folder beside the build, anything else a blank placeholder), attributes.
+// file in the data folder), SystemInfo, Screen, Input (no touches; the pointer a run presses), Camera,
+// Resources (text assets read from the Resources folder beside the build, anything else a blank
+// placeholder), attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -178,16 +179,22 @@ namespace UnityEngine
 
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
-	/// <summary>No device here: no touches, no keys, no mouse buttons.</summary>
+	/// <summary>No device here: no touches, no keys; the pointer (mouse button 0) is what a run presses through EngineHost.</summary>
 	public static class Input
 	{
+		static bool held;
+		static int downFrame = -1, upFrame = -1;
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static Vector3 mousePosition { get; private set; }
+		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
+		// A press, move or release is seen from the next frame on.
+		internal static void Press(Vector2 screenPoint) { mousePosition = screenPoint; held = true; downFrame = Time.frameCount + 1; }
+		internal static void Move(Vector2 screenPoint) { mousePosition = screenPoint; }
+		internal static void Release() { if (held) upFrame = Time.frameCount + 1; held = false; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }

@@ -143,6 +143,11 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>The player presses the pointer (finger or mouse) at a screen point, moves it there, or lifts it; the game sees it from the next frame.</summary>
+		public static void PressPointer(Vector2 screenPoint) { Input.Press(screenPoint); }
+		public static void MovePointer(Vector2 screenPoint) { Input.Move(screenPoint); }
+		public static void ReleasePointer() { Input.Release(); }
+
 		/// <summary>The player leaves the app: it loses focus, is paused, then quits.</summary>
 		public static void Quit()
 		{
@@ -166,6 +171,7 @@ namespace UnityEngine
 			foreach (var g in GameObject.All.ToArray())
 				if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroy) Object.Destroy(g);
 			PlayerLoop.Clear();
+			Input.Release();
 			SceneManagement.SceneManager.Clear();
 		}
 	}
