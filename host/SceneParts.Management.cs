@@ -19,7 +19,7 @@ public static partial class SceneParts
 
 		// Advisor: each alert list's cells; the drawer's show and hide events.
 		SceneData.Holds(typeof(AdvisorListControllerGeneralAlerts), "CellPrefab", typeof(PatientThoughtListItem));
-		SceneData.Holds(typeof(AdvisorListControllerPatientAlerts), "CellPrefab", typeof(PatientListItem));
+		SceneData.Holds(typeof(AdvisorListControllerPatientAlerts), "CellPrefab", typeof(BlockedPatientListItem));   // a cell opens its patient when tapped
 		SceneData.Holds(typeof(AdvisorListControllerInfoAlerts), "CellPrefab", typeof(HospitalAlertListItem));
 		SceneData.Wires<AdvisorUIController>(a =>
 		{

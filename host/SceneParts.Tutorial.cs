@@ -37,8 +37,6 @@ public static partial class SceneParts
 		SceneData.Wires<PatientInfoController>(p => TargetButton(p.ManualCureButton, p.ManualCureButtonClicked));
 		SceneData.Wires<PatientDialogOptionItem>(o => o.OptionButton.onClick.AddListener(TutorialActionManager.FrameTargetTapped));
 
-		// The advisor's patient list: a cell opens its patient when tapped.
-		SceneData.Holds(typeof(AdvisorListControllerPatientAlerts), "CellPrefab", typeof(BlockedPatientListItem));
 		SceneData.Wires<InstantTimeDisplay>(d =>
 		{
 			d.SmallDisplayBar.GetComponent<Button>().onClick.AddListener(d.SmallDisplayButtonClicked);
