@@ -24,13 +24,6 @@ public class BuildTests
 		EngineHost.Step(2);
 	}
 
-	/// <summary>The scene's part: the list's cell prefab is a card of the list's own type.</summary>
-	internal static void SetCellPrefab(object owner, string field, Type cellType)
-	{
-		FieldInfo f = owner.GetType().GetField(field, Any) ?? typeof(EnhancedListController).GetField(field, Any);
-		f.SetValue(owner, ((Component)f.GetValue(owner)).gameObject.GetComponent(cellType));
-	}
-
 	static Component ShopList(string name)
 	{
 		return (Component)typeof(ShopUIController).GetField(name, Any).GetValue(UIController.Instance.ShopUIController);
@@ -39,13 +32,6 @@ public class BuildTests
 	static ShopUIController OpenShop()
 	{
 		ShopUIController shop = UIController.Instance.ShopUIController;
-		SetCellPrefab(ShopList("propListController"), "CellPrefab", typeof(ShopCardProp));
-		Component premium = ShopList("premiumListController");
-		SetCellPrefab(premium, "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));
-		SetCellPrefab(premium, "DiamondPackageListPrefab", typeof(ShopCardDiamondPackage));
-		SetCellPrefab(premium, "GiftBoxListPrefab", typeof(ShopCardGiftBox));
-		SetCellPrefab(premium, "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
-		SetCellPrefab(premium, "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
 		shop.OpenShopButtonClicked();
 		return shop;
 	}

@@ -18,7 +18,6 @@ public class PaintShopTests
 
 	static void OpenTab(PaintShopMode tab = PaintShopMode.Floors)
 	{
-		BuildTests.SetCellPrefab(List, "CellPrefab", typeof(PaintShopCard));
 		Panel.OpenPaintShop();
 		Panel.ChangePaintShopMode((int)tab);
 		EngineHost.Step();
@@ -83,7 +82,6 @@ public class PaintShopTests
 	{
 		TestGame.StartLocal();
 		Assert.False(PaintShop.Instance.IsPaintShopUnlocked());
-		BuildTests.SetCellPrefab(List, "CellPrefab", typeof(PaintShopCard));
 		Panel.OpenPaintShop();
 		Assert.Empty(List.GetComponentsInChildren<PaintShopCard>(true));
 		TestGame.Quit();

@@ -61,21 +61,12 @@ public class PremiumTests
 		UnityShopHandler.Instance.OnInitialized(store.Billing, (IExtensionProvider)store.Billing);
 	}
 
-	// The player opens the premium shop tab (by default with the shop's diamonds button); its cards. The
-	// scene's card prefabs are blanks of their types.
+	// The player opens the premium shop tab (by default with the shop's diamonds button); its cards.
 	static ShopCard[] OpenPremiumShop(Action open = null)
 	{
 		var shop = UIController.Instance.ShopUIController;
-		QuestTests.SetCellPrefab<ShopCardRoom>((EnhancedListController)typeof(ShopUIController).GetField("roomListController", Private).GetValue(shop));
-		QuestTests.SetCellPrefab<ShopCardProp>((EnhancedListController)typeof(ShopUIController).GetField("propListController", Private).GetValue(shop));
-		var list = shop.premiumListController;
-		list.CoinPackageListPrefab = Resources.Load<ShopCardMoneyPackage>("prefabs/ShopCardMoneyPackage");
-		list.DiamondPackageListPrefab = Resources.Load<ShopCardDiamondPackage>("prefabs/ShopCardDiamondPackage");
-		list.GiftBoxListPrefab = Resources.Load<ShopCardGiftBox>("prefabs/ShopCardGiftBox");
-		list.DiamondRVListPrefab = Resources.Load<ShopCardDiamondRewardVideo>("prefabs/ShopCardDiamondRewardVideo");
-		list.PremiumSubListPrefab = Resources.Load<ShopCardPremiumSub>("prefabs/ShopCardPremiumSub");
 		(open ?? shop.BuyDiamondsButtonClicked)();
-		return list.GetComponentsInChildren<ShopCard>();
+		return shop.premiumListController.GetComponentsInChildren<ShopCard>();
 	}
 
 	static bool PurchaseFailedShown()
