@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -64,19 +63,14 @@ public class GiftTests
 		GiftManager.Instance.AddGiftBox(GiftBoxType.Basic);
 		UIController.Instance.MainUIController.OpenGiftBoxWindow();
 		var ui = UISingleton<GiftBoxUIController>.Instance;
-		for (int i = 0; i < GiftManager.GetGiftBoxItemsCount(GiftBoxType.Basic); i++)   // the scene's reward cards
-		{
-			var card = Object.Instantiate(Resources.Load<GiftRewardDisplayItem>("prefabs/GiftRewardDisplayItem"));
-			card.gameObject.AddComponent<DOTweenAnimation>();
-			ui.RewardItems.Add(card);
-		}
 
-		ui.GiftBoxClicked(GiftBoxType.Epic);
+		ui.WhiteTicketsItem.OnClickOpen();   // an epic box
 		Assert.False(ui.GiftRewardsPanel.isVisible);
 
-		ui.GiftBoxClicked(GiftBoxType.Basic);
+		ui.RedTicketsItem.OnClickOpen();
 		Assert.True(ui.GiftRewardsPanel.isVisible);
-		var rewards = ui.RewardItems.Select(c => c.Package.Rewards).ToList();
+		var rewards = ui.RewardItems.Where(c => c.gameObject.activeSelf).Select(c => c.Package.Rewards).ToList();
+		Assert.Equal(GiftManager.GetGiftBoxItemsCount(GiftBoxType.Basic), rewards.Count);
 		var player = PlayerProfile.CurrentPlayer;
 		long money = player.Money + rewards.Sum(r => r.MoneyReward), diamonds = player.PremiumMoney + rewards.Sum(r => r.PremiumMoneyReward);
 		int items = Warehouse.PlayerWarehouse.GetStoredItemsCount() + rewards.Sum(r => r.ItemCount);
