@@ -1,4 +1,6 @@
+using DoozyUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneParts
 {
@@ -23,5 +25,56 @@ public static partial class SceneParts
 			ui.GreenTicketsItem.Ticket = GiftBoxType.Super;
 			ui.WhiteTicketsItem.Ticket = GiftBoxType.Epic;
 		});
+
+		// The level-up popup and the level dialog: a card for each room and prop a level unlocks (five at most).
+		SceneData.Holds(typeof(LevelUpUIController), "UnlocksPanel", typeof(SimpleItemDisplayCard), 5);
+		SceneData.Holds(typeof(PlayerLevelDialog), "NextLevelUnlocksPanel", typeof(SimpleItemDisplayCard), 5);
+		// The reputation dialog and level-up popup: a card for each patient need a reputation level expects.
+		int needs = System.Enum.GetValues(typeof(PatientNeedType)).Length;
+		SceneData.Holds(typeof(ReputationLevelDialog), "RepExpectationsParent", typeof(PatientNeedCard), needs);
+		SceneData.Holds(typeof(ReputationLevelUpUIController), "ExpectationsParent", typeof(PatientNeedCard), needs);
+
+		// The windows under the names the code shows and hides them by; the dialogs' hide events.
+		SceneData.Wires<ShopUIController>(s =>
+		{
+			foreach (string name in new[] { "shop_bg", "shop_mask", "shop_side_buttons", "shop_tabs_room", "shop_tabs_prop",
+				"shop_cards_prop_submenu", "shop_cards_premium", "shop_cards_prop", "shop_cards_room" })
+				ShopElement(s, name);
+		});
+		SceneData.Wires<PaintShopUIPanel>(p =>
+		{
+			foreach (string name in new[] { "paint_shop_bg", "paint_shop_cards", "paint_shop_title", "paint_shop_locked_panel" })
+				ShopElement(p, name);
+		});
+		SceneData.Wires<PlayerLevelDialog>(d =>
+		{
+			ShopElement(d, "player_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
+			ShopElement(d, "player_level_details_dialog_mask");
+		});
+		SceneData.Wires<ReputationLevelDialog>(d =>
+		{
+			ShopElement(d, "player_rep_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
+			ShopElement(d, "player_rep_level_black_mask");
+		});
+		SceneData.Wires<PurchaseBlockPanel>(p =>
+		{
+			ShopElement(p, "expand_hospital_dialog").OnOutAnimationsStart.AddListener(p.OnHide);
+			ShopElement(p, "expand_hospital_black_mask");
+		});
+
+		// The hospital's world buttons: one on each block region (its region by its place), and the
+		// paint shop's, whose button opens the paint shop.
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "BlockInfoButtons", typeof(BlockInfoButton), GridDefinition.GetCurrentGridDefinition().Regions.Count);
+		SceneData.Wires<BlockInfoButton>(b => b.RegionId = b.transform.GetSiblingIndex());
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldPaintShopButton", typeof(WorldPaintShopButton));
+		SceneData.Wires<WorldPaintShopButton>(b => b.GetComponent<Button>().onClick.AddListener(() => UIController.Instance.PaintShopUIPanel.OpenPaintShop()));
+	}
+
+	// A child of the owner carrying the DoozyUI element of that name.
+	static UIElement ShopElement(Component owner, string elementName)
+	{
+		var child = new GameObject(elementName);
+		child.transform.SetParent(owner.transform, false);
+		return Element(child, elementName);
 	}
 }

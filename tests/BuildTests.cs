@@ -51,6 +51,14 @@ public class BuildTests
 			.Single(c => (int)typeof(ShopCardProp).GetField("Variation", Any).GetValue(c) == variation);
 	}
 
+	/// <summary>The player taps the region's button in the hospital, which opens the block purchase panel.</summary>
+	static PurchaseBlockPanel TapRegionButton(int region)
+	{
+		UnityEngine.Object.FindObjectsOfType<BlockInfoButton>().Single(b => b.RegionId == region).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(UnityEngine.Object.FindObjectsOfType<DoozyUI.UIElement>().Single(e => e.elementName == "expand_hospital_dialog").isVisible);
+		return UISingleton<PurchaseBlockPanel>.Instance;
+	}
+
 	static GameState State { get { return GameStateManager.Instance.CurrentGameState; } }
 
 	static ItemMovementBar Bar { get { return UIController.Instance.MovementBar; } }
@@ -272,7 +280,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 5: the next region is bought with coins and blueprints, and its blocks open.
+	// Job 5: the next region is bought with coins and blueprints from its button in the hospital, and its blocks open.
 	[Fact]
 	public void RegionIsBoughtWithCoinsAndBlueprints()
 	{
@@ -282,8 +290,7 @@ public class BuildTests
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Misc_Blueprint, BlockManager.Instance.GetBlockBlueprintsPrice(1));
 		int opened = BlockManager.Instance.GetOpenedBlocks().Count;
 
-		UISingleton<PurchaseBlockPanel>.Instance.Refresh(1);
-		UISingleton<PurchaseBlockPanel>.Instance.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.True(BlockManager.Instance.IsRegionPurchased(1));
 		Assert.Equal(opened + BlockManager.Instance.GetBlocksInRegion(1).Count, BlockManager.Instance.GetOpenedBlocks().Count);
 		Assert.Equal(10000 - BlockManager.Instance.GetBlockRegionPrice(1), Player.Money);
@@ -297,16 +304,13 @@ public class BuildTests
 	{
 		TestGame.StartLocal();
 		Player.Money = 10000;
-		PurchaseBlockPanel panel = UISingleton<PurchaseBlockPanel>.Instance;
-		panel.Refresh(1);
-		panel.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.False(BlockManager.Instance.IsRegionPurchased(1));
 		Assert.Equal(10000, Player.Money);
 
 		ReachLevel(BlockManager.Instance.GetBlockRegionUnlockLevel(1));
 		Player.PremiumMoney = 1000;
-		panel.Refresh(1);
-		panel.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.False(BlockManager.Instance.IsRegionPurchased(1));
 		GenericAdvisorDialog.Instance.OnConfirmClick();
 		Assert.True(BlockManager.Instance.IsRegionPurchased(1));

@@ -16,9 +16,15 @@ public class PaintShopTests
 		get { return (Component)typeof(PaintShopUIPanel).GetField("paintShopListController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Panel); }
 	}
 
+	/// <summary>The player taps the paint shop's button in the hospital.</summary>
+	static void TapWorldButton()
+	{
+		Object.FindObjectOfType<WorldPaintShopButton>().GetComponent<Button>().onClick.Invoke();
+	}
+
 	static void OpenTab(PaintShopMode tab = PaintShopMode.Floors)
 	{
-		Panel.OpenPaintShop();
+		TapWorldButton();
 		Panel.ChangePaintShopMode((int)tab);
 		EngineHost.Step();
 	}
@@ -82,7 +88,8 @@ public class PaintShopTests
 	{
 		TestGame.StartLocal();
 		Assert.False(PaintShop.Instance.IsPaintShopUnlocked());
-		Panel.OpenPaintShop();
+		TapWorldButton();
+		Assert.True(Object.FindObjectsOfType<DoozyUI.UIElement>().Single(e => e.elementName == "paint_shop_locked_panel").isVisible);
 		Assert.Empty(List.GetComponentsInChildren<PaintShopCard>(true));
 		TestGame.Quit();
 	}

@@ -3,9 +3,21 @@ using Xunit;
 
 public class ProgressionTests
 {
+	// The rooms and props that unlock at a level, and the unlock cards a panel shows.
+	static int Unlocks(int level)
+	{
+		return RoomDefinition.GetRoomsWhichUnlockAtLevel(level).Count + PropDefinition.GetPropsWhichUnlockAtLevel(level).Count;
+	}
+
+	static int ShownCards(UnityEngine.GameObject panel)
+	{
+		return panel.GetComponentsInChildren<SimpleItemDisplayCard>().Length;
+	}
+
 	// Job 13: experience past the level's need levels the player up and pops up the new level; the
-	// level dialog shows it. Reputation past a reputation level pops that level up and brings a basic
-	// gift box; the reputation dialog shows the new level and the next one.
+	// level dialog shows it, each with the rooms and props the level unlocks. Reputation past a reputation
+	// level pops that level up with the needs it expects and brings a basic gift box; the reputation dialog shows the new level,
+	// the next one and the needs it expects.
 	[Fact]
 	public void LevelAndReputationLevelUpsShowTheirDialogsAndRewards()
 	{
@@ -18,10 +30,14 @@ public class ProgressionTests
 		Assert.Equal(1, player.Level);
 		Assert.True(ui.LevelUpUIController.GetComponent<UIElement>().isVisible);
 		Assert.Equal("2", ui.LevelUpUIController.LevelText.text);
+		Assert.True(ui.LevelUpUIController.UnlocksTitleText.gameObject.activeSelf);
+		Assert.Equal(Unlocks(1), ShownCards(ui.LevelUpUIController.UnlocksPanel));
 		ui.LevelUpUIController.ContinueButtonClicked();
 		ui.MainUIController.PlayerLevelDialogClicked();
-		Assert.Contains(">2<", UISingleton<PlayerLevelDialog>.Instance.CurrentLevelText.text);
-		Assert.Equal("3", UISingleton<PlayerLevelDialog>.Instance.NextLevelText.text);
+		var level = UISingleton<PlayerLevelDialog>.Instance;
+		Assert.Contains(">2<", level.CurrentLevelText.text);
+		Assert.Equal("3", level.NextLevelText.text);
+		Assert.Equal(Unlocks(2), ShownCards(level.NextLevelUnlocksPanel));
 
 		int boxes = GiftManager.Instance.GetGiftBoxCount(GiftBoxType.Basic);
 		var second = PlayerReputationManager.GetPlayerNextReputationLevel(0);
@@ -29,10 +45,12 @@ public class ProgressionTests
 		Assert.Equal(boxes + 1, GiftManager.Instance.GetGiftBoxCount(GiftBoxType.Basic));
 		Assert.True(ui.ReputationLevelUpUIController.GetComponent<UIElement>().isVisible);
 		Assert.Contains(second.Name, ui.ReputationLevelUpUIController.LevelNameText.text);
+		Assert.NotEmpty(ui.ReputationLevelUpUIController.ExpectationsParent.GetComponentsInChildren<PatientNeedCard>());
 		ui.MainUIController.ReputationLevelDialogClicked();
 		var dialog = UISingleton<ReputationLevelDialog>.Instance;
 		Assert.Contains(second.Name, dialog.CurrentLevelName.text);
 		Assert.Contains(PlayerReputationManager.GetPlayerNextReputationLevel(player.Reputation).Name, dialog.NextLevelName.text);
+		Assert.NotEmpty(dialog.RepExpectationsParent.GetComponentsInChildren<PatientNeedCard>());   // the needs the level expects
 		TestGame.Quit();
 	}
 
