@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -24,13 +23,6 @@ public class BuildTests
 		EngineHost.Step(2);
 	}
 
-	/// <summary>The scene's part: the list's cell prefab is a card of the list's own type.</summary>
-	internal static void SetCellPrefab(object owner, string field, Type cellType)
-	{
-		FieldInfo f = owner.GetType().GetField(field, Any) ?? typeof(EnhancedListController).GetField(field, Any);
-		f.SetValue(owner, ((Component)f.GetValue(owner)).gameObject.GetComponent(cellType));
-	}
-
 	static Component ShopList(string name)
 	{
 		return (Component)typeof(ShopUIController).GetField(name, Any).GetValue(UIController.Instance.ShopUIController);
@@ -39,13 +31,6 @@ public class BuildTests
 	static ShopUIController OpenShop()
 	{
 		ShopUIController shop = UIController.Instance.ShopUIController;
-		SetCellPrefab(ShopList("propListController"), "CellPrefab", typeof(ShopCardProp));
-		Component premium = ShopList("premiumListController");
-		SetCellPrefab(premium, "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));
-		SetCellPrefab(premium, "DiamondPackageListPrefab", typeof(ShopCardDiamondPackage));
-		SetCellPrefab(premium, "GiftBoxListPrefab", typeof(ShopCardGiftBox));
-		SetCellPrefab(premium, "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
-		SetCellPrefab(premium, "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
 		shop.OpenShopButtonClicked();
 		return shop;
 	}
@@ -63,6 +48,14 @@ public class BuildTests
 		shop.ChangePropStoreMode((int)tab);
 		return ShopList("propListController").GetComponentsInChildren<ShopCardProp>(true)
 			.Single(c => (int)typeof(ShopCardProp).GetField("Variation", Any).GetValue(c) == variation);
+	}
+
+	/// <summary>The player taps the region's button in the hospital, which opens the block purchase panel.</summary>
+	static PurchaseBlockPanel TapRegionButton(int region)
+	{
+		UnityEngine.Object.FindObjectsOfType<BlockInfoButton>().Single(b => b.RegionId == region).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(UnityEngine.Object.FindObjectsOfType<DoozyUI.UIElement>().Single(e => e.elementName == "expand_hospital_dialog").isVisible);
+		return UISingleton<PurchaseBlockPanel>.Instance;
 	}
 
 	static GameState State { get { return GameStateManager.Instance.CurrentGameState; } }
@@ -286,7 +279,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 5: the next region is bought with coins and blueprints, and its blocks open.
+	// Job 5: the next region is bought with coins and blueprints from its button in the hospital, and its blocks open.
 	[Fact]
 	public void RegionIsBoughtWithCoinsAndBlueprints()
 	{
@@ -296,8 +289,7 @@ public class BuildTests
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Misc_Blueprint, BlockManager.Instance.GetBlockBlueprintsPrice(1));
 		int opened = BlockManager.Instance.GetOpenedBlocks().Count;
 
-		UISingleton<PurchaseBlockPanel>.Instance.Refresh(1);
-		UISingleton<PurchaseBlockPanel>.Instance.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.True(BlockManager.Instance.IsRegionPurchased(1));
 		Assert.Equal(opened + BlockManager.Instance.GetBlocksInRegion(1).Count, BlockManager.Instance.GetOpenedBlocks().Count);
 		Assert.Equal(10000 - BlockManager.Instance.GetBlockRegionPrice(1), Player.Money);
@@ -311,16 +303,13 @@ public class BuildTests
 	{
 		TestGame.StartLocal();
 		Player.Money = 10000;
-		PurchaseBlockPanel panel = UISingleton<PurchaseBlockPanel>.Instance;
-		panel.Refresh(1);
-		panel.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.False(BlockManager.Instance.IsRegionPurchased(1));
 		Assert.Equal(10000, Player.Money);
 
 		ReachLevel(BlockManager.Instance.GetBlockRegionUnlockLevel(1));
 		Player.PremiumMoney = 1000;
-		panel.Refresh(1);
-		panel.PurchaseButtonClicked();
+		TapRegionButton(1).PurchaseButtonClicked();
 		Assert.False(BlockManager.Instance.IsRegionPurchased(1));
 		GenericAdvisorDialog.Instance.OnConfirmClick();
 		Assert.True(BlockManager.Instance.IsRegionPurchased(1));
