@@ -77,13 +77,5 @@ public static partial class SceneParts
 
 		// Blueprint store: a card for each item the trade asks for.
 		SceneData.Holds(typeof(BlueprintStoreUIPanel), "RequiredItems", typeof(WarehouseUIItemWithCount), BlueprintStore.PriceItemsCount);
-
-		// A child of the owner carrying the DoozyUI element of that name.
-		static UIElement ChildElement(Component owner, string elementName)
-		{
-			var child = new GameObject(elementName);
-			child.transform.SetParent(owner.transform, false);
-			return Element(child, elementName);
-		}
 	}
 }

@@ -31,14 +31,5 @@ public static partial class SceneParts
 
 		// The trade offer's world button in the hospital.
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldButtonTradeOffer", typeof(WorldButtonTradeOffer));
-
-		// The shop's cells (the shop's part: the timed props show in the prop list, and the shop
-		// refreshes its premium list with it).
-		SceneData.Holds(typeof(PropListController), "CellPrefab", typeof(ShopCardProp));
-		SceneData.Holds(typeof(PremiumShopListController), "CoinPackageListPrefab", typeof(ShopCardMoneyPackage));
-		SceneData.Holds(typeof(PremiumShopListController), "DiamondPackageListPrefab", typeof(ShopCardDiamondPackage));
-		SceneData.Holds(typeof(PremiumShopListController), "GiftBoxListPrefab", typeof(ShopCardGiftBox));
-		SceneData.Holds(typeof(PremiumShopListController), "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
-		SceneData.Holds(typeof(PremiumShopListController), "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
 	}
 }

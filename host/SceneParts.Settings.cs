@@ -10,13 +10,9 @@ public static partial class SceneParts
 		// wired to the panel's; a language button for each language the game is translated into.
 		SceneData.Wires<SettingsUIController>(s =>
 		{
-			foreach (string name in new[] { "settings_screen", "settings_mask", "settings_ui" })
-			{
-				var window = new GameObject(name);
-				window.transform.SetParent(s.transform, false);
-				UIElement element = Element(window, name);
-				if (name == "settings_screen") element.OnInAnimationsStart.AddListener(s.OnShow);
-			}
+			ChildElement(s, "settings_screen").OnInAnimationsStart.AddListener(s.OnShow);
+			ChildElement(s, "settings_mask");
+			ChildElement(s, "settings_ui");
 		});
 		Array languages = Enum.GetValues(typeof(LanguageType));
 		SceneData.Holds(typeof(SettingsUIController), "LanguageButtons", typeof(LanguageSelectButton), languages.Length);

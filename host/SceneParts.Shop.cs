@@ -39,27 +39,27 @@ public static partial class SceneParts
 		{
 			foreach (string name in new[] { "shop_bg", "shop_mask", "shop_side_buttons", "shop_tabs_room", "shop_tabs_prop",
 				"shop_cards_prop_submenu", "shop_cards_premium", "shop_cards_prop", "shop_cards_room" })
-				ShopElement(s, name);
+				ChildElement(s, name);
 		});
 		SceneData.Wires<PaintShopUIPanel>(p =>
 		{
 			foreach (string name in new[] { "paint_shop_bg", "paint_shop_cards", "paint_shop_title", "paint_shop_locked_panel" })
-				ShopElement(p, name);
+				ChildElement(p, name);
 		});
 		SceneData.Wires<PlayerLevelDialog>(d =>
 		{
-			ShopElement(d, "player_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
-			ShopElement(d, "player_level_details_dialog_mask");
+			ChildElement(d, "player_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
+			ChildElement(d, "player_level_details_dialog_mask");
 		});
 		SceneData.Wires<ReputationLevelDialog>(d =>
 		{
-			ShopElement(d, "player_rep_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
-			ShopElement(d, "player_rep_level_black_mask");
+			ChildElement(d, "player_rep_level_details_dialog").OnOutAnimationsStart.AddListener(d.OnHide);
+			ChildElement(d, "player_rep_level_black_mask");
 		});
 		SceneData.Wires<PurchaseBlockPanel>(p =>
 		{
-			ShopElement(p, "expand_hospital_dialog").OnOutAnimationsStart.AddListener(p.OnHide);
-			ShopElement(p, "expand_hospital_black_mask");
+			ChildElement(p, "expand_hospital_dialog").OnOutAnimationsStart.AddListener(p.OnHide);
+			ChildElement(p, "expand_hospital_black_mask");
 		});
 
 		// The hospital's world buttons: one on each block region (its region by its place), and the
@@ -68,13 +68,5 @@ public static partial class SceneParts
 		SceneData.Wires<BlockInfoButton>(b => b.RegionId = b.transform.GetSiblingIndex());
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldPaintShopButton", typeof(WorldPaintShopButton));
 		SceneData.Wires<WorldPaintShopButton>(b => b.GetComponent<Button>().onClick.AddListener(() => UIController.Instance.PaintShopUIPanel.OpenPaintShop()));
-	}
-
-	// A child of the owner carrying the DoozyUI element of that name.
-	static UIElement ShopElement(Component owner, string elementName)
-	{
-		var child = new GameObject(elementName);
-		child.transform.SetParent(owner.transform, false);
-		return Element(child, elementName);
 	}
 }

@@ -31,6 +31,14 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(GridItemController), "MovementArrows", null, 4);
 	}
 
+	/// <summary>A child of the owner carrying the DoozyUI element of that name (a window the code shows by name).</summary>
+	static UIElement ChildElement(Component owner, string elementName)
+	{
+		var child = new GameObject(elementName);
+		child.transform.SetParent(owner.transform, false);
+		return Element(child, elementName);
+	}
+
 	/// <summary>The scene's DoozyUI element on that object, under the name the code shows and hides it by.</summary>
 	static UIElement Element(GameObject on, string elementName)
 	{

@@ -117,7 +117,6 @@ public class GiftTests
 			var opening = (CityEventRewardsOpeningPanel)typeof(CityEventPanel).GetField("RewardsOpeningPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(events);
 			events.Refresh();
 			Assert.True(opening.GetComponent<DoozyUI.UIElement>().isVisible);
-			opening.OnShow();   // the panel's show event
 			opening.OnConfirmButtonClick();
 			Assert.Equal(diamonds + 10, PlayerProfile.CurrentPlayer.PremiumMoney);
 			Assert.True(EngineHost.RunUntil(() => !File.ReadAllText(file).Contains("\"premium_money\": 6"), 10f), "the server still holds the event reward");

@@ -62,14 +62,6 @@ public class OnlineTests
 		Quit();
 	}
 
-	// The scene's part: a list's cell prefab is a blank of the list's concrete cell type.
-	internal static void UseCell<T>(EnhancedListController list, string prefabField = "CellPrefab") where T : EnhancedScrollerCellView
-	{
-		FieldInfo prefab = null;
-		for (var t = list.GetType(); prefab == null; t = t.BaseType) prefab = t.GetField(prefabField, BindingFlags.NonPublic | BindingFlags.Instance);
-		prefab.SetValue(list, ((Component)prefab.GetValue(list)).gameObject.GetComponent<T>());
-	}
-
 	internal static T Field<T>(object owner, string name)
 	{
 		for (var t = owner.GetType(); t != null; t = t.BaseType)

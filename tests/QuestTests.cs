@@ -5,13 +5,6 @@ using Xunit;
 
 public class QuestTests
 {
-	// The scene's list cell prefab: a blank prefab of the concrete cell type.
-	internal static T SetCellPrefab<T>(EnhancedListController list) where T : EnhancedUI.EnhancedScroller.EnhancedScrollerCellView
-	{
-		var prefab = Resources.Load<T>("prefabs/" + typeof(T).Name);
-		typeof(EnhancedListController).GetField("CellPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, prefab);
-		return prefab;
-	}
 
 	static Quest Active(QuestChainType chain, int index = 0)
 	{

@@ -22,12 +22,6 @@ public class SpecialPatientTests
 		Assert.Equal(level, player.Level);
 	}
 
-	/// <summary>The scene's part: a copy of the (blank) prefab of T, under parent.</summary>
-	internal static T ScenePart<T>(Transform parent) where T : Component
-	{
-		return Object.Instantiate(Resources.Load<T>("Scene/" + typeof(T).Name), parent);
-	}
-
 	/// <summary>The clock moves on (the device's clock; the game's timers run on it) and a frame runs.</summary>
 	internal static void Wait(float seconds)
 	{
