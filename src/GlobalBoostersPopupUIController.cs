@@ -1,6 +1,6 @@
 /*
  * Popup over the hospital with the timed global booster slots: what runs in each and for how long,
- * with its effects. Its button opens the global boosters window.
+ * with its effects.
  */
 using System.Collections.Generic;
 using DoozyUI;
@@ -44,11 +44,5 @@ public class GlobalBoostersPopupUIController : MonoBehaviour
 		{
 			slotItems[i].gameObject.SetActive(false);
 		}
-	}
-
-	public void OpenGlobalBoostersButtonClicked()
-	{
-		ToggleVisibility(false);
-		UIController.Instance.GlobalEffectsController.ToggleVisibility(true);
 	}
 }

@@ -122,11 +122,6 @@ public class StaffSelectionUIController : MonoBehaviour
         UIController.Instance.StaffHiringUIController.ShowHiringListForSlot(slot);
     }
 
-    public void ChangeTabAssignedStaff()
-    {
-        ChangeTab(AssignedStaffTab);
-    }
-
     public void ChangeTabUnassignedStaffList()
     {
         ChangeTab(UnassignedStaffTab);
