@@ -64,7 +64,8 @@ public class BuildTests
 
 	static CanvasUI.RoomUIController RoomPanel { get { return UIController.Instance.RoomUIController; } }
 
-	// Job 3: a room bought in the shop is put down, paid for, built over its timer and opened with a tap.
+	// Job 3: a room bought in the shop (its card's info tells what it is) is put down, paid for,
+	// built over its timer and opened with a tap.
 	[Fact]
 	public void RoomBoughtInShopIsBuiltAndOpened()
 	{
@@ -72,7 +73,10 @@ public class BuildTests
 		ReachLevel(1);
 		long money = Player.Money, exp = Player.Experience;
 
-		RoomCard(ShopModeRooms.Utility, RoomType.HandymanCloset).PurchaseButtonClicked();
+		ShopCardRoom card = RoomCard(ShopModeRooms.Utility, RoomType.HandymanCloset);
+		card.InfoButtonClicked();
+		Assert.Equal(RoomDefinition.GetRoomDescription(RoomType.HandymanCloset), UIPopup.Instance.PopupText.text);
+		card.PurchaseButtonClicked();
 		Assert.Equal(GameState.RoomPlacement, State);
 		Bar.ConfirmButtonClicked();
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using HardCodeLab;
 using UnityEngine;
 using Xunit;
 

@@ -50,9 +50,10 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: an order is refused, and nothing is paid, when the coins are short or every slot is busy.
+	// Job 10: an order is refused, and nothing is paid, when the coins are short or every slot is
+	// busy; a slot unlocked with diamonds takes the next one.
 	[Fact]
-	public void OrderRefusedWhenCoinsShortOrEverySlotBusy()
+	public void OrderRefusedWhenCoinsShortOrEverySlotBusyUntilASlotIsUnlocked()
 	{
 		TestGame.StartLocal();
 		var player = PlayerProfile.CurrentPlayer;
@@ -72,6 +73,14 @@ public class WarehouseTests
 		tea.OnClick();
 		Assert.Equal(afterOrders, player.Money);
 		Assert.Equal(1000 - afterOrders, production.ProductionSlots.Count * (long)WarehouseItemDefinition.GetItemPrice(WarehouseItemType.Booster_HerbalTea));
+
+		int slots = production.ProductionSlots.Count;
+		player.PremiumMoney = production.GetProductionSlotUnlockPrice();
+		shop.UnlockProductionSlotClicked();
+		Assert.Equal(slots + 1, production.ProductionSlots.Count);
+		Assert.Equal(0, player.PremiumMoney);
+		tea.OnClick();
+		Assert.Equal(afterOrders - (long)WarehouseItemDefinition.GetItemPrice(WarehouseItemType.Booster_HerbalTea), player.Money);
 		TestGame.Quit();
 	}
 
