@@ -4,7 +4,11 @@ using UnityEngine;
 
 public class QuestListController : EnhancedListController {
     // The quest tabs, in their order in the tab group.
-    public static class QuestCategoryTabs { public const int Tutorial = 0; public const int Daily = 1; public const int Event = 2; }
+    public static class QuestCategoryTabs {
+        public const int Tutorial = 0;
+        public const int Daily = 1;
+        public const int Event = 2;
+    }
 
     public void Refresh(QuestChainCategoryType category) {
         Data.Clear();
