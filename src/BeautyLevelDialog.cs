@@ -2,9 +2,9 @@ using TMPro;
 using UnityEngine.UI;
 
 /// <summary>
-/// Dialog of the hospital's beauty: the current beauty level with its treatment bonuses, the
-/// hospital beauty against what the next level needs, and the button to the list of all levels.
-/// The first time it is opened, the beauty tutorial starts instead.
+/// Dialog of the hospital's beauty: the current beauty level with its treatment bonuses and the
+/// hospital beauty against what the next level needs. The first time it is opened, the beauty
+/// tutorial starts instead.
 /// </summary>
 public class BeautyLevelDialog : UISingleton<BeautyLevelDialog>
 {
@@ -74,11 +74,6 @@ public class BeautyLevelDialog : UISingleton<BeautyLevelDialog>
 
         string color = bonus < 0f ? Constants.HexColorRed : Constants.HexColorLightGreen;
         label.text = UIUtil.GetColoredText(color, (bonus > 0f ? "+" : string.Empty) + bonus.ToString("P1"));
-    }
-
-    public void ShowAllLevelsButtonClicked()
-    {
-        UISingleton<BeautyLevelsListPanel>.Instance.ToggleVisibility(true);
     }
 
     public void ToggleVisibility(bool flag)
