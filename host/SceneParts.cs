@@ -23,6 +23,7 @@ public static partial class SceneParts
 		OnlineParts();
 		SettingsParts();
 		TutorialParts();
+		QueueParts();
 	}
 
 	static void WorldParts()

@@ -104,6 +104,40 @@ public class PatientTests
 		TestGame.Quit();
 	}
 
+	// Job 7 (queues): with people waiting for a room, the player taps the room, opens its queue from
+	// the room panel and drags the second in line onto the first place: he goes first.
+	[Fact]
+	public void PlayerDragsAPatientToTheFrontOfARoomsQueue()
+	{
+		TestGame.StartLocal();
+		SkipTutorials();
+		Room room = null;
+		Assert.True(PlayUntil(() => (room = RoomManager.PlacedRooms.FirstOrDefault(r => r.PersonQueue.Count >= 2)) != null, 600), "nobody queued");
+		Person first = room.PersonQueue[0], second = room.PersonQueue[1];
+		GameController.Instance.DetailsTapped(room);   // a tap collects the room's takings, if any
+		GameController.Instance.DetailsTapped(room);   // and the next shows its panel
+		UIController.Instance.UpdateUIState();
+		var panel = UIController.Instance.RoomUIController;
+		Assert.True(panel.QueueButton.activeSelf);
+		panel.QueueButtonClicked();
+		Assert.True(panel.QueueController.GetComponent<DoozyUI.UIElement>().isVisible);
+
+		var places = panel.QueueController.GetComponentsInChildren<PersonQueueItem>();
+		PersonQueueItem from = places[1], to = places[0];
+		Assert.True(from.IsDisplayingPerson(second) && to.IsDisplayingPerson(first));
+		var drag = new UnityEngine.EventSystems.PointerEventData(null);
+		Camera ui = CameraManager.Instance.UICamera;
+		EngineHost.PressPointer(ui.WorldToScreenPoint(from.transform.position));
+		from.OnBeginDrag(drag);
+		EngineHost.MovePointer(ui.WorldToScreenPoint(to.transform.position + Vector3.down * 0.3f));   // near the first place
+		from.OnDrag(drag);
+		from.OnEndDrag(drag);
+		EngineHost.ReleasePointer();
+		Assert.Equal(new[] { second, first }, room.PersonQueue.Take(2));
+		Assert.True(places[0].IsDisplayingPerson(second));
+		TestGame.Quit();
+	}
+
 	static string Label(Component button)
 	{
 		return button.GetComponentInChildren<TextMeshProUGUI>().text;

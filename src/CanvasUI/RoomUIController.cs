@@ -92,7 +92,7 @@ namespace CanvasUI
             }
             if (QueueButton != null)
             {
-                QueueButton.SetActive(room.IsRoomOpen && room.ShouldHandleQueue());
+                QueueButton.SetActive(room.IsRoomOpen && room.PersonQueue.Count > 0);
             }
         }
 
