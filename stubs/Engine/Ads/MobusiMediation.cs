@@ -4,9 +4,7 @@
 
 public interface MobusiMediationDelegate
 {
-	void OnClick(MobusiMediation.AdTypes adType, string provider, string zoneId);
 	void OnClose(MobusiMediation.AdTypes adType, string provider, string zoneId);
-	void OnError(string description, MobusiMediation.AdTypes type, string zoneId);
 	void OnMediationLoaded(MobusiMediation.AdTypes adType);
 	void OnReward(MobusiMediation.AdTypes adType, string provider, string zoneId);
 	void OnShow(MobusiMediation.AdTypes adType, string provider, string zoneId);

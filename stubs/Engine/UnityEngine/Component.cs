@@ -15,22 +15,14 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.CompareTag(t); }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { go.GetComponentsInChildren(includeInactive, result); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 
 		internal void DestroyComponent(bool withObject = false)
 		{
@@ -79,9 +71,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -94,15 +83,6 @@ namespace UnityEngine
 			var co = new Coroutine(this, routine);
 			coroutines.Add(co);
 			co.Advance();
-			return co;
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			var m = Lifecycle.Find(GetType(), methodName);
-			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			var co = StartCoroutine(routine);
-			if (co != null) co.methodName = methodName;
 			return co;
 		}
 
@@ -123,9 +103,6 @@ namespace UnityEngine
 			PlayerLoop.AddInvoke(new PlayerLoop.Invocation { target = this, method = methodName, due = Time.time + time, rate = repeatRate });
 		}
 		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
 	}
 
 	// Finds and calls the engine's message methods (Awake, Start, Update, ...) by name, as Unity does.
@@ -144,8 +121,6 @@ namespace UnityEngine
 			cache[(type, name)] = m;
 			return m;
 		}
-
-		internal static bool Has(Component c, string name) { return Find(c.GetType(), name) != null; }
 
 		internal static void Call(Component c, string name, object arg = null)
 		{

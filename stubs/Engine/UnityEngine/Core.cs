@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -36,7 +34,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void Emit(LogType type, object message, TextWriter writer)
 		{
 			var text = message == null ? "Null" : message.ToString();
@@ -44,19 +41,9 @@ namespace UnityEngine
 			Application.Raise(text, type);
 		}
 		public static void Log(object message) { Emit(LogType.Log, message, Console.Out); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Emit(LogType.Warning, message, Console.Out); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Emit(LogType.Error, message, Console.Error); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Emit(LogType.Exception, exception, Console.Error); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition, object message = null) { if (!condition) Emit(LogType.Assert, message ?? "Assertion failed", Console.Error); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -69,8 +56,6 @@ namespace UnityEngine
 		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -78,11 +63,7 @@ namespace UnityEngine
 		internal static void Raise(string text, LogType type) { logMessageReceived?.Invoke(text, "", type); }
 
 		public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "game-data");
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string identifier { get { return "com.alletro.hospital"; } }
@@ -90,7 +71,6 @@ namespace UnityEngine
 		public static string productName { get { return "Hospital"; } }
 		public static int targetFrameRate { get; set; } = 30;
 		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("[OpenURL] " + url); }
 		public static void Quit() { PlayerLoop.Broadcast("OnApplicationQuit"); }
@@ -98,7 +78,7 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		// Each value is kept with its kind: "s:", "i:" or "f:" before the text.
+		// Each value is kept with its kind: "s:" or "i:" before the text.
 		static Dictionary<string, string> values = new Dictionary<string, string>();
 		static string File { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
 
@@ -120,15 +100,10 @@ namespace UnityEngine
 		public static void DeleteAll() { values.Clear(); }
 		public static void SetString(string key, string value) { values[key] = "s:" + value; }
 		public static void SetInt(string key, int value) { values[key] = "i:" + value; }
-		public static void SetFloat(string key, float value) { values[key] = "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, "s:") ?? defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			var v = Get(key, "i:"); return v == null ? defaultValue : int.Parse(v);
-		}
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			var v = Get(key, "f:"); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		public static void Save()
 		{
@@ -152,32 +127,20 @@ namespace UnityEngine
 				return File.ReadAllText(file).Trim();
 			}
 		}
-		public static string deviceModel { get { return "Stand-in device"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 4096; } }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1080; } }
 		public static int height { get { return 1920; } }
-		public static float dpi { get { return 420f; } }
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
-
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
 	/// <summary>No device here: no touches, no keys; the pointer (mouse button 0) is what a run presses through EngineHost.</summary>
 	public static class Input
@@ -186,7 +149,6 @@ namespace UnityEngine
 		static int downFrame = -1, upFrame = -1;
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
@@ -195,11 +157,6 @@ namespace UnityEngine
 		internal static void Press(Vector2 screenPoint) { mousePosition = screenPoint; held = true; downFrame = Time.frameCount + 1; }
 		internal static void Move(Vector2 screenPoint) { mousePosition = screenPoint; }
 		internal static void Release() { if (held) upFrame = Time.frameCount + 1; held = false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static bool multiTouchEnabled { get; set; }
 	}
 
 	public struct LayerMask
@@ -215,14 +172,9 @@ namespace UnityEngine
 			names.Add(layerName);
 			return names.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-		public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | (1 << NameToLayer(n))); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
-	}
+	public class ScriptableObject : Object { }
 
 	public class TextAsset : Object
 	{
@@ -230,7 +182,6 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 	}
 
 	public static class Resources
@@ -274,31 +225,18 @@ namespace UnityEngine
 			return art;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object asset) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
-	[AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }

@@ -16,12 +16,7 @@ namespace UnityEngine
 		bool active = true;
 		Transform tr;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 
 		internal GameObject(string name, bool deferred)
 		{
@@ -143,11 +138,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return GetComponentDirect(type) ?? Blank(type); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
@@ -159,7 +151,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
 		IEnumerable<Component> ComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -179,29 +170,11 @@ namespace UnityEngine
 			}
 			return Blank(type);
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (var t = tr; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (var c in components.ToArray()) Lifecycle.Call(c, methodName, value);
-		}
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			foreach (var g in SelfAndDescendants()) g.SendMessage(methodName, value);
-		}
 
 		public static GameObject Find(string name)
 		{
 			return All.FirstOrDefault(g => g.name == name && g.Running);
 		}
-		public static GameObject FindWithTag(string tag) { return All.FirstOrDefault(g => g.tag == tag && g.Running); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return All.Where(g => g.tag == tag && g.Running).ToArray(); }
 
 		internal void DestroyObject()
 		{

@@ -26,10 +26,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
-		}
 		internal static void Schedule(float time, Action action) { scheduled.Add(new KeyValuePair<float, Action>(time, action)); }
 
 		static List<MonoBehaviour> Running()

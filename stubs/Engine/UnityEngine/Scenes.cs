@@ -12,13 +12,6 @@ namespace UnityEngine
 		internal Action onActivate;
 		bool allow = true, activated;
 		public bool isDone { get; private set; }
-		public float progress { get { return isDone ? 1f : allowSceneActivation ? 0.5f : 0.9f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation
-		{
-			get { return allow; }
-			set { allow = value; if (value) Complete(); }
-		}
 		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
@@ -41,8 +34,6 @@ namespace UnityEngine.SceneManagement
 		internal int index;
 		public string name { get; internal set; }
 		public int buildIndex { get { return index; } }
-		public bool isLoaded { get { return name != null; } }
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager
@@ -60,14 +51,11 @@ namespace UnityEngine.SceneManagement
 		}
 		internal static void Clear() { active = default(Scene); }
 
-		public static int sceneCount { get { return active.name == null ? 0 : 1; } }
-		public static int sceneCountInBuildSettings { get { return scenes.Count; } }
 		public static Scene GetActiveScene() { return active; }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Load(Index(sceneName), mode); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Load(sceneBuildIndex, mode); }
 
-		/// <summary>Loads on the next frame, or once allowSceneActivation is set again.</summary>
+		/// <summary>Loads on the next frame.</summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			int index = Index(sceneName);
@@ -75,10 +63,6 @@ namespace UnityEngine.SceneManagement
 			op.onActivate = () => Load(index, mode);
 			PlayerLoop.Schedule(Time.time, op.Complete);
 			return op;
-		}
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			return LoadSceneAsync(scenes[sceneBuildIndex].Key, mode);
 		}
 
 		static int Index(string name)

@@ -3,7 +3,7 @@
 // names, else the device's own account (from its device id). As the platform does, once the player
 // has signed out, the sign-in the game asks for at its start (in the first scene) is declined until
 // the player signs in from within the game; the device (its data folder) keeps that state.
-// Achievements reported are kept and loaded back; friend lists are empty.
+// Achievements reported are kept and loaded back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface IUserProfile
 	{
-		string userName { get; }
 		string id { get; }
 	}
 
@@ -23,15 +22,12 @@ namespace UnityEngine.SocialPlatforms
 	{
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
-		IUserProfile[] friends { get; }
 	}
 
 	public interface IAchievement
 	{
 		string id { get; set; }
-		double percentCompleted { get; set; }
 		bool completed { get; }
-		DateTime lastReportedDate { get; }
 	}
 
 	public class LocalUser : ILocalUser
@@ -47,16 +43,9 @@ namespace UnityEngine.SocialPlatforms
 				return string.IsNullOrEmpty(setting) ? "g-" + SystemInfo.deviceUniqueIdentifier : setting;
 			}
 		}
-		public string userName { get { return authenticated ? "Player " + id : ""; } }
-		public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 		public void Authenticate(Action<bool> callback)
 		{
 			callback?.Invoke(SignIn());
-		}
-		public void Authenticate(Action<bool, string> callback)
-		{
-			bool success = SignIn();
-			callback?.Invoke(success, success ? null : "Sign-in declined.");
 		}
 
 		static string SignedOutFile { get { return Path.Combine(Application.persistentDataPath, "signed-out"); } }
@@ -120,6 +109,5 @@ namespace UnityEngine
 		}
 
 		public static void ShowAchievementsUI() { Debug.Log("[Social] achievements UI"); }
-		public static void ShowLeaderboardUI() { Debug.Log("[Social] leaderboard UI"); }
 	}
 }
