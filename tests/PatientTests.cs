@@ -129,7 +129,7 @@ public class PatientTests
 		Camera ui = CameraManager.Instance.UICamera;
 		EngineHost.PressPointer(ui.WorldToScreenPoint(from.transform.position));
 		from.OnBeginDrag(drag);
-		EngineHost.MovePointer(ui.WorldToScreenPoint(to.transform.position + Vector3.down * 0.3f));   // near the first place
+		EngineHost.MovePointer(ui.WorldToScreenPoint(to.transform.position + new Vector3(0f, -0.3f, 0f)));   // near the first place
 		from.OnDrag(drag);
 		from.OnEndDrag(drag);
 		EngineHost.ReleasePointer();
