@@ -1,7 +1,7 @@
 // Why a patient is blocked.
 public enum BlockerType
 {
-	SpecialIllness,
-	SpecificRoom,
-	TutorialDialog
+    SpecialIllness,
+    SpecificRoom,
+    TutorialDialog
 }

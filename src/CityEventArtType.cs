@@ -1,7 +1,7 @@
 // The artwork a city event is shown with.
 public enum CityEventArtType
 {
-	None,
-	Epidemic,
-	Accident
+    None,
+    Epidemic,
+    Accident
 }

@@ -7,39 +7,39 @@ using System.Collections.Generic;
 /// </summary>
 public class CityPatientGroup
 {
-	private const int PricePerPatient = 100;
-	private const int BaseReturnTime = 60;
-	private const int ReturnTimePerPatient = 20;
-	private const int RecoverTime = 300;
+    private const int PricePerPatient = 100;
+    private const int BaseReturnTime = 60;
+    private const int ReturnTimePerPatient = 20;
+    private const int RecoverTime = 300;
 
-	public int GroupCount;
+    public int GroupCount;
 
-	public List<IllnessType> IllnessTypes;
+    public List<IllnessType> IllnessTypes;
 
-	public CityPatientGroup(int groupCount, List<IllnessType> illnessTypes)
-	{
-		GroupCount = groupCount;
-		IllnessTypes = illnessTypes;
-	}
+    public CityPatientGroup(int groupCount, List<IllnessType> illnessTypes)
+    {
+        GroupCount = groupCount;
+        IllnessTypes = illnessTypes;
+    }
 
-	/// <summary>
-	/// Seconds the ambulance takes to bring the group in.
-	/// </summary>
-	public int ReturnTime
-	{
-		get { return BaseReturnTime + ReturnTimePerPatient * GroupCount; }
-	}
+    /// <summary>
+    /// Seconds the ambulance takes to bring the group in.
+    /// </summary>
+    public int ReturnTime
+    {
+        get { return BaseReturnTime + ReturnTimePerPatient * GroupCount; }
+    }
 
-	/// <summary>
-	/// Seconds the ambulance refuels after bringing the group in.
-	/// </summary>
-	public int AmbulanceRecoverTime
-	{
-		get { return RecoverTime; }
-	}
+    /// <summary>
+    /// Seconds the ambulance refuels after bringing the group in.
+    /// </summary>
+    public int AmbulanceRecoverTime
+    {
+        get { return RecoverTime; }
+    }
 
-	public int GetPrice()
-	{
-		return PricePerPatient * GroupCount;
-	}
+    public int GetPrice()
+    {
+        return PricePerPatient * GroupCount;
+    }
 }

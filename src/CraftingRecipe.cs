@@ -4,19 +4,19 @@ using System.Collections.Generic;
 // and its research levels. RecipeType and Value are filled in by CraftingDefinition.
 public class CraftingRecipe
 {
-	public ResearchCraftType RecipeType;
-	public WarehouseItemType Result;
-	public List<WarehouseItemType> Ingredients;
-	public int UnlockLevel;
-	public List<CraftingRecipeLevelDefinition> RecipeLevelDefinitions;
-	// the summed price of the ingredients
-	public float Value;
+    public ResearchCraftType RecipeType;
+    public WarehouseItemType Result;
+    public List<WarehouseItemType> Ingredients;
+    public int UnlockLevel;
+    public List<CraftingRecipeLevelDefinition> RecipeLevelDefinitions;
+    // the summed price of the ingredients
+    public float Value;
 
-	public CraftingRecipe(WarehouseItemType result, List<WarehouseItemType> ingredients, int unlockLevel, List<CraftingRecipeLevelDefinition> recipeLevelDefinitions)
-	{
-		Result = result;
-		Ingredients = ingredients;
-		UnlockLevel = unlockLevel;
-		RecipeLevelDefinitions = recipeLevelDefinitions;
-	}
+    public CraftingRecipe(WarehouseItemType result, List<WarehouseItemType> ingredients, int unlockLevel, List<CraftingRecipeLevelDefinition> recipeLevelDefinitions)
+    {
+        Result = result;
+        Ingredients = ingredients;
+        UnlockLevel = unlockLevel;
+        RecipeLevelDefinitions = recipeLevelDefinitions;
+    }
 }

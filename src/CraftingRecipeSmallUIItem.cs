@@ -10,82 +10,82 @@ using TMPro;
 
 public class CraftingRecipeSmallUIItem : MonoBehaviour
 {
-	public Image ItemImage;
-	public TextMeshProUGUI NameText;
-	public GameObject LockedPanel;
-	public GameObject SelectedGlow;
+    public Image ItemImage;
+    public TextMeshProUGUI NameText;
+    public GameObject LockedPanel;
+    public GameObject SelectedGlow;
 
-	private CraftingRecipe recipe;
-	private Action<CraftingRecipe> onClickAction;
+    private CraftingRecipe recipe;
+    private Action<CraftingRecipe> onClickAction;
 
-	private static CraftingRecipeSmallUIItem selectedItem;
-	public static CraftingRecipeSmallUIItem SelectedItem
-	{
-		get { return selectedItem; }
-		set
-		{
-			if (selectedItem != null)
-			{
-				selectedItem.ToggleSelected(false);
-			}
-			selectedItem = value;
-			if (selectedItem != null)
-			{
-				selectedItem.ToggleSelected(true);
-			}
-		}
-	}
+    private static CraftingRecipeSmallUIItem selectedItem;
+    public static CraftingRecipeSmallUIItem SelectedItem
+    {
+        get { return selectedItem; }
+        set
+        {
+            if (selectedItem != null)
+            {
+                selectedItem.ToggleSelected(false);
+            }
+            selectedItem = value;
+            if (selectedItem != null)
+            {
+                selectedItem.ToggleSelected(true);
+            }
+        }
+    }
 
-	private void Awake()
-	{
-		Button button = GetComponent<Button>();
-		if (button != null)
-		{
-			button.onClick.AddListener(OnClick);
-		}
-	}
+    private void Awake()
+    {
+        Button button = GetComponent<Button>();
+        if (button != null)
+        {
+            button.onClick.AddListener(OnClick);
+        }
+    }
 
-	public void Init(CraftingRecipe craftingRecipe)
-	{
-		recipe = craftingRecipe;
-		if (recipe == null)
-		{
-			return;
-		}
-		if (ItemImage != null)
-		{
-			ItemImage.sprite = WarehouseItemDefinition.GetItemSprite(recipe.Result);
-		}
-		if (NameText != null)
-		{
-			NameText.text = WarehouseItemDefinition.GetItemName(recipe.Result);
-		}
-		if (LockedPanel != null)
-		{
-			LockedPanel.SetActive(!ResearchCraftManager.Instance.IsRecipeDiscovered(recipe.RecipeType));
-		}
-		ToggleSelected(this == selectedItem);
-	}
+    public void Init(CraftingRecipe craftingRecipe)
+    {
+        recipe = craftingRecipe;
+        if (recipe == null)
+        {
+            return;
+        }
+        if (ItemImage != null)
+        {
+            ItemImage.sprite = WarehouseItemDefinition.GetItemSprite(recipe.Result);
+        }
+        if (NameText != null)
+        {
+            NameText.text = WarehouseItemDefinition.GetItemName(recipe.Result);
+        }
+        if (LockedPanel != null)
+        {
+            LockedPanel.SetActive(!ResearchCraftManager.Instance.IsRecipeDiscovered(recipe.RecipeType));
+        }
+        ToggleSelected(this == selectedItem);
+    }
 
-	public void AddOnClickAction(Action<CraftingRecipe> action)
-	{
-		onClickAction = action;
-	}
+    public void AddOnClickAction(Action<CraftingRecipe> action)
+    {
+        onClickAction = action;
+    }
 
-	public void OnClick()
-	{
-		SelectedItem = this;
-		if (onClickAction != null)
-		{
-			onClickAction(recipe);
-		}
-	}
+    public void OnClick()
+    {
+        SelectedItem = this;
+        if (onClickAction != null)
+        {
+            onClickAction(recipe);
+        }
+    }
 
-	private void ToggleSelected(bool selected)
-	{
-		if (SelectedGlow != null)
-		{
-			SelectedGlow.SetActive(selected);
-		}
-	}
+    private void ToggleSelected(bool selected)
+    {
+        if (SelectedGlow != null)
+        {
+            SelectedGlow.SetActive(selected);
+        }
+    }
 }

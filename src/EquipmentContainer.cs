@@ -5,16 +5,16 @@ using Newtonsoft.Json;
 /// </summary>
 public class EquipmentContainer : DataContainer
 {
-	[JsonProperty("item")]
-	public WarehouseItemType ItemType;
+    [JsonProperty("item")]
+    public WarehouseItemType ItemType;
 
-	[JsonConstructor]
-	public EquipmentContainer()
-	{
-	}
+    [JsonConstructor]
+    public EquipmentContainer()
+    {
+    }
 
-	public EquipmentContainer(WarehouseItemType itemType)
-	{
-		ItemType = itemType;
-	}
+    public EquipmentContainer(WarehouseItemType itemType)
+    {
+        ItemType = itemType;
+    }
 }

@@ -10,79 +10,79 @@ using UnityEngine;
 
 public class EquippableItemsListPanel : MonoBehaviour
 {
-	public EquipmentListController EquipmentList;
-	public WarehouseUIItemInfoCard SelectedItemCard;
+    public EquipmentListController EquipmentList;
+    public WarehouseUIItemInfoCard SelectedItemCard;
 
-	private EquipmentSlotUIItem slotItem;
-	private WarehouseItemType selectedItem = WarehouseItemType.NONE;
-	private Action<WarehouseItemType> equipAction;
+    private EquipmentSlotUIItem slotItem;
+    private WarehouseItemType selectedItem = WarehouseItemType.NONE;
+    private Action<WarehouseItemType> equipAction;
 
-	public void SetEquipAction(Action<WarehouseItemType> action)
-	{
-		equipAction = action;
-	}
+    public void SetEquipAction(Action<WarehouseItemType> action)
+    {
+        equipAction = action;
+    }
 
-	public void Refresh(EquipmentSlotUIItem slotUIItem)
-	{
-		slotItem = slotUIItem;
-		selectedItem = WarehouseItemType.NONE;
-		if (slotItem == null || slotItem.Slot == null)
-		{
-			ToggleVisibility(false);
-			return;
-		}
-		ToggleVisibility(true);
+    public void Refresh(EquipmentSlotUIItem slotUIItem)
+    {
+        slotItem = slotUIItem;
+        selectedItem = WarehouseItemType.NONE;
+        if (slotItem == null || slotItem.Slot == null)
+        {
+            ToggleVisibility(false);
+            return;
+        }
+        ToggleVisibility(true);
 
-		EquipmentList.Refresh(slotItem.Slot, ItemSelected);
-		if (EquipmentList.GetDataCount() > 0)
-		{
-			EquipmentList.SelectListItem(0);
-		}
-	}
+        EquipmentList.Refresh(slotItem.Slot, ItemSelected);
+        if (EquipmentList.GetDataCount() > 0)
+        {
+            EquipmentList.SelectListItem(0);
+        }
+    }
 
-	private void ItemSelected(WarehouseItemType itemType)
-	{
-		selectedItem = itemType;
-		if (SelectedItemCard != null)
-		{
-			SelectedItemCard.Init(itemType);
-		}
-	}
+    private void ItemSelected(WarehouseItemType itemType)
+    {
+        selectedItem = itemType;
+        if (SelectedItemCard != null)
+        {
+            SelectedItemCard.Init(itemType);
+        }
+    }
 
-	public void EquipButtonClicked()
-	{
-		if (slotItem == null || selectedItem == WarehouseItemType.NONE)
-		{
-			return;
-		}
-		if (Warehouse.PlayerWarehouse.GetItemStocks(selectedItem) <= 0)
-		{
-			UIController.Instance.ShowInfoMessage(LocalizationManager.GetText("INFOMESSAGES_STORE_NOTENOUGHITEMS_TEXT"));
-			return;
-		}
+    public void EquipButtonClicked()
+    {
+        if (slotItem == null || selectedItem == WarehouseItemType.NONE)
+        {
+            return;
+        }
+        if (Warehouse.PlayerWarehouse.GetItemStocks(selectedItem) <= 0)
+        {
+            UIController.Instance.ShowInfoMessage(LocalizationManager.GetText("INFOMESSAGES_STORE_NOTENOUGHITEMS_TEXT"));
+            return;
+        }
 
-		if (equipAction != null)
-		{
-			equipAction(selectedItem);
-		}
-		else
-		{
-			slotItem.EquipItem(selectedItem);
-			// gear put in its slot leaves the warehouse (a booster's slot uses the booster up itself)
-			if (slotItem.Slot is EquipmentSlot && slotItem.GetCurrentEquipment() == selectedItem)
-			{
-				Warehouse.PlayerWarehouse.RemoveItem(selectedItem, 1);
-			}
-		}
-		EquipmentList.RefreshData();
-		if (SelectedItemCard != null)
-		{
-			SelectedItemCard.Init(selectedItem);
-		}
-	}
+        if (equipAction != null)
+        {
+            equipAction(selectedItem);
+        }
+        else
+        {
+            slotItem.EquipItem(selectedItem);
+            // gear put in its slot leaves the warehouse (a booster's slot uses the booster up itself)
+            if (slotItem.Slot is EquipmentSlot && slotItem.GetCurrentEquipment() == selectedItem)
+            {
+                Warehouse.PlayerWarehouse.RemoveItem(selectedItem, 1);
+            }
+        }
+        EquipmentList.RefreshData();
+        if (SelectedItemCard != null)
+        {
+            SelectedItemCard.Init(selectedItem);
+        }
+    }
 
-	public void ToggleVisibility(bool flag)
-	{
-		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-	}
+    public void ToggleVisibility(bool flag)
+    {
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+    }
 }

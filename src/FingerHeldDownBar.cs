@@ -7,14 +7,14 @@ using UnityEngine.UI;
 
 public class FingerHeldDownBar : MonoBehaviour
 {
-	public Image BarFillImage;
-	public float FullHoldTime = 1f;
+    public Image BarFillImage;
+    public float FullHoldTime = 1f;
 
-	public void UpdateBar(float timeDown)
-	{
-		if (BarFillImage != null)
-		{
-			BarFillImage.fillAmount = Mathf.Clamp01(timeDown / FullHoldTime);
-		}
-	}
+    public void UpdateBar(float timeDown)
+    {
+        if (BarFillImage != null)
+        {
+            BarFillImage.fillAmount = Mathf.Clamp01(timeDown / FullHoldTime);
+        }
+    }
 }

@@ -1,7 +1,7 @@
 // Gear reward quality, lowest first; passed on as a number.
 public enum GearQuality
 {
-	Common,
-	Uncommon,
-	Rare
+    Common,
+    Uncommon,
+    Rare
 }

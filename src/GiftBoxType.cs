@@ -1,8 +1,8 @@
 // The gift boxes a player can hold and open.
 public enum GiftBoxType
 {
-	NONE,
-	Basic,
-	Super,
-	Epic
+    NONE,
+    Basic,
+    Super,
+    Epic
 }

@@ -8,41 +8,41 @@ using UnityEngine;
 
 public class GlobalBoostersPopupUIController : MonoBehaviour
 {
-	public GameObject SlotsList;
-	public GlobalTimedBoosterPopupSlotUIItem SlotPrefab;
+    public GameObject SlotsList;
+    public GlobalTimedBoosterPopupSlotUIItem SlotPrefab;
 
-	private List<GlobalTimedBoosterPopupSlotUIItem> slotItems;
+    private List<GlobalTimedBoosterPopupSlotUIItem> slotItems;
 
-	public void ToggleVisibility(bool flag)
-	{
-		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-		if (flag)
-		{
-			Refresh();
-		}
-	}
+    public void ToggleVisibility(bool flag)
+    {
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        if (flag)
+        {
+            Refresh();
+        }
+    }
 
-	private void Refresh()
-	{
-		if (slotItems == null)
-		{
-			slotItems = new List<GlobalTimedBoosterPopupSlotUIItem>(SlotsList.GetComponentsInChildren<GlobalTimedBoosterPopupSlotUIItem>(true));
-		}
+    private void Refresh()
+    {
+        if (slotItems == null)
+        {
+            slotItems = new List<GlobalTimedBoosterPopupSlotUIItem>(SlotsList.GetComponentsInChildren<GlobalTimedBoosterPopupSlotUIItem>(true));
+        }
 
-		List<GlobalTimedBoosterSlot> slots = HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots;
-		int i = 0;
-		for (; i < slots.Count; i++)
-		{
-			if (i >= slotItems.Count)
-			{
-				slotItems.Add(Instantiate(SlotPrefab, SlotsList.transform, false));
-			}
-			slotItems[i].Init(slots[i]);
-			slotItems[i].gameObject.SetActive(true);
-		}
-		for (; i < slotItems.Count; i++)
-		{
-			slotItems[i].gameObject.SetActive(false);
-		}
-	}
+        List<GlobalTimedBoosterSlot> slots = HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots;
+        int i = 0;
+        for (; i < slots.Count; i++)
+        {
+            if (i >= slotItems.Count)
+            {
+                slotItems.Add(Instantiate(SlotPrefab, SlotsList.transform, false));
+            }
+            slotItems[i].Init(slots[i]);
+            slotItems[i].gameObject.SetActive(true);
+        }
+        for (; i < slotItems.Count; i++)
+        {
+            slotItems[i].gameObject.SetActive(false);
+        }
+    }
 }

@@ -8,48 +8,48 @@ using UnityEngine;
 
 public class GlobalEffectsUIController : MonoBehaviour
 {
-	public GlobalTimedBoostUIPanel TimedBoostersPanel;
-	public EquippableItemsListPanel InstantBoostersList;
-	public EquipmentSlotUIItem InstantBoosterSlotUIItem;
+    public GlobalTimedBoostUIPanel TimedBoostersPanel;
+    public EquippableItemsListPanel InstantBoostersList;
+    public EquipmentSlotUIItem InstantBoosterSlotUIItem;
 
-	public void ToggleVisibility(bool flag)
-	{
-		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-		TimedBoostersPanel.ToggleVisibility(flag);
-		if (!flag)
-		{
-			InstantBoostersList.ToggleVisibility(false);
-			return;
-		}
+    public void ToggleVisibility(bool flag)
+    {
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        TimedBoostersPanel.ToggleVisibility(flag);
+        if (!flag)
+        {
+            InstantBoostersList.ToggleVisibility(false);
+            return;
+        }
 
-		TimedBoostersPanel.Init(this);
-		TimedBoostersPanel.boosterSelectionList.SetEquipAction(TimedBoostersPanel.TryToApplyBooster);
-		TimedBoostersPanel.OnShow();
-		RefreshInstantBoosters();
-	}
+        TimedBoostersPanel.Init(this);
+        TimedBoostersPanel.boosterSelectionList.SetEquipAction(TimedBoostersPanel.TryToApplyBooster);
+        TimedBoostersPanel.OnShow();
+        RefreshInstantBoosters();
+    }
 
-	private void RefreshInstantBoosters()
-	{
-		if (!HospitalGlobalEffects.Instance.AreInstantBoostersUnlocked())
-		{
-			InstantBoostersList.ToggleVisibility(false);
-			return;
-		}
-		InstantBoosterSlotUIItem.Init(HospitalGlobalEffects.Instance.InstantBoosterSlot);
-		InstantBoostersList.SetEquipAction(UseInstantBooster);
-		InstantBoostersList.Refresh(InstantBoosterSlotUIItem);
-	}
+    private void RefreshInstantBoosters()
+    {
+        if (!HospitalGlobalEffects.Instance.AreInstantBoostersUnlocked())
+        {
+            InstantBoostersList.ToggleVisibility(false);
+            return;
+        }
+        InstantBoosterSlotUIItem.Init(HospitalGlobalEffects.Instance.InstantBoosterSlot);
+        InstantBoostersList.SetEquipAction(UseInstantBooster);
+        InstantBoostersList.Refresh(InstantBoosterSlotUIItem);
+    }
 
-	private void UseInstantBooster(WarehouseItemType booster)
-	{
-		GlobalInstantBoosterSlot slot = HospitalGlobalEffects.Instance.InstantBoosterSlot;
-		if (slot.EquipItem(booster) && slot.ActivateBooster())
-		{
-			AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.PatientGivenCure);
-		}
-		else
-		{
-			UIController.Instance.ShowInfoMessage(LocalizationManager.GetText("EQUIPMENT_WRONGTYPE_TEXT"));
-		}
-	}
+    private void UseInstantBooster(WarehouseItemType booster)
+    {
+        GlobalInstantBoosterSlot slot = HospitalGlobalEffects.Instance.InstantBoosterSlot;
+        if (slot.EquipItem(booster) && slot.ActivateBooster())
+        {
+            AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.PatientGivenCure);
+        }
+        else
+        {
+            UIController.Instance.ShowInfoMessage(LocalizationManager.GetText("EQUIPMENT_WRONGTYPE_TEXT"));
+        }
+    }
 }

@@ -4,48 +4,48 @@
 /// </summary>
 public class HandymanModelController : PersonModelController
 {
-	protected override PersonAnimState GetAnimationStateFromPerson()
-	{
-		Handyman handy = Person as Handyman;
-		if (handy != null && !handy.IsStandingUp &&
-			handy.CurrentPersonState == Person.PersonState.Idle &&
-			handy.CurrentHandymanState == Handyman.HandymanState.CleaningCell)
-		{
-			return oneShotAnimDone ? PersonAnimState.ROOM_INTERACTING_LOOP : PersonAnimState.ROOM_INTERACTING;
-		}
+    protected override PersonAnimState GetAnimationStateFromPerson()
+    {
+        Handyman handy = Person as Handyman;
+        if (handy != null && !handy.IsStandingUp &&
+            handy.CurrentPersonState == Person.PersonState.Idle &&
+            handy.CurrentHandymanState == Handyman.HandymanState.CleaningCell)
+        {
+            return oneShotAnimDone ? PersonAnimState.ROOM_INTERACTING_LOOP : PersonAnimState.ROOM_INTERACTING;
+        }
 
-		return base.GetAnimationStateFromPerson();
-	}
+        return base.GetAnimationStateFromPerson();
+    }
 
-	protected override void InteractWithRoom()
-	{
-		if (IsRestingInStaffRoom())
-		{
-			SitDown();
-		}
-		else
-		{
-			PlayAnimation("PushButton");
-		}
-		oneShotAnimDone = true;
-	}
+    protected override void InteractWithRoom()
+    {
+        if (IsRestingInStaffRoom())
+        {
+            SitDown();
+        }
+        else
+        {
+            PlayAnimation("PushButton");
+        }
+        oneShotAnimDone = true;
+    }
 
-	protected override void InteractWithRoomLoop()
-	{
-		if (IsRestingInStaffRoom())
-		{
-			SittingDownLoop();
-		}
-		else if (ShouldPlayAnimation() && !IsPlayingAnimation())
-		{
-			PlayAnimation("PushButton");
-		}
-		oneShotAnimDone = true;
-	}
+    protected override void InteractWithRoomLoop()
+    {
+        if (IsRestingInStaffRoom())
+        {
+            SittingDownLoop();
+        }
+        else if (ShouldPlayAnimation() && !IsPlayingAnimation())
+        {
+            PlayAnimation("PushButton");
+        }
+        oneShotAnimDone = true;
+    }
 
-	private bool IsRestingInStaffRoom()
-	{
-		Staff staff = Person as Staff;
-		return staff != null && staff.IsInRestRoom();
-	}
+    private bool IsRestingInStaffRoom()
+    {
+        Staff staff = Person as Staff;
+        return staff != null && staff.IsInRestRoom();
+    }
 }

@@ -6,34 +6,34 @@ using System;
  */
 public class HospitalAlert
 {
-	private string nameKey;
+    private string nameKey;
 
-	private string descriptionKey;
+    private string descriptionKey;
 
-	private Action alertAction;
+    private Action alertAction;
 
-	public HospitalAlert(string nameKey, string descriptionKey, Action alertAction)
-	{
-		this.nameKey = nameKey;
-		this.descriptionKey = descriptionKey;
-		this.alertAction = alertAction;
-	}
+    public HospitalAlert(string nameKey, string descriptionKey, Action alertAction)
+    {
+        this.nameKey = nameKey;
+        this.descriptionKey = descriptionKey;
+        this.alertAction = alertAction;
+    }
 
-	public string Name
-	{
-		get { return LocalizationManager.GetText(nameKey); }
-	}
+    public string Name
+    {
+        get { return LocalizationManager.GetText(nameKey); }
+    }
 
-	public string Description
-	{
-		get { return LocalizationManager.GetText(descriptionKey); }
-	}
+    public string Description
+    {
+        get { return LocalizationManager.GetText(descriptionKey); }
+    }
 
-	public void ExecuteAlertAction()
-	{
-		if (alertAction != null)
-		{
-			alertAction();
-		}
-	}
+    public void ExecuteAlertAction()
+    {
+        if (alertAction != null)
+        {
+            alertAction();
+        }
+    }
 }

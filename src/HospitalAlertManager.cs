@@ -7,90 +7,90 @@ using System.Collections.Generic;
  */
 public class HospitalAlertManager
 {
-	private static HospitalAlertManager instance = null;
+    private static HospitalAlertManager instance = null;
 
-	public static HospitalAlertManager Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new HospitalAlertManager();
-			}
-			return instance;
-		}
-	}
+    public static HospitalAlertManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new HospitalAlertManager();
+            }
+            return instance;
+        }
+    }
 
-	// Seconds between two checks of the alerts' conditions.
-	private const float AlertCheckInterval = 1f;
+    // Seconds between two checks of the alerts' conditions.
+    private const float AlertCheckInterval = 1f;
 
-	public List<HospitalAlert> Alerts = new List<HospitalAlert>();
+    public List<HospitalAlert> Alerts = new List<HospitalAlert>();
 
-	public bool ShouldShowMainUIAlert;
+    public bool ShouldShowMainUIAlert;
 
-	private float alertCheckTimer = 0f;
+    private float alertCheckTimer = 0f;
 
-	private readonly HospitalAlert ambulanceAlert = new HospitalAlert("HOSPITAL_ALERT_AMBULANCE_TITLE", "HOSPITAL_ALERT_AMBULANCE_TEXT", delegate
-	{
-		UIController.Instance.AdvisorUIController.ToggleVisibility(false);
-		UIController.Instance.MainUIController.CityButtonClicked();
-	});
+    private readonly HospitalAlert ambulanceAlert = new HospitalAlert("HOSPITAL_ALERT_AMBULANCE_TITLE", "HOSPITAL_ALERT_AMBULANCE_TEXT", delegate
+    {
+        UIController.Instance.AdvisorUIController.ToggleVisibility(false);
+        UIController.Instance.MainUIController.CityButtonClicked();
+    });
 
-	// Set while the ambulance alert's condition holds, even after the player removed the alert.
-	private bool ambulanceAlertRaised;
+    // Set while the ambulance alert's condition holds, even after the player removed the alert.
+    private bool ambulanceAlertRaised;
 
-	public void UpdateStep(float deltaTime)
-	{
-		alertCheckTimer -= deltaTime;
-		if (alertCheckTimer > 0f)
-		{
-			return;
-		}
-		alertCheckTimer = AlertCheckInterval;
-		CheckAmbulanceAlert();
-	}
+    public void UpdateStep(float deltaTime)
+    {
+        alertCheckTimer -= deltaTime;
+        if (alertCheckTimer > 0f)
+        {
+            return;
+        }
+        alertCheckTimer = AlertCheckInterval;
+        CheckAmbulanceAlert();
+    }
 
-	public void CheckAmbulanceAlert()
-	{
-		if (!IsAmbulanceWaitingForRequest())
-		{
-			Alerts.Remove(ambulanceAlert);
-			ambulanceAlertRaised = false;
-		}
-		else if (!ambulanceAlertRaised)
-		{
-			ambulanceAlertRaised = true;
-			Alerts.Add(ambulanceAlert);
-			ShouldShowMainUIAlert = true;
-		}
-	}
+    public void CheckAmbulanceAlert()
+    {
+        if (!IsAmbulanceWaitingForRequest())
+        {
+            Alerts.Remove(ambulanceAlert);
+            ambulanceAlertRaised = false;
+        }
+        else if (!ambulanceAlertRaised)
+        {
+            ambulanceAlertRaised = true;
+            Alerts.Add(ambulanceAlert);
+            ShouldShowMainUIAlert = true;
+        }
+    }
 
-	public void RemoveAlert(HospitalAlert alert)
-	{
-		Alerts.Remove(alert);
-	}
+    public void RemoveAlert(HospitalAlert alert)
+    {
+        Alerts.Remove(alert);
+    }
 
-	public void ClearAlerts()
-	{
-		Alerts.Clear();
-		ambulanceAlertRaised = false;
-		ShouldShowMainUIAlert = false;
-	}
+    public void ClearAlerts()
+    {
+        Alerts.Clear();
+        ambulanceAlertRaised = false;
+        ShouldShowMainUIAlert = false;
+    }
 
-	private static bool IsAmbulanceWaitingForRequest()
-	{
-		SpecialPatientGenerator generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
-		if (generator == null || generator.IsGeneratorLocked() || !generator.CanSendSpecialRequest())
-		{
-			return false;
-		}
-		for (int i = 0; i < generator.GetSpecialPatientsCount(); i++)
-		{
-			if (generator.GetSpecialPatient(i) != null)
-			{
-				return true;
-			}
-		}
-		return false;
-	}
+    private static bool IsAmbulanceWaitingForRequest()
+    {
+        SpecialPatientGenerator generator = SpecialPatientGenerator.GetGenerator(PatientClass.Special);
+        if (generator == null || generator.IsGeneratorLocked() || !generator.CanSendSpecialRequest())
+        {
+            return false;
+        }
+        for (int i = 0; i < generator.GetSpecialPatientsCount(); i++)
+        {
+            if (generator.GetSpecialPatient(i) != null)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }

@@ -1,6 +1,6 @@
 // Whether an illness is regular or special.
 public enum IllnessClass
 {
-	Regular,
-	Special
+    Regular,
+    Special
 }

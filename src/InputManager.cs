@@ -12,169 +12,169 @@ using UnityEngine.EventSystems;
 
 public class InputManager : MonoBehaviour
 {
-	// How far (in pixels) the pointer moves from where it was pressed before the press is a drag.
-	private const float DragThreshold = 20f;
+    // How far (in pixels) the pointer moves from where it was pressed before the press is a drag.
+    private const float DragThreshold = 20f;
 
-	private static InputManager instance;
+    private static InputManager instance;
 
-	public static InputManager Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = FindObjectOfType<InputManager>();
-			}
-			return instance;
-		}
-	}
+    public static InputManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<InputManager>();
+            }
+            return instance;
+        }
+    }
 
-	/// <summary>Selecting, building and moving things in the hospital.</summary>
-	public bool HospitalInputAllowed { get; private set; }
+    /// <summary>Selecting, building and moving things in the hospital.</summary>
+    public bool HospitalInputAllowed { get; private set; }
 
-	private bool pressed;
-	private bool moved;
-	private bool dragging;
-	private Vector3 pressPosition;
+    private bool pressed;
+    private bool moved;
+    private bool dragging;
+    private Vector3 pressPosition;
 
-	private void Awake()
-	{
-		if (instance == null)
-		{
-			instance = this;
-		}
-		UpdateAllowedInput();
-	}
+    private void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+        UpdateAllowedInput();
+    }
 
-	public void UpdateAllowedInput()
-	{
-		HospitalInputAllowed = !GameStateManager.IsVisitingHospital;
-	}
+    public void UpdateAllowedInput()
+    {
+        HospitalInputAllowed = !GameStateManager.IsVisitingHospital;
+    }
 
-	private void Update()
-	{
-		if (Input.GetMouseButtonDown(0))
-		{
-			// a press that a UI panel takes is not the hospital's
-			pressed = HospitalInputAllowed && !IsPointerOverUI();
-			moved = false;
-			dragging = false;
-			pressPosition = Input.mousePosition;
-		}
-		if (!pressed)
-		{
-			return;
-		}
-		if (!HospitalInputAllowed)
-		{
-			pressed = false;
-			return;
-		}
+    private void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            // a press that a UI panel takes is not the hospital's
+            pressed = HospitalInputAllowed && !IsPointerOverUI();
+            moved = false;
+            dragging = false;
+            pressPosition = Input.mousePosition;
+        }
+        if (!pressed)
+        {
+            return;
+        }
+        if (!HospitalInputAllowed)
+        {
+            pressed = false;
+            return;
+        }
 
-		if (!moved && (Input.mousePosition - pressPosition).magnitude > DragThreshold)
-		{
-			moved = true;
-			dragging = BeginDrag(pressPosition);
-		}
-		if (dragging)
-		{
-			GameController.Instance.MoveCurrentItemToCell(CellAt(Input.mousePosition));
-		}
+        if (!moved && (Input.mousePosition - pressPosition).magnitude > DragThreshold)
+        {
+            moved = true;
+            dragging = BeginDrag(pressPosition);
+        }
+        if (dragging)
+        {
+            GameController.Instance.MoveCurrentItemToCell(CellAt(Input.mousePosition));
+        }
 
-		if (Input.GetMouseButtonUp(0))
-		{
-			if (!moved)
-			{
-				Tap(pressPosition);
-			}
-			pressed = false;
-			dragging = false;
-		}
-	}
+        if (Input.GetMouseButtonUp(0))
+        {
+            if (!moved)
+            {
+                Tap(pressPosition);
+            }
+            pressed = false;
+            dragging = false;
+        }
+    }
 
-	private static bool IsPointerOverUI()
-	{
-		EventSystem eventSystem = EventSystem.current;
-		return eventSystem != null && eventSystem.IsPointerOverGameObject();
-	}
+    private static bool IsPointerOverUI()
+    {
+        EventSystem eventSystem = EventSystem.current;
+        return eventSystem != null && eventSystem.IsPointerOverGameObject();
+    }
 
-	/// <summary>Selects what is under the pointer and shows its details; a tap on nothing deselects.</summary>
-	private static void Tap(Vector3 screenPoint)
-	{
-		Component tapped = InfoObjectAt(screenPoint);
-		if (tapped == null)
-		{
-			GameState state = GameStateManager.Instance.CurrentGameState;
-			if (state == GameState.Idle || GameStateManager.Instance.IsMovingGridItem() || TutorialManager.Instance.IsGuidedTutorialActive)
-			{
-				return;
-			}
-			GameController.Instance.RevertToIdle();
-			UIController.Instance.UpdateUIState();
-			return;
-		}
+    /// <summary>Selects what is under the pointer and shows its details; a tap on nothing deselects.</summary>
+    private static void Tap(Vector3 screenPoint)
+    {
+        Component tapped = InfoObjectAt(screenPoint);
+        if (tapped == null)
+        {
+            GameState state = GameStateManager.Instance.CurrentGameState;
+            if (state == GameState.Idle || GameStateManager.Instance.IsMovingGridItem() || TutorialManager.Instance.IsGuidedTutorialActive)
+            {
+                return;
+            }
+            GameController.Instance.RevertToIdle();
+            UIController.Instance.UpdateUIState();
+            return;
+        }
 
-		if (!CanSelect(tapped))
-		{
-			return;
-		}
-		GameController.Instance.DetailsTapped((IInfoObject)tapped);
-		UIController.Instance.UpdateUIState();
-	}
+        if (!CanSelect(tapped))
+        {
+            return;
+        }
+        GameController.Instance.DetailsTapped((IInfoObject)tapped);
+        UIController.Instance.UpdateUIState();
+    }
 
-	/// <summary>
-	/// Whether a drag from the screen point moves an item: the item being placed or moved, or the
-	/// selected room or a prop (a prop is never kept selected: its DetailsSelected leaves a movable
-	/// one draggable), whose move it begins.
-	/// </summary>
-	private static bool BeginDrag(Vector3 screenPoint)
-	{
-		Component pressedObject = InfoObjectAt(screenPoint);
-		GridItem item = pressedObject != null ? ((IInfoObject)pressedObject).GetGridItem() : null;
-		if (item == null)
-		{
-			return false;
-		}
+    /// <summary>
+    /// Whether a drag from the screen point moves an item: the item being placed or moved, or the
+    /// selected room or a prop (a prop is never kept selected: its DetailsSelected leaves a movable
+    /// one draggable), whose move it begins.
+    /// </summary>
+    private static bool BeginDrag(Vector3 screenPoint)
+    {
+        Component pressedObject = InfoObjectAt(screenPoint);
+        GridItem item = pressedObject != null ? ((IInfoObject)pressedObject).GetGridItem() : null;
+        if (item == null)
+        {
+            return false;
+        }
 
-		GameController game = GameController.Instance;
-		if (GameStateManager.Instance.IsMovingGridItem())
-		{
-			return item == game.CurrentRoom || item == game.CurrentProp;
-		}
-		if ((item != game.CurrentRoom && !(item is Prop)) || !CanSelect(pressedObject) || !game.BeginItemMovement(item))
-		{
-			return false;
-		}
-		UIController.Instance.UpdateUIState();
-		return true;
-	}
+        GameController game = GameController.Instance;
+        if (GameStateManager.Instance.IsMovingGridItem())
+        {
+            return item == game.CurrentRoom || item == game.CurrentProp;
+        }
+        if ((item != game.CurrentRoom && !(item is Prop)) || !CanSelect(pressedObject) || !game.BeginItemMovement(item))
+        {
+            return false;
+        }
+        UIController.Instance.UpdateUIState();
+        return true;
+    }
 
-	private static bool CanSelect(Component worldObject)
-	{
-		TutorialUIController tutorial = UIController.Instance.TutorialUIController;
-		return tutorial.ShouldProcessClick(worldObject.gameObject) && tutorial.CanSelectItem((IInfoObject)worldObject);
-	}
+    private static bool CanSelect(Component worldObject)
+    {
+        TutorialUIController tutorial = UIController.Instance.TutorialUIController;
+        return tutorial.ShouldProcessClick(worldObject.gameObject) && tutorial.CanSelectItem((IInfoObject)worldObject);
+    }
 
-	/// <summary>The room, prop or person (its controller) under the screen point on the clickable or draggable layer.</summary>
-	private static Component InfoObjectAt(Vector3 screenPoint)
-	{
-		int layers = (1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
-		RaycastHit hit;
-		if (!Physics.Raycast(Camera.main.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, layers))
-		{
-			return null;
-		}
-		return hit.collider.GetComponentInParent<IInfoObject>() as Component;
-	}
+    /// <summary>The room, prop or person (its controller) under the screen point on the clickable or draggable layer.</summary>
+    private static Component InfoObjectAt(Vector3 screenPoint)
+    {
+        int layers = (1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
+        RaycastHit hit;
+        if (!Physics.Raycast(Camera.main.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, layers))
+        {
+            return null;
+        }
+        return hit.collider.GetComponentInParent<IInfoObject>() as Component;
+    }
 
-	/// <summary>The grid cell under the screen point (where its ray meets the floor).</summary>
-	private static GridCell CellAt(Vector3 screenPoint)
-	{
-		Ray ray = Camera.main.ScreenPointToRay(screenPoint);
-		if (ray.direction.y >= 0f)
-		{
-			return null;
-		}
-		return GridManager.Instance.SnapToGrid(ray.origin - ray.direction * (ray.origin.y / ray.direction.y));
-	}
+    /// <summary>The grid cell under the screen point (where its ray meets the floor).</summary>
+    private static GridCell CellAt(Vector3 screenPoint)
+    {
+        Ray ray = Camera.main.ScreenPointToRay(screenPoint);
+        if (ray.direction.y >= 0f)
+        {
+            return null;
+        }
+        return GridManager.Instance.SnapToGrid(ray.origin - ray.direction * (ray.origin.y / ray.direction.y));
+    }
 }

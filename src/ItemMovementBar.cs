@@ -7,53 +7,53 @@ using UnityEngine;
 
 public class ItemMovementBar : MonoBehaviour
 {
-	// store (room) or sell (prop) button, only while moving a placed item
-	public GameObject StoreButton;
+    // store (room) or sell (prop) button, only while moving a placed item
+    public GameObject StoreButton;
 
-	public void ToggleVisibility(bool flag)
-	{
-		gameObject.SetActive(flag);
-		if (flag && StoreButton != null)
-		{
-			GameState state = GameStateManager.Instance.CurrentGameState;
-			StoreButton.SetActive(state == GameState.RoomMovement || state == GameState.PropMovement);
-		}
-	}
+    public void ToggleVisibility(bool flag)
+    {
+        gameObject.SetActive(flag);
+        if (flag && StoreButton != null)
+        {
+            GameState state = GameStateManager.Instance.CurrentGameState;
+            StoreButton.SetActive(state == GameState.RoomMovement || state == GameState.PropMovement);
+        }
+    }
 
-	public void ConfirmButtonClicked()
-	{
-		if (GameController.Instance.PlaceCurrentItem())
-		{
-			AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.SimpleBlip);
-			UIController.Instance.UpdateUIState();
-		}
-		else
-		{
-			AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.InvalidPlacement);
-		}
-	}
+    public void ConfirmButtonClicked()
+    {
+        if (GameController.Instance.PlaceCurrentItem())
+        {
+            AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.SimpleBlip);
+            UIController.Instance.UpdateUIState();
+        }
+        else
+        {
+            AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.InvalidPlacement);
+        }
+    }
 
-	public void RotateButtonClicked()
-	{
-		GameController.Instance.RotateCurrentItem();
-	}
+    public void RotateButtonClicked()
+    {
+        GameController.Instance.RotateCurrentItem();
+    }
 
-	public void CancelButtonClicked()
-	{
-		if (GameController.Instance.CancelCurrentItemPlacement())
-		{
-			UIController.Instance.UpdateUIState();
-		}
-	}
+    public void CancelButtonClicked()
+    {
+        if (GameController.Instance.CancelCurrentItemPlacement())
+        {
+            UIController.Instance.UpdateUIState();
+        }
+    }
 
-	public void StoreButtonClicked()
-	{
-		bool done = GameStateManager.Instance.CurrentGameState == GameState.RoomMovement
-			? GameController.Instance.StoreCurrentRoom()
-			: GameController.Instance.SellCurrentProp();
-		if (done)
-		{
-			UIController.Instance.UpdateUIState();
-		}
-	}
+    public void StoreButtonClicked()
+    {
+        bool done = GameStateManager.Instance.CurrentGameState == GameState.RoomMovement
+            ? GameController.Instance.StoreCurrentRoom()
+            : GameController.Instance.SellCurrentProp();
+        if (done)
+        {
+            UIController.Instance.UpdateUIState();
+        }
+    }
 }

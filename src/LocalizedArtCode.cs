@@ -1,8 +1,8 @@
 // Art that has a picture per language.
 public enum LocalizedArtCode
 {
-	None,
-	LevelUp,
-	GreatJob,
-	QuestComplete
+    None,
+    LevelUp,
+    GreatJob,
+    QuestComplete
 }

@@ -10,82 +10,82 @@ using UnityEngine.UI;
 /// </summary>
 public class ManualCureBodyNode : MonoBehaviour
 {
-	public SpecialSymptomType Symptom;
+    public SpecialSymptomType Symptom;
 
-	public TextMeshProUGUI SymptomText;
+    public TextMeshProUGUI SymptomText;
 
-	// shown while the node is selected
-	public GameObject TreatmentsPanel;
+    // shown while the node is selected
+    public GameObject TreatmentsPanel;
 
-	public List<Button> TreatmentButtons;
+    public List<Button> TreatmentButtons;
 
-	public GameObject RevealedIcon;
+    public GameObject RevealedIcon;
 
-	public void Init(int symptomIndex, Patient patient)
-	{
-		SpecialIllness illness = patient.Illness as SpecialIllness;
-		if (illness == null || symptomIndex >= illness.SpecialSymptoms.Count)
-		{
-			return;
-		}
+    public void Init(int symptomIndex, Patient patient)
+    {
+        SpecialIllness illness = patient.Illness as SpecialIllness;
+        if (illness == null || symptomIndex >= illness.SpecialSymptoms.Count)
+        {
+            return;
+        }
 
-		Symptom = illness.SpecialSymptoms[symptomIndex];
-		bool revealed = patient.SpecialSymptoms.Contains(Symptom);
-		if (SymptomText != null)
-		{
-			SymptomText.text = revealed ? TreatmentManager.GetTreatmentName(TreatmentManager.GetTreatmentForSymptom(Symptom)) : "?";
-		}
-		if (RevealedIcon != null)
-		{
-			RevealedIcon.SetActive(revealed);
-		}
+        Symptom = illness.SpecialSymptoms[symptomIndex];
+        bool revealed = patient.SpecialSymptoms.Contains(Symptom);
+        if (SymptomText != null)
+        {
+            SymptomText.text = revealed ? TreatmentManager.GetTreatmentName(TreatmentManager.GetTreatmentForSymptom(Symptom)) : "?";
+        }
+        if (RevealedIcon != null)
+        {
+            RevealedIcon.SetActive(revealed);
+        }
 
-		List<TreatmentType> treatments = TreatmentManager.GetPossibleTreatments(illness, symptomIndex);
-		for (int i = 0; i < TreatmentButtons.Count; i++)
-		{
-			Button button = TreatmentButtons[i];
-			button.gameObject.SetActive(i < treatments.Count);
-			if (i >= treatments.Count)
-			{
-				continue;
-			}
+        List<TreatmentType> treatments = TreatmentManager.GetPossibleTreatments(illness, symptomIndex);
+        for (int i = 0; i < TreatmentButtons.Count; i++)
+        {
+            Button button = TreatmentButtons[i];
+            button.gameObject.SetActive(i < treatments.Count);
+            if (i >= treatments.Count)
+            {
+                continue;
+            }
 
-			TreatmentType treatment = treatments[i];
-			TextMeshProUGUI label = button.GetComponentInChildren<TextMeshProUGUI>();
-			if (label != null)
-			{
-				label.text = TreatmentManager.GetTreatmentName(treatment);
-			}
-			button.interactable = !revealed && !patient.TreatmentsReceived.Contains(treatment);
-			button.onClick.RemoveAllListeners();
-			button.onClick.AddListener(() => UIController.Instance.ManualCureUIController.TreatmentSelected(treatment));
-		}
-	}
+            TreatmentType treatment = treatments[i];
+            TextMeshProUGUI label = button.GetComponentInChildren<TextMeshProUGUI>();
+            if (label != null)
+            {
+                label.text = TreatmentManager.GetTreatmentName(treatment);
+            }
+            button.interactable = !revealed && !patient.TreatmentsReceived.Contains(treatment);
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(() => UIController.Instance.ManualCureUIController.TreatmentSelected(treatment));
+        }
+    }
 
-	public void OnClick()
-	{
-		if (TreatmentsPanel != null)
-		{
-			TreatmentsPanel.SetActive(true);
-		}
+    public void OnClick()
+    {
+        if (TreatmentsPanel != null)
+        {
+            TreatmentsPanel.SetActive(true);
+        }
 
-		ManualCureBodyPanel panel = GetComponentInParent<ManualCureBodyPanel>();
-		if (panel != null)
-		{
-			panel.SelectNode(this);
-		}
-	}
+        ManualCureBodyPanel panel = GetComponentInParent<ManualCureBodyPanel>();
+        if (panel != null)
+        {
+            panel.SelectNode(this);
+        }
+    }
 
-	public void Deselect()
-	{
-		if (TreatmentsPanel != null)
-		{
-			TreatmentsPanel.SetActive(false);
-		}
-	}
+    public void Deselect()
+    {
+        if (TreatmentsPanel != null)
+        {
+            TreatmentsPanel.SetActive(false);
+        }
+    }
 
-	public void ToggleVisibility(bool flag)
-	{
-		gameObject.SetActive(flag);
-	}
+    public void ToggleVisibility(bool flag)
+    {
+        gameObject.SetActive(flag);
+    }
 }

@@ -1,8 +1,8 @@
 // The panels of the rankings window, by panel index.
 public enum MultiplayerRankingsPanelContent
 {
-	LeagueGroup,
-	Global,
-	FriendsList,
-	AllLeagues
+    LeagueGroup,
+    Global,
+    FriendsList,
+    AllLeagues
 }

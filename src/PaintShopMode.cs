@@ -1,7 +1,7 @@
 // The paint shop tabs, by tab index.
 public enum PaintShopMode
 {
-	OuterWalls,
-	InnerWalls,
-	Floors
+    OuterWalls,
+    InnerWalls,
+    Floors
 }

@@ -1,6 +1,6 @@
 // Direction of a pathway on the grid.
 public enum PathwayType
 {
-	Horizontal,
-	Vertical
+    Horizontal,
+    Vertical
 }

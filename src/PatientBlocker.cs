@@ -5,22 +5,22 @@
  */
 public abstract class PatientBlocker
 {
-	public abstract bool CanUnblock(Patient patient);
+    public abstract bool CanUnblock(Patient patient);
 
-	/// <summary>
-	/// Lets the patient go on; true when the blocker can be taken off the patient.
-	/// </summary>
-	public abstract bool Unblock(Patient patient);
+    /// <summary>
+    /// Lets the patient go on; true when the blocker can be taken off the patient.
+    /// </summary>
+    public abstract bool Unblock(Patient patient);
 
-	public abstract string GetReason(Patient patient);
+    public abstract string GetReason(Patient patient);
 
-	/// <summary>
-	/// The reason with rich text highlights; plain unless a blocker colours parts of it.
-	/// </summary>
-	public virtual string GetRichReason(Patient patient)
-	{
-		return GetReason(patient);
-	}
+    /// <summary>
+    /// The reason with rich text highlights; plain unless a blocker colours parts of it.
+    /// </summary>
+    public virtual string GetRichReason(Patient patient)
+    {
+        return GetReason(patient);
+    }
 
-	public abstract BlockerType GetBlockerType();
+    public abstract BlockerType GetBlockerType();
 }

@@ -6,74 +6,74 @@ using UnityEngine;
 /// </summary>
 public class PatientBoosterSlot : IEquipmentSlot
 {
-	private Patient patient;
+    private Patient patient;
 
-	public void Init(Patient patient)
-	{
-		this.patient = patient;
-	}
+    public void Init(Patient patient)
+    {
+        this.patient = patient;
+    }
 
-	public Patient GetPatient()
-	{
-		return patient;
-	}
+    public Patient GetPatient()
+    {
+        return patient;
+    }
 
-	public EquipmentSlotType GetSlotType()
-	{
-		return EquipmentSlotType.PatientBooster;
-	}
+    public EquipmentSlotType GetSlotType()
+    {
+        return EquipmentSlotType.PatientBooster;
+    }
 
-	public bool CanEquip(WarehouseItemType itemType)
-	{
-		return WarehouseItemDefinition.IsItemPatientBoost(itemType);
-	}
+    public bool CanEquip(WarehouseItemType itemType)
+    {
+        return WarehouseItemDefinition.IsItemPatientBoost(itemType);
+    }
 
-	public bool EquipItem(WarehouseItemType itemType)
-	{
-		if (patient == null || !CanEquip(itemType) || Warehouse.PlayerWarehouse.GetItemStocks(itemType) <= 0)
-		{
-			return false;
-		}
+    public bool EquipItem(WarehouseItemType itemType)
+    {
+        if (patient == null || !CanEquip(itemType) || Warehouse.PlayerWarehouse.GetItemStocks(itemType) <= 0)
+        {
+            return false;
+        }
 
-		Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
-		CityEventManager.ItemGiven(itemType);
-		patient.Health += patient.MaxHealth * WarehouseItemDefinition.GetPatientEffectiveHealthBonus(itemType);
-		patient.Happiness += patient.MaxHappiness * WarehouseItemDefinition.GetPatientEffectiveHappinessBonus(itemType);
-		if (patient.VipData != null)
-		{
-			patient.VipData.ApplyVipBooster();
-		}
-		VFXManager.Instance.CreateWorldParticles(patient.Position + new Vector3(0f, 0.5f, 0f), WorldVFXType.PatientBoosterPositive);
-		return true;
-	}
+        Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
+        CityEventManager.ItemGiven(itemType);
+        patient.Health += patient.MaxHealth * WarehouseItemDefinition.GetPatientEffectiveHealthBonus(itemType);
+        patient.Happiness += patient.MaxHappiness * WarehouseItemDefinition.GetPatientEffectiveHappinessBonus(itemType);
+        if (patient.VipData != null)
+        {
+            patient.VipData.ApplyVipBooster();
+        }
+        VFXManager.Instance.CreateWorldParticles(patient.Position + new Vector3(0f, 0.5f, 0f), WorldVFXType.PatientBoosterPositive);
+        return true;
+    }
 
-	// the booster is used up when put in, so the slot stays empty
-	public bool UnequipItem()
-	{
-		return true;
-	}
+    // the booster is used up when put in, so the slot stays empty
+    public bool UnequipItem()
+    {
+        return true;
+    }
 
-	public bool HasEquipment()
-	{
-		return false;
-	}
+    public bool HasEquipment()
+    {
+        return false;
+    }
 
-	public WarehouseItemType GetCurrentEquipment()
-	{
-		return WarehouseItemType.NONE;
-	}
+    public WarehouseItemType GetCurrentEquipment()
+    {
+        return WarehouseItemType.NONE;
+    }
 
-	public bool CanBeUsed()
-	{
-		return patient != null;
-	}
+    public bool CanBeUsed()
+    {
+        return patient != null;
+    }
 
-	public int GetMaxDurability()
-	{
-		return 0;
-	}
+    public int GetMaxDurability()
+    {
+        return 0;
+    }
 
-	public void SetDurability(int value)
-	{
-	}
+    public void SetDurability(int value)
+    {
+    }
 }

@@ -1,10 +1,10 @@
 // Patient classes.
 public enum PatientClass
 {
-	None,
-	Regular,
-	UpperMiddleClass,
-	Rich,
-	Special,
-	Vip
+    None,
+    Regular,
+    UpperMiddleClass,
+    Rich,
+    Special,
+    Vip
 }

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 public class PatientSubClassComparer : IEqualityComparer<PatientSubClass>
 {
-	public bool Equals(PatientSubClass x, PatientSubClass y)
-	{
-		return x == y;
-	}
+    public bool Equals(PatientSubClass x, PatientSubClass y)
+    {
+        return x == y;
+    }
 
-	public int GetHashCode(PatientSubClass obj)
-	{
-		return (int) obj;
-	}
+    public int GetHashCode(PatientSubClass obj)
+    {
+        return (int) obj;
+    }
 }

@@ -1,7 +1,7 @@
 // A person's gender; saved as a number, 1 being male (PersonContainer.FormName).
 public enum PersonGender
 {
-	Female,
-	Male,
-	NONE
+    Female,
+    Male,
+    NONE
 }

@@ -5,40 +5,40 @@ using UnityEngine;
 /// </summary>
 public class PersonModelControllerDummy : IPersonModelController
 {
-	public void Init(Person person)
-	{
-	}
+    public void Init(Person person)
+    {
+    }
 
-	public void SetName(string name)
-	{
-	}
+    public void SetName(string name)
+    {
+    }
 
-	public void Destroy()
-	{
-	}
+    public void Destroy()
+    {
+    }
 
-	public float GetMovementSpeedModifier()
-	{
-		return 1.0f;
-	}
+    public float GetMovementSpeedModifier()
+    {
+        return 1.0f;
+    }
 
-	public void SetRootPosition(Vector3 position)
-	{
-	}
+    public void SetRootPosition(Vector3 position)
+    {
+    }
 
-	public void RotateModelTowards(Vector3 direction)
-	{
-	}
+    public void RotateModelTowards(Vector3 direction)
+    {
+    }
 
-	public void SetModelRotation(Quaternion rotation)
-	{
-	}
+    public void SetModelRotation(Quaternion rotation)
+    {
+    }
 
-	public void SetModelPosition(Vector3 position)
-	{
-	}
+    public void SetModelPosition(Vector3 position)
+    {
+    }
 
-	public void ResetModelPosition()
-	{
-	}
+    public void ResetModelPosition()
+    {
+    }
 }

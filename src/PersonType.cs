@@ -1,8 +1,8 @@
 // The kinds of people in the hospital.
 public enum PersonType
 {
-	Patient,
-	Doctor,
-	Nurse,
-	Handyman
+    Patient,
+    Doctor,
+    Nurse,
+    Handyman
 }

@@ -1,6 +1,6 @@
 // The side a UI popup opens towards.
 public enum PopupDirection
 {
-	Right,
-	Up
+    Right,
+    Up
 }

@@ -1,5 +1,5 @@
 // Kinds of premium sales.
 public enum PremiumSaleType
 {
-	General
+    General
 }

@@ -9,40 +9,40 @@ using TMPro;
 
 public class ResearchSuccessPanel : MonoBehaviour
 {
-	public Image ItemImage;
-	public TextMeshProUGUI NameText;
-	public TextMeshProUGUI LevelText;
-	public ResearchBoosterInfoStats BoosterStats;
+    public Image ItemImage;
+    public TextMeshProUGUI NameText;
+    public TextMeshProUGUI LevelText;
+    public ResearchBoosterInfoStats BoosterStats;
 
-	public void Refresh(ResearchCraftType researchType)
-	{
-		CraftingRecipe recipe = ResearchCraftManager.GetCraftingRecipe(researchType);
-		if (recipe == null)
-		{
-			return;
-		}
-		if (ItemImage != null)
-		{
-			ItemImage.sprite = WarehouseItemDefinition.GetItemSprite(recipe.Result);
-		}
-		if (NameText != null)
-		{
-			NameText.text = WarehouseItemDefinition.GetItemName(recipe.Result);
-		}
-		if (LevelText != null)
-		{
-			LevelText.text = string.Format("{0}/{1}", ResearchCraftManager.Instance.GetBoosterLevel(researchType) + 1, CraftingDefinition.GetMaxLevel(researchType) + 1);
-		}
-		if (BoosterStats != null)
-		{
-			BoosterStats.Init(recipe, false);
-		}
-		ToggleVisibility(true);
-		AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.QuestCompleted);
-	}
+    public void Refresh(ResearchCraftType researchType)
+    {
+        CraftingRecipe recipe = ResearchCraftManager.GetCraftingRecipe(researchType);
+        if (recipe == null)
+        {
+            return;
+        }
+        if (ItemImage != null)
+        {
+            ItemImage.sprite = WarehouseItemDefinition.GetItemSprite(recipe.Result);
+        }
+        if (NameText != null)
+        {
+            NameText.text = WarehouseItemDefinition.GetItemName(recipe.Result);
+        }
+        if (LevelText != null)
+        {
+            LevelText.text = string.Format("{0}/{1}", ResearchCraftManager.Instance.GetBoosterLevel(researchType) + 1, CraftingDefinition.GetMaxLevel(researchType) + 1);
+        }
+        if (BoosterStats != null)
+        {
+            BoosterStats.Init(recipe, false);
+        }
+        ToggleVisibility(true);
+        AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.QuestCompleted);
+    }
 
-	public void ToggleVisibility(bool flag)
-	{
-		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-	}
+    public void ToggleVisibility(bool flag)
+    {
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+    }
 }

@@ -1,6 +1,6 @@
 // How rare a reward is.
 public enum RewardItemQuality
 {
-	Regular,
-	Rare
+    Regular,
+    Rare
 }

@@ -8,57 +8,57 @@ using TMPro;
 
 public class ShopCardDiamondRewardVideo : ShopCard
 {
-	public TextMeshProUGUI VideosLeftText;
+    public TextMeshProUGUI VideosLeftText;
 
-	public override void Refresh()
-	{
-		base.Refresh();
-		if (VideosLeftText != null)
-		{
-			VideosLeftText.text = string.Format("{0}/{1}", MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward),
-				RewardVideoDefinition.GetMaxRVsOfType(RewardVideoType.DiamondReward));
-		}
-	}
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (VideosLeftText != null)
+        {
+            VideosLeftText.text = string.Format("{0}/{1}", MobusiImplementation.Instance.GetAvailableRv(RewardVideoType.DiamondReward),
+                RewardVideoDefinition.GetMaxRVsOfType(RewardVideoType.DiamondReward));
+        }
+    }
 
-	protected override void RefreshCardPrice()
-	{
-		if (cardPriceText != null)
-		{
-			cardPriceText.text = "+" + RewardVideoDefinition.RVDiamondRewardVideo + UIUtil.GetInlineIcon(UIUtil.IconType.Diamond);
-		}
-	}
+    protected override void RefreshCardPrice()
+    {
+        if (cardPriceText != null)
+        {
+            cardPriceText.text = "+" + RewardVideoDefinition.RVDiamondRewardVideo + UIUtil.GetInlineIcon(UIUtil.IconType.Diamond);
+        }
+    }
 
-	protected override bool TryToPurchase()
-	{
-		if (!MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward))
-		{
-			return false;
-		}
-		MobusiImplementation.Instance.RequestRewardVideo(RewardVideoType.DiamondReward, OnVideoComplete);
-		return true;
-	}
+    protected override bool TryToPurchase()
+    {
+        if (!MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward))
+        {
+            return false;
+        }
+        MobusiImplementation.Instance.RequestRewardVideo(RewardVideoType.DiamondReward, OnVideoComplete);
+        return true;
+    }
 
-	private void OnVideoComplete()
-	{
-		int diamonds = RewardVideoDefinition.RVDiamondRewardVideo;
-		PlayerProfile.CurrentPlayer.ReceivePremiumMoney(diamonds);
-		UIController.Instance.PlayerReceivedPremiumMoney(diamonds);
-		Refresh();
-	}
+    private void OnVideoComplete()
+    {
+        int diamonds = RewardVideoDefinition.RVDiamondRewardVideo;
+        PlayerProfile.CurrentPlayer.ReceivePremiumMoney(diamonds);
+        UIController.Instance.PlayerReceivedPremiumMoney(diamonds);
+        Refresh();
+    }
 
-	protected override string GetName()
-	{
-		return string.Format(LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT"), UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
-	}
+    protected override string GetName()
+    {
+        return string.Format(LocalizationManager.GetText("RV_WATCH_AD_TITLE_TEXT"), UIUtil.GetInlineIcon(UIUtil.IconType.PlayVideo));
+    }
 
 
-	protected override Sprite GetSprite()
-	{
-		return ResourcesManager.Instance.DiamondSprite;
-	}
+    protected override Sprite GetSprite()
+    {
+        return ResourcesManager.Instance.DiamondSprite;
+    }
 
-	protected override bool IsLocked()
-	{
-		return !MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward);
-	}
+    protected override bool IsLocked()
+    {
+        return !MobusiImplementation.Instance.IsRewardVideoReady(RewardVideoType.DiamondReward);
+    }
 }

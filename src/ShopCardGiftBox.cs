@@ -7,66 +7,66 @@ using TMPro;
 
 public class ShopCardGiftBox : ShopCard
 {
-	public TextMeshProUGUI OwnedCountText;
+    public TextMeshProUGUI OwnedCountText;
 
-	private GiftBoxType giftBoxType;
+    private GiftBoxType giftBoxType;
 
-	public void Refresh(GiftBoxListData data)
-	{
-		giftBoxType = data.GiftBoxType;
-		Refresh();
-	}
+    public void Refresh(GiftBoxListData data)
+    {
+        giftBoxType = data.GiftBoxType;
+        Refresh();
+    }
 
-	public override void Refresh()
-	{
-		base.Refresh();
-		if (OwnedCountText != null)
-		{
-			OwnedCountText.text = string.Format(LocalizationManager.GetText("ITEMS_YOUOWN_TEXT"), GiftManager.Instance.GetGiftBoxCount(giftBoxType));
-		}
-	}
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (OwnedCountText != null)
+        {
+            OwnedCountText.text = string.Format(LocalizationManager.GetText("ITEMS_YOUOWN_TEXT"), GiftManager.Instance.GetGiftBoxCount(giftBoxType));
+        }
+    }
 
-	protected override bool TryToPurchase()
-	{
-		int price = GetGiftBoxPrice();
-		Currency currency = GetCurrency();
-		if (!PlayerProfile.CurrentPlayer.Pay(price, currency))
-		{
-			return false;
-		}
-		UIController.Instance.PlayerReceivedMoney(-price, currency);
-		GiftManager.Instance.AddGiftBox(giftBoxType);
-		Refresh();
-		return true;
-	}
+    protected override bool TryToPurchase()
+    {
+        int price = GetGiftBoxPrice();
+        Currency currency = GetCurrency();
+        if (!PlayerProfile.CurrentPlayer.Pay(price, currency))
+        {
+            return false;
+        }
+        UIController.Instance.PlayerReceivedMoney(-price, currency);
+        GiftManager.Instance.AddGiftBox(giftBoxType);
+        Refresh();
+        return true;
+    }
 
-	private int GetGiftBoxPrice()
-	{
-		return GiftManager.GetGiftBoxPrice(giftBoxType);
-	}
+    private int GetGiftBoxPrice()
+    {
+        return GiftManager.GetGiftBoxPrice(giftBoxType);
+    }
 
-	protected override string GetName()
-	{
-		return GiftManager.GetGiftBoxName(giftBoxType);
-	}
+    protected override string GetName()
+    {
+        return GiftManager.GetGiftBoxName(giftBoxType);
+    }
 
-	protected override long GetPrice()
-	{
-		return GetGiftBoxPrice();
-	}
+    protected override long GetPrice()
+    {
+        return GetGiftBoxPrice();
+    }
 
-	protected override Currency GetCurrency()
-	{
-		return GiftManager.GetGiftBoxCurrency(giftBoxType);
-	}
+    protected override Currency GetCurrency()
+    {
+        return GiftManager.GetGiftBoxCurrency(giftBoxType);
+    }
 
-	protected override Sprite GetSprite()
-	{
-		return GiftManager.GetGiftBoxSprite(giftBoxType);
-	}
+    protected override Sprite GetSprite()
+    {
+        return GiftManager.GetGiftBoxSprite(giftBoxType);
+    }
 
-	protected override string GetInfoPopupText()
-	{
-		return GiftManager.GetGiftBoxDescription(giftBoxType) + "\n" + GiftManager.GetGiftBoxChancesDesc(giftBoxType);
-	}
+    protected override string GetInfoPopupText()
+    {
+        return GiftManager.GetGiftBoxDescription(giftBoxType) + "\n" + GiftManager.GetGiftBoxChancesDesc(giftBoxType);
+    }
 }

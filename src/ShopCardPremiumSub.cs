@@ -7,61 +7,61 @@ using TMPro;
 
 public class ShopCardPremiumSub : ShopCard
 {
-	public TextMeshProUGUI DailyDiamondsText;
-	public TextMeshProUGUI DurationText;
-	public GameObject ActivePanel;
+    public TextMeshProUGUI DailyDiamondsText;
+    public TextMeshProUGUI DurationText;
+    public GameObject ActivePanel;
 
-	private PremiumShopSubscriptionPackage package;
+    private PremiumShopSubscriptionPackage package;
 
-	public void Refresh(PremiumSubListData data)
-	{
-		package = PremiumPackageDefinitions.GetPremiumSubPackage(data.PremiumSubPackageType);
-		Refresh();
-	}
+    public void Refresh(PremiumSubListData data)
+    {
+        package = PremiumPackageDefinitions.GetPremiumSubPackage(data.PremiumSubPackageType);
+        Refresh();
+    }
 
-	public override void Refresh()
-	{
-		base.Refresh();
-		if (DailyDiamondsText != null)
-		{
-			DailyDiamondsText.text = package.DiamondValue.ToString();
-		}
-		if (DurationText != null)
-		{
-			DurationText.text = StringUtil.GetTimeString(package.Duration * 86400f, false);
-		}
-		if (ActivePanel != null)
-		{
-			ActivePanel.SetActive(PremiumSubManager.IsPremiumSubActive());
-		}
-	}
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (DailyDiamondsText != null)
+        {
+            DailyDiamondsText.text = package.DiamondValue.ToString();
+        }
+        if (DurationText != null)
+        {
+            DurationText.text = StringUtil.GetTimeString(package.Duration * 86400f, false);
+        }
+        if (ActivePanel != null)
+        {
+            ActivePanel.SetActive(PremiumSubManager.IsPremiumSubActive());
+        }
+    }
 
-	protected override void RefreshCardPrice()
-	{
-		if (cardPriceText != null)
-		{
-			cardPriceText.text = package.Price;
-		}
-	}
+    protected override void RefreshCardPrice()
+    {
+        if (cardPriceText != null)
+        {
+            cardPriceText.text = package.Price;
+        }
+    }
 
-	protected override bool TryToPurchase()
-	{
-		if (PremiumSubManager.IsPremiumSubActive())
-		{
-			return false;
-		}
-		UnityShopHandler.Instance.BuyConsumable(package.IapID);
-		return true;
-	}
+    protected override bool TryToPurchase()
+    {
+        if (PremiumSubManager.IsPremiumSubActive())
+        {
+            return false;
+        }
+        UnityShopHandler.Instance.BuyConsumable(package.IapID);
+        return true;
+    }
 
-	protected override string GetName()
-	{
-		return package.Name;
-	}
+    protected override string GetName()
+    {
+        return package.Name;
+    }
 
 
-	protected override Sprite GetSprite()
-	{
-		return ResourcesManager.Instance.DiamondSprite;
-	}
+    protected override Sprite GetSprite()
+    {
+        return ResourcesManager.Instance.DiamondSprite;
+    }
 }

@@ -1,9 +1,9 @@
 // The prop shop tabs, by tab index.
 public enum ShopModeProps
 {
-	Statues,
-	Chairs,
-	Plants,
-	VendingMachines,
-	Bins
+    Statues,
+    Chairs,
+    Plants,
+    VendingMachines,
+    Bins
 }

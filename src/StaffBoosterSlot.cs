@@ -4,79 +4,79 @@
 /// </summary>
 public class StaffBoosterSlot : IEquipmentSlot
 {
-	private Staff staff;
+    private Staff staff;
 
-	public void Init(Staff staff)
-	{
-		this.staff = staff;
-	}
+    public void Init(Staff staff)
+    {
+        this.staff = staff;
+    }
 
-	public Staff GetStaff()
-	{
-		return staff;
-	}
+    public Staff GetStaff()
+    {
+        return staff;
+    }
 
-	public EquipmentSlotType GetSlotType()
-	{
-		return EquipmentSlotType.StaffBooster;
-	}
+    public EquipmentSlotType GetSlotType()
+    {
+        return EquipmentSlotType.StaffBooster;
+    }
 
-	public bool CanEquip(WarehouseItemType itemType)
-	{
-		return WarehouseItemDefinition.IsItemStaffBoost(itemType);
-	}
+    public bool CanEquip(WarehouseItemType itemType)
+    {
+        return WarehouseItemDefinition.IsItemStaffBoost(itemType);
+    }
 
-	public bool EquipItem(WarehouseItemType itemType)
-	{
-		if (staff == null || !CanEquip(itemType) || Warehouse.PlayerWarehouse.GetItemStocks(itemType) <= 0)
-		{
-			return false;
-		}
+    public bool EquipItem(WarehouseItemType itemType)
+    {
+        if (staff == null || !CanEquip(itemType) || Warehouse.PlayerWarehouse.GetItemStocks(itemType) <= 0)
+        {
+            return false;
+        }
 
-		Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
-		CityEventManager.ItemGiven(itemType);
+        Warehouse.PlayerWarehouse.RemoveItem(itemType, 1);
+        CityEventManager.ItemGiven(itemType);
 
-		Handyman handy = staff as Handyman;
-		if (handy != null)
-		{
-			handy.Supplies += handy.GetMaxSupplies() * WarehouseItemDefinition.GetEffectiveStaffEnergyBonus(itemType, handy.GetMaxSupplies());
-		}
-		else
-		{
-			int totalStamina = staff.GetTotalStamina();
-			staff.CurrentEnergy += totalStamina * WarehouseItemDefinition.GetEffectiveStaffEnergyBonus(itemType, totalStamina);
-		}
-		staff.Happiness += staff.MaxHappiness * WarehouseItemDefinition.GetStaffEffectiveHappinessBonus(itemType);
-		return true;
-	}
+        Handyman handy = staff as Handyman;
+        if (handy != null)
+        {
+            handy.Supplies += handy.GetMaxSupplies() * WarehouseItemDefinition.GetEffectiveStaffEnergyBonus(itemType, handy.GetMaxSupplies());
+        }
+        else
+        {
+            int totalStamina = staff.GetTotalStamina();
+            staff.CurrentEnergy += totalStamina * WarehouseItemDefinition.GetEffectiveStaffEnergyBonus(itemType, totalStamina);
+        }
+        staff.Happiness += staff.MaxHappiness * WarehouseItemDefinition.GetStaffEffectiveHappinessBonus(itemType);
+        return true;
+    }
 
-	// the booster is used up when put in, so the slot stays empty
-	public bool UnequipItem()
-	{
-		return true;
-	}
+    // the booster is used up when put in, so the slot stays empty
+    public bool UnequipItem()
+    {
+        return true;
+    }
 
-	public bool HasEquipment()
-	{
-		return false;
-	}
+    public bool HasEquipment()
+    {
+        return false;
+    }
 
-	public WarehouseItemType GetCurrentEquipment()
-	{
-		return WarehouseItemType.NONE;
-	}
+    public WarehouseItemType GetCurrentEquipment()
+    {
+        return WarehouseItemType.NONE;
+    }
 
-	public bool CanBeUsed()
-	{
-		return staff != null;
-	}
+    public bool CanBeUsed()
+    {
+        return staff != null;
+    }
 
-	public int GetMaxDurability()
-	{
-		return 0;
-	}
+    public int GetMaxDurability()
+    {
+        return 0;
+    }
 
-	public void SetDurability(int value)
-	{
-	}
+    public void SetDurability(int value)
+    {
+    }
 }

@@ -1,6 +1,6 @@
 // Quality levels of the toilet need a reputation level expects, lowest first.
 public enum ToiletNeedQuality
 {
-	None,
-	Toilet
+    None,
+    Toilet
 }

@@ -2,7 +2,7 @@
 // the world buttons read it under that name.
 public enum UIDisplayMode
 {
-	None,
-	Alerts,
-	Neutral = None
+    None,
+    Alerts,
+    Neutral = None
 }

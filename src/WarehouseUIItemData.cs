@@ -3,10 +3,10 @@
  */
 public class WarehouseUIItemData
 {
-	public WarehouseItemType ItemType;
+    public WarehouseItemType ItemType;
 
-	public WarehouseUIItemData(WarehouseItemType itemType)
-	{
-		ItemType = itemType;
-	}
+    public WarehouseUIItemData(WarehouseItemType itemType)
+    {
+        ItemType = itemType;
+    }
 }

@@ -4,12 +4,12 @@
  */
 public class WarehouseUIItemInfoCard : EquipmentUIItem
 {
-	public override void Refresh()
-	{
-		base.Refresh();
-		if (ItemType != WarehouseItemType.NONE)
-		{
-			RefreshPersonEffects(null);
-		}
-	}
+    public override void Refresh()
+    {
+        base.Refresh();
+        if (ItemType != WarehouseItemType.NONE)
+        {
+            RefreshPersonEffects(null);
+        }
+    }
 }
