@@ -1,6 +1,7 @@
 using System;
 using DoozyUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneParts
 {
@@ -28,7 +29,8 @@ public static partial class SceneParts
 		});
 
 		// Patient library: its window, mask and selected card by name; the stats list's cells; a card
-		// for each room an illness's patients visit (at most four); its button in the hospital.
+		// for each room an illness's patients visit (at most four); its two tabs (each tab's label
+		// carries its button, which shows its panel and hides the other); its button in the hospital.
 		SceneData.Holds(typeof(IllnessStatsListController), "CellPrefab", typeof(IllnessStatsListItem));
 		SceneData.Holds(typeof(PatientLibraryPanel), "CardRequiredRooms", typeof(SimpleItemDisplayCard), 4);
 		SceneData.Wires<PatientLibraryPanel>(p =>
@@ -36,11 +38,29 @@ public static partial class SceneParts
 			Element(p.gameObject, "patient_library");
 			ChildElement(p, "patient_library_mask");
 			Element(p.SelectedCardElement.gameObject, "patient_library_selected_card");
+			p.TabStatsName.GetComponent<Button>().onClick.AddListener(() => { p.IllnessStatsPanel.Show(false); p.IllnessBookPanel.Hide(false); });
+			p.TabLibraryName.GetComponent<Button>().onClick.AddListener(() => { p.IllnessBookPanel.Show(false); p.IllnessStatsPanel.Hide(false); });
 		});
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldLibraryButton", typeof(WorldLibraryButton));
+		SceneData.Wires<WorldLibraryButton>(b => b.GetComponent<Button>().onClick.AddListener(b.OnClick));
 
-		// Research: the window's show and hide events; the tree's window and mask by name and a node
-		// for each recipe, in the recipes' order.
+		// The research window's and the pharma factory's (the instant lab's) world buttons in the
+		// hospital, which the windows point at; each opens its window.
+		SceneData.Holds(typeof(UIController), "ResearchWorldButton", typeof(WorldResearchBUtton));
+		SceneData.Holds(typeof(UIController), "CraftingWorldButton", typeof(WorldCraftingButton));
+		SceneData.Wires<UIController>(ui =>
+		{
+			var research = ui.GetComponentInChildren<WorldResearchBUtton>(true);
+			var crafting = ui.GetComponentInChildren<WorldCraftingButton>(true);
+			ui.ResearchUIController.WorldResearchButton = research.gameObject;
+			ui.CraftingUIController.WorldCraftingButton = crafting.gameObject;
+			crafting.instant = true;
+			research.GetComponent<Button>().onClick.AddListener(ui.ResearchUIController.ResearchWorldButtonClicked);
+			crafting.GetComponent<Button>().onClick.AddListener(ui.CraftingUIController.OpenCraftingInstantBoostersClicked);
+		});
+
+		// Research: the window's show and hide events; the tree's window (its show event wired to the
+		// tree's) and mask by name and a node for each recipe, in the recipes' order.
 		SceneData.Wires<ResearchUIController>(r =>
 		{
 			UIElement window = r.GetComponent<UIElement>();
@@ -49,7 +69,7 @@ public static partial class SceneParts
 		});
 		SceneData.Wires<ResearchTreePanel>(t =>
 		{
-			Element(t.gameObject, "crafting_tree");
+			Element(t.gameObject, "crafting_tree").OnInAnimationsStart.AddListener(t.OnShow);
 			ChildElement(t, "crafting_tree_mask");
 		});
 		SceneData.Holds(typeof(ResearchTreePanel), "researchTreeParent", typeof(ResearchTreeListItem), Enum.GetValues(typeof(ResearchCraftType)).Length - 1);

@@ -1,5 +1,6 @@
 using DoozyUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneParts
 {
@@ -29,7 +30,8 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(CityEventRankingRewardListItem), "RewardsParent", typeof(RewardsListItem), 5);
 		SceneData.Wires<CityEventRewardsOpeningPanel>(panel => panel.GetComponent<UIElement>().OnInAnimationsStart.AddListener(panel.OnShow));
 
-		// The trade offer's world button in the hospital.
+		// The trade offer's world button in the hospital, whose button opens the blueprint store.
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldButtonTradeOffer", typeof(WorldButtonTradeOffer));
+		SceneData.Wires<WorldButtonTradeOffer>(b => b.GetComponent<Button>().onClick.AddListener(b.OnClick));
 	}
 }

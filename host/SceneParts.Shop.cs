@@ -15,6 +15,13 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(PremiumShopListController), "DiamondRVListPrefab", typeof(ShopCardDiamondRewardVideo));
 		SceneData.Holds(typeof(PremiumShopListController), "PremiumSubListPrefab", typeof(ShopCardPremiumSub));
 		SceneData.Holds(typeof(PaintShopListController), "CellPrefab", typeof(PaintShopCard));
+		// A paint card's limited offer text sits in its own panel, which the card shows while the offer runs.
+		SceneData.Wires<PaintShopCard>(card =>
+		{
+			var panel = new GameObject("LimitedOfferPanel");
+			panel.transform.SetParent(card.transform, false);
+			card.transform.Find("limitedOfferText").SetParent(panel.transform, false);
+		});
 
 		// The gift box panel holds a reward card for each item of the biggest box (a super box's four).
 		SceneData.Holds(typeof(GiftBoxUIController), "RewardItems", typeof(GiftRewardDisplayItem), 4);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneParts
 {
@@ -10,6 +11,9 @@ public static partial class SceneParts
 		SceneData.Holds(typeof(StaffListSelectionPanel), "EquipmentSlotsParent", typeof(EquipmentSlotUIItem), HossimSettings.StaffEquipmentSlots);
 		// The timed boosters panel shows a slot for each booster slot there can be.
 		SceneData.Holds(typeof(GlobalTimedBoostUIPanel), "boosterSlotList", typeof(GlobalTimedBoosterSlotUIItem), GlobalBoosterSlotComponent.MaxBoosterSlots);
+		// The timed boosters' world button in the hospital opens the global boosters window.
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldTimedBoostersButton", typeof(WorldTimedBoostersButton));
+		SceneData.Wires<WorldTimedBoostersButton>(b => b.GetComponent<Button>().onClick.AddListener(() => UIController.Instance.GlobalEffectsController.ToggleVisibility(true)));
 
 		// The staff windows, under the names the code shows and hides them by.
 		SceneData.Wires<StaffPanelController>(p => Element(p.gameObject, "staff_overview_list_dialog"));

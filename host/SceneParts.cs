@@ -30,6 +30,10 @@ public static partial class SceneParts
 	{
 		// Each room and prop prefab holds one movement arrow per ItemRotation.
 		SceneData.Holds(typeof(GridItemController), "MovementArrows", null, 4);
+		// Each world button's label is a text object.
+		SceneData.Holds(typeof(WorldUI.WorldUIButton), "ButtonLabel", typeof(TMPro.TextMeshProUGUI));
+		// The hospital's sign carries a button: a tap frames the sign and opens the name dialog.
+		SceneData.Wires<MainUIController>(m => m.HospitalSignNameText.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => UIController.Instance.PlayerNameDialog.ZoomToDialog()));
 	}
 
 	/// <summary>A child of the owner carrying the DoozyUI element of that name (a window the code shows by name).</summary>

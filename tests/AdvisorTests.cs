@@ -35,7 +35,7 @@ public class AdvisorTests
 
 	// Job 24: the patient library, opened from its button in the hospital, shows the overall cure
 	// rate, the rooms the selected illness needs and, in its stats tab, each discovered illness with
-	// its admitted and cured patients.
+	// its admitted and cured patients; its book tab shows the book in place of the stats.
 	[Fact]
 	public void LibraryShowsCureRateAndIllnessStats()
 	{
@@ -44,12 +44,12 @@ public class AdvisorTests
 		OnlineTests.CurePatient(IllnessType.CommonCold);
 		OnlineTests.CurePatient(IllnessType.CommonCold);
 		PatientGenerator.Instance.AdmitPatientIntoHospital(PatientGenerator.CreatePatientContainer(IllnessType.CommonCold)).LeaveHospital();   // one leaves uncured
-		var button = Object.FindObjectOfType<WorldLibraryButton>();
-		button.OnClick();
+		var button = Object.FindObjectOfType<WorldLibraryButton>().GetComponent<UnityEngine.UI.Button>();
+		button.onClick.Invoke();
 		EngineHost.Step();
 		var library = UISingleton<PatientLibraryPanel>.Instance;
 		library.ToggleVisibility(false);
-		button.OnClick();   // (the stand-in's scroller builds its cells when asked, not when its list first starts)
+		button.onClick.Invoke();   // (the stand-in's scroller builds its cells when asked, not when its list first starts)
 		Assert.Contains("67", library.OverallCureRateText.text);
 		Assert.Equal(new[] { RoomDefinition.GetRoomName(RoomType.GP), RoomDefinition.GetRoomName(RoomType.Pharmacy) },
 			library.CardRequiredRooms.Where(c => c.gameObject.activeSelf).Select(c => c.CardName.text));   // the common cold's card, shown first
@@ -58,6 +58,9 @@ public class AdvisorTests
 		Assert.Equal("3", cold.AdmittedText.text);
 		Assert.Equal("2", cold.CuredText.text);
 		Assert.Equal(EnumUtil.GetValues<IllnessType>().Count(i => i != IllnessType.None && IllnessManager.IsIllnessDiscovered(i)), rows.Length);
+		library.TabLibraryName.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(library.IllnessBookPanel.isVisible);
+		Assert.False(library.IllnessStatsPanel.isVisible);
 		OnlineTests.Quit();
 	}
 }

@@ -10,6 +10,13 @@ public class BoosterTests
 		return HospitalGlobalEffects.Instance.TimedBoosterSlots.BoosterSlots[i];
 	}
 
+	// The player taps the timed boosters' world button in the hospital; the window it opens.
+	static GlobalEffectsUIController OpenWindow()
+	{
+		UnityEngine.Object.FindObjectOfType<WorldTimedBoostersButton>().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		return UIController.Instance.GlobalEffectsController;
+	}
+
 	// Job 17: a timed booster started in the global boosters window is taken from the warehouse and
 	// boosts patients' health from treatments until its time runs out.
 	[Fact]
@@ -19,8 +26,7 @@ public class BoosterTests
 		PlayerProfile.CurrentPlayer.Level = 15; // timed boosters unlock at level 15
 		var warehouse = Warehouse.PlayerWarehouse;
 		warehouse.AddItem(WarehouseItemType.Craft_Immunobooster, 1);
-		var window = UIController.Instance.GlobalEffectsController;
-		window.ToggleVisibility(true);
+		var window = OpenWindow();
 		window.TimedBoostersPanel.boosterSelectionList.EquipButtonClicked();
 
 		Assert.Equal(0, warehouse.GetItemStocks(WarehouseItemType.Craft_Immunobooster));
@@ -48,8 +54,7 @@ public class BoosterTests
 		var health = patients.Select(p => p.Health).ToArray();
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Craft_BoosterTea, 1);
 
-		var window = UIController.Instance.GlobalEffectsController;
-		window.ToggleVisibility(true);
+		var window = OpenWindow();
 		window.InstantBoostersList.EquipButtonClicked();
 		Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
 		float boost = GlobalBoosterDefinition.GetPatientInstantHealthBoost(WarehouseItemType.Craft_BoosterTea, 0);
@@ -63,8 +68,7 @@ public class BoosterTests
 	{
 		TestGame.StartLocal();
 		PlayerProfile.CurrentPlayer.Level = 15;
-		var window = UIController.Instance.GlobalEffectsController;
-		window.ToggleVisibility(true);
+		var window = OpenWindow();
 		window.TimedBoostersPanel.boosterSelectionList.EquipButtonClicked();
 		Assert.False(Slot(0).IsActive);
 		Assert.Equal(0f, HospitalGlobalEffects.Instance.PatientHealthBoost);
@@ -79,8 +83,7 @@ public class BoosterTests
 		TestGame.StartLocal(folder);
 		PlayerProfile.CurrentPlayer.Level = 15;
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Craft_CaffeineExtract, 1);
-		var window = UIController.Instance.GlobalEffectsController;
-		window.ToggleVisibility(true);
+		var window = OpenWindow();
 		var list = window.TimedBoostersPanel.boosterSelectionList;
 		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().First(c => c.ItemType == WarehouseItemType.Craft_CaffeineExtract).OnClick();
 		list.EquipButtonClicked();

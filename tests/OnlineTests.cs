@@ -425,12 +425,14 @@ public class OnlineTests
 		});
 	}
 
-	// Job 20: the trade offer's world button opens the blueprint store with the day's offer.
+	// Job 20: the trade offer's world button, labelled with its title, opens the blueprint store with the day's offer.
 	[Fact]
 	public void TradeOfferButtonOpensBlueprintStore()
 	{
 		StartLocal();
-		UnityEngine.Object.FindObjectOfType<WorldButtonTradeOffer>().OnClick();
+		var button = UnityEngine.Object.FindObjectOfType<WorldButtonTradeOffer>();
+		Assert.Equal("Trade Offer", button.ButtonLabel.text);
+		button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		var store = UISingleton<BlueprintStoreUIPanel>.Instance;
 		Assert.True(store.ContentWindow.isVisible);
 		Assert.True(store.MainOfferPanel.isVisible);

@@ -29,17 +29,18 @@ public class PaintShopTests
 		EngineHost.Step();
 	}
 
-	static void Tap(FloorPaintType paint, string button)
+	static PaintShopCard Tap(FloorPaintType paint, string button)
 	{
-		Tap(PaintDefinition.GetFloorDefinition(paint).GetName(), button);
+		return Tap(PaintDefinition.GetFloorDefinition(paint).GetName(), button);
 	}
 
 	/// <summary>Taps the named button (buyButton, applyButton, previewButton) of the paint's card.</summary>
-	static void Tap(string name, string button)
+	static PaintShopCard Tap(string name, string button)
 	{
 		PaintShopCard card = List.GetComponentsInChildren<PaintShopCard>(true).Single(c =>
 			((PaintShopCardData)typeof(PaintShopCard).GetField("cardData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).GetName() == name);
 		card.GetComponentsInChildren<Button>(true).Single(b => b.name == button).onClick.Invoke();
+		return card;
 	}
 
 	static string FloorMaterial
@@ -52,7 +53,8 @@ public class PaintShopTests
 		return PaintDefinition.GetFloorDefinition(paint).MaterialName;
 	}
 
-	// Job 16: a floor paint bought with diamonds is applied, kept over a restart, and an owned paint is applied again.
+	// Job 16: a floor paint bought with diamonds is applied, kept over a restart, and an owned paint is
+	// applied again; the cards stay in the shop.
 	[Fact]
 	public void FloorPaintIsBoughtAppliedAndKept()
 	{
@@ -63,7 +65,7 @@ public class PaintShopTests
 		int price = PaintDefinition.GetFloorDefinition(FloorPaintType.Green).GetPrice();
 
 		OpenTab();
-		Tap(FloorPaintType.Green, "buyButton");
+		Assert.True(Tap(FloorPaintType.Green, "buyButton").gameObject.activeSelf);
 		Assert.True(PaintShop.Instance.IsFloorPaintOwned(FloorPaintType.Green));
 		Assert.Equal(FloorPaintType.Green, PaintShop.Instance.CurrentFloorPaint);
 		Assert.Equal(100 - price, Player.PremiumMoney);
@@ -76,7 +78,7 @@ public class PaintShopTests
 		Assert.Equal(FloorPaintType.Green, PaintShop.Instance.CurrentFloorPaint);
 		Assert.Equal(MaterialOf(FloorPaintType.Green), FloorMaterial);
 		OpenTab();
-		Tap(FloorPaintType.Basic, "applyButton");
+		Assert.True(Tap(FloorPaintType.Basic, "applyButton").gameObject.activeSelf);
 		Assert.Equal(FloorPaintType.Basic, PaintShop.Instance.CurrentFloorPaint);
 		Assert.Equal(MaterialOf(FloorPaintType.Basic), FloorMaterial);
 		TestGame.Quit();

@@ -1,19 +1,26 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ResearchTests
 {
 	static ResearchCraftManager Manager { get { return ResearchCraftManager.Instance; } }
 
-	// The player opens the research window and taps the node of the research tree; its info panel.
+	// The player opens the research window from its world button and taps the node of the research tree; its info panel.
 	static ResearchItemInfoPanel OpenResearch(ResearchCraftType node)
 	{
 		var tree = UIController.Instance.ResearchUIController.ResearchTreePanel;
-		UIController.Instance.ResearchUIController.ResearchWorldButtonClicked();
+		Object.FindObjectOfType<WorldResearchBUtton>().GetComponent<Button>().onClick.Invoke();
 		EngineHost.Step();
 		tree.GetComponentsInChildren<ResearchTreeListItem>().Single(n => n.ResearchType == node).OnClick();
 		return tree.GetComponentsInChildren<ResearchItemInfoPanel>().Single();
+	}
+
+	// The player taps the pharma factory's world button.
+	static void OpenPharmaFactory()
+	{
+		Object.FindObjectOfType<WorldCraftingButton>().GetComponent<Button>().onClick.Invoke();
 	}
 
 	static int Stock(WarehouseItemType item)
@@ -21,9 +28,10 @@ public class ResearchTests
 		return Warehouse.PlayerWarehouse.GetItemStocks(item);
 	}
 
-	// Job 11: researching a recipe from its node in the research tree costs coins, takes its time
-	// and gives the first cure, shown in the open window; the discovered recipe is then crafted in
-	// the pharma factory from its ingredients and claimed from its production slot.
+	// Job 11: researching a recipe from its node in the research tree (shown researchable at the
+	// tree's first opening) costs coins, takes its time and gives the first cure, shown in the open
+	// window; the discovered recipe is then crafted in the pharma factory from its ingredients and
+	// claimed from its production slot.
 	[Fact]
 	public void ResearchedRecipeIsCraftedFromItsIngredients()
 	{
@@ -32,6 +40,9 @@ public class ResearchTests
 		player.Level = 12; // research unlocks at level 12
 		long money = player.Money;
 		var info = OpenResearch(ResearchCraftType.Research_BoosterTea);
+		var node = Object.FindObjectsOfType<ResearchTreeListItem>().Single(n => n.ResearchType == ResearchCraftType.Research_BoosterTea);
+		Assert.True(node.ResearchablePanel.activeSelf);
+		Assert.False(node.LockedPanel.activeSelf || node.InResearchPanel.activeSelf);
 		Assert.NotEqual("", info.BoosterStats.StatNames[0].text);   // what the cure does
 		info.ResearchButtonClicked();
 		Assert.Equal(money - CraftingDefinition.GetResearchUnlockPrice(ResearchCraftType.Research_BoosterTea, 0), player.Money);
@@ -45,7 +56,7 @@ public class ResearchTests
 
 		var recipe = ResearchCraftManager.GetCraftingRecipe(ResearchCraftType.Research_BoosterTea);
 		Warehouse.PlayerWarehouse.AddItems(recipe.Ingredients.FrequencyDict());
-		UIController.Instance.WarehouseShopController.ShowPharmaFactory();
+		OpenPharmaFactory();
 		var crafting = UIController.Instance.CraftingUIController;
 		crafting.RecipesListParent.GetComponentsInChildren<CraftingRecipeSmallUIItem>().First().OnClick();
 		crafting.CraftButtonClicked();
@@ -118,7 +129,7 @@ public class ResearchTests
 		player.Level = 12;
 		Manager.AddResearchedItem(ResearchCraftType.Research_BoosterTea); // researched earlier
 		Warehouse.PlayerWarehouse.AddItem(WarehouseItemType.Booster_HerbalTea, 2);
-		UIController.Instance.WarehouseShopController.ShowPharmaFactory();
+		OpenPharmaFactory();
 		var crafting = UIController.Instance.CraftingUIController;
 		crafting.RecipesListParent.GetComponentsInChildren<CraftingRecipeSmallUIItem>().First().OnClick();
 		crafting.CraftButtonClicked();

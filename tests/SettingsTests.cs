@@ -8,8 +8,15 @@ using Xunit;
 
 public class SettingsTests
 {
-	// Job 23: in the settings the player turns the sound off; he renames his hospital with a name
-	// with accents (the server checks and keeps it); the next start brings the name back as typed.
+	/// <summary>The player taps the hospital's sign, which opens the name dialog.</summary>
+	static void TapSign()
+	{
+		UIController.Instance.MainUIController.HospitalSignNameText.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+	}
+
+	// Job 23: in the settings the player turns the sound off; he taps the hospital's sign, which
+	// opens the name dialog with his name, and renames his hospital with a name with accents (the
+	// server checks and keeps it); the next start brings the name back as typed.
 	[Fact]
 	public void SoundAndNameWithAccentsKeptAcrossRestart()
 	{
@@ -25,7 +32,7 @@ public class SettingsTests
 			Assert.Equal("Sound effects: " + (muted ? "On" : "Off"), settings.SoundFxInfoLabel.text);
 
 			var nameDialog = UIController.Instance.PlayerNameDialog;
-			nameDialog.ZoomToDialog();
+			TapSign();
 			Assert.Equal(PlayerProfile.CurrentPlayer.Name, nameDialog.NameInputField.text);
 			nameDialog.NameInputField.text = "  Doctor Ångström ";
 			nameDialog.OnConfirmButtonClick();
@@ -45,7 +52,7 @@ public class SettingsTests
 	{
 		string device = TestGame.NewDataFolder();
 		TestGame.StartLocal(device);
-		UIController.Instance.PlayerNameDialog.ZoomToDialog();
+		TapSign();
 		UIController.Instance.PlayerNameDialog.NameInputField.text = "Clínica Zoë";
 		UIController.Instance.PlayerNameDialog.OnConfirmButtonClick();
 		TestGame.Quit();

@@ -1,6 +1,7 @@
 // Stand-in for the DoozyUI plug-in (DoozyUI): UIElement shows and hides (no animation: at once),
 // flips isVisible, activates its GameObject on Show and deactivates it on a disabling Hide, and
-// raises its in/out animation events; UIManager shows or hides every element of a given name.
+// raises its in/out animation events (the in-animation's only when a hidden element shows);
+// UIManager shows or hides every element of a given name.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -23,6 +24,7 @@ namespace DoozyUI
 
 		public void Show(bool instantAction)
 		{
+			if (isVisible && gameObject.activeSelf) return;
 			gameObject.SetActive(true);
 			isVisible = true;
 			OnInAnimationsStart.Invoke();
