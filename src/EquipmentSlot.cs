@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A slot holding one piece of gear: staff slots take staff equipment, room slots room equipment.
+/// A slot holding one piece of gear: staff slots take their own kind's staff equipment (Doctor_, Nurse_,
+/// Handyman_ items), room slots room equipment.
 /// Gear put in comes at full durability and helps only while durability is left.
 /// </summary>
 public class EquipmentSlot : IEquipmentSlot
@@ -37,7 +38,7 @@ public class EquipmentSlot : IEquipmentSlot
             case EquipmentSlotType.Doctor:
             case EquipmentSlotType.Nurse:
             case EquipmentSlotType.Handyman:
-                return definition.IsStaffEquipment;
+                return definition.IsStaffEquipment && itemType.ToString().StartsWith(slotType + "_");
             case EquipmentSlotType.Room:
             case EquipmentSlotType.RoomPermanent:
                 return definition.IsRoomEquipment;

@@ -111,9 +111,10 @@ public class StaffTests
 		TestGame.Quit();
 	}
 
-	// Job 6 (staff gear): an epic gift box's gear lands in the warehouse; in the staff panel the player
-	// taps the first doctor's first gear slot, picks the gear and equips it: it leaves the warehouse,
-	// the doctor's stats rise by its bonus, an equip quest counts it and the next run keeps it on him.
+	// Job 6 (staff gear): an epic gift box's doctor gear lands in the warehouse beside a handyman's drill;
+	// in the staff panel the player taps the first doctor's first gear slot, which offers the doctor's
+	// gear but not the drill, picks the gear and equips it: it leaves the warehouse, the doctor's stats
+	// rise by its bonus, an equip quest counts it and the next run keeps it on him.
 	[Fact]
 	public void GiftBoxGearEquippedOnADoctorFromTheStaffPanelIsKept()
 	{
@@ -121,13 +122,14 @@ public class StaffTests
 		TestGame.StartLocal(folder);
 		var warehouse = Warehouse.PlayerWarehouse;
 		var gear = WarehouseItemType.NONE;
-		while (gear == WarehouseItemType.NONE)   // the box's own draw; room gear (soap) fits no staff slot
+		while (gear == WarehouseItemType.NONE)   // the box's own draw, till it gives doctor's gear
 		{
 			GiftManager.Instance.AddGiftBox(GiftBoxType.Epic);
 			foreach (var reward in GiftManager.Instance.GetGiftBoxRewards(GiftBoxType.Epic)) reward.OpenPackage();
 			GiftManager.Instance.GiftBoxRewardsReceived(GiftBoxType.Epic);
-			gear = EnumUtil.GetValues<WarehouseItemType>().FirstOrDefault(i => warehouse.GetItemStocks(i) > 0 && WarehouseItemDefinition.GetItemDefinition(i).IsStaffEquipment);
+			gear = EnumUtil.GetValues<WarehouseItemType>().FirstOrDefault(i => warehouse.GetItemStocks(i) > 0 && i.ToString().StartsWith("Doctor_"));
 		}
+		warehouse.AddItem(WarehouseItemType.Handyman_PowerDrill, 1);
 		int stock = warehouse.GetItemStocks(gear);
 		var definition = WarehouseItemDefinition.GetItemDefinition(gear);
 		UIController.Instance.MainUIController.StaffPanelButtonClicked();
@@ -139,7 +141,9 @@ public class StaffTests
 
 		panel.SelectedStaffInfoPanel.EquipmentSlotsParent.GetComponentsInChildren<EquipmentSlotUIItem>()[0].OnButtonClick();
 		var list = panel.EquippableItemsPanel;
-		list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>().First(c => c.ItemType == gear).OnClick();
+		var cells = list.EquipmentList.GetComponentsInChildren<EquipmentUIItem>();
+		Assert.DoesNotContain(cells, c => c.ItemType == WarehouseItemType.Handyman_PowerDrill);
+		cells.First(c => c.ItemType == gear).OnClick();
 		list.EquipButtonClicked();
 		Assert.Equal(stock - 1, warehouse.GetItemStocks(gear));
 		Assert.Equal(gear, doctor.EquipmentSlots[0].GetCurrentEquipment());
