@@ -1,9 +1,9 @@
 /*
  * Scene singleton for the game's sounds: one-shot sound effects, the background music (tracks
  * played one after another with a pause between them, restarted by ResetMusicTimer) and the
- * hospital's background noise. Music and background noise mute states are kept through
- * PlayerPrefsManager, where no stored value means muted; sound effects are on for the session
- * until toggled. There is no sound device here: the manager keeps what is playing.
+ * hospital's background noise. Mute states are kept through PlayerPrefsManager: for music and
+ * background noise no stored value means muted, for sound effects a stored flag means muted.
+ * There is no sound device here: the manager keeps what is playing.
  */
 using UnityEngine;
 
@@ -40,7 +40,10 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public static bool SoundFxMuted { get; private set; }
+    public static bool SoundFxMuted
+    {
+        get { return PlayerPrefsManager.GetIsSoundFxMuted(); }
+    }
 
     public static bool MusicMuted
     {
@@ -142,7 +145,8 @@ public class AudioManager : MonoBehaviour
 
     public void ToggleSoundFxMute()
     {
-        SoundFxMuted = !SoundFxMuted;
+        PlayerPrefsManager.SetSoundFxMuted(!SoundFxMuted);
+        PlayerPrefsManager.Commit();
     }
 
     public void ToggleMusicMute()
@@ -163,7 +167,7 @@ public class AudioManager : MonoBehaviour
 
     public void EnableAllSounds()
     {
-        SoundFxMuted = false;
+        PlayerPrefsManager.SetSoundFxMuted(false);
         PlayerPrefsManager.SetMusicMute("1");
         PlayerPrefsManager.SetBackgroundNoiseMute("1");
         PlayerPrefsManager.Commit();

@@ -41,6 +41,7 @@ public class PlayerPrefsManager
     public static string RatingDialogNextShowTimeKey = "rating_dialog_next_show_timestamp";
     public static string MusicAudioKey = "music_audio";
     public static string BackgroundAudioKey = "backoground_audio";
+    public static string SoundFxMutedKey = "sound_fx_muted";
     public static string LanguageKey = "language";
     public static string WasLoggedInToGoogle = "was_logged_in_to_google";
     public static string VipTutorialCompletedKey = "vip_tutorial_completed";
@@ -172,6 +173,16 @@ public class PlayerPrefsManager
     {
         // Same inverted rule as music: no stored value means muted.
         return GetValueOrNull(BackgroundAudioKey) == null;
+    }
+
+    public static void SetSoundFxMuted(bool value)
+    {
+        SetOrClearValue(SoundFxMutedKey, value ? "1" : null);
+    }
+
+    public static bool GetIsSoundFxMuted()
+    {
+        return GetValueOrNull(SoundFxMutedKey) != null;
     }
 
     public static void SetLanguage(string langCode)

@@ -9,7 +9,8 @@ using Xunit;
 public class SettingsTests
 {
 	// Job 23: in the settings the player turns the sound off; he renames his hospital with a name
-	// with accents (the server checks and keeps it); the next start brings the name back as typed.
+	// with accents (the server checks and keeps it); the next start brings the sound setting and the
+	// name back as typed.
 	[Fact]
 	public void SoundAndNameWithAccentsKeptAcrossRestart()
 	{
@@ -32,8 +33,12 @@ public class SettingsTests
 			Assert.True(EngineHost.RunUntil(() => PlayerProfile.CurrentPlayer.Name == "Doctor Ångström", 5f), "the name was not taken");
 			Assert.Equal("Doctor Ångström", UIController.Instance.MainUIController.HospitalSignNameText.text);
 			OnlineTests.Quit();
+			OnlineTests.StartDevice(TestGame.NewDataFolder(), server);   // another device's new player has the sound on
+			Assert.False(AudioManager.SoundFxMuted);
+			OnlineTests.Quit();
 
 			OnlineTests.StartDevice(device, server);
+			Assert.Equal(!muted, AudioManager.SoundFxMuted);
 			Assert.Equal("Doctor Ångström", PlayerProfile.CurrentPlayer.Name);
 			OnlineTests.Quit();
 		});

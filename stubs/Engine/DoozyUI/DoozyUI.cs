@@ -1,6 +1,7 @@
 // Stand-in for the DoozyUI plug-in (DoozyUI): UIElement shows and hides (no animation: at once),
 // flips isVisible, activates its GameObject on Show and deactivates it on a disabling Hide, and
-// raises its in/out animation events; UIManager shows or hides every element of a given name.
+// raises its in/out animation events; UIManager shows or hides every element of a given name and
+// keeps its sound on/off state in PlayerPrefs.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -40,8 +41,8 @@ namespace DoozyUI
 
 	public static class UIManager
 	{
-		public static bool isSoundOn { get; private set; } = true;
-		public static void ToggleSound() { isSoundOn = !isSoundOn; }
+		public static bool isSoundOn { get { return PlayerPrefs.GetInt("DoozyUI.isSoundOn", 1) == 1; } }
+		public static void ToggleSound() { PlayerPrefs.SetInt("DoozyUI.isSoundOn", isSoundOn ? 0 : 1); PlayerPrefs.Save(); }
 
 		public static void ShowUiElement(string elementName, bool instantAction = false)
 		{
