@@ -43,13 +43,15 @@ public class OnlineTests
 	}
 
 	// Starts the game on the device whose data is in folder. Each device is its own process on a
-	// phone, so its device id (read once per process by ServerSettings) is that folder's, and its
-	// owner signs in to the platform service with an account of their own.
+	// phone, so its device id (read once per process by ServerSettings) is that folder's, its
+	// Facebook friends cache starts empty, and its owner signs in to the platform service with an
+	// account of their own.
 	internal static void StartDevice(string folder, string server, string signInUser = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", signInUser);
 		lock (exceptions) exceptions.Clear();
 		EngineHost.SetDataPath(folder);
+		FacebookManager.ClearCache();
 		typeof(ServerSettings).GetField("DefaultDeviceId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SystemInfo.deviceUniqueIdentifier);
 		TestGame.Start(folder, server, true);
 	}
@@ -118,7 +120,7 @@ public class OnlineTests
 	}
 
 	// The rows a list shows.
-	static T[] Rows<T>(EnhancedListController list) where T : Component
+	internal static T[] Rows<T>(EnhancedListController list) where T : Component
 	{
 		return Field<EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<T>();
 	}

@@ -79,33 +79,45 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23 (and 18): the player links his hospital to Facebook in the settings; his friends board
-	// shows him with his score from the server; a new device of his, logged in to Facebook, gets
-	// the linked hospital back.
+	// Job 23 (and 18): two friends link their hospitals to Facebook in the settings; each one's friends
+	// board lists both with their scores from the server. The login is kept: the first is still
+	// connected at his next start; a new device of his, connected in the settings, takes the linked
+	// hospital it is offered.
 	[Fact]
-	public void FacebookLinkFriendsBoardAndNewDevice()
+	public void FacebookFriendsBoardsLoginKeptAndNewDevice()
 	{
 		OnlineTests.WithServer(server =>
 		{
 			try
 			{
-				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", "fb-quinn");
-				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				string quinn = TestGame.NewDataFolder();
+				StartFacebookUser(quinn, server, "fb-quinn", "fb-rory");
 				PlayerProfile.CurrentPlayer.ReceiveReputation(25);
 				UISingleton<SettingsUIController>.Instance.LinkFacebookButtonClicked();
-				Assert.True(FacebookManager.IsFacebookLoggedIn());
 				Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Your hospital is now linked to Facebook.", 5f));
-				GameLoopController.Instance.AutoSaveGame();   // the periodic autosave takes the score to the server
-
-				var panel = UIController.Instance.LeaguePanel;
-				var list = OnlineTests.Field<FacebookFriendList>(panel, "FacebookListController");
-				panel.ShowFacebookList();
-				Assert.True(EngineHost.RunUntil(() => FacebookManager.CurrentPlayerFbData != null && FacebookManager.CurrentPlayerFbData.Score == 25, 5f), "no score from the server");
-				var row = OnlineTests.Field<EnhancedUI.EnhancedScroller.EnhancedScroller>(list, "ScrollView").GetComponentsInChildren<FacebookUserItem>().Single();
-				Assert.Equal("25", row.FriendScore.text);
+				OnlineTests.Quit();
+				StartFacebookUser(TestGame.NewDataFolder(), server, "fb-rory", "fb-quinn");
+				PlayerProfile.CurrentPlayer.ReceiveReputation(40);
+				UISingleton<SettingsUIController>.Instance.LinkFacebookButtonClicked();
+				Assert.True(EngineHost.RunUntil(() => OnlineTests.InfoMessage() == "Your hospital is now linked to Facebook.", 5f));
+				Assert.Equal(new[] { "Player fb-rory 40", "Player fb-quinn 25" }, FriendsBoard());
 				OnlineTests.Quit();
 
-				OnlineTests.StartDevice(TestGame.NewDataFolder(), server);
+				StartFacebookUser(quinn, server, "fb-quinn", "fb-rory");
+				var settings = UISingleton<SettingsUIController>.Instance;
+				settings.SettingsButtonClicked();
+				Assert.Equal("Log out of Facebook", settings.FacebookLinkLabel.text);
+				Assert.Equal(new[] { "Player fb-quinn 25", "Player fb-rory 40" }, FriendsBoard());
+				OnlineTests.Quit();
+
+				StartFacebookUser(TestGame.NewDataFolder(), server, "fb-quinn", "fb-rory");
+				var dialog = UISingleton<GenericOptionDialog>.Instance;
+				settings = UISingleton<SettingsUIController>.Instance;
+				settings.LinkFacebookButtonClicked();
+				Assert.True(EngineHost.RunUntil(() => dialog.TitleText.text == "Hospital found", 5f), "no offer of the linked hospital");
+				dialog.OnConfirmClick();
+				Assert.True(EngineHost.RunUntil(() => !GameStateManager.HospitalLoadedSuccessfully, 5f), "the game did not start again");
+				Assert.True(EngineHost.RunUntil(() => GameStateManager.HospitalLoadedSuccessfully, 60f), "the hospital did not load again");
 				Assert.Equal("1", PlayerProfile.CurrentPlayer.Id);
 				Assert.Equal(25, PlayerProfile.CurrentPlayer.Reputation);
 				OnlineTests.Quit();
@@ -114,8 +126,26 @@ public class SettingsTests
 			{
 				FacebookManager.LogoutFacebook();
 				Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", null);
+				Environment.SetEnvironmentVariable("GAME_FACEBOOK_FRIENDS", null);
 			}
 		});
+	}
+
+	static void StartFacebookUser(string device, string server, string user, string friend)
+	{
+		Environment.SetEnvironmentVariable("GAME_FACEBOOK_USER", user);
+		Environment.SetEnvironmentVariable("GAME_FACEBOOK_FRIENDS", friend);
+		OnlineTests.StartDevice(device, server);
+	}
+
+	// The player opens his friends board; its rows ("name score") once the server's scores are in.
+	static string[] FriendsBoard()
+	{
+		var panel = UIController.Instance.LeaguePanel;
+		var list = OnlineTests.Field<FacebookFriendList>(panel, "FacebookListController");
+		panel.ShowFacebookList();
+		Assert.True(EngineHost.RunUntil(() => OnlineTests.Rows<FacebookUserItem>(list).Length == 2, 5f), "no friend's score from the server");
+		return OnlineTests.Rows<FacebookUserItem>(list).Select(r => r.FriendName.text + " " + r.FriendScore.text).ToArray();
 	}
 
 	// Job 23: a Facebook account already linked to another hospital is not linked again: the game

@@ -1,10 +1,13 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity). Logging in signs in one local user whose
 // id comes from the GAME_FACEBOOK_USER setting (environment variable; "local-user" when unset) with the
-// permissions asked for. The Graph API answers "me" with that user's id and first_name, friend and
-// score lists are empty, pictures are blank textures; app requests find no friend to invite and come
+// permissions asked for; the device (its data folder, file facebook-login) keeps the login until the
+// player logs out. The Graph API answers "me" with the logged-in user's id and first_name, its friends
+// with the users the GAME_FACEBOOK_FRIENDS setting names (comma-separated ids), its score list empty
+// (nothing posts scores), pictures with blank textures; app requests find no friend to invite and come
 // back cancelled. Every callback is answered at once. App events are logged.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -46,7 +49,31 @@ namespace Facebook.Unity
 
 	public class AccessToken
 	{
-		public static AccessToken CurrentAccessToken { get; internal set; }
+		static AccessToken current;
+		static string readFrom;   // the data folder current was read from
+		static string LoginFile { get { return Path.Combine(Application.persistentDataPath, "facebook-login"); } }
+
+		public static AccessToken CurrentAccessToken
+		{
+			get
+			{
+				if (readFrom != Application.persistentDataPath)
+				{
+					string[] kept = File.Exists(LoginFile) ? File.ReadAllLines(LoginFile) : null;
+					current = kept == null ? null : new AccessToken { UserId = kept[0], ExpirationTime = DateTime.Parse(kept[1]), Permissions = kept[2].Split(',') };
+					readFrom = Application.persistentDataPath;
+				}
+				return current;
+			}
+			internal set
+			{
+				current = value;
+				readFrom = Application.persistentDataPath;
+				Directory.CreateDirectory(readFrom);
+				if (value == null) File.Delete(LoginFile);
+				else File.WriteAllLines(LoginFile, new[] { value.UserId, value.ExpirationTime.ToString("o"), string.Join(",", value.Permissions) });
+			}
+		}
 		public string UserId { get; internal set; }
 		public DateTime ExpirationTime { get; internal set; }
 		public IEnumerable<string> Permissions { get; internal set; }
@@ -103,27 +130,36 @@ namespace Facebook.Unity
 			AccessToken.CurrentAccessToken = null;
 		}
 
-		/// <summary>Answers "me" (or the user's own id) with id and first_name, its friends and scores
-		/// with an empty "data" list, any user's picture with a blank texture.</summary>
+		/// <summary>Answers "me" (or the user's own id) with id and first_name, its friends with theirs,
+		/// its scores with an empty "data" list, any user's picture with a blank texture.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			ServiceLog.Call("Facebook", "API", query, method);
 			Result result;
 			var path = query.Split('?')[0].Trim('/').Split('/');
-			string node = path[0] == "me" ? LocalUserId : path[0], edge = path.Length > 1 ? path[1] : null;
+			string me = IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null;
+			string node = path[0] == "me" ? me : path[0], edge = path.Length > 1 ? path[1] : null;
 			if (!IsLoggedIn)
 				result = new Result { Error = "An active access token must be used to query information about the current user." };
 			else if (edge == "picture")
 				result = new Result { Texture = new Texture2D { name = node + " picture" }, RawResult = "" };
-			else if (node != LocalUserId)
+			else if (node != me)
 				result = new Result { Error = "Unsupported get request. Object with ID '" + node + "' does not exist." };
 			else if (edge == null)
-				result = Result.Of(new Dictionary<string, object> { { "id", LocalUserId }, { "first_name", "Player " + LocalUserId } });
-			else if (edge == "friends" || edge == "scores")
+				result = Result.Of(User(me));
+			else if (edge == "friends")
+				result = Result.Of(new Dictionary<string, object> { { "data", (Environment.GetEnvironmentVariable("GAME_FACEBOOK_FRIENDS") ?? "")
+					.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(id => (object)User(id.Trim())).ToList() } });
+			else if (edge == "scores")
 				result = Result.Of(new Dictionary<string, object> { { "data", new List<object>() } });
 			else
 				result = new Result { Error = "Unknown path components: /" + edge };
 			callback?.Invoke(result);
+		}
+
+		static Dictionary<string, object> User(string id)
+		{
+			return new Dictionary<string, object> { { "id", id }, { "first_name", "Player " + id } };
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
