@@ -279,11 +279,13 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23: a language button of the settings saves the player's choice and reloads the game in it.
+	// Job 23: a language button of the settings saves the player's choice and reloads the game in it;
+	// the settings show their text in it, and again at the next start.
 	[Fact]
 	public void LanguageChoiceIsSavedAndTheGameReloadsInIt()
 	{
-		TestGame.StartLocal();
+		string device = TestGame.NewDataFolder();
+		TestGame.StartLocal(device);
 		try
 		{
 			var settings = UISingleton<SettingsUIController>.Instance;
@@ -295,7 +297,36 @@ public class SettingsTests
 			Assert.True(EngineHost.RunUntil(() => !GameStateManager.HospitalLoadedSuccessfully, 5f), "the game did not reload");
 			Assert.True(EngineHost.RunUntil(() => GameStateManager.HospitalLoadedSuccessfully, 120f), "the hospital did not load again");
 			Assert.Equal(LanguageType.German, LocalizationManager.CurrentLanguage);
+			UISingleton<SettingsUIController>.Instance.SettingsButtonClicked();
+			Assert.StartsWith("Musik: ", UISingleton<SettingsUIController>.Instance.MusicInfoLabel.text);
+			TestGame.Quit();
+
+			TestGame.StartLocal(device);
+			UISingleton<SettingsUIController>.Instance.SettingsButtonClicked();
+			Assert.StartsWith("Musik: ", UISingleton<SettingsUIController>.Instance.MusicInfoLabel.text);
 		}
 		finally { TestGame.Quit(); }
+	}
+
+	// Each language's text file parses line by line and holds every key of the English one.
+	[Fact]
+	public void EveryLanguageFileHoldsEveryKey()
+	{
+		EngineHost.SetDataPath(TestGame.NewDataFolder());
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors.Add(text); };
+		string[] keys = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Localization", "english_csv.txt"))
+			.Where(l => l.StartsWith("\"")).Select(l => l.Substring(1, l.IndexOf("\",\"") - 1)).ToArray();
+		Application.logMessageReceived += log;
+		try
+		{
+			foreach (LanguageType language in Enum.GetValues(typeof(LanguageType)))
+			{
+				Assert.True(LocalizationManager.LoadLanguage(language), language + " has no file");
+				Assert.Empty(keys.Where(k => !LocalizationManager.DoesKeyExist(k)));
+			}
+		}
+		finally { Application.logMessageReceived -= log; }
+		Assert.Empty(errors);
 	}
 }
