@@ -1,9 +1,9 @@
 /*
  * Scene singleton that moves the world camera: it glides (or jumps) so that a world point is at
- * the centre of the screen, animates the zoom (the orthographic size, kept between
- * HossimSettings.MinZoomLevel and MaxZoomLevel) over a given time, frames the hospital for the
- * paint shop preview and switches the world off while a full-screen map covers it. It also holds
- * the camera that draws the UI.
+ * the centre of the screen, pans with the player's drag over the hospital's grid, animates the
+ * zoom (the orthographic size, kept between HossimSettings.MinZoomLevel and MaxZoomLevel) over a
+ * given time, frames the hospital for the paint shop preview and switches the world off while a
+ * full-screen map covers it. It also holds the camera that draws the UI.
  */
 using UnityEngine;
 
@@ -103,6 +103,16 @@ public class CameraManager : MonoBehaviour
         {
             cam.position = targetPosition;
         }
+    }
+
+    /// <summary>Moves the camera along the floor by the offset, the point it looks at kept over the hospital's grid.</summary>
+    public void PanCamera(Vector3 offset)
+    {
+        Transform cam = WorldCamera.transform;
+        Vector3 target = cam.position + cam.forward * CameraDistance + offset;
+        Vector3 first = GridManager.GetGridCellPhysicalCoordinates(0, 0);
+        Vector3 last = GridManager.GetGridCellPhysicalCoordinates(GridManager.Instance.TotalGridWidth - 1, GridManager.Instance.TotalGridHeight - 1);
+        AnimateCameraOverTarget(new Vector3(Mathf.Clamp(target.x, first.x, last.x), first.y, Mathf.Clamp(target.z, first.z, last.z)), false);
     }
 
     public void AnimateCameraZoom(float zoomLevel, float duration)

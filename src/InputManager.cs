@@ -1,11 +1,11 @@
 /*
  * Scene singleton that takes the player's taps and drags on the hospital itself, from the engine's
  * pointer. A tap selects the room, prop or person under the pointer (or deselects on nothing); a
- * drag of the item being placed or moved puts it on the cell under the pointer, and a drag that
- * starts on the selected room or on a prop begins moving it. A visited neighbour's hospital can be
- * looked around but not changed (no selecting, building or moving); UpdateAllowedInput sets this
- * from the game state when a visit starts or ends. During a guided tutorial frame only its target
- * can be selected.
+ * drag of the item being placed or moved puts it on the cell under the pointer, a drag that
+ * starts on the selected room or on a prop begins moving it, and any other drag pans the camera
+ * with the pointer. A visited neighbour's hospital can be looked around but not changed (no
+ * selecting, building or moving); UpdateAllowedInput sets this from the game state when a visit
+ * starts or ends. During a guided tutorial frame only its target can be selected.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,6 +36,7 @@ public class InputManager : MonoBehaviour
     private bool moved;
     private bool dragging;
     private Vector3 pressPosition;
+    private Vector3 lastPosition;
 
     private void Awake()
     {
@@ -56,10 +57,11 @@ public class InputManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // a press that a UI panel takes is not the hospital's
-            pressed = HospitalInputAllowed && !IsPointerOverUI();
+            pressed = !IsPointerOverUI();
             moved = false;
             dragging = false;
             pressPosition = Input.mousePosition;
+            lastPosition = pressPosition;
         }
         if (!pressed)
         {
@@ -67,8 +69,9 @@ public class InputManager : MonoBehaviour
         }
         if (!HospitalInputAllowed)
         {
-            pressed = false;
-            return;
+            // a visited hospital is only looked around: the press pans it, it selects or moves nothing
+            moved = true;
+            dragging = false;
         }
 
         if (!moved && (Input.mousePosition - pressPosition).magnitude > DragThreshold)
@@ -79,6 +82,12 @@ public class InputManager : MonoBehaviour
         if (dragging)
         {
             GameController.Instance.MoveCurrentItemToCell(CellAt(Input.mousePosition));
+        }
+        else if (moved)
+        {
+            Camera camera = Camera.main;
+            CameraManager.Instance.PanCamera(camera.ScreenToWorldPoint(lastPosition) - camera.ScreenToWorldPoint(Input.mousePosition));
+            lastPosition = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))

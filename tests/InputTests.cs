@@ -25,12 +25,28 @@ public class InputTests
 
 	static void Drag(Vector3 from, Vector3 to)
 	{
-		EngineHost.PressPointer(ScreenPoint(from));
+		DragOnScreen(ScreenPoint(from), ScreenPoint(to));
+	}
+
+	static void DragOnScreen(Vector2 from, Vector2 to)
+	{
+		EngineHost.PressPointer(from);
 		EngineHost.Step();
-		EngineHost.MovePointer(ScreenPoint(to));
+		EngineHost.MovePointer(to);
 		EngineHost.Step();
 		EngineHost.ReleasePointer();
 		EngineHost.Step();
+	}
+
+	// Drags that take nothing with them (no prop or selected room where they start) pan the camera
+	// until the world point is at the screen's centre.
+	static void PanTo(Vector3 world)
+	{
+		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+		for (int i = 0; i < 10 && (ScreenPoint(world) - centre).magnitude > 1f; i++)
+		{
+			DragOnScreen(Vector2.MoveTowards(centre, ScreenPoint(world), 400f), centre);
+		}
 	}
 
 	static GridCell Cell(GridCell from, int dy)
@@ -38,24 +54,28 @@ public class InputTests
 		return GridManager.Instance.GetGridCell(from.GridX, from.GridY + dy);
 	}
 
-	// A tap on a room opens its room panel, a tap on nothing closes it; during the first guided
-	// tutorial a room isn't its target and can't be selected.
+	// Drags on the floor bring the GP and the Pharmacy, beyond the first view's right edge, into
+	// view; a tap on a room opens its room panel, a tap on nothing closes it; during the first
+	// guided tutorial the GP isn't its target and can't be selected.
 	[Fact]
 	public void TapOnRoomOpensItsPanel()
 	{
 		TestGame.StartLocal();
 		Room gp = RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single();
+		Room pharmacy = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy).Single();
+		PanTo(gp.Position);
 		Tap(gp.Position);
 		Assert.Null(Game.CurrentRoom);
 
 		PatientTests.SkipTutorials();
-		Tap(gp.Position);
-		Assert.Same(gp, Game.CurrentRoom);
+		PanTo(pharmacy.Position);
+		Tap(pharmacy.Position);
+		Assert.Same(pharmacy, Game.CurrentRoom);
 		Assert.Equal(GameState.RoomDetails, State);
 		UIElement panel = UIController.Instance.RoomUIController.GetComponent<UIElement>();
 		Assert.True(panel.isVisible);
 
-		Tap(Cell(gp.CenterCell, -8).Position);
+		Tap(Cell(pharmacy.CenterCell, -8).Position);
 		EngineHost.Step();
 		Assert.Null(Game.CurrentRoom);
 		Assert.False(panel.isVisible);
@@ -86,6 +106,7 @@ public class InputTests
 		PatientTests.SkipTutorials();
 		Room gp = RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single();
 		GridCell from = gp.CenterCell;
+		PanTo(gp.Position);
 		Tap(gp.Position);
 
 		Drag(gp.Position, Cell(from, -3).Position);
@@ -133,7 +154,9 @@ public class InputTests
 			PatientTests.SkipTutorials();
 			NeighbourRequestManager.Instance.RequestFetchNeighbour("1", null, "neighbour");
 			Assert.True(EngineHost.RunUntil(() => GameStateManager.IsVisitingHospital && GameStateManager.HospitalLoadedSuccessfully, 20f), "the visit did not load");
-			Tap(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single().Position);
+			Room gp = RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single();
+			PanTo(gp.Position);
+			Tap(gp.Position);
 			Assert.Null(Game.CurrentRoom);
 			Assert.Equal(GameState.Idle, State);
 			TestGame.Quit();

@@ -153,9 +153,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
-		// A press, move or release is seen from the next frame on.
-		internal static void Press(Vector2 screenPoint) { mousePosition = screenPoint; held = true; downFrame = Time.frameCount + 1; }
-		internal static void Move(Vector2 screenPoint) { mousePosition = screenPoint; }
+		// A press, move or release is seen from the next frame on; the pointer lies on the screen.
+		internal static void Press(Vector2 screenPoint) { Move(screenPoint); held = true; downFrame = Time.frameCount + 1; }
+		internal static void Move(Vector2 screenPoint)
+		{
+			if (screenPoint.x < 0f || screenPoint.y < 0f || screenPoint.x >= Screen.width || screenPoint.y >= Screen.height)
+				throw new ArgumentOutOfRangeException(nameof(screenPoint), screenPoint, "off the screen");
+			mousePosition = screenPoint;
+		}
 		internal static void Release() { if (held) upFrame = Time.frameCount + 1; held = false; }
 	}
 
