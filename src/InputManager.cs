@@ -134,11 +134,13 @@ public class InputManager : MonoBehaviour
     /// <summary>
     /// Whether a drag from the screen point moves an item: the item being placed or moved, or the
     /// selected room or a prop (a prop is never kept selected: its DetailsSelected leaves a movable
-    /// one draggable), whose move it begins.
+    /// one draggable), whose move it begins. The item being placed or moved is found even under a
+    /// person or a room.
     /// </summary>
     private static bool BeginDrag(Vector3 screenPoint)
     {
-        Component pressedObject = InfoObjectAt(screenPoint);
+        bool movingItem = GameStateManager.Instance.IsMovingGridItem();
+        Component pressedObject = InfoObjectAt(screenPoint, movingItem);
         GridItem item = pressedObject != null ? ((IInfoObject)pressedObject).GetGridItem() : null;
         if (item == null)
         {
@@ -146,7 +148,7 @@ public class InputManager : MonoBehaviour
         }
 
         GameController game = GameController.Instance;
-        if (GameStateManager.Instance.IsMovingGridItem())
+        if (movingItem)
         {
             return item == game.CurrentRoom || item == game.CurrentProp;
         }
@@ -164,10 +166,10 @@ public class InputManager : MonoBehaviour
         return tutorial.ShouldProcessClick(worldObject.gameObject) && tutorial.CanSelectItem((IInfoObject)worldObject);
     }
 
-    /// <summary>The room, prop or person (its controller) under the screen point on the clickable or draggable layer.</summary>
-    private static Component InfoObjectAt(Vector3 screenPoint)
+    /// <summary>The room, prop or person (its controller) under the screen point on the draggable layer or, unless draggableOnly, the clickable one.</summary>
+    private static Component InfoObjectAt(Vector3 screenPoint, bool draggableOnly = false)
     {
-        int layers = (1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
+        int layers = (draggableOnly ? 0 : 1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
         RaycastHit hit;
         if (!Physics.Raycast(Camera.main.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, layers))
         {

@@ -121,7 +121,8 @@ public class InputTests
 		TestGame.Quit();
 	}
 
-	// A placed prop is dragged to another cell and put down there with the movement bar.
+	// A placed prop is dragged onto a room's cell, then from under the room to another cell, and
+	// put down there with the movement bar.
 	[Fact]
 	public void DraggedPropIsMovedAndPutDown()
 	{
@@ -132,7 +133,10 @@ public class InputTests
 		UIController.Instance.MovementBar.ConfirmButtonClicked();
 		Prop bench = PropManager.GetPlacedPropsOfType(PropType.WaitingBench).Single();
 		GridCell from = bench.CenterCell;
+		Room reception = RoomManager.GetPlacedRoomsOfType(RoomType.Reception).Single();
 
+		Drag(bench.Position, reception.Position);
+		Assert.Same(reception.CenterCell, bench.CenterCell);
 		Drag(bench.Position, Cell(from, 2).Position);
 		Assert.Equal(GameState.PropMovement, State);
 		Assert.True(UIController.Instance.MovementBar.gameObject.activeSelf);
