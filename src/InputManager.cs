@@ -1,11 +1,11 @@
 /*
  * Scene singleton that takes the player's taps and drags on the hospital itself, from the engine's
  * pointer. A tap selects the room, prop or person under the pointer (or deselects on nothing); a
- * drag of the item being placed or moved puts it on the cell under the pointer, and a drag that
- * starts on the selected room or on a prop begins moving it. A visited neighbour's hospital can be
- * looked around but not changed (no selecting, building or moving); UpdateAllowedInput sets this
- * from the game state when a visit starts or ends. During a guided tutorial frame only its target
- * can be selected.
+ * drag of the item being placed or moved puts it on the cell under the pointer, a drag that
+ * starts on the selected room or on a prop begins moving it, and any other drag pans the camera
+ * with the pointer. A visited neighbour's hospital can be looked around but not changed (no
+ * selecting, building or moving); UpdateAllowedInput sets this from the game state when a visit
+ * starts or ends. During a guided tutorial frame only its target can be selected.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,6 +36,7 @@ public class InputManager : MonoBehaviour
     private bool moved;
     private bool dragging;
     private Vector3 pressPosition;
+    private Vector3 lastPosition;
 
     private void Awake()
     {
@@ -56,10 +57,11 @@ public class InputManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // a press that a UI panel takes is not the hospital's
-            pressed = HospitalInputAllowed && !IsPointerOverUI();
+            pressed = !IsPointerOverUI();
             moved = false;
             dragging = false;
             pressPosition = Input.mousePosition;
+            lastPosition = pressPosition;
         }
         if (!pressed)
         {
@@ -67,8 +69,9 @@ public class InputManager : MonoBehaviour
         }
         if (!HospitalInputAllowed)
         {
-            pressed = false;
-            return;
+            // a visited hospital is only looked around: the press pans it, it selects or moves nothing
+            moved = true;
+            dragging = false;
         }
 
         if (!moved && (Input.mousePosition - pressPosition).magnitude > DragThreshold)
@@ -79,6 +82,12 @@ public class InputManager : MonoBehaviour
         if (dragging)
         {
             GameController.Instance.MoveCurrentItemToCell(CellAt(Input.mousePosition));
+        }
+        else if (moved)
+        {
+            Camera camera = Camera.main;
+            CameraManager.Instance.PanCamera(camera.ScreenToWorldPoint(lastPosition) - camera.ScreenToWorldPoint(Input.mousePosition));
+            lastPosition = Input.mousePosition;
         }
 
         if (Input.GetMouseButtonUp(0))
@@ -125,11 +134,13 @@ public class InputManager : MonoBehaviour
     /// <summary>
     /// Whether a drag from the screen point moves an item: the item being placed or moved, or the
     /// selected room or a prop (a prop is never kept selected: its DetailsSelected leaves a movable
-    /// one draggable), whose move it begins.
+    /// one draggable), whose move it begins. The item being placed or moved is found even under a
+    /// person or a room.
     /// </summary>
     private static bool BeginDrag(Vector3 screenPoint)
     {
-        Component pressedObject = InfoObjectAt(screenPoint);
+        bool movingItem = GameStateManager.Instance.IsMovingGridItem();
+        Component pressedObject = InfoObjectAt(screenPoint, movingItem);
         GridItem item = pressedObject != null ? ((IInfoObject)pressedObject).GetGridItem() : null;
         if (item == null)
         {
@@ -137,7 +148,7 @@ public class InputManager : MonoBehaviour
         }
 
         GameController game = GameController.Instance;
-        if (GameStateManager.Instance.IsMovingGridItem())
+        if (movingItem)
         {
             return item == game.CurrentRoom || item == game.CurrentProp;
         }
@@ -155,10 +166,10 @@ public class InputManager : MonoBehaviour
         return tutorial.ShouldProcessClick(worldObject.gameObject) && tutorial.CanSelectItem((IInfoObject)worldObject);
     }
 
-    /// <summary>The room, prop or person (its controller) under the screen point on the clickable or draggable layer.</summary>
-    private static Component InfoObjectAt(Vector3 screenPoint)
+    /// <summary>The room, prop or person (its controller) under the screen point on the draggable layer or, unless draggableOnly, the clickable one.</summary>
+    private static Component InfoObjectAt(Vector3 screenPoint, bool draggableOnly = false)
     {
-        int layers = (1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
+        int layers = (draggableOnly ? 0 : 1 << LayerManager.GetClickableObjectsLayer()) | (1 << LayerManager.GetDraggableObjectsLayer());
         RaycastHit hit;
         if (!Physics.Raycast(Camera.main.ScreenPointToRay(screenPoint), out hit, Mathf.Infinity, layers))
         {
