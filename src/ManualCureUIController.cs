@@ -108,7 +108,8 @@ public class ManualCureUIController : MonoBehaviour
 
     /// <summary>
     /// Sends the patient to the best room for the chosen treatment. In the manual cure tutorial the
-    /// cough check may be skipped without a room: its symptom is then revealed at once.
+    /// cough check may be skipped without a room: its symptom is then revealed at once, and the
+    /// tutorial's frame waiting for the examination goes on.
     /// </summary>
     public void TreatmentSelected(TreatmentType treatment)
     {
@@ -132,6 +133,7 @@ public class ManualCureUIController : MonoBehaviour
                 return;
             }
             TreatmentManager.ApplyTreatmentToPatient(treatment, patient);
+            TutorialActionManager.FrameTargetTapped();
         }
 
         TutorialActionManager.ManualCureDecisionMade(patient);

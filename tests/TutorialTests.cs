@@ -108,9 +108,10 @@ public class TutorialTests
 	}
 
 	// After the give-cures tutorial, the first special patient an ambulance brings in starts the
-	// manual cure tutorial on him, and he stays while it runs.
+	// manual cure tutorial on him, and he stays while it runs. With no GP (the player stored it), the
+	// cough check he is sent to is done at once, and the tutorial goes on to its last frame.
 	[Fact]
-	public void FirstSpecialPatientStartsTheManualCureTutorial()
+	public void FirstSpecialPatientRunsTheManualCureTutorial()
 	{
 		TestGame.StartLocal();
 		try
@@ -118,6 +119,8 @@ public class TutorialTests
 			TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
 			SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
 			EngineHost.Step();
+			GameController.Instance.DetailsTapped(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single());
+			UIController.Instance.RoomUIController.StoreButtonClicked();
 			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
 			SpecialPatientGenerator.GetGenerator(PatientClass.Special).SendSpecialRequest(0);
 			SpecialPatientTests.Wait(SpecialPatientGenerator.GetPatientCollectionTime(null) + 1);
@@ -130,6 +133,14 @@ public class TutorialTests
 			Assert.Same(patient, GameController.Instance.CurrentPerson);   // the frame shows him
 			Tap(UIController.Instance.PatientInfoController.ManualCureButton);
 			Assert.Equal(3, TutorialManager.Instance.CurrentTutorialFrame);
+
+			TapCardUntil(10);
+			ManualCureBodyNode cough = UIController.Instance.ManualCureUIController.BodyPanel.BodyNodes[0];
+			string check = TreatmentManager.GetTreatmentName(TreatmentType.Cough);
+			Tap(cough.TreatmentButtons.Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == check).gameObject);
+			Assert.Equal(11, TutorialManager.Instance.CurrentTutorialFrame);
+			Assert.Equal(check, cough.SymptomText.text);
+			TapCardUntil(TutorialManager.Instance.GetTutorialLength(TutorialManager.ManualCureTutorial) - 1);
 		}
 		finally { TestGame.Quit(); }
 	}
