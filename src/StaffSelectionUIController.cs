@@ -44,6 +44,7 @@ public class StaffSelectionUIController : MonoBehaviour
 
         AssignedStaffPanel.Refresh(currentSlot.Staff);
         RefreshUnassignedStaffList();
+        ToggleVisibility(true);
     }
 
     private void RefreshUnassignedStaffList()

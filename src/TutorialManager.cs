@@ -101,6 +101,12 @@ public class TutorialManager
 
     public void Init()
     {
+        // The tutorial the player was at and its frame, from Tutorial Master's kept progress, for
+        // InitTutorialState to resume it when the hospital has loaded
+        TutorialMaster.data.AssignData();
+        TutorialManager.LoadedTutId = TutorialMaster.data.tutorialsCompleted;
+        TutorialManager.WasTutActive = TutorialManager.LoadedTutId < TutorialMaster.tutorial.tmObject.myTutorials.Count && this.WasTutorialInProgress(TutorialManager.LoadedTutId);
+        TutorialManager.LoadedTutFrame = TutorialMaster.frame.id;
     }
 
     public void Reset()

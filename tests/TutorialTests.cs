@@ -79,6 +79,30 @@ public class TutorialTests
 		finally { TestGame.Quit(); }
 	}
 
+	// A player who leaves the first tutorial at the frame pointing at the pharmacy's staff panel
+	// comes back at that frame, the panel open, and goes on by tapping its hire button.
+	[Fact]
+	public void TutorialResumesAtTheFrameThePlayerLeft()
+	{
+		string data = TestGame.NewDataFolder();
+		TestGame.StartLocal(data);
+		TapCardUntil(7);
+		GameController.Instance.DetailsTapped(RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy)[0]);
+		UIController.Instance.UpdateUIState();
+		Tap(UIController.Instance.RoomUIController.StaffButton);
+		TestGame.Quit();
+		TestGame.StartLocal(data);
+		try
+		{
+			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.FirstTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.Equal(9, TutorialManager.Instance.CurrentTutorialFrame);
+			Tap(UIController.Instance.RoomStaffUIController.transform.Find("HireButton").gameObject);
+			Assert.Equal(10, TutorialManager.Instance.CurrentTutorialFrame);
+		}
+		finally { TestGame.Quit(); }
+	}
+
 	// The helicopter unlocking (the player reaching its level) starts the VIP tutorial on the VIP it
 	// flies in, once; the card ends it and the hospital plays on.
 	[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the HardCodeLab Tutorial Master plug-in's static API: the playing tutorial, its
-// frame, and the completion data kept in PlayerPrefs. The tutorials and their frames are the
+// frame, and the progress kept in PlayerPrefs. The tutorials and their frames are the
 // scene's data (host/ registers them); a tutorial or frame asked for that the scene doesn't hold
 // is a blank one (no target, no text position), made when it is first asked for.
 #pragma warning disable CS8981 // the plug-in's API names tutorial, frame and data are lower case
@@ -30,8 +30,8 @@ namespace HardCodeLab
 
 			public static TutorialMasterScript tmObject
 			{
-				// the playing tutorial belongs to the scene's object: a new scene's object plays none yet
-				get { if (script == null) { script = Object.FindObjectOfType<TutorialMasterScript>(); isPlaying = false; } return script; }
+				// the playing tutorial belongs to the scene's object: a new scene's object plays none yet, at no frame
+				get { if (script == null) { script = Object.FindObjectOfType<TutorialMasterScript>(); isPlaying = false; frame.id = 0; } return script; }
 			}
 
 			/// <summary>Plays tutorial id from its first frame; with skipIfComplete a completed one is left alone.</summary>
@@ -44,7 +44,6 @@ namespace HardCodeLab
 				tutorial.id = id;
 				isPlaying = true;
 				list[id].inProgress = true;
-				data.UpdatePlayerPrefs();
 				frame.Show(0);
 				tmObject.onTutorialStart.Invoke();
 			}
@@ -67,7 +66,7 @@ namespace HardCodeLab
 
 		public static class frame
 		{
-			public static int id { get; private set; }
+			public static int id { get; internal set; }
 
 			/// <summary>The next frame; after the last one the tutorial ends.</summary>
 			public static void Next()
@@ -89,6 +88,7 @@ namespace HardCodeLab
 				var frames = Tutorials[tutorial.id].myFrames;
 				Blanks(frames, id);
 				tutorial.tmObject.frame_data = frames[id];
+				data.UpdatePlayerPrefs();
 			}
 		}
 
@@ -97,15 +97,17 @@ namespace HardCodeLab
 			public static int tutorialsCompleted { get { return Tutorials.Count(t => t.isComplete); } }
 
 			static string Key(int i) { return "TutorialMaster_" + i; }
+			const string FrameKey = "TutorialMaster_frame";
 
-			/// <summary>Saves each tutorial's state (0 not started, 1 in progress, 2 complete).</summary>
+			/// <summary>Saves each tutorial's state (0 not started, 1 in progress, 2 complete) and the frame shown.</summary>
 			public static void UpdatePlayerPrefs()
 			{
 				var list = Tutorials;
 				for (int i = 0; i < list.Count; i++) PlayerPrefs.SetInt(Key(i), list[i].isComplete ? 2 : list[i].inProgress ? 1 : 0);
+				PlayerPrefs.SetInt(FrameKey, frame.id);
 			}
 
-			/// <summary>Reads each tutorial's state back from PlayerPrefs.</summary>
+			/// <summary>Reads each tutorial's state and the frame shown back from PlayerPrefs.</summary>
 			public static void AssignData()
 			{
 				var list = Tutorials;
@@ -117,6 +119,7 @@ namespace HardCodeLab
 					list[i].isComplete = state == 2;
 					list[i].inProgress = state == 1;
 				}
+				frame.id = PlayerPrefs.GetInt(FrameKey);
 			}
 
 			/// <summary>Forgets all progress: no tutorial playing, none started or completed.</summary>
