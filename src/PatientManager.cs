@@ -158,9 +158,10 @@ public class PatientManager
 
     /// <summary>
     /// Called once the patient has visited all his rooms. A regular patient is cured with a chance
-    /// of his health; a special patient by his diagnosis and manual cure, a VIP by his answered
-    /// request. A cured regular patient earns exp for the rooms of his visit, and reputation when
-    /// happy; special patients and VIPs were paid by their request dialog.
+    /// of his health (the tutorial's first patient always); a special patient by his diagnosis and
+    /// manual cure, a VIP by his answered request. A cured regular patient earns exp for the rooms
+    /// of his visit, and reputation when happy; special patients and VIPs were paid by their
+    /// request dialog.
     /// </summary>
     public static void GrantPatientRewards(Patient patient)
     {
@@ -180,7 +181,8 @@ public class PatientManager
             return;
         }
 
-        patient.IsCuredSuccessfully = Random.value * patient.MaxHealth < patient.Health;
+        patient.IsCuredSuccessfully = Random.value * patient.MaxHealth < patient.Health
+            || TutorialManager.Instance.CurrentTutorialIndex == TutorialManager.TrackPatientTutorial;
         if (!patient.IsCuredSuccessfully || GameStateManager.IsVisitingHospital)
         {
             return;

@@ -32,9 +32,11 @@ public class TutorialTests
 	// Job 22: a new player's hospital opens in the first guided tutorial, which holds patients back;
 	// the player goes through its frames by tapping the card and what the frames point at (the
 	// pharmacy, its staff, the hiring list, his new nurse, the quest's claim); after its last frame it
-	// ends and the patient-tracking tutorial starts with the first patient.
+	// ends and the patient-tracking tutorial starts with the first patient. The player follows him,
+	// tapping the card and the timer the frame points at over each room: he is always cured, and the
+	// cure's tutorial starts (a cure left to chance failed about one run in six).
 	[Fact]
-	public void FirstTutorialRunsThroughThePlayersTapsAndHandsOnToTheFirstPatient()
+	public void FirstTutorialsRunThroughThePlayersTapsUntilTheFirstPatientIsCured()
 	{
 		TestGame.StartLocal();
 		try
@@ -75,6 +77,18 @@ public class TutorialTests
 			Assert.Equal(0, TutorialManager.Instance.CurrentTutorialFrame);
 			Assert.Equal(patients + 1, PersonManager.PatientsInHospital.Count);
 			Assert.Equal(IllnessType.CommonCold, PersonManager.PatientsInHospital[patients].Illness.IllnessType);
+
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				InstantTimeDisplay timer = Object.FindObjectsOfType<InstantTimeDisplay>().FirstOrDefault(d => d.gameObject.activeInHierarchy);
+				if (ui.TutorialUIController.NextFrameCardButton.activeSelf) Tap(ui.TutorialUIController.NextFrameCardButton);
+				else if (timer != null && TutorialManager.Instance.GetWorldPointerPosition() != Vector3.zero)
+				{
+					Tap(timer.SmallDisplayBar.gameObject);
+					Tap(timer.LargeDisplayBar.gameObject);
+				}
+				return TutorialManager.Instance.CurrentTutorialIndex == TutorialManager.ClaimCurePatientRewardsTutorial;
+			}, 120), "the first patient's tutorial did not hand on");
 		}
 		finally { TestGame.Quit(); }
 	}
