@@ -32,9 +32,11 @@ public class TutorialTests
 	// Job 22: a new player's hospital opens in the first guided tutorial, which holds patients back;
 	// the player goes through its frames by tapping the card and what the frames point at (the
 	// pharmacy, its staff, the hiring list, his new nurse, the quest's claim); after its last frame it
-	// ends and the patient-tracking tutorial starts with the first patient.
+	// ends and the patient-tracking tutorial starts with the first patient. The player follows him,
+	// tapping the card and the timer the frame points at over each room: he is always cured, and the
+	// cure's tutorial starts (a cure left to chance failed about one run in six).
 	[Fact]
-	public void FirstTutorialRunsThroughThePlayersTapsAndHandsOnToTheFirstPatient()
+	public void FirstTutorialsRunThroughThePlayersTapsUntilTheFirstPatientIsCured()
 	{
 		TestGame.StartLocal();
 		try
@@ -75,6 +77,42 @@ public class TutorialTests
 			Assert.Equal(0, TutorialManager.Instance.CurrentTutorialFrame);
 			Assert.Equal(patients + 1, PersonManager.PatientsInHospital.Count);
 			Assert.Equal(IllnessType.CommonCold, PersonManager.PatientsInHospital[patients].Illness.IllnessType);
+
+			Assert.True(EngineHost.RunUntil(() =>
+			{
+				InstantTimeDisplay timer = Object.FindObjectsOfType<InstantTimeDisplay>().FirstOrDefault(d => d.gameObject.activeInHierarchy);
+				if (ui.TutorialUIController.NextFrameCardButton.activeSelf) Tap(ui.TutorialUIController.NextFrameCardButton);
+				else if (timer != null && TutorialManager.Instance.GetWorldPointerPosition() != Vector3.zero)
+				{
+					Tap(timer.SmallDisplayBar.gameObject);
+					Tap(timer.LargeDisplayBar.gameObject);
+				}
+				return TutorialManager.Instance.CurrentTutorialIndex == TutorialManager.ClaimCurePatientRewardsTutorial;
+			}, 120), "the first patient's tutorial did not hand on");
+		}
+		finally { TestGame.Quit(); }
+	}
+
+	// A player who leaves the first tutorial at the frame pointing at the pharmacy's staff panel
+	// comes back at that frame, the panel open, and goes on by tapping its hire button.
+	[Fact]
+	public void TutorialResumesAtTheFrameThePlayerLeft()
+	{
+		string data = TestGame.NewDataFolder();
+		TestGame.StartLocal(data);
+		TapCardUntil(7);
+		GameController.Instance.DetailsTapped(RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy)[0]);
+		UIController.Instance.UpdateUIState();
+		Tap(UIController.Instance.RoomUIController.StaffButton);
+		TestGame.Quit();
+		TestGame.StartLocal(data);
+		try
+		{
+			Assert.True(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.FirstTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.Equal(9, TutorialManager.Instance.CurrentTutorialFrame);
+			Tap(UIController.Instance.RoomStaffUIController.transform.Find("HireButton").gameObject);
+			Assert.Equal(10, TutorialManager.Instance.CurrentTutorialFrame);
 		}
 		finally { TestGame.Quit(); }
 	}
@@ -108,9 +146,10 @@ public class TutorialTests
 	}
 
 	// After the give-cures tutorial, the first special patient an ambulance brings in starts the
-	// manual cure tutorial on him, and he stays while it runs.
+	// manual cure tutorial on him, and he stays while it runs. With no GP (the player stored it), the
+	// cough check he is sent to is done at once, and the tutorial goes on to its last frame.
 	[Fact]
-	public void FirstSpecialPatientStartsTheManualCureTutorial()
+	public void FirstSpecialPatientRunsTheManualCureTutorial()
 	{
 		TestGame.StartLocal();
 		try
@@ -118,6 +157,8 @@ public class TutorialTests
 			TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ManualCureTutorial);
 			SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
 			EngineHost.Step();
+			GameController.Instance.DetailsTapped(RoomManager.GetPlacedRoomsOfType(RoomType.GP).Single());
+			UIController.Instance.RoomUIController.StoreButtonClicked();
 			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
 			SpecialPatientGenerator.GetGenerator(PatientClass.Special).SendSpecialRequest(0);
 			SpecialPatientTests.Wait(SpecialPatientGenerator.GetPatientCollectionTime(null) + 1);
@@ -130,6 +171,14 @@ public class TutorialTests
 			Assert.Same(patient, GameController.Instance.CurrentPerson);   // the frame shows him
 			Tap(UIController.Instance.PatientInfoController.ManualCureButton);
 			Assert.Equal(3, TutorialManager.Instance.CurrentTutorialFrame);
+
+			TapCardUntil(10);
+			ManualCureBodyNode cough = UIController.Instance.ManualCureUIController.BodyPanel.BodyNodes[0];
+			string check = TreatmentManager.GetTreatmentName(TreatmentType.Cough);
+			Tap(cough.TreatmentButtons.Single(b => b.GetComponentInChildren<TMPro.TextMeshProUGUI>().text == check).gameObject);
+			Assert.Equal(11, TutorialManager.Instance.CurrentTutorialFrame);
+			Assert.Equal(check, cough.SymptomText.text);
+			TapCardUntil(TutorialManager.Instance.GetTutorialLength(TutorialManager.ManualCureTutorial) - 1);
 		}
 		finally { TestGame.Quit(); }
 	}
