@@ -109,7 +109,8 @@ public class ManualCureUIController : MonoBehaviour
     /// <summary>
     /// Sends the patient to the best room for the chosen treatment. In the manual cure tutorial the
     /// cough check may be skipped without a room: its symptom is then revealed at once, and the
-    /// tutorial's frame waiting for the examination goes on.
+    /// tutorial's frame waiting for the examination goes on; at its last frame the pick is the
+    /// player's decision, whether or not a room can take the patient.
     /// </summary>
     public void TreatmentSelected(TreatmentType treatment)
     {
@@ -119,6 +120,7 @@ public class ManualCureUIController : MonoBehaviour
             return;
         }
 
+        TutorialActionManager.ManualCureDecisionMade(patient);
         if (!TreatmentManager.IsTreatmentPossible(treatment))
         {
             UIController.Instance.ShowInfoMessage(LocalizationManager.GetText("UI_MANUALCURE_NOROOM_TEXT"));
@@ -136,7 +138,6 @@ public class ManualCureUIController : MonoBehaviour
             TutorialActionManager.FrameTargetTapped();
         }
 
-        TutorialActionManager.ManualCureDecisionMade(patient);
         Refresh();
     }
 

@@ -147,7 +147,8 @@ public class TutorialTests
 
 	// After the give-cures tutorial, the first special patient an ambulance brings in starts the
 	// manual cure tutorial on him, and he stays while it runs. With no GP (the player stored it), the
-	// cough check he is sent to is done at once, and the tutorial goes on to its last frame.
+	// cough check he is sent to is done at once, and the tutorial goes on to its last frame. There the
+	// check picked for his next symptom, which no room can take, is the decision that ends it.
 	[Fact]
 	public void FirstSpecialPatientRunsTheManualCureTutorial()
 	{
@@ -179,6 +180,10 @@ public class TutorialTests
 			Assert.Equal(11, TutorialManager.Instance.CurrentTutorialFrame);
 			Assert.Equal(check, cough.SymptomText.text);
 			TapCardUntil(TutorialManager.Instance.GetTutorialLength(TutorialManager.ManualCureTutorial) - 1);
+			Tap(UIController.Instance.ManualCureUIController.BodyPanel.BodyNodes[1].TreatmentButtons[0].gameObject);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.True(TutorialActionManager.ShouldSpecialPatientLeaveHospital(patient));
 		}
 		finally { TestGame.Quit(); }
 	}
