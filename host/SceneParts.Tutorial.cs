@@ -1,3 +1,4 @@
+using System.Linq;
 using HardCodeLab;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,6 +37,23 @@ public static partial class SceneParts
 		SceneData.Wires<AdvisorUIController>(a => TargetButton(a.transform.Find("MainAlertsButton").gameObject, a.MainAlertsButtonClicked));
 		SceneData.Wires<PatientInfoController>(p => TargetButton(p.ManualCureButton, p.ManualCureButtonClicked));
 		SceneData.Wires<PatientDialogOptionItem>(o => o.OptionButton.onClick.AddListener(TutorialActionManager.FrameTargetTapped));
+
+		// The research's buttons: research, and finish at once; the mass cure's booster slot (it opens
+		// the booster list), the list's equip button and the mass cure's use button.
+		SceneData.Holds(typeof(ResearchItemInfoPanel), "InstantButton", null, 0);
+		SceneData.Holds(typeof(EquippableItemsListPanel), "EquipButton", null, 0);
+		SceneData.Holds(typeof(PatientOverviewUIController), "UseButton", null, 0);
+		SceneData.Wires<ResearchItemInfoPanel>(p =>
+		{
+			TargetButton(p.ResearchButton, p.ResearchButtonClicked);
+			TargetButton(p.transform.Find("InstantButton").gameObject, p.InstantFinishButtonClicked);
+		});
+		SceneData.Wires<EquippableItemsListPanel>(p => TargetButton(p.transform.Find("EquipButton").gameObject, p.EquipButtonClicked));
+		SceneData.Wires<PatientOverviewUIController>(p =>
+		{
+			p.InstantBoosterSlotItem.GetComponent<Button>().onClick.AddListener(p.InstantBoosterSlotItem.OnButtonClick);
+			TargetButton(p.transform.Find("UseButton").gameObject, p.UseBoosterButtonClicked);
+		});
 
 		SceneData.Wires<InstantTimeDisplay>(d =>
 		{
@@ -97,12 +115,36 @@ public static partial class SceneParts
 			frames[2] = Frame(ui.PatientInfoController.ManualCureButton, false);
 			frames[10] = Frame(null, false);
 			frames[14] = Frame(null, false);
+
+			// Research: booster tea researched in the lab (its node, research, finished at once) and used
+			// in the mass cure (the tea put in the booster slot, used); the pharma factory's button last.
+			// Its frames on crafting are read on the card: nothing opens the pharma factory before them.
+			frames = tutorials[TutorialManager.ResearchTutorial].myFrames;
+			var info = ui.ResearchUIController.ResearchTreePanel.GetComponentInChildren<ResearchItemInfoPanel>(true);
+			var overview = ui.PatientMassCureController.PatientOverviewUIController;
+			frames[1] = Frame(Target(ui.ResearchUIController.WorldResearchButton), false);
+			frames[3] = Frame(Target(ui.ResearchUIController.ResearchTreePanel.GetComponentsInChildren<ResearchTreeListItem>(true)
+				.Single(n => n.ResearchType == TutorialManager.ResearchTutorialItem).gameObject), false);
+			frames[5] = Frame(info.ResearchButton, false);
+			frames[6] = Frame(info.transform.Find("InstantButton").gameObject, false);
+			frames[23] = Frame(Target(ui.PatientMassCureController.WorldButton), false);
+			frames[24] = Frame(overview.gameObject, true);
+			frames[25] = Frame(overview.transform.Find("UseButton").gameObject, false);
+			frames[28] = Frame(Target(ui.CraftingUIController.WorldCraftingButton), false);
 		});
 	}
 
 	static TutorialMasterScript.frameClass Frame(GameObject target, bool detectClicksFromChildren)
 	{
 		return new TutorialMasterScript.frameClass { targetObject = target, detectClicksFromChildren = detectClicksFromChildren };
+	}
+
+	// A button moves the tutorial on only from the frame pointing at it (a world button's handler may
+	// first start the research tutorial, at its first frame).
+	static GameObject Target(GameObject button)
+	{
+		button.GetComponent<Button>().onClick.AddListener(() => { if (TutorialManager.Instance.GetCurrentTutorialTarget() == button) TutorialActionManager.FrameTargetTapped(); });
+		return button;
 	}
 
 	// A frame's target button: its tap runs its handler and moves the tutorial on.

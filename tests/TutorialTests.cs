@@ -187,4 +187,53 @@ public class TutorialTests
 		}
 		finally { TestGame.Quit(); }
 	}
+
+	// At level 12 the lab's button starts the research tutorial and pays the booster tea's research;
+	// the player taps what the frames point at: the lab, the tea's node, research, the instant
+	// finish, the mass cure (the tea used), the pharma factory's button. The tutorial ends with the
+	// tea researched, and the lab's button pays nothing again.
+	[Fact]
+	public void ResearchTutorialResearchesTheTeaAndPaysOnce()
+	{
+		TestGame.StartLocal();
+		try
+		{
+			SpecialPatientTests.ReachLevel(12);
+			TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ResearchTutorial);   // the VIP tutorial done too
+			var ui = UIController.Instance;
+			GameObject lab = ui.ResearchUIController.WorldResearchButton;
+			var tea = ResearchCraftType.Research_BoosterTea;
+			long money = PlayerProfile.CurrentPlayer.Money;
+			Tap(lab);
+			Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.Equal(money + CraftingDefinition.GetResearchUnlockPrice(tea, 0), PlayerProfile.CurrentPlayer.Money);
+			TapCardUntil(1);
+			Tap(lab);
+			TapCardUntil(3);
+			Tap(Object.FindObjectsOfType<ResearchTreeListItem>().Single(n => n.ResearchType == tea).gameObject);
+			TapCardUntil(5);
+			var info = Object.FindObjectOfType<ResearchItemInfoPanel>();
+			Tap(info.ResearchButton);
+			Tap(info.transform.Find("InstantButton").gameObject);
+			Assert.True(ResearchCraftManager.Instance.IsRecipeDiscovered(tea));
+			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+
+			TapCardUntil(23);
+			Tap(ui.PatientMassCureController.WorldButton);
+			var overview = ui.PatientMassCureController.PatientOverviewUIController;
+			Tap(overview.InstantBoosterSlotItem.gameObject);
+			Tap(overview.BoosterSelectionList.transform.Find("EquipButton").gameObject);
+			Tap(overview.transform.Find("UseButton").gameObject);
+			Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+			TapCardUntil(28);
+			Tap(ui.CraftingUIController.WorldCraftingButton);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+
+			money = PlayerProfile.CurrentPlayer.Money;
+			Tap(lab);
+			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+		}
+		finally { TestGame.Quit(); }
+	}
 }
