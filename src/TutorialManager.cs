@@ -101,10 +101,12 @@ public class TutorialManager
 
     public void Init()
     {
-        // The tutorial the player was at and its frame, from Tutorial Master's kept progress, for
-        // InitTutorialState to resume it when the hospital has loaded
+        // The tutorial the player was at (the one in progress, else the next after those completed: the
+        // research tutorial plays after the VIP one) and its frame, from Tutorial Master's kept
+        // progress, for InitTutorialState to resume it when the hospital has loaded
         TutorialMaster.data.AssignData();
-        TutorialManager.LoadedTutId = TutorialMaster.data.tutorialsCompleted;
+        int inProgress = TutorialMaster.tutorial.tmObject.myTutorials.FindIndex(t => t.inProgress);
+        TutorialManager.LoadedTutId = inProgress >= 0 ? inProgress : TutorialMaster.data.tutorialsCompleted;
         TutorialManager.WasTutActive = TutorialManager.LoadedTutId < TutorialMaster.tutorial.tmObject.myTutorials.Count && this.WasTutorialInProgress(TutorialManager.LoadedTutId);
         TutorialManager.LoadedTutFrame = TutorialMaster.frame.id;
     }

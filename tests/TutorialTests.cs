@@ -189,26 +189,31 @@ public class TutorialTests
 	}
 
 	// At level 12 the lab's button starts the research tutorial and pays the booster tea's research;
-	// the player taps what the frames point at: the lab, the tea's node, research, the instant
-	// finish, the mass cure (the tea used), the pharma factory's button. The tutorial ends with the
-	// tea researched, and the lab's button pays nothing again.
+	// the player taps what the frames point at: the lab (he leaves and comes back to it), the tea's
+	// node, research, the instant finish, the mass cure (the tea used), the pharma factory's button.
+	// The tutorial ends with the tea researched, and the lab's button pays nothing again.
 	[Fact]
 	public void ResearchTutorialResearchesTheTeaAndPaysOnce()
 	{
-		TestGame.StartLocal();
+		string data = TestGame.NewDataFolder();
+		TestGame.StartLocal(data);
+		SpecialPatientTests.ReachLevel(12);
+		TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ResearchTutorial);   // the VIP tutorial done too
+		GameObject lab = UIController.Instance.ResearchUIController.WorldResearchButton;
+		var tea = ResearchCraftType.Research_BoosterTea;
+		long money = PlayerProfile.CurrentPlayer.Money;
+		Tap(lab);
+		Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+		Assert.Equal(money + CraftingDefinition.GetResearchUnlockPrice(tea, 0), PlayerProfile.CurrentPlayer.Money);
+		TapCardUntil(1);
+		Tap(lab);
+		TestGame.Quit();
+		TestGame.StartLocal(data);
 		try
 		{
-			SpecialPatientTests.ReachLevel(12);
-			TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ResearchTutorial);   // the VIP tutorial done too
 			var ui = UIController.Instance;
-			GameObject lab = ui.ResearchUIController.WorldResearchButton;
-			var tea = ResearchCraftType.Research_BoosterTea;
-			long money = PlayerProfile.CurrentPlayer.Money;
-			Tap(lab);
+			lab = ui.ResearchUIController.WorldResearchButton;
 			Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
-			Assert.Equal(money + CraftingDefinition.GetResearchUnlockPrice(tea, 0), PlayerProfile.CurrentPlayer.Money);
-			TapCardUntil(1);
-			Tap(lab);
 			TapCardUntil(3);
 			Tap(Object.FindObjectsOfType<ResearchTreeListItem>().Single(n => n.ResearchType == tea).gameObject);
 			TapCardUntil(5);
