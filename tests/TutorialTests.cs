@@ -147,7 +147,8 @@ public class TutorialTests
 
 	// After the give-cures tutorial, the first special patient an ambulance brings in starts the
 	// manual cure tutorial on him, and he stays while it runs. With no GP (the player stored it), the
-	// cough check he is sent to is done at once, and the tutorial goes on to its last frame.
+	// cough check he is sent to is done at once, and the tutorial goes on to its last frame. There the
+	// check picked for his next symptom, which no room can take, is the decision that ends it.
 	[Fact]
 	public void FirstSpecialPatientRunsTheManualCureTutorial()
 	{
@@ -179,6 +180,64 @@ public class TutorialTests
 			Assert.Equal(11, TutorialManager.Instance.CurrentTutorialFrame);
 			Assert.Equal(check, cough.SymptomText.text);
 			TapCardUntil(TutorialManager.Instance.GetTutorialLength(TutorialManager.ManualCureTutorial) - 1);
+			Tap(UIController.Instance.ManualCureUIController.BodyPanel.BodyNodes[1].TreatmentButtons[0].gameObject);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			Assert.True(TutorialActionManager.ShouldSpecialPatientLeaveHospital(patient));
+		}
+		finally { TestGame.Quit(); }
+	}
+
+	// At level 12 the lab's button starts the research tutorial and pays the booster tea's research;
+	// the player taps what the frames point at: the lab (he leaves and comes back to it), the tea's
+	// node, research, the instant finish, the mass cure (the tea used), the pharma factory's button.
+	// The tutorial ends with the tea researched, and the lab's button pays nothing again.
+	[Fact]
+	public void ResearchTutorialResearchesTheTeaAndPaysOnce()
+	{
+		string data = TestGame.NewDataFolder();
+		TestGame.StartLocal(data);
+		SpecialPatientTests.ReachLevel(12);
+		TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ResearchTutorial);   // the VIP tutorial done too
+		GameObject lab = UIController.Instance.ResearchUIController.WorldResearchButton;
+		var tea = ResearchCraftType.Research_BoosterTea;
+		long money = PlayerProfile.CurrentPlayer.Money;
+		Tap(lab);
+		Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+		Assert.Equal(money + CraftingDefinition.GetResearchUnlockPrice(tea, 0), PlayerProfile.CurrentPlayer.Money);
+		TapCardUntil(1);
+		Tap(lab);
+		TestGame.Quit();
+		TestGame.StartLocal(data);
+		try
+		{
+			var ui = UIController.Instance;
+			lab = ui.ResearchUIController.WorldResearchButton;
+			Assert.Equal(TutorialManager.ResearchTutorial, TutorialManager.Instance.CurrentTutorialIndex);
+			TapCardUntil(3);
+			Tap(Object.FindObjectsOfType<ResearchTreeListItem>().Single(n => n.ResearchType == tea).gameObject);
+			TapCardUntil(5);
+			var info = Object.FindObjectOfType<ResearchItemInfoPanel>();
+			Tap(info.ResearchButton);
+			Tap(info.transform.Find("InstantButton").gameObject);
+			Assert.True(ResearchCraftManager.Instance.IsRecipeDiscovered(tea));
+			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+
+			TapCardUntil(23);
+			Tap(ui.PatientMassCureController.WorldButton);
+			var overview = ui.PatientMassCureController.PatientOverviewUIController;
+			Tap(overview.InstantBoosterSlotItem.gameObject);
+			Tap(overview.BoosterSelectionList.transform.Find("EquipButton").gameObject);
+			Tap(overview.transform.Find("UseButton").gameObject);
+			Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+			TapCardUntil(28);
+			Tap(ui.CraftingUIController.WorldCraftingButton);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+
+			money = PlayerProfile.CurrentPlayer.Money;
+			Tap(lab);
+			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
 		}
 		finally { TestGame.Quit(); }
 	}
