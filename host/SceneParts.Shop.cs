@@ -70,9 +70,22 @@ public static partial class SceneParts
 		});
 
 		// The hospital's world buttons: one on each block region (its region by its place), and the
-		// paint shop's, whose button opens the paint shop.
-		SceneData.Holds(typeof(HospitalEnvironmentManager), "BlockInfoButtons", typeof(BlockInfoButton), GridDefinition.GetCurrentGridDefinition().Regions.Count);
+		// paint shop's, whose button opens the paint shop. A region's button stands on its construction
+		// model, which the scene holds hidden until the loaded hospital shows the models of the regions
+		// not bought: the button starts, and writes its label, once the regions are known.
+		int regions = GridDefinition.GetCurrentGridDefinition().Regions.Count;
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "RegionConstructionModels", null, regions);
+		SceneData.Holds(typeof(HospitalEnvironmentManager), "BlockInfoButtons", typeof(BlockInfoButton), regions);
 		SceneData.Wires<BlockInfoButton>(b => b.RegionId = b.transform.GetSiblingIndex());
+		SceneData.Wires<HospitalEnvironmentManager>(m =>
+		{
+			foreach (BlockInfoButton b in m.GetComponentsInChildren<BlockInfoButton>(true))
+			{
+				Transform model = m.transform.Find("RegionConstructionModels " + b.RegionId);
+				model.gameObject.SetActive(false);
+				b.transform.SetParent(model);
+			}
+		});
 		SceneData.Holds(typeof(HospitalEnvironmentManager), "WorldPaintShopButton", typeof(WorldPaintShopButton));
 		SceneData.Wires<WorldPaintShopButton>(b => b.GetComponent<Button>().onClick.AddListener(() => UIController.Instance.PaintShopUIPanel.OpenPaintShop()));
 	}

@@ -64,7 +64,7 @@ public class ResearchTreeListItem : MonoBehaviour
         }
         if (ResearchablePanel != null)
         {
-            ResearchablePanel.SetActive(discovered ? manager.CanUpgradeRecipe(ResearchType) : manager.IsRecipeResearchable(ResearchType));
+            ResearchablePanel.SetActive(manager.ItemBeingResearched != ResearchType && (discovered ? manager.CanUpgradeRecipe(ResearchType) : manager.IsRecipeResearchable(ResearchType)));
         }
         if (InResearchPanel != null)
         {

@@ -335,6 +335,11 @@ public class TutorialManager
             {
                 this.GoToFrame(2);
             }
+            else
+            {
+                UIController.Instance.ResearchUIController.ResearchTreePanel.ResearchTreeItemClicked(researchTutorialItem);
+                this.GoToFrame(6);
+            }
             return;
         }
     }

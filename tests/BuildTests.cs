@@ -53,7 +53,10 @@ public class BuildTests
 	/// <summary>The player taps the region's button in the hospital, which opens the block purchase panel.</summary>
 	static PurchaseBlockPanel TapRegionButton(int region)
 	{
-		UnityEngine.Object.FindObjectsOfType<BlockInfoButton>().Single(b => b.RegionId == region).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Step();
+		BlockInfoButton button = UnityEngine.Object.FindObjectsOfType<BlockInfoButton>().Single(b => b.RegionId == region);
+		Assert.Equal(LocalizationManager.GetText("BLOCK_PURCHASE_UI_EXPAND_BUTTON"), button.ButtonLabel.text);
+		button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(UnityEngine.Object.FindObjectsOfType<DoozyUI.UIElement>().Single(e => e.elementName == "expand_hospital_dialog").isVisible);
 		return UISingleton<PurchaseBlockPanel>.Instance;
 	}

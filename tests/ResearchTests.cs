@@ -47,6 +47,7 @@ public class ResearchTests
 		info.ResearchButtonClicked();
 		Assert.Equal(money - CraftingDefinition.GetResearchUnlockPrice(ResearchCraftType.Research_BoosterTea, 0), player.Money);
 		Assert.Equal(ResearchCraftType.Research_BoosterTea, Manager.ItemBeingResearched);
+		Assert.True(node.InResearchPanel.activeSelf && !node.ResearchablePanel.activeSelf);   // one state
 
 		WarehouseTests.Pass(CraftingDefinition.GetRecipeUpgradeTime(ResearchCraftType.Research_BoosterTea, 0));
 		Assert.True(Manager.IsRecipeDiscovered(ResearchCraftType.Research_BoosterTea));

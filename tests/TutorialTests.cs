@@ -188,6 +188,54 @@ public class TutorialTests
 		finally { TestGame.Quit(); }
 	}
 
+	/// <summary>After the tea's research the player uses the tea in the mass cure (its slot, the tea equipped, used) and taps the pharma factory's button, which ends the research tutorial.</summary>
+	static void UseTheTeaUntilTheResearchTutorialEnds()
+	{
+		var ui = UIController.Instance;
+		TapCardUntil(23);
+		Tap(ui.PatientMassCureController.WorldButton);
+		var overview = ui.PatientMassCureController.PatientOverviewUIController;
+		Tap(overview.InstantBoosterSlotItem.gameObject);
+		Tap(overview.BoosterSelectionList.transform.Find("EquipButton").gameObject);
+		Tap(overview.transform.Find("UseButton").gameObject);
+		Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
+		TapCardUntil(28);
+		Tap(ui.CraftingUIController.WorldCraftingButton);
+		Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+	}
+
+	// A player who leaves the research tutorial while the tea's research runs comes back at the frame
+	// of its instant finish, the tea's info panel showing the research, and ends the tutorial paid once.
+	[Fact]
+	public void ResearchTutorialLeftDuringTheResearchResumesAtItsInstantFinish()
+	{
+		string data = TestGame.NewDataFolder();
+		TestGame.StartLocal(data);
+		SpecialPatientTests.ReachLevel(12);
+		TutorialManager.Instance.SkipTutorialUpTo(TutorialManager.ResearchTutorial);
+		GameObject lab = UIController.Instance.ResearchUIController.WorldResearchButton;
+		long money = PlayerProfile.CurrentPlayer.Money;
+		Tap(lab);
+		TapCardUntil(1);
+		Tap(lab);
+		TapCardUntil(3);
+		Tap(Object.FindObjectsOfType<ResearchTreeListItem>().Single(n => n.ResearchType == TutorialManager.ResearchTutorialItem).gameObject);
+		TapCardUntil(5);
+		Tap(Object.FindObjectOfType<ResearchItemInfoPanel>().ResearchButton);
+		Assert.True(ResearchCraftManager.Instance.IsResearchUnderway());
+		TestGame.Quit();
+		TestGame.StartLocal(data);
+		try
+		{
+			Assert.Equal(6, TutorialManager.Instance.CurrentTutorialFrame);
+			Tap(Object.FindObjectOfType<ResearchItemInfoPanel>().transform.Find("InstantButton").gameObject);
+			Assert.True(ResearchCraftManager.Instance.IsRecipeDiscovered(TutorialManager.ResearchTutorialItem));
+			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
+			UseTheTeaUntilTheResearchTutorialEnds();
+		}
+		finally { TestGame.Quit(); }
+	}
+
 	// At level 12 the lab's button starts the research tutorial and pays the booster tea's research;
 	// the player taps what the frames point at: the lab (he leaves and comes back to it), the tea's
 	// node, research, the instant finish, the mass cure (the tea used), the pharma factory's button.
@@ -223,16 +271,7 @@ public class TutorialTests
 			Assert.True(ResearchCraftManager.Instance.IsRecipeDiscovered(tea));
 			Assert.Equal(money, PlayerProfile.CurrentPlayer.Money);
 
-			TapCardUntil(23);
-			Tap(ui.PatientMassCureController.WorldButton);
-			var overview = ui.PatientMassCureController.PatientOverviewUIController;
-			Tap(overview.InstantBoosterSlotItem.gameObject);
-			Tap(overview.BoosterSelectionList.transform.Find("EquipButton").gameObject);
-			Tap(overview.transform.Find("UseButton").gameObject);
-			Assert.Equal(0, Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Craft_BoosterTea));
-			TapCardUntil(28);
-			Tap(ui.CraftingUIController.WorldCraftingButton);
-			Assert.False(TutorialManager.Instance.IsGuidedTutorialActive);
+			UseTheTeaUntilTheResearchTutorialEnds();
 
 			money = PlayerProfile.CurrentPlayer.Money;
 			Tap(lab);
