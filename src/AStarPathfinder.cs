@@ -13,7 +13,7 @@ public class AStarPathfinder
 
     private static void InitVisitedCells()
     {
-        if (visitedCells == null || visitedCells.GetLength(0) != GridManager.Instance.TotalGridWidth)
+        if (visitedCells == null || visitedCells.GetLength(0) != GridManager.Instance.TotalGridWidth || visitedCells.GetLength(1) != GridManager.Instance.TotalGridHeight)
         {
             visitedCells = new bool[GridManager.Instance.TotalGridWidth, GridManager.Instance.TotalGridHeight];
         }
@@ -50,10 +50,12 @@ public class AStarPathfinder
         {
             //get cell with lowest path cost until now
             analyzedCell = queue.Remove(); 
-            if (analyzedCell == null)
+            if (analyzedCell == null || IsCellVisited(analyzedCell.cell, visitedCells))
             {
                 continue;
             }
+
+            MarkCellAsVisited(analyzedCell.cell, visitedCells);
 
             if (analyzedCell.cell == destination)
             {
@@ -98,11 +100,10 @@ public class AStarPathfinder
             if (CanCrossBetweenCells(current.cell, neighbourCells[i]))
             {
                 int heuristicCost = GetCellHeuristicCost(neighbourCells[i], destination);
-                int costWithStart =  current.Cost + heuristicCost;
+                int costWithStart =  current.Depth + heuristicCost;
                 
                 queue.Add(new PathfinderCell(neighbourCells[i], current, costWithStart));
 
-                MarkCellAsVisited(neighbourCells[i], visitedCells);
             }
         }
     }
