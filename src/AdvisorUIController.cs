@@ -55,10 +55,15 @@ public class AdvisorUIController : MonoBehaviour, IUpdateableUIElement
         if (refreshTimer >= AdvisorUIController.RefreshInterval)
         {
             refreshTimer = 0f;
+            int shownAlertsCount = this.TotalAlertsCount;
             this.TotalAlertsCount = 0;
             UpdateGeneralAlertsButton();
             UpdatePatientAlertsButton();
             UpdateInfoAlertsButton();
+            if (UIStateManager.DisplayMode == UIDisplayMode.Alerts && this.TotalAlertsCount != shownAlertsCount)
+            {
+                Refresh();
+            }
         }
     }
 
