@@ -379,7 +379,7 @@ public class AnalyticsManager
     {
         DateTime now = TimeManager.Now;
         TimeSpan timeSinceLoadStart = now.Subtract(TimeAtGameLoad);
-        SendGameLoadingEvent(false, CurrentLoadType, timeSinceLoadStart.Seconds);
+        SendGameLoadingEvent(false, CurrentLoadType, (int)timeSinceLoadStart.TotalSeconds);
     }
 
     /// <summary>
