@@ -15,6 +15,8 @@ public class BlueprintStoreUIPanel : UISingleton<BlueprintStoreUIPanel> {
     public UIElement BlackMask;
     public UIElement ContentWindow;
 
+    private bool isRefreshing;
+
     void OnEnable() {
         BlueprintStore.Instance.OnBlueprintStoreRefresh += Refresh;
     }
@@ -28,7 +30,9 @@ public class BlueprintStoreUIPanel : UISingleton<BlueprintStoreUIPanel> {
         UIUtil.ShowHideUiElement(MainOfferPanel, showOffer);
 
         RefreshAdvisorText();
+        isRefreshing = true;
         RefreshTimer();
+        isRefreshing = false;
 
         if (showOffer) {
             RefreshRequiredItems();
@@ -80,7 +84,7 @@ public class BlueprintStoreUIPanel : UISingleton<BlueprintStoreUIPanel> {
             RefreshTimerBar.ChangeBarFill(fill);
         }
 
-        if (BlueprintStore.Instance.RefreshTimer.HasFinished == true) {
+        if (BlueprintStore.Instance.RefreshTimer.HasFinished == true && !isRefreshing) {
             Refresh();
         }
 

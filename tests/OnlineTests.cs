@@ -439,6 +439,14 @@ public class OnlineTests
 		Assert.True(store.ContentWindow.isVisible);
 		Assert.True(store.MainOfferPanel.isVisible);
 		Assert.Equal(BlueprintStore.Instance.ItemPrice.Keys, store.RequiredItems.Where(i => i.gameObject.activeSelf).Select(i => i.ItemType));
+
+		// the store opened again just as the day's offer runs out shows the next day's
+		store.ToggleVisibility(false);
+		TimeManager.ServerUTC = BlueprintStore.Instance.RefreshTimer.EndTime.AddMinutes(1);
+		button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.Step(2);
+		Assert.False(BlueprintStore.Instance.RefreshTimer.HasFinished);
+		Assert.True(store.MainOfferPanel.isVisible);
 		Quit();
 	}
 }
