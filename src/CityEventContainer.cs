@@ -60,7 +60,7 @@ public class CityEventContainer : DataContainer
         // Could be null if upcoming result
         if (EventDetails != null)
         {
-            for (int i = 0; i < EventDetails.Goals.Length; i++)
+            for (int i = 0; EventDetails.Goals != null && i < EventDetails.Goals.Length; i++)
             {
                 cityEvent.Goals.Add(EventDetails.Goals[i].CreateGoal());
             }
