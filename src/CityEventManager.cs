@@ -285,9 +285,6 @@ public class CityEventManager
             CityEventManager.CurrentEvent = weekdayEvent;
         }
 
-        // Set the current dummy.
-        CityEventManager.CurrentEvent = weekdayEvent;
-
         // Event calendar.
         CityEventManager.EventCalendar = new GetEventCalendarResponseData();
         CityEventManager.EventCalendar.Events = new List<CityEventContainer>();
