@@ -376,9 +376,9 @@ public class CraftingDefinition
             new CraftingRecipeLevelDefinition(
                 new Dictionary<ResearchCraftType, int>
                 {
-                    { ResearchCraftType.Research_REMBoost, 0 },
-                    { ResearchCraftType.Research_CaffeineExtract, 0 },
-                    { ResearchCraftType.Research_BetaBlocker, 0 }
+                    { ResearchCraftType.Research_REMBoost, 1 },
+                    { ResearchCraftType.Research_CaffeineExtract, 1 },
+                    { ResearchCraftType.Research_BetaBlocker, 1 }
                 },
                 1800, new Dictionary<WarehouseItemType, int>(){
                     { WarehouseItemType.Craft_Anaesthetic, 2 },
@@ -454,8 +454,8 @@ public class CraftingDefinition
             new CraftingRecipeLevelDefinition(
                 new Dictionary<ResearchCraftType, int>
                 {
-                    { ResearchCraftType.Research_Diazepam, 0 },
-                    { ResearchCraftType.Research_Neurostimulant, 0 },
+                    { ResearchCraftType.Research_Diazepam, 1 },
+                    { ResearchCraftType.Research_Neurostimulant, 1 },
                 },
                 3000, new Dictionary<WarehouseItemType, int>(){
                     { WarehouseItemType.Booster_Infusion, 3 },
