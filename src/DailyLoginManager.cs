@@ -65,7 +65,7 @@ public class DailyLoginManager {
         
         //Fix for the next year, when the days difference goes below zero.
         if (daysDif < 0) {
-            daysDif += 365;
+            daysDif += System.DateTime.IsLeapYear (TimeManager.Now.Year - 1) ? 366 : 365;
         }
         
         //Exclude the previous day, because we handle the previous day separately if it doesn't match with the previous day happening today.
