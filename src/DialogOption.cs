@@ -56,7 +56,7 @@ public class DialogOption {
         if (this.OptionCondition != null)
             return OptionCondition.Invoke(patient);
 
-        return false;
+        return true;
     }
 
     /// <summary>
