@@ -80,7 +80,7 @@ public class DragDropGroup : MonoBehaviour {
             }
         }
 
-        if (minDistance > maxDropDistance)
+        if (minDistance > maxDropDistance * maxDropDistance)
         {
             closestItem = null;
         }
