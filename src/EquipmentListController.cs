@@ -181,7 +181,7 @@ public class EquipmentListController : EnhancedListController
 
         selectedDataIndex = index;
 
-        if (onListItemClick != null)
+        if (onListItemClick != null && Data.Count > 0)
         {
             WarehouseUIItemData selectedData = Data[selectedDataIndex] as WarehouseUIItemData;
             onListItemClick(selectedData.ItemType);
