@@ -35,7 +35,7 @@ public class FabricAnswersManager
         {
             { "id", id }
         };
-		Answers.LogSignUp(null, true, null);
+		Answers.LogSignUp(null, true, attributes);
 	}
 
 	public static void LogLoginEvent()
@@ -49,6 +49,10 @@ public class FabricAnswersManager
 
 	public static void LogCustomEvent(string eventName, Dictionary<string, object> attributes = null)
 	{
+		if (!ShouldSendEvent())
+		{
+			return;
+		}
 		Answers.LogCustom(eventName, attributes);
 	}
 
