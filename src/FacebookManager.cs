@@ -326,8 +326,8 @@ public class FacebookManager
 		}
 		
 		friends.Sort (delegate (FacebookFriendData f1, FacebookFriendData f2) {
-			if (f1.IsCurrentPlayer) {
-				return -1; // maintain current player at the top
+			if (f1.IsCurrentPlayer != f2.IsCurrentPlayer) {
+				return f1.IsCurrentPlayer ? -1 : 1; // maintain current player at the top
 			}
 			return f2.Score.CompareTo (f1.Score);
 		});
@@ -356,7 +356,7 @@ public class FacebookManager
 			return null;
 		}
 
-		if (string.Compare (id, CurrentPlayerFbData.FacebookId) == 0) {
+		if (CurrentPlayerFbData != null && string.Compare (id, CurrentPlayerFbData.FacebookId) == 0) {
 			return CurrentPlayerFbData;
 		}
 
@@ -515,7 +515,10 @@ public class FacebookManager
 			return;
 		}
 		
-		friends.Add(CurrentPlayerFbData); // add current player's facebook data
+		friends.Clear ();
+		if (CurrentPlayerFbData != null) {
+			friends.Add(CurrentPlayerFbData); // add current player's facebook data
+		}
 		
 		object list;
 		if (result.ResultDictionary.TryGetValue ("data", out list)) {
