@@ -43,7 +43,7 @@ public class FacebookUserItem : EnhancedScrollerCellView
         RefreshVisitButton(friend.IsCurrentPlayer);
         // The picture is set through a callback, so it may arrive after the other fields are
         // written.
-        friend.GetProfilePicture(RefreshProfilePicture);
+        friend.GetProfilePicture(texture => { if (this.friend == friend) RefreshProfilePicture(texture); });
     }
 
     void RefreshFriendName(string name)
