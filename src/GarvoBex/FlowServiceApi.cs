@@ -30,9 +30,12 @@ namespace GarvoBex
                     requestStream.Write(bytes, 0, bytes.Length);
                 }
 
-                var response = (HttpWebResponse)r.GetResponse();
-                var responseString = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                Debug.Log(responseString);
+                using (var response = (HttpWebResponse)r.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
+                {
+                    var responseString = reader.ReadToEnd();
+                    Debug.Log(responseString);
+                }
 
             }
             catch(Exception exception)
@@ -61,9 +64,12 @@ namespace GarvoBex
                 requestStream.Write(bytes, 0, bytes.Length);
             }
 
-            var response = (HttpWebResponse)r.GetResponse();
-            var responseString = new StreamReader(response.GetResponseStream()).ReadToEnd();
-            Debug.Log(responseString);
+            using (var response = (HttpWebResponse)r.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                var responseString = reader.ReadToEnd();
+                Debug.Log(responseString);
+            }
         }
     }
 }
