@@ -95,8 +95,8 @@ public class GenericAdvisorDialog : MonoBehaviour
 		}
 
 		int arraySize = AdvisorImagesParent.transform.childCount;
-		// The array is sized to all children, but only children with an Image are stored, packed
-		// from index 0. For example, with three children where the second has no Image, slots 0
+		// Only children with an Image are stored, packed from index 0, and the array is then
+		// trimmed to them. For example, with three children where the second has no Image, slots 0
 		// and 1 get the first and third children.
 		AdvisorImages = new Image[arraySize];
 
@@ -111,6 +111,7 @@ public class GenericAdvisorDialog : MonoBehaviour
 				AdvisorImages[advisorIndex++] = planeImage;
 			}
         }
+		Array.Resize(ref AdvisorImages, advisorIndex);
 
 	}
 
@@ -211,7 +212,7 @@ public class GenericAdvisorDialog : MonoBehaviour
 	public void ShowMissingResourcesDialog(long moneyCost, Dictionary<WarehouseItemType, int> requiredItems, Action confirmAction,
         string eventCategory, string eventSubCategory, string eventItem = "")
 	{
-	    // Costs are computed once, when the dialog opens. For example, moneyCost 500 with 300
+	    // Costs are computed when the dialog opens and again on confirm. For example, moneyCost 500 with 300
 	    // coins gives missingCoins 200. The premium shop prices those 200 coins for the player's
 	    // level, and the price of any missing items is added.
 	    long missingCoins = GetMissingCoins(moneyCost);
@@ -221,6 +222,10 @@ public class GenericAdvisorDialog : MonoBehaviour
         // delegate that should be called if player confirms it
         Action onConfirm = () =>
         {
+            missingCoins = GetMissingCoins(moneyCost);
+            missingItems = GetMissingItems(requiredItems);
+            totalDiamondCost = GetResourcesDiamondCost(missingCoins, missingItems);
+
             // Coins and usable stock are read before paying, because the payment zeroes or lowers
             // them and the analytics event must report what was actually taken.
             long playerMoney = PlayerProfile.CurrentPlayer.Money;
@@ -239,7 +244,7 @@ public class GenericAdvisorDialog : MonoBehaviour
                 {
                     // Coin parameters are added to the event only when the action had a coin
                     // price.
-                    moneyParams = AlleTro.Analytics.EventDefinitions.GetMoneyParams(playerMoney);
+                    moneyParams = AlleTro.Analytics.EventDefinitions.GetMoneyParams(Math.Min(playerMoney, moneyCost));
                 }
 
                 string[] diamondParams = AlleTro.Analytics.EventDefinitions.GetDiamondParams(totalDiamondCost);
