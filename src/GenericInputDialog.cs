@@ -75,7 +75,7 @@ public class GenericInputDialog : MonoBehaviour
     {
         if (onCancelAction != null)
         {
-            return;
+            onCancelAction();
         }
 
         ToggleVisibility(false);
