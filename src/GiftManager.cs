@@ -603,7 +603,7 @@ public class GiftRewardDefinition
             target.Rewards.ItemRewardType = WarehouseItemDefinition.GetRandomGearReward((int)(GearQuality.Rare));
             target.Rewards.ItemCount = 1;
         },
-        "GIFT_DEF_COMMON_GEAR_NAME",
+        "GIFT_DEF_RARE_GEAR_NAME",
         RewardItemQuality.Rare
     );
     #endregion
@@ -891,10 +891,16 @@ public class RewardItem
         MoneyReward += other.MoneyReward;
         PremiumMoneyReward += other.PremiumMoneyReward;
         ReputationReward += other.ReputationReward;
-        GiftBoxRewardType = other.GiftBoxRewardType;
-        GiftBoxRewardCount = other.GiftBoxRewardCount;
-        ItemRewardType = other.ItemRewardType;
-        ItemCount = other.ItemCount;
+        if (other.GiftBoxRewardType != GiftBoxType.NONE)
+        {
+            GiftBoxRewardCount = (GiftBoxRewardType == other.GiftBoxRewardType ? GiftBoxRewardCount : 0) + other.GiftBoxRewardCount;
+            GiftBoxRewardType = other.GiftBoxRewardType;
+        }
+        if (other.ItemRewardType != WarehouseItemType.NONE)
+        {
+            ItemCount = (ItemRewardType == other.ItemRewardType ? ItemCount : 0) + other.ItemCount;
+            ItemRewardType = other.ItemRewardType;
+        }
     }
 
     public Dictionary<string, string> ToStringDict()
@@ -961,7 +967,7 @@ public class RewardItem
             reputationString = ReputationReward + UIUtil.GetInlineIcon(UIUtil.IconType.Heart);
         }
 
-        string ret = string.Join(separator, new string[] { expString, moneyString, gemsString, reputationString });
+        string ret = string.Join(separator, Array.FindAll(new string[] { expString, moneyString, gemsString, reputationString }, s => s.Length > 0));
         return ret;
     }
 
