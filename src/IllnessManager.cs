@@ -22,7 +22,8 @@ public class IllnessManager
         FullyTreatableIllnesses = new List<IllnessType>();
         BlockableIllnesses = new List<IllnessType>();
 
-        DiscoveredIllnesses = new HashSet<IllnessType>(new IllnessTypeComparer());
+        if (DiscoveredIllnesses == null)
+            DiscoveredIllnesses = new HashSet<IllnessType>(new IllnessTypeComparer());
 
         IllnessesBySubClass.Add(PatientSubClass.RegularMale, new List<IllnessType>()
         {
