@@ -54,7 +54,7 @@ public class LeagueGroupListController : EnhancedListController
         }
         else
         {
-            relegationIndex = leagueGroup.Count - (int)LeagueManager.Instance.CurrentLeague.RelegatedPlayers + 1;
+            relegationIndex = Data.Count - (int)LeagueManager.Instance.CurrentLeague.RelegatedPlayers;
             relegationIndex = Mathf.Clamp(relegationIndex, 0, Data.Count);
             Data.Insert(relegationIndex, null);
         }
