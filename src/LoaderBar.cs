@@ -12,6 +12,8 @@ public class LoaderBar : MonoBehaviour
     long currentAnimValue = -1;
     float textAnimTime = .1f;
     float barFillAnimTime = .25f;
+    Coroutine barFillRoutine;
+    Coroutine textChangeRoutine;
 
     public virtual void ChangeBarFill(float fill)
     {
@@ -54,8 +56,11 @@ public class LoaderBar : MonoBehaviour
 
         if (targetValue != currentAnimValue)
         {
-            StopCoroutine("SimpleBarFillAnim");
-            StartCoroutine(SimpleBarFillAnim(currentAnimValue, targetValue, fillStart, fillEnd));
+            if (barFillRoutine != null)
+            {
+                StopCoroutine(barFillRoutine);
+            }
+            barFillRoutine = StartCoroutine(SimpleBarFillAnim(currentAnimValue, targetValue, fillStart, fillEnd));
         }
     }
 
@@ -112,8 +117,11 @@ public class LoaderBar : MonoBehaviour
 
         if (newAmount != currentAnimValue)
         {
-            StopCoroutine("SimpleTextChangeAnim");
-            StartCoroutine(SimpleTextChangeAnim(currentAnimValue, newAmount, labelValue, textColor));
+            if (textChangeRoutine != null)
+            {
+                StopCoroutine(textChangeRoutine);
+            }
+            textChangeRoutine = StartCoroutine(SimpleTextChangeAnim(currentAnimValue, newAmount, labelValue, textColor));
             currentAnimValue = newAmount;
         }
     }
