@@ -238,7 +238,7 @@ public class LoginController
             InitSavedPlayer(playerSave);
             AnalyticsManager.InitLifetimeStats(analyticsContainer);
 
-            if ((serverData != null && serverData.SoomlaEnabled) || GameStateManager.LocalPlay)
+            if (playerSave != null && ((serverData != null && serverData.SoomlaEnabled) || GameStateManager.LocalPlay))
             {
                 InitSoomla(playerSave.PlayerId, playerSave.IsPayer);
             }
