@@ -11,6 +11,10 @@ public class LoginRewardDefinition
 
     public static List<RewardItem> comboQuestRewards;
 
+    // unscaled exp and money values of the combo rewards, in list order
+    private static List<int> baseExpRewards;
+    private static List<int> baseMoneyRewards;
+
     public static readonly RewardItem questComboRewardDay01 = new RewardItem(0, 0, 0, 0, GiftBoxType.Basic, 1, WarehouseItemType.NONE, 0);
     public static readonly RewardItem questComboRewardDay02 = new RewardItem(0, 0, 0, 0, GiftBoxType.Basic, 2, WarehouseItemType.NONE, 0);
     public static readonly RewardItem questComboRewardDay03 = new RewardItem(150, 0, 0, 0, GiftBoxType.NONE, 0, WarehouseItemType.NONE, 0);
@@ -58,6 +62,25 @@ public class LoginRewardDefinition
         comboQuestRewards.Add(questComboRewardDay19);
         comboQuestRewards.Add(questComboRewardDay20);
         comboQuestRewards.Add(questComboRewardDay21);
+
+        if (baseExpRewards == null)
+        {
+            baseExpRewards = new List<int>();
+            baseMoneyRewards = new List<int>();
+            foreach (RewardItem item in comboQuestRewards)
+            {
+                baseExpRewards.Add((int)item.ExpReward);
+                baseMoneyRewards.Add((int)item.MoneyReward);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < comboQuestRewards.Count; i++)
+            {
+                comboQuestRewards[i].ExpReward = baseExpRewards[i];
+                comboQuestRewards[i].MoneyReward = baseMoneyRewards[i];
+            }
+        }
 
         SetRealExperienceRewards(playerLevel);
         SetRealMoneyRewards(playerLevel);
