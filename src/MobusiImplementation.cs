@@ -267,6 +267,9 @@ public class MobusiImplementation : MonoBehaviour, MobusiMediationDelegate
 
     public void OnShow(MobusiMediation.AdTypes adType, string provider, string zoneId)
     {
+        if (adType == MobusiMediation.AdTypes.REWARD_VIDEO)
+            isRVLoaded = false;
+
         UnityMainThreadDispatcher.Instance().Enqueue(() => { AudioListener.pause = true; });        
         Debug.Log(zoneId + " " + "OnShow");
     }

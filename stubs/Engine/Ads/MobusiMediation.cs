@@ -1,6 +1,6 @@
 // Stand-in for the Mobusi mediation ads SDK. After initialising, the SDK reports on the next frame that
-// a rewarded video is loaded, and it stays loaded: every rewarded video asked for is shown and watched
-// to the end on the next frame (OnShow, OnReward, OnClose). The test-suite mode only logs.
+// a rewarded video is loaded: every rewarded video asked for is shown and watched to the end on the next
+// frame (OnShow, OnReward, OnClose), and the next video is loaded after it. The test-suite mode only logs.
 
 public interface MobusiMediationDelegate
 {
@@ -39,6 +39,7 @@ public static class MobusiMediation
 			shownTo.OnShow(AdTypes.REWARD_VIDEO, Provider, zoneId);
 			shownTo.OnReward(AdTypes.REWARD_VIDEO, Provider, zoneId);
 			shownTo.OnClose(AdTypes.REWARD_VIDEO, Provider, zoneId);
+			shownTo.OnMediationLoaded(AdTypes.REWARD_VIDEO);
 		});
 	}
 }
