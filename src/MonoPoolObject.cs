@@ -23,7 +23,7 @@ public class MonoPoolObject : MonoBehaviour
     protected virtual void OnSleep()
     {
         gameObject.SetActive(false);
-        gameObject.transform.Rotate(Vector3.zero);
+        gameObject.transform.localRotation = Quaternion.identity;
     }
 
     protected virtual void OnAwake()
