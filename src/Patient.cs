@@ -321,14 +321,6 @@ public class Patient : Person
 				healthLossTimer = (Illness.HealthLossInterval + 6.5f) / 6f;
 			else
 				healthLossTimer = PlayerStatsManager.CalculatePatientHealthLossInterval(Illness.HealthLossInterval);
-
-			int cellModifier = 0;
-			if (CurrentCell != null)
-				cellModifier = CurrentCell.HealthLossModifier;
-
-			float reduction = (float)(cellModifier - HossimSettings.MinCellHealthLossReductionModifier)
-				/ (float)(HossimSettings.MaxCellHealthLossReductionModifier - HossimSettings.MinCellHealthLossReductionModifier);
-			Health -= reduction * (1f - 0.5f * reduction);
 		}
 
 		if (ShouldLoseHappiness())
