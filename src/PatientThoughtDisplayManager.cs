@@ -68,6 +68,7 @@ public class PatientThoughtDisplayManager {
         }
 
         selectedThoughtType = thoughtType;
+        centeredBubble = -1;
         GoToNextThoughtBubble();
     }
 
