@@ -407,7 +407,7 @@ public abstract class Person : IInfoObject
         if (this.currentPath != null && this.CurrentPath.Count > 0)
         {
             // Find how many cells we could have walked over in this time
-            int numToRemove = (int)(timeToWalkCell * time);
+            int numToRemove = (int)(time / timeToWalkCell);
             numToRemove = Mathf.Min(numToRemove, this.CurrentPath.Count);
 
             // Remove those cells from the path and apply any business logic like the cell walking
@@ -428,11 +428,6 @@ public abstract class Person : IInfoObject
                 {
                     this.CurrentCell = previous.ElevatorNeighbour;
                     this.CurrentPath.Dequeue();
-
-                    if (this.currentPath.Count > 0)
-                    {
-                        this.CurrentPath.Dequeue();
-                    }
                 }
                 else
                 {
@@ -498,6 +493,7 @@ public abstract class Person : IInfoObject
     public virtual void RemakePath()
     {
         ScatterToNearestCell();
+        SetDestination(CurrentDestination);
     }
 
     public virtual bool ScatterFromItem(GridItem gridItem)
