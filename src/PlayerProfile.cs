@@ -41,7 +41,8 @@ public class PlayerProfile
         Name = name;
         Money = money;
         PremiumMoney = premiumMoney;
-        Experience = experience;
+        this.experience = new SafeLong(experience);
+        level = GetPlayerLevelForExp(experience);
         Reputation = reputation;
         Id = id;
         HospitalID = hospitalId;
