@@ -112,7 +112,7 @@ public class PlayerStatsManager
 			}
 		}
 
-		if(patientsAdmitted > 0 && patientsCured > 0)
+		if(patientsAdmitted > 0)
 		{
 			float amount = patientsCured/(float)patientsAdmitted;
 			return Mathf.Clamp(amount, 0, 1);
