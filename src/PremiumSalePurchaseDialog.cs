@@ -169,6 +169,7 @@ public class PremiumSalePurchaseDialog : MonoBehaviour
 
         if (BonusFloorsLabel != null)
         {
+            BonusFloorsLabel.transform.parent.gameObject.SetActive(true);
             BonusFloorsLabel.text = PaintDefinition.GetFloorDefinition(floors[0]).GetName();
         }
         if (BonusFloorsSprite != null)
@@ -190,6 +191,7 @@ public class PremiumSalePurchaseDialog : MonoBehaviour
 
         if (BonusOuterWallsLabel != null)
         {
+            BonusOuterWallsLabel.transform.parent.gameObject.SetActive(true);
             BonusOuterWallsLabel.text = PaintDefinition.GetOuterWallDefinition(walls[0]).GetName();           
         }
         if (BonusOuterWallsSprite != null)
@@ -212,6 +214,7 @@ public class PremiumSalePurchaseDialog : MonoBehaviour
 
         if (BonusInnerWallsLabel != null)
         {
+            BonusInnerWallsLabel.transform.parent.gameObject.SetActive(true);
             BonusInnerWallsLabel.text = PaintDefinition.GetInnerWallDefinition(walls[0]).GetName();
         }
         if (BonusInnerWallsSprite != null)
