@@ -480,7 +480,7 @@ public class PropDefinition
 			isInteractable: true,
 			interactionTime: 20f,
 			isRotatable: false
-		);
+		) { InteractionOffset = new Vector2(0f, 0f) };
 	#endregion Definition
     #endregion BIN definition
 
