@@ -98,8 +98,12 @@ public class PropEffectsPanel : MonoBehaviour
         }
         else
         {
-            // The hide path only clears the handle; when reached from HideEffectBubble, that
-            // coroutine is already at its end.
+            // The hide path stops any pending timer and clears the handle; when reached from
+            // HideEffectBubble, that coroutine is already at its end.
+            if (bubbleHideCoroutine != null)
+            {
+                StopCoroutine(bubbleHideCoroutine);
+            }
             bubbleHideCoroutine = null;
         }
     }
