@@ -170,7 +170,7 @@ public class IncreaseCureRateQuestGoal : QuestGoal
 
     public override bool CanComplete()
     {
-        return Mathf.RoundToInt(PlayerStatsManager.GetOverallCureRate() * 100) >= TargetGoal;
+        return GetWatchedValue() >= TargetGoal;
 
     }
 
@@ -181,7 +181,7 @@ public class IncreaseCureRateQuestGoal : QuestGoal
         if (TargetIllness == IllnessType.None)
         {
             goalString = LocalizationManager.GetText("QUEST_GOAL_TOTAL_CURERATE_TEXT");
-            return string.Format(goalString, TargetGoal.ToString("P0"));
+            return string.Format(goalString, (TargetGoal / 100f).ToString("P0"));
         }
         else
         {
@@ -192,7 +192,7 @@ public class IncreaseCureRateQuestGoal : QuestGoal
             }
 
             goalString = LocalizationManager.GetText("QUEST_GOAL_ILLNESS_CURERATE_TEXT");
-            return string.Format(goalString, TargetGoal.ToString("P0"), illness.Name);
+            return string.Format(goalString, (TargetGoal / 100f).ToString("P0"), illness.Name);
         }
     }
 
@@ -574,7 +574,7 @@ public class ReputationQuestGoal : QuestGoal
             return 1;
         }
 
-        float progress = (float)GetWatchedValue() / TargetGoal;
+        float progress = IsDeltaGoal ? (float)(GetWatchedValue() - Start) / (TargetGoal - Start) : (float)GetWatchedValue() / TargetGoal;
         return progress;
     }
 
