@@ -81,7 +81,7 @@ public class QuestTrigger
         {
             for (int i = 0; i < completedQuests.Count; i++)
             {
-                if (completedQuests[i].ChainIndex == index)
+                if (completedQuests[i].ChainIndex >= index)
                 {
                     // The quest is completed and this takes care of questline-skips.
                     return true;
