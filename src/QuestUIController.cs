@@ -88,7 +88,7 @@ public class QuestUIController : MonoBehaviour
             QuestList.Refresh(category);
         }
 
-        bool noQuests = QuestList.GetDataCount() == 0;
+        bool noQuests = QuestList == null || QuestList.GetDataCount() == 0;
         if (NoQuestsPanel != null)
         {
             NoQuestsPanel.SetActive(noQuests);
@@ -174,7 +174,10 @@ public class QuestUIController : MonoBehaviour
         TimeObject questTimer = QuestManager.DailyQuestTimer;
         if (questTimer == null)
         {
-            DailyQuestTimerPanel.gameObject.SetActive(false);
+            if (DailyQuestTimerPanel != null)
+            {
+                DailyQuestTimerPanel.gameObject.SetActive(false);
+            }
         }
         else
         {
@@ -312,11 +315,17 @@ public class QuestUIController : MonoBehaviour
         // button are refreshed only when it is shown.
         if (showElements == false)
         {
-            DailyChallengeRewards.gameObject.SetActive(false);
+            if (DailyChallengeRewards != null)
+            {
+                DailyChallengeRewards.gameObject.SetActive(false);
+            }
             return;
         }
 
-        DailyChallengeRewards.gameObject.SetActive(true);
+        if (DailyChallengeRewards != null)
+        {
+            DailyChallengeRewards.gameObject.SetActive(true);
+        }
         RefreshDailyChallengeRewards();
         RefreshDailyChallengeClaimButton();
     }
