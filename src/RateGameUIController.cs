@@ -86,7 +86,7 @@ public class RateGameUIController {
     }
 
     private void PlayerHidRatingDialog() {
-        PlayerPrefsManager.SetHasPlayerHidRatingDialog(true);
+        PlayerPrefsManager.SetHasPlayerHidRatingDialog(false);
         ResetNextDialogTimer();
     }
 
