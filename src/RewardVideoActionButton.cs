@@ -201,9 +201,9 @@ public abstract class RewardVideoActionButton : MonoBehaviour
         {
             for (int i = 0; i < this.children.Length; i++)
             {
-                if (this.children[i] != null && this.children[i].activeSelf != flag)
+                if (this.children[i] != null && this.children[i].activeSelf != (flag && !forceHide))
                 {
-                    this.children[i].SetActive(flag);
+                    this.children[i].SetActive(flag && !forceHide);
                 }
             }
         }
