@@ -2166,7 +2166,7 @@ public class Room : GridItem
                 {
                     return slot != null && slot.IsActive;
                 });
-                if (activeSlots != null)
+                if (activeSlots != null && activeSlots.Count > 0)
                 {
                     if (activeSlots.Count == 1)
                     {
