@@ -21,7 +21,7 @@ public class RoomController : GridItemController, IRoomController
         {
             if (doorWallPanel == null && room != null)
             {
-                string panelName = $"door_{room.CellWidth}x{room.CellWidth}";
+                string panelName = $"door_{room.CellWidth}x{room.CellHeight}";
                 if (ModelObject != null)
                 {
                     var panel = ModelObject.transform.FindDeepChild(panelName);
