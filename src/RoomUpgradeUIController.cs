@@ -386,8 +386,10 @@ public class RoomUpgradeUIController : MonoBehaviour
 
             System.Action upgradeAction = delegate
             {
-                room.Upgrade(false);
-                DoUpgrade(room, nextLevel, false);
+                if (room.Upgrade(false))
+                {
+                    DoUpgrade(room, nextLevel, false);
+                }
             };
 
             Debug.Log("Show missing resources");
