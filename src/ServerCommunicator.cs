@@ -517,8 +517,8 @@ public class ServerCommunicator
         ServerRequestMessage request = new ServerRequestMessage(ServerMessageType.Autosave);
         PlayerContainer player = PlayerContainer.PlayerToContainer(true);
         HospitalAnalyticsContainer lifetimeStats = AnalyticsManager.LifetimeStats;
-        AutosaveRequestData requestData = new AutosaveRequestData(hospital, lifetimeStats, null, 0);
         int beauty = AestheticsNeedManager.Instance.HospitalBeautyValue;
+        AutosaveRequestData requestData = new AutosaveRequestData(hospital, lifetimeStats, player, beauty);
         request.Data = requestData.ToJson();
 
         SendRequest(request);
