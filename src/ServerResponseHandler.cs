@@ -544,7 +544,9 @@ public class ServerResponseHandler
         // A saved score comes back with the updated event leaderboard. It is fed through the same
         // CityEventManager.LeaderboardDataArrived entry point as Get_Event_Leaderboard.
         SaveEventScoreResponseData responseData = JsonConvert.DeserializeObject<SaveEventScoreResponseData>(response.Data.ToString());
-        CityEventManager.LeaderboardDataArrived(responseData.Leaderboard);
+        if (responseData != null) {
+            CityEventManager.LeaderboardDataArrived(responseData.Leaderboard);
+        }
     }
 
     /// <summary>
