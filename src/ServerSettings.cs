@@ -61,7 +61,10 @@ public class ServerSettings{
 
 	public static string GetHttpUrl(){
 		if (SettingAddress != null) return "http://" + SettingAddress + "/hossim";
-		return "http://" + iOSServerIp + ":" + httpPort + "/hossim";
+		if (UsingProductionServer){
+			return "http://" + ProductionServerIp + ":" + httpPort + "/hossim";
+		}
+		return "http://" + testingIp + ":" + httpPort + "/hossim";
 	}
 	public static string GetDirectHttpGatekeeperUrl(){
 		if (SettingAddress != null) return "http://" + SettingAddress + "/hossim";
