@@ -44,8 +44,10 @@ public class SpecialPatientListItem : PatientListItem
         {
             GameController.Instance.DetailsTapped(Patient);
         }
-
-        GameController.Instance.DetailsTapped(Patient);
+        else
+        {
+            GameController.Instance.DetailsTapped(Patient);
+        }
         CameraManager.Instance.AnimateCameraOverTarget(Patient.Position);
         UIController.Instance.UpdateUIState();
     }
