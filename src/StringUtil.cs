@@ -164,7 +164,7 @@ public class StringUtil
     {
         return Regex.Replace(
             value,
-            @"\\u(?<Value>[a-zA-Z0-9]{4})",
+            @"\\u(?<Value>[a-fA-F0-9]{4})",
             m =>
             {
                 return ((char)int.Parse(m.Groups["Value"].Value, System.Globalization.NumberStyles.HexNumber)).ToString();
