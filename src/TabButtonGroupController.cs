@@ -30,6 +30,8 @@ public class TabButtonGroupController : MonoBehaviour
 
             btn.AddOnClickAction(delegate { TabButtonClicked(index); });
         }
+
+        OnEnable();
     }
 
     private void OnEnable()
