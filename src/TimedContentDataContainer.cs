@@ -54,7 +54,7 @@ public class TimedContentDataContainer
     /// </summary>
     public bool IsOuterWallContained(OuterWallPaintType OuterWallType)
     {
-        for (int i = 0; i < OuterWalls.Length; i++)
+        for (int i = 0; OuterWalls != null && i < OuterWalls.Length; i++)
         {
             if (OuterWalls[i] == OuterWallType)
                 return true;
