@@ -76,7 +76,7 @@ public class TimedContentManager
         for (int i = TimedContent.Count - 1; i >= 0; i--) 
         {
             var container = TimedContent[i];
-            if (container != null && container.IsAvailable() && container.ContentData.IsPropContained(propType, variation)) 
+            if (container != null && container.IsAvailable() && container.ContentData != null && container.ContentData.Props != null && container.ContentData.IsPropContained(propType, variation)) 
             {
                 return true;
             }
