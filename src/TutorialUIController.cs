@@ -101,6 +101,7 @@ public class TutorialUIController : MonoBehaviour {
                 AdvisorImages[imageIndex++] = image;
             }
         }
+        System.Array.Resize(ref AdvisorImages, imageIndex);
     }
 
     public void TutorialStarted()
