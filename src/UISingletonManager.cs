@@ -64,6 +64,9 @@ public class UISingletonManager : MonoBehaviour {
     }
 
     public static MonoBehaviour GetPrefab(string type) {
+        if (Instance.definedPrefabs == null) {
+            instance.Start();
+        }
         if (Instance.definedPrefabs.ContainsKey(type)) {
             return instance.definedPrefabs[type];
         }
