@@ -234,8 +234,8 @@ public class VFXManager : MonoBehaviour
 		Vector3 targetPosition;
         for (int i = 0; i < particlesToCreate; i++)
         {
-            float randomX = (UnityEngine.Random.value - 1) * 50;
-            float randomY = (UnityEngine.Random.value - 1) * 50;
+            float randomX = (UnityEngine.Random.value - 0.5f) * 50;
+            float randomY = (UnityEngine.Random.value - 0.5f) * 50;
 
             targetPosition = screenStartPosition + new Vector3(randomX, randomY, 0);
 
