@@ -137,6 +137,10 @@ public class Warehouse
 
             if (count == 0)
             {
+                if (onWarehouseChange != null && !GameStateManager.IsLoadingSavingHospital)
+                {
+                    onWarehouseChange();
+                }
                 return;
             }
         }
@@ -411,8 +415,13 @@ public class Warehouse
     {
         WarehouseStorageSlot slot = new WarehouseStorageSlot();
         slot.Init(itemType);
-        slot.AddItem(count);
-        return AddSlotToOverflow(slot);
+        int added = slot.AddItem(count);
+        bool result = AddSlotToOverflow(slot);
+        if (added > 0 && count - added > 0)
+        {
+            result = AddContentsToOverflow(itemType, count - added) && result;
+        }
+        return result;
     }
 
     public bool AddSlotToOverflow(WarehouseStorageSlot slot)

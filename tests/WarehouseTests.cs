@@ -157,6 +157,12 @@ public class WarehouseTests
 		Assert.Equal(diamonds - price, player.PremiumMoney);
 		Assert.Equal(full + 5, Stock(WarehouseItemType.Booster_HerbalTea));
 		Assert.False(warehouse.ShouldShowOverflowDialog());
+
+		// more than a stack beyond the storage: all of it waits in the overflow
+		int stack = WarehouseItemDefinition.GetItemMaxStack(WarehouseItemType.Booster_HerbalTea);
+		int total = Stock(WarehouseItemType.Booster_HerbalTea) + 2 * stack + 5;
+		warehouse.AddItem(WarehouseItemType.Booster_HerbalTea, 2 * stack + 5);
+		Assert.Equal(total, Stock(WarehouseItemType.Booster_HerbalTea) + warehouse.OverflowSlots.Sum(slot => slot.Count));
 		TestGame.Quit();
 	}
 }
