@@ -36,7 +36,7 @@ public class WebSocketCommMethod : BaseServerCommMethod
 
     public override void SendRequest(ServerRequestMessage request)
     {
-        if (request == null || socket == null) return;
+        if (request == null) return;
         
         if (!GetCommState())
         {
@@ -55,16 +55,19 @@ public class WebSocketCommMethod : BaseServerCommMethod
     {
         if (request == null) return false;
 
-        foreach (ServerRequestMessage r in requestQueue)
+        lock (requestQueue)
         {
-            if (r.MessageType == request.MessageType)
+            foreach (ServerRequestMessage r in requestQueue)
             {
-                Debug.Log("Will not enqueue request of type " + request.MessageType + ", as it is already enqueued.");
-                return false;
+                if (r.MessageType == request.MessageType)
+                {
+                    Debug.Log("Will not enqueue request of type " + request.MessageType + ", as it is already enqueued.");
+                    return false;
+                }
             }
+            requestQueue.Add(request);
+            return true;
         }
-        requestQueue.Add(request);
-        return true;
     }
 
     private void RemoveRequestsOfType(ServerMessageType requestType)
@@ -86,15 +89,18 @@ public class WebSocketCommMethod : BaseServerCommMethod
     {
         if (!GetCommState()) return;
 
-        for (int i = 0; i < requestQueue.Count; i++)
+        lock (requestQueue)
         {
-            ServerRequestMessage request = requestQueue[i];
-            if (request != null)
+            for (int i = 0; i < requestQueue.Count; i++)
             {
-                socket.Send(request.ToJson());
+                ServerRequestMessage request = requestQueue[i];
+                if (request != null)
+                {
+                    socket.Send(request.ToJson());
+                }
             }
+            requestQueue.Clear();
         }
-        requestQueue.Clear();
     }
     
     public override void EstablishConnection()
