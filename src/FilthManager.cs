@@ -184,7 +184,7 @@ public class FilthManager
         FilthyCells[cell.BlockRegion].Remove(cell);
     }
 
-    public static bool BinIsBeingCleaned(Prop bin)
+    public static bool TryToStartCleaningBin(Prop bin)
     {
         if (FilthyBins[bin.CenterCell.BlockRegion].Contains(bin) && !CleaningBins[bin.CenterCell.BlockRegion].Contains(bin))
         {

@@ -377,7 +377,7 @@ public class Handyman : Staff {
     public override void WanderToNewCell() {
         Prop bin = FindBinToClean();
         if (bin != null) {
-            if (FilthManager.BinIsBeingCleaned(bin)) {
+            if (FilthManager.TryToStartCleaningBin(bin)) {
                 GoToProp(bin);
             } else {
                 base.WanderToNewCell();

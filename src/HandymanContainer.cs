@@ -146,7 +146,7 @@ public class HandymanContainer : StaffContainer
 		case Handyman.HandymanState.CleaningCell:
 			handy.Supplies = UnityEngine.Random.Range (0, HossimSettings.BaseHandymanSupplies);
 			if (handy.CurrentTargetProp != null && handy.CurrentTargetProp.PropType == PropType.Bin) {
-				bool binHasFilth = FilthManager.BinIsBeingCleaned (handy.CurrentTargetProp);
+				bool binHasFilth = FilthManager.TryToStartCleaningBin (handy.CurrentTargetProp);
 				if (binHasFilth) {
 					handy.GoToProp (handy.CurrentTargetProp);
 				} else {
