@@ -263,9 +263,9 @@ public class AdvisorUIController : MonoBehaviour, IUpdateableUIElement
 
     #endregion
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (!flag)
+        if (!show)
         {
             UIStateManager.DisplayMode = UIDisplayMode.None;
             PatientThoughtDisplayManager.Instance.HideThoughtBubbles();
@@ -275,7 +275,7 @@ public class AdvisorUIController : MonoBehaviour, IUpdateableUIElement
             UIStateManager.DisplayMode = UIDisplayMode.Alerts;
             this.Refresh();
         }
-        UIUtil.ShowHideUiElement(AdvisorListDrawer, flag, false);
+        UIUtil.ShowHideUiElement(AdvisorListDrawer, show, false);
     }
 
     public void OnShow()

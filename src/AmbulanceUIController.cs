@@ -57,10 +57,10 @@ public class AmbulanceUIController : MonoBehaviour
         return slot.TargetContainer != null || (slot.CityPatientGroup != null && !slot.IsRefuelling);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-        if (flag)
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
+        if (show)
         {
             Refresh();
         }

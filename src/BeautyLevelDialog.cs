@@ -76,19 +76,19 @@ public class BeautyLevelDialog : UISingleton<BeautyLevelDialog>
         label.text = UIUtil.GetColoredText(color, (bonus > 0f ? "+" : string.Empty) + bonus.ToString("P1"));
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag && TutorialActionManager.CheckBeautyTutorialStart())
+        if (show && TutorialActionManager.CheckBeautyTutorialStart())
         {
             return;
         }
 
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
         }
 
-        if (flag)
+        if (show)
         {
             UIController.Instance.ToggleMainLeftRightButtons(false);
             Refresh();

@@ -127,10 +127,10 @@ public class BlueprintStoreUIPanel : UISingleton<BlueprintStoreUIPanel> {
 
     public void OnHide() { }
     
-    public void ToggleVisibility(bool flag) {
+    public void ToggleVisibility(bool show) {
         var element = this.GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(element, flag);
-        UIUtil.ShowHideUiElement(ContentWindow, flag);
-        UIUtil.ShowHideUiElement(BlackMask, flag);
+        UIUtil.ShowHideUiElement(element, show);
+        UIUtil.ShowHideUiElement(ContentWindow, show);
+        UIUtil.ShowHideUiElement(BlackMask, show);
     }
 }

@@ -34,10 +34,10 @@ public class CityEventLeaderboardPanel : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
-        if (flag)
+        gameObject.SetActive(show);
+        if (show)
         {
             LeaderboardDataArrived(CityEventManager.CurrentEventLeaderboard);
         }

@@ -74,9 +74,9 @@ public class CityEventPanel : MonoBehaviour
         EventLeaderboardPanel.ToggleVisibility(false);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag)
+        if (show)
         {
             CityEvent current = CityEventManager.CurrentEvent;
             if (current == null ||
@@ -90,7 +90,7 @@ public class CityEventPanel : MonoBehaviour
         }
 
         var uiElement = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, flag);
+        UIUtil.ShowHideUiElement(uiElement, show);
     }
 
     public void OnShow()

@@ -20,7 +20,7 @@ public class CityEventRewardsPanel : MonoBehaviour {
         RewardsList.Refresh();
     }
 
-    public void ToggleVisibility(bool flag) {
-        gameObject.SetActive(flag);
+    public void ToggleVisibility(bool show) {
+        gameObject.SetActive(show);
     }
 }

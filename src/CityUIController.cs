@@ -214,10 +214,10 @@ public class CityUIController : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility (bool flag)
+    public void ToggleVisibility (bool show)
     {
-        UIUtil.ShowHideUiElement (CityUIPanel, flag, false);
-        IsShowingCityMap = flag;
+        UIUtil.ShowHideUiElement (CityUIPanel, show, false);
+        IsShowingCityMap = show;
     }
 
     public void OnShow ()

@@ -34,9 +34,9 @@ public class ConnectionLossDialog : UISingleton<ConnectionLossDialog> {
 		GameLoopController.Instance.CloseHospitalSceneAndReload (true);
 	}
 
-	public void ToggleVisibility (bool flag) {
+	public void ToggleVisibility (bool show) {
 		UIElement panel = GetComponent<UIElement> ();
-		UIUtil.ShowHideUiElement (panel, flag, false);
+		UIUtil.ShowHideUiElement (panel, show, false);
 	}
 
 	public void OnHide () {

@@ -91,8 +91,8 @@ public class CraftingRecipeUIItem : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

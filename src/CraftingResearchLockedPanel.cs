@@ -34,9 +34,9 @@ public class CraftingResearchLockedPanel : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag)
+        if (show)
         {
             UIUtil.ShowHideUiElement(CraftingLockedPanel, true);
             UIUtil.ShowHideUiElement(BlackMask, true);

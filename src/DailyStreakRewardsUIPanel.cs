@@ -69,12 +69,12 @@ public class DailyStreakRewardsUIPanel : MonoBehaviour
         Refresh();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag)
+        if (show)
         {
             Refresh();
         }
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

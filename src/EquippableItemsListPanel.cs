@@ -81,8 +81,8 @@ public class EquippableItemsListPanel : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

@@ -55,10 +55,10 @@ public class FacebookFriendList : EnhancedListController
         ScrollView.ReloadData();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement uiElement = ScrollView.GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, flag, false);
+        UIUtil.ShowHideUiElement(uiElement, show, false);
     }
 
     #region EnhancedScroller Handling

@@ -47,10 +47,10 @@ public class FeedbackDialog : MonoBehaviour
         ToggleVisibility(false);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         var uiEl = GetComponent<DoozyUI.UIElement>();
-        UIUtil.ShowHideUiElement(uiEl, flag, false);
+        UIUtil.ShowHideUiElement(uiEl, show, false);
     }
 
     public bool IsVisible()

@@ -263,7 +263,7 @@ public class GameLoopController : MonoBehaviour {
         }
 
         if (lastPingTime >= 72f) {
-            ConnectionLossDialog.Instance.ToggleVisibility(flag: true);
+            ConnectionLossDialog.Instance.ToggleVisibility(show: true);
             GameStateManager.Instance.IsLoggedIn = false;
 
             reconnectionTime = 0f;

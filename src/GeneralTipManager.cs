@@ -58,8 +58,8 @@ public class GeneralTipManager : MonoBehaviour
         ToggleVisibility(false);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

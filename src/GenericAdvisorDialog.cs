@@ -329,7 +329,7 @@ public class GenericAdvisorDialog : MonoBehaviour
 		}
 	}
 
-	public void ToggleVisibility(bool flag)
+	public void ToggleVisibility(bool show)
     {
         // In testing mode visibility is never changed, so dialogs stay hidden in tests.
         if (HossimSettings.IsTesting)
@@ -338,7 +338,7 @@ public class GenericAdvisorDialog : MonoBehaviour
         }
 
         UIElement uiElement = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, flag: flag);
+        UIUtil.ShowHideUiElement(uiElement, show: show);
     }
 
     public bool IsVisible()

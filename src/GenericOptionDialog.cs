@@ -109,10 +109,10 @@ public class GenericOptionDialog : UISingleton<GenericOptionDialog>
         }
     }
 
-    public void ToggleVisibility (bool flag)
+    public void ToggleVisibility (bool show)
     {
         var uiEl = GetComponent<DoozyUI.UIElement> ();
-        UIUtil.ShowHideUiElement(uiEl, flag, false);
+        UIUtil.ShowHideUiElement(uiEl, show, false);
     }
 
     public static void ShowResetHospitalDialog ()

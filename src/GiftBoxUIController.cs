@@ -75,17 +75,17 @@ public class GiftBoxUIController : UISingleton<GiftBoxUIController>
         }
     }
 
-    public void ToggleTicketsPanel(bool flag)
+    public void ToggleTicketsPanel(bool show)
     {
-        UIUtil.ShowHideUiElement(TicketsDisplayPanel, flag, false);
-        if (flag)
+        UIUtil.ShowHideUiElement(TicketsDisplayPanel, show, false);
+        if (show)
         { 
             RefreshTicketItems();
         }
     }
-    public void ToggleRewardsPanel(bool flag)
+    public void ToggleRewardsPanel(bool show)
     {
-        UIUtil.ShowHideUiElement(GiftRewardsPanel, flag, false);
+        UIUtil.ShowHideUiElement(GiftRewardsPanel, show, false);
     }
 
     private void AnimateGiftRewardCards(List<RewardItemWithQuality> rewards)
@@ -132,22 +132,22 @@ public class GiftBoxUIController : UISingleton<GiftBoxUIController>
 
 
 
-    public void ToggleRewardItems(bool flag)
+    public void ToggleRewardItems(bool show)
     {
         for (int i = 0; i < RewardItems.Count; i++)
         {
-            RewardItems[i].gameObject.SetActive(flag);
+            RewardItems[i].gameObject.SetActive(show);
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        ToggleTicketsPanel(flag);
+        ToggleTicketsPanel(show);
         ToggleRewardsPanel(false);
 
-        UIController.Instance.ToggleMainLeftRightButtons(!flag);
+        UIController.Instance.ToggleMainLeftRightButtons(!show);
 
-        UIUtil.ShowHideUiElement(GiftUIBlackMask, flag, false);
+        UIUtil.ShowHideUiElement(GiftUIBlackMask, show, false);
 
     }
 

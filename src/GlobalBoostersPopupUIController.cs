@@ -13,10 +13,10 @@ public class GlobalBoostersPopupUIController : MonoBehaviour
 
     private List<GlobalTimedBoosterPopupSlotUIItem> slotItems;
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-        if (flag)
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
+        if (show)
         {
             Refresh();
         }

@@ -12,11 +12,11 @@ public class GlobalEffectsUIController : MonoBehaviour
     public EquippableItemsListPanel InstantBoostersList;
     public EquipmentSlotUIItem InstantBoosterSlotUIItem;
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
-        TimedBoostersPanel.ToggleVisibility(flag);
-        if (!flag)
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
+        TimedBoostersPanel.ToggleVisibility(show);
+        if (!show)
         {
             InstantBoostersList.ToggleVisibility(false);
             return;

@@ -134,9 +134,9 @@ public class GlobalTimedBoostUIPanel : MonoBehaviour {
 		}
 	}
 
-	public void ToggleVisibility(bool flag)
+	public void ToggleVisibility(bool show)
 	{
-		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+		UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
 	}
 	
 	public void OnShow()

@@ -18,9 +18,9 @@ public class GridBlockController : MonoBehaviour, IGridBlockObject
         IsOpen = isOpen;
     }
 
-    public void ToggleWall(ItemRotation rotation, bool flag) { }
+    public void ToggleWall(ItemRotation rotation, bool show) { }
 
-    public void ToggleCorridor(ItemRotation rotation, bool flag) { }
+    public void ToggleCorridor(ItemRotation rotation, bool show) { }
 
     public void Destroy()
     {

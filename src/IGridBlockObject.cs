@@ -9,9 +9,9 @@ public interface IGridBlockObject
 
     void SetOpen(bool isOpen);
 
-    void ToggleWall(ItemRotation rotation, bool flag);
+    void ToggleWall(ItemRotation rotation, bool show);
 
-    void ToggleCorridor(ItemRotation rotation, bool flag);
+    void ToggleCorridor(ItemRotation rotation, bool show);
 
     void Destroy();
 }

@@ -7,9 +7,9 @@ public interface IGridItemUIController
 {
     void Init(GridItem gridItem);
 
-    void ToggleRangeImage(bool flag);
+    void ToggleRangeImage(bool show);
 
-    void ToggleUnreachableImage(bool flag);
+    void ToggleUnreachableImage(bool show);
 
     Vector3 GetClaimMoneyMarkerPosition();
 }

@@ -50,8 +50,8 @@ public class IllnessListItem : EnhancedScrollerCellView
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(show);
     }
 }

@@ -10,10 +10,10 @@ public class ItemMovementBar : MonoBehaviour
     // store (room) or sell (prop) button, only while moving a placed item
     public GameObject StoreButton;
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
-        if (flag && StoreButton != null)
+        gameObject.SetActive(show);
+        if (show && StoreButton != null)
         {
             GameState state = GameStateManager.Instance.CurrentGameState;
             StoreButton.SetActive(state == GameState.RoomMovement || state == GameState.PropMovement);

@@ -39,26 +39,26 @@ public class LeaderboardPanel : MonoBehaviour
         ToggleFacebookLeaderboard(false);
     }
 
-    private void ToggleGlobalLeaderboard(bool flag)
+    private void ToggleGlobalLeaderboard(bool show)
     {
         if (GlobalLeaderboard != null)
         {
-            GlobalLeaderboard.ToggleVisibility(flag);
+            GlobalLeaderboard.ToggleVisibility(show);
         }
     }
 
-    private void ToggleFacebookLeaderboard(bool flag)
+    private void ToggleFacebookLeaderboard(bool show)
     {
         if (FacebookLeaderboard != null)
         {
-            FacebookLeaderboard.ToggleVisibility(flag);
+            FacebookLeaderboard.ToggleVisibility(show);
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement uiElement = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, flag, false);
+        UIUtil.ShowHideUiElement(uiElement, show, false);
     }
 
     public void OnShow()

@@ -43,10 +43,10 @@ public class LocalLeaderboardPanel : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement element = this.GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(element, flag);
+        UIUtil.ShowHideUiElement(element, show);
     }
 
     public void OnShow()

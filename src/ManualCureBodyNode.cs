@@ -84,8 +84,8 @@ public class ManualCureBodyNode : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(show);
     }
 }

@@ -156,13 +156,13 @@ public class ManualCureUIController : MonoBehaviour
         UIController.Instance.UpdateUIState();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (!flag)
+        if (!show)
         {
             BodyPanel.OnHide();
         }
 
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

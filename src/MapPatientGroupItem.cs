@@ -121,11 +121,11 @@ public class MapPatientGroupItem : CityMapPin
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (DisplayObject != null && (DisplayObject.activeSelf != flag))
+        if (DisplayObject != null && (DisplayObject.activeSelf != show))
         {
-            DisplayObject.SetActive(flag);
+            DisplayObject.SetActive(show);
         }
     }
 

@@ -170,10 +170,10 @@ public class MultiplayerRankingsUIPanel : MonoBehaviour
 		}
 	}
 
-	public void ToggleVisibility(bool flag)
+	public void ToggleVisibility(bool show)
     {
 		var element = GetComponent<UIElement>();
-		UIUtil.ShowHideUiElement(element,flag,false);
+		UIUtil.ShowHideUiElement(element,show,false);
     }
 
 	// lifecycle events	

@@ -35,9 +35,9 @@ public class PatientDialogResultPanel : MonoBehaviour
         ToggleVisibility(true, false);
     }
 
-    public void ToggleVisibility(bool flag, bool instant)
+    public void ToggleVisibility(bool show, bool instant)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, instant);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, instant);
     }
 
     public void CloseButtonClicked()

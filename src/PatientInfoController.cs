@@ -125,13 +125,13 @@ public class PatientInfoController : MonoBehaviour
         UIController.Instance.ManualCureUIController.Refresh();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (!flag)
+        if (!show)
         {
             CurrentPatient = null;
         }
 
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

@@ -15,9 +15,9 @@ public class PatientMassCureController : MonoBehaviour
     /// </summary>
     public GameObject BoostersLockedPanel;
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag)
+        if (show)
         {
             if (TutorialActionManager.CheckResearchTutorialStart())
             {
@@ -35,6 +35,6 @@ public class PatientMassCureController : MonoBehaviour
             PatientOverviewUIController.ToggleVisibility(false);
         }
 
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

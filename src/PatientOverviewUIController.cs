@@ -16,10 +16,10 @@ public class PatientOverviewUIController : MonoBehaviour
 
     private List<PatientDetailedListItem> patientItems;
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
-        if (flag)
+        gameObject.SetActive(show);
+        if (show)
         {
             Refresh();
         }

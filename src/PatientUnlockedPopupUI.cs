@@ -64,8 +64,8 @@ public class PatientUnlockedPopupUI : MonoBehaviour
         UISingleton<PatientLibraryPanel>.Instance.PatientCardClicked(illnessType);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

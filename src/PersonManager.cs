@@ -106,7 +106,7 @@ public class PersonManager
         return patients;
     }
 
-    public static void TogglePatientsUI(bool flag)
+    public static void TogglePatientsUI(bool show)
     {
         for (int i = 0; i < PatientsInHospital.Count; i++)
         {

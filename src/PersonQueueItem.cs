@@ -151,18 +151,18 @@ public class PersonQueueItem : MonoBehaviour, IDragDropGroupItem, IBeginDragHand
         ToggleDragIndicators(false);
     }
 
-    void ToggleDragIndicators(bool flag)
+    void ToggleDragIndicators(bool show)
     {
         if (dragIndicator != null)
         {
-            dragIndicator.gameObject.SetActive(flag);
+            dragIndicator.gameObject.SetActive(show);
         }
 
         if (draggedPatientDisplay != null)
         {
-            draggedPatientDisplay.gameObject.SetActive(flag);
+            draggedPatientDisplay.gameObject.SetActive(show);
 
-            if (flag)
+            if (show)
             {
                 draggedPatientDisplay.transform.SetParent(transform.parent);
                 draggedPatientDisplay.transform.SetAsLastSibling();

@@ -135,14 +135,14 @@ public class PlayerLevelDialog : UISingleton<PlayerLevelDialog> {
         }
     }
 
-    public void ToggleVisibility(bool flag) {
+    public void ToggleVisibility(bool show) {
         if (TutorialManager.Instance.IsGuidedTutorialActive) return;
 
         for (int i = 0; i < DoozyUIElements.Length; i++) {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show);
         }
 
-        if (flag)
+        if (show)
             OnShow();
     }
 

@@ -94,14 +94,14 @@ public class PlayerNameDialog : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         if (GameStateManager.IsVisitingHospital)
         {
             return;
         }
-        UIUtil.ShowHideUiElement(BlackMask, flag, false);
-        UIUtil.ShowHideUiElement(NamePanel, flag, false);
+        UIUtil.ShowHideUiElement(BlackMask, show, false);
+        UIUtil.ShowHideUiElement(NamePanel, show, false);
     }
 
     public void OnShow()

@@ -62,10 +62,10 @@ public class PremiumSalePaintPackPopup : MonoBehaviour
     }
 
     // Called from editor (assigned in prefab)
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement element = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(element, flag, false);
+        UIUtil.ShowHideUiElement(element, show, false);
     }
 
     // Called from editor (assigned in prefab)

@@ -224,10 +224,10 @@ public class PremiumSalePurchaseDialog : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement uiElm = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElm, flag, false);
+        UIUtil.ShowHideUiElement(uiElm, show, false);
     }
 
     public void OnShow()

@@ -93,12 +93,12 @@ public class PremiumSaleUIDialog : UISingleton<PremiumSaleUIDialog>
         UIController.Instance.ShopUIController.BuyPackageOnSaleButtonClicked();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
 
-        dialogShown = flag;
-        if (flag)
+        dialogShown = show;
+        if (show)
         {
             shownThisSession = true;
             Refresh();

@@ -72,8 +72,8 @@ public class PremiumSubPurchaseDialog : MonoBehaviour
         ToggleVisibility(false);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

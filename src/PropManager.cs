@@ -185,14 +185,14 @@ public class PropManager
 
         return PlayerProfile.CurrentPlayer.CanPay(price, currency);
     }
-    public static void ToggleAllPropRangeIndicators(bool flag)
+    public static void ToggleAllPropRangeIndicators(bool show)
     {
         for (int i = 0; i < PlacedProps.Count; i++)
         {
             Prop item = PlacedProps[i];
             if (item == null) continue;
 
-            item.GridItemUIController.ToggleRangeImage(flag);
+            item.GridItemUIController.ToggleRangeImage(show);
         }
     }
 }

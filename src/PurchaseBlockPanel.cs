@@ -227,12 +227,12 @@ public class PurchaseBlockPanel : UISingleton<PurchaseBlockPanel>
     #endregion
 
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < PurchaseBlockUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(PurchaseBlockUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(PurchaseBlockUIElements[i], show, false);
         }
-        UIController.Instance.ToggleMainLeftRightButtons(!flag);
+        UIController.Instance.ToggleMainLeftRightButtons(!show);
     }
 }

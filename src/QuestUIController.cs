@@ -122,16 +122,16 @@ public class QuestUIController : MonoBehaviour
         ToggleQuestContentPanel(false);
     }
 
-    private void ToggleQuestContentPanel(bool flag)
+    private void ToggleQuestContentPanel(bool show)
     {
         // enable/disable quests panel, hiding/showing it
         if (QuestsContentPanel != null)
         {
             // Skips SetActive when the state already matches, so repeated refreshes do not toggle
             // the object again.
-            if (QuestsContentPanel.activeSelf != flag)
+            if (QuestsContentPanel.activeSelf != show)
             {
-                QuestsContentPanel.SetActive(flag);
+                QuestsContentPanel.SetActive(show);
             }
         }
     }
@@ -372,7 +372,7 @@ public class QuestUIController : MonoBehaviour
 
     //------------------------
     // Visibility
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         // quest panel popups...
         if (QuestCompleteElements != null)
@@ -387,12 +387,12 @@ public class QuestUIController : MonoBehaviour
 
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show);
         }
 
         // The main left and right buttons are hidden while the quest panel is open and shown again
         // when it closes.
-        UIController.Instance.ToggleMainLeftRightButtons(!flag);
+        UIController.Instance.ToggleMainLeftRightButtons(!show);
     }
 
     public void OnHide()
@@ -444,14 +444,14 @@ public class QuestUIController : MonoBehaviour
             Refresh(QuestChainCategoryType.Tutorial);
             // Refresh runs before the tab is clicked, so the list already holds tutorial quests
             // when the tab becomes selected.
-            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, flag: true);
+            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, show: true);
             QuestCategoryTabs.TabButtonClicked(QuestListController.QuestCategoryTabs.Tutorial);
         }
         else
         {
             // tutorial no longer exists, start at daily
             Refresh(QuestChainCategoryType.Daily);
-            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, flag: false);
+            QuestCategoryTabs.ToggleTabButton(QuestListController.QuestCategoryTabs.Tutorial, show: false);
             QuestCategoryTabs.TabButtonClicked(QuestListController.QuestCategoryTabs.Daily);
         }
 

@@ -41,8 +41,8 @@ public class ResearchSuccessPanel : MonoBehaviour
         AudioManager.Instance.PlaySoundFX(AudioManager.SoundFXType.QuestCompleted);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

@@ -74,12 +74,12 @@ public class ResearchTreePanel : MonoBehaviour
 
     #endregion
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         int count = ShowingUIElements.Length;
         for (int i = 0; i < count; i++)
         {
-            UIUtil.ShowHideUiElement(ShowingUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(ShowingUIElements[i], show, false);
         }
     }
 

@@ -36,9 +36,9 @@ public class ResearchUIController : MonoBehaviour
         ToggleVisibility(true);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(gameObject.GetComponent<DoozyUI.UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(gameObject.GetComponent<DoozyUI.UIElement>(), show, false);
     }
 
     public void OnShow()

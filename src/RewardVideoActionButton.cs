@@ -183,27 +183,27 @@ public abstract class RewardVideoActionButton : MonoBehaviour
         return forceHide;
     }
 
-    private void ToggleVisibility(bool flag, bool forceHide)
+    private void ToggleVisibility(bool show, bool forceHide)
     {
         if (this.GrayoutWhenUnavailable && !forceHide)
         {
             for (int i = 0; i < this.buttonGraphics.Length; i++)
             {
-                var mat = flag ? null : ResourcesManager.Instance.GrayscaleMat;
+                var mat = show ? null : ResourcesManager.Instance.GrayscaleMat;
                 this.buttonGraphics[i].material = mat;
             }
             if (this.Button != null)
             {
-                this.Button.interactable = flag;
+                this.Button.interactable = show;
             }
         }
         else
         {
             for (int i = 0; i < this.children.Length; i++)
             {
-                if (this.children[i] != null && this.children[i].activeSelf != (flag && !forceHide))
+                if (this.children[i] != null && this.children[i].activeSelf != (show && !forceHide))
                 {
-                    this.children[i].SetActive(flag && !forceHide);
+                    this.children[i].SetActive(show && !forceHide);
                 }
             }
         }

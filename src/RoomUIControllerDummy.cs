@@ -7,12 +7,12 @@ public class RoomUIControllerDummy : IRoomUIController
         //none
     }
 
-    public void ToggleRangeImage(bool flag)
+    public void ToggleRangeImage(bool show)
     {
         //none
     }
 
-    public void ToggleUnreachableImage(bool flag)
+    public void ToggleUnreachableImage(bool show)
     {
         //none
     }

@@ -445,14 +445,14 @@ public class RoomUpgradeUIController : MonoBehaviour
         return RoomDefinition.GetNextRoomLevel(room.RoomType, room.Level);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show);
         }
 
-        panelShown = flag;
+        panelShown = show;
     }
 
     public void OnShow()

@@ -315,9 +315,9 @@ public class SettingsUIController : UISingleton<SettingsUIController> {
     }
     #endregion
 
-    public void ToggleVisibility(bool flag) {
+    public void ToggleVisibility(bool show) {
         for (int i = 0; i < DoozyUIElements.Length; i++) {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
         }
     }
 

@@ -64,11 +64,11 @@ public class StaffHireSelectionPanel : MonoBehaviour
         }
     }
 
-    private void ToggleContent(bool flag)
+    private void ToggleContent(bool show)
     {
         if (Content != null)
         {
-            Content.SetActive(flag);
+            Content.SetActive(show);
         }
     }
 

@@ -417,11 +417,11 @@ public class StaffHiringUIController : MonoBehaviour
     /// <summary>
     /// Toggles the visibility of the StaffHiringUIController controller
     /// </summary>
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < StaffHiringUIController.DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(StaffHiringUIController.DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(StaffHiringUIController.DoozyUIElements[i], show, false);
         }
     }
 

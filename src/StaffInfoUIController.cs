@@ -53,14 +53,14 @@ public class StaffInfoUIController : UISingleton<StaffInfoUIController>
         Refresh();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
         }
 
-        if (flag)
+        if (show)
         {
             Refresh();
         }

@@ -152,13 +152,13 @@ public class StaffPanelController : UISingleton<StaffPanelController>
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
         }
-        if (flag)
+        if (show)
         {
             OnShow();
         }

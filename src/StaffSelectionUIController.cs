@@ -139,11 +139,11 @@ public class StaffSelectionUIController : MonoBehaviour
         UnassignedStaffContent.SetActive(tabIndex == UnassignedStaffTab);
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < DoozyUIElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+            UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
         }
     }
 }

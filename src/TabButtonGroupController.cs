@@ -114,13 +114,13 @@ public class TabButtonGroupController : MonoBehaviour
         TabButtons[currentTabButtonIndex].transform.SetAsLastSibling();
     }
 
-    public void ToggleTabButton(int index, bool flag)
+    public void ToggleTabButton(int index, bool show)
     {
         if (index < 0 || index >= TabButtons.Length)
         {
             return;
         }
 
-        TabButtons[index].gameObject.SetActive(flag);
+        TabButtons[index].gameObject.SetActive(show);
     }
 }

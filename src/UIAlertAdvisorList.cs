@@ -8,10 +8,10 @@ public class UIAlertAdvisorList : UIAlertIcon {
         return false;
     }
 
-    protected override void ToggleDisplay(bool flag) {
-        base.ToggleDisplay(flag);
+    protected override void ToggleDisplay(bool show) {
+        base.ToggleDisplay(show);
 
-        if (flag)
+        if (show)
         {
             //We could alert on the main button
             HospitalAlertManager.Instance.ShouldShowMainUIAlert = true;

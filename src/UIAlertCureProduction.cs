@@ -21,9 +21,9 @@ public class UIAlertCureProduction : UIAlertIcon {
         return false;
     }
 
-    protected override void ToggleDisplay(bool flag) {
-        base.ToggleDisplay(flag);
-        if (flag) {
+    protected override void ToggleDisplay(bool show) {
+        base.ToggleDisplay(show);
+        if (show) {
             //Production has finished, we could alert on the main button
             HospitalAlertManager.Instance.ShouldShowMainUIAlert = true;
         }

@@ -31,12 +31,12 @@ public abstract class UIAlertIcon : MonoBehaviour, IUpdateableUIElement
         }
     }
 
-    protected virtual void ToggleDisplay(bool flag) {
+    protected virtual void ToggleDisplay(bool show) {
         for (int i = 0; i < transform.childCount; i++) {
             Transform child = transform.GetChild(i);
-            child.gameObject.SetActive(flag);
+            child.gameObject.SetActive(show);
         }
 
-        isShown = flag;
+        isShown = show;
     }
 }

@@ -6,9 +6,9 @@ public class UIAlertWarehouseFull : UIAlertIcon {
         return Warehouse.PlayerWarehouse != null && Warehouse.PlayerWarehouse.ShouldShowOverflowDialog();
     }
 
-    protected override void ToggleDisplay(bool flag) {
-        base.ToggleDisplay(flag);
-        if (flag) {
+    protected override void ToggleDisplay(bool show) {
+        base.ToggleDisplay(show);
+        if (show) {
             //We could alert on the main button
             HospitalAlertManager.Instance.ShouldShowMainUIAlert = true;
         }

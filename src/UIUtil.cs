@@ -102,25 +102,25 @@ public class UIUtil
         }
     }
 
-    // flag: true == show, flase == hide
-    public static void ShowHideUiElement(UIElement element, bool flag, bool instant = false)
+    // true == show, false == hide
+    public static void ShowHideUiElement(UIElement element, bool show, bool instant = false)
     {
         if (element == null)
         {
             return;
         }
 
-        ShowHideUiElement(element.elementName, flag, instant);
+        ShowHideUiElement(element.elementName, show, instant);
     }
 
-    public static void ShowHideUiElement(string elementName, bool flag, bool instant = false)
+    public static void ShowHideUiElement(string elementName, bool show, bool instant = false)
     {
         if (elementName == null)
         {
             return;
         }
 
-        if (flag)
+        if (show)
         {
             UIManager.ShowUiElement(elementName, instant);
         }
@@ -130,7 +130,7 @@ public class UIUtil
         }
     }
 
-    // flag: true == start, false == pause
+    // true == start, false == pause
     public static void StartStopDoTweenAnim(DOTweenAnimation anim, bool start)
     {
         if (anim == null)

@@ -62,10 +62,10 @@ public class WarehouseShopUIController : MonoBehaviour
 
     #region Show/Hide
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(ContentsPanel, flag, false);
-        if (!flag)
+        UIUtil.ShowHideUiElement(ContentsPanel, show, false);
+        if (!show)
         {
             UIUtil.ShowHideUiElement(ProductionPanel, false, false);
             UIUtil.ShowHideUiElement(DailyStorePanel, false, false);

@@ -430,14 +430,14 @@ public class WarehouseUIController : UISingleton<WarehouseUIController>
 
     #region Show/Hide
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         for (int i = 0; i < warehouseDoozyElements.Length; i++)
         {
-            UIUtil.ShowHideUiElement(warehouseDoozyElements[i], flag);
+            UIUtil.ShowHideUiElement(warehouseDoozyElements[i], show);
         }
         
-        if (flag)
+        if (show)
         {
             OnShow();
         }

@@ -53,12 +53,12 @@ public class WelcomeUIController : MonoBehaviour
         UIController.Instance.WelcomeDialogHidden();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        if (flag)
+        if (show)
         {
             Refresh();
         }
-        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+        UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
     }
 }

@@ -246,10 +246,10 @@ namespace CanvasUI
 
         #endregion
 
-        public void ToggleVisibility(bool flag)
+        public void ToggleVisibility(bool show)
         {
-            panelShown = flag;
-            if (flag)
+            panelShown = show;
+            if (show)
             {
                 Refresh();
             }
@@ -258,7 +258,7 @@ namespace CanvasUI
                 QueueController.ToggleVisibility(false);
             }
 
-            UIUtil.ShowHideUiElement(GetComponent<UIElement>(), flag, false);
+            UIUtil.ShowHideUiElement(GetComponent<UIElement>(), show, false);
         }
     }
 }

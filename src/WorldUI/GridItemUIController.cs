@@ -85,7 +85,7 @@ namespace WorldUI
         }
 
         #region UI Update
-        public void ToggleUnreachableImage(bool flag)
+        public void ToggleUnreachableImage(bool show)
         {
             if (GameStateManager.IsVisitingHospital)
             {
@@ -95,10 +95,10 @@ namespace WorldUI
 
             if (UnreachableIndicatorImage != null)
             {
-                UnreachableIndicatorImage.SetActive(flag);
+                UnreachableIndicatorImage.SetActive(show);
             }
         }
-        public void ToggleMoneyImage(bool flag)
+        public void ToggleMoneyImage(bool show)
         {
             if (GameStateManager.IsVisitingHospital)
             {
@@ -106,13 +106,13 @@ namespace WorldUI
                 return;
             }
 
-            if (MoneyNotificationIcon != null && MoneyNotificationIcon.activeSelf != flag)
+            if (MoneyNotificationIcon != null && MoneyNotificationIcon.activeSelf != show)
             {
-                MoneyNotificationIcon.SetActive(flag);
+                MoneyNotificationIcon.SetActive(show);
             }
         }
 
-        public void ToggleRangeImage(bool flag)
+        public void ToggleRangeImage(bool show)
         {
             if (RangeNotificationImage == null)
             {
@@ -129,8 +129,8 @@ namespace WorldUI
 
             if (RangeNotificationImage != null)
             {
-                RangeNotificationImage.SetActive(flag);
-                if (flag)
+                RangeNotificationImage.SetActive(show);
+                if (show)
                 {
                     RangeNotificationImage.GetComponent<RectTransform>().localScale = scale;
                 }

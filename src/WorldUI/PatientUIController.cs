@@ -89,16 +89,16 @@ namespace WorldUI
             }
         }
 
-        private void ToggleThoughtBubble(bool flag)
+        private void ToggleThoughtBubble(bool show)
         {
-            if (!flag)
+            if (!show)
             {
                 thoughtBubbleTimer = 0f;
             }
 
-            if (thoughtBubble != null && thoughtBubble.activeSelf != flag)
+            if (thoughtBubble != null && thoughtBubble.activeSelf != show)
             {
-                thoughtBubble.SetActive(flag);
+                thoughtBubble.SetActive(show);
             }
         }
     }

@@ -46,11 +46,11 @@ namespace WorldUI
             ToggleRestIndicator(!GameStateManager.IsVisitingHospital && (staff.IsResting || staff.ShouldRest));
         }
 
-        private void ToggleRestIndicator(bool flag)
+        private void ToggleRestIndicator(bool show)
         {
-            if (restIndicator != null && restIndicator.activeSelf != flag)
+            if (restIndicator != null && restIndicator.activeSelf != show)
             {
-                restIndicator.SetActive(flag);
+                restIndicator.SetActive(show);
             }
         }
     }
