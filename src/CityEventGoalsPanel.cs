@@ -33,28 +33,28 @@ public class CityEventGoalsPanel : MonoBehaviour
         }
     }
 
-    public void Refresh(CityEvent e)
+    public void Refresh(CityEvent cityEvent)
     {
-        shownEvent = e;
-        if (e == null)
+        shownEvent = cityEvent;
+        if (cityEvent == null)
         {
             return;
         }
 
         if (EventTitleText != null)
         {
-            EventTitleText.text = e.Title;
+            EventTitleText.text = cityEvent.Title;
         }
         if (EventDescriptionText != null)
         {
-            EventDescriptionText.text = e.Description;
+            EventDescriptionText.text = cityEvent.Description;
         }
-        RefreshScore(e);
+        RefreshScore(cityEvent);
         RefreshRegistration();
-        RefreshGoals(e);
+        RefreshGoals(cityEvent);
     }
 
-    private void RefreshScore(CityEvent e)
+    private void RefreshScore(CityEvent cityEvent)
     {
         if (ScoreText == null)
         {
@@ -63,11 +63,11 @@ public class CityEventGoalsPanel : MonoBehaviour
 
         int score = CityEventManager.CurrentEventScore;
         string text = score.ToString();
-        for (int i = 0; i < e.GoalTiers.Count; i++)
+        for (int i = 0; i < cityEvent.GoalTiers.Count; i++)
         {
-            if (e.GoalTiers[i].Target > score)
+            if (cityEvent.GoalTiers[i].Target > score)
             {
-                text += " / " + e.GoalTiers[i].Target;
+                text += " / " + cityEvent.GoalTiers[i].Target;
                 break;
             }
         }
@@ -87,13 +87,13 @@ public class CityEventGoalsPanel : MonoBehaviour
         }
     }
 
-    private void RefreshGoals(CityEvent e)
+    private void RefreshGoals(CityEvent cityEvent)
     {
         int index = 0;
         string itemGoals = string.Empty;
-        for (int i = 0; i < e.Goals.Count; i++)
+        for (int i = 0; i < cityEvent.Goals.Count; i++)
         {
-            CityEventGoal goal = e.Goals[i];
+            CityEventGoal goal = cityEvent.Goals[i];
             if (goal.TargetIllness != IllnessType.None)
             {
                 if (index >= goalItems.Count)
@@ -139,8 +139,8 @@ public class CityEventGoalsPanel : MonoBehaviour
         CityEventManager.RequestRegisterAsParticipant();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(show);
     }
 }

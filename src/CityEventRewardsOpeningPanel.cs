@@ -29,8 +29,8 @@ public class CityEventRewardsOpeningPanel : MonoBehaviour {
     /// Should be called before showing the panel.
     /// </summary>
     public bool ShouldShow() {
-        bool flag = (SupportGiftsManager.GetNextUnclaimedGift() != null); 
-        return flag;
+        bool hasUnclaimedGift = (SupportGiftsManager.GetNextUnclaimedGift() != null); 
+        return hasUnclaimedGift;
     }
 
     public void OnConfirmButtonClick() {
@@ -47,11 +47,11 @@ public class CityEventRewardsOpeningPanel : MonoBehaviour {
     /// Hides or shows the panel. This hides the Doozy UI, not the panel object itself
     /// for convenience.
     /// </summary>
-    public void ToggleVisibility(bool flag) {
+    public void ToggleVisibility(bool show) {
 
         DoozyUI.UIElement ui = GetComponent<DoozyUI.UIElement>();
 
-        UIUtil.ShowHideUiElement(ui, flag, false);
+        UIUtil.ShowHideUiElement(ui, show, false);
     }
 
     public void OnShow() {

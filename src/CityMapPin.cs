@@ -104,12 +104,12 @@ public class CityMapPin : MonoBehaviour
             return 1f;
         }
     }
-    protected void ToggleSelected(bool flag)
+    protected void ToggleSelected(bool selected)
     {
-        ToggleButton(flag);
-        ToggleCard(flag);
+        ToggleButton(selected);
+        ToggleCard(selected);
 
-        selectedOpened = flag;
+        selectedOpened = selected;
     }
     private void ToggleButton(bool open)
     {

@@ -123,10 +123,10 @@ public class CityPlayerDetailsPanel : MonoBehaviour
     }
 
     #region callbacks
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        gameObject.SetActive(flag);
-        if (flag)
+        gameObject.SetActive(show);
+        if (show)
         {
             Refresh();
         }
@@ -151,19 +151,19 @@ public class CityPlayerDetailsPanel : MonoBehaviour
         }
     }
 
-    private void ToggleSelected(bool flag)
+    private void ToggleSelected(bool selected)
     {
         if (LargeDetailsPanel != null)
         {
-            LargeDetailsPanel.gameObject.SetActive(flag);
+            LargeDetailsPanel.gameObject.SetActive(selected);
         }
 
         if (SmallDetailsPanel != null)
         {
-            SmallDetailsPanel.gameObject.SetActive(!flag);
+            SmallDetailsPanel.gameObject.SetActive(!selected);
         }
 
-        selectedOpened = flag;
+        selectedOpened = selected;
     }
 
 }

@@ -168,7 +168,7 @@ public class CraftingUIController : MonoBehaviour
     /// </summary>
     private List<CraftingRecipe> GetCraftingRecipesList()
     {
-        List<CraftingRecipe> list = new List<CraftingRecipe>();
+        List<CraftingRecipe> recipes = new List<CraftingRecipe>();
 
 
         // get all recipes   
@@ -180,12 +180,12 @@ public class CraftingUIController : MonoBehaviour
             if (ActiveProduction != null &&
                 ActiveProduction.CanProduceItem(recipe.Result))
             {
-                list.Add(recipe);
+                recipes.Add(recipe);
             }
         }
 
         // now sort them
-        list.Sort(delegate (CraftingRecipe r1, CraftingRecipe r2)
+        recipes.Sort(delegate (CraftingRecipe r1, CraftingRecipe r2)
         {
             bool r1Discovered = ResearchCraftManager.Instance.IsRecipeDiscovered(r1.RecipeType);
             bool r2Discovered = ResearchCraftManager.Instance.IsRecipeDiscovered(r2.RecipeType);
@@ -216,7 +216,7 @@ public class CraftingUIController : MonoBehaviour
             }
         });
 
-        return list;
+        return recipes;
     }
 
     public void CraftButtonClicked()
@@ -297,10 +297,10 @@ public class CraftingUIController : MonoBehaviour
         }
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
-        UIUtil.ShowHideUiElement(ContentsPanel, flag, false);
-        if (!flag)
+        UIUtil.ShowHideUiElement(ContentsPanel, show, false);
+        if (!show)
         {
             InstantLockedPanel.ToggleVisibility(false);
             TimedLockPanel.ToggleVisibility(false);

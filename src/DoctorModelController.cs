@@ -60,13 +60,13 @@ public class DoctorModelController : PersonModelController
 	protected override void InitModelComponents()
 	{
 		base.InitModelComponents();
-		bool flag = CharAnimState == PersonAnimState.DOCTOR_TYPING_ON_LAPTOP;
-		ToggleProp(testTubeObj1, flag);
-		ToggleProp(testTubeObj2, flag);
-		bool flag2 = CharAnimState == PersonAnimState.DOCTOR_THERMOMETER_CHECK;
-		ToggleProp(thermometerObj, flag2);
-		bool flag3 = CharAnimState == PersonAnimState.DOCTOR_THERMOMETER_CHECK;
-		ToggleProp(syringeObj, flag3);
+		bool isTypingOnLaptop = CharAnimState == PersonAnimState.DOCTOR_TYPING_ON_LAPTOP;
+		ToggleProp(testTubeObj1, isTypingOnLaptop);
+		ToggleProp(testTubeObj2, isTypingOnLaptop);
+		bool showThermometer = CharAnimState == PersonAnimState.DOCTOR_THERMOMETER_CHECK;
+		ToggleProp(thermometerObj, showThermometer);
+		bool showSyringe = CharAnimState == PersonAnimState.DOCTOR_THERMOMETER_CHECK;
+		ToggleProp(syringeObj, showSyringe);
 	}
 
 	protected override void InteractWithRoom()

@@ -49,10 +49,10 @@ public class GlobalLeaderboardList : EnhancedListController
         ScrollView.ReloadData();
     }
 
-    public void ToggleVisibility(bool flag)
+    public void ToggleVisibility(bool show)
     {
         UIElement uiElement = GetComponent<UIElement>();
-        UIUtil.ShowHideUiElement(uiElement, flag, false);
+        UIUtil.ShowHideUiElement(uiElement, show, false);
     }
 
     public void OnShow()
@@ -71,13 +71,13 @@ public class GlobalLeaderboardList : EnhancedListController
         var count = 20;
         for (int i = 0; i < count; i++)
         {
-            var c = new LeaderboardPlayerContainer();
-            c.Level = 15;
-            c.Name = "Test " + i;
-            c.Rank = i;
-            c.Score = (uint)(i * 10);
-            c.Beauty = i * 5;
-            Data.Add(c);
+            var dummyPlayer = new LeaderboardPlayerContainer();
+            dummyPlayer.Level = 15;
+            dummyPlayer.Name = "Test " + i;
+            dummyPlayer.Rank = i;
+            dummyPlayer.Score = (uint)(i * 10);
+            dummyPlayer.Beauty = i * 5;
+            Data.Add(dummyPlayer);
         }
         ScrollView.ReloadData();
     }

@@ -342,7 +342,7 @@ public abstract class GridItem : IInfoObject
 		GridCell nearestCell = null;
 		GridCell cell = null;
 		float smallestDist = float.MaxValue;
-		float distA;
+		float sqrDist;
 
 		var block = BlockManager.Instance.SnapToBlock(position);
 		if (block != null)
@@ -352,11 +352,11 @@ public abstract class GridItem : IInfoObject
 				cell = block.Cells[i];
 				if (cell == null)
 					continue;
-				distA = (cell.Position - position).sqrMagnitude;
-				if (distA < smallestDist && CanFitOntoCell(cell))
+				sqrDist = (cell.Position - position).sqrMagnitude;
+				if (sqrDist < smallestDist && CanFitOntoCell(cell))
 				{
 					nearestCell = cell;
-					smallestDist = distA;
+					smallestDist = sqrDist;
 				}
 			}
 
@@ -371,11 +371,11 @@ public abstract class GridItem : IInfoObject
 			cell = GridManager.Instance.GetGridCell(i, j);
 			if (cell == null)
 				continue;
-			distA = (cell.Position - position).sqrMagnitude;
-			if (distA < smallestDist && CanFitOntoCell(cell))
+			sqrDist = (cell.Position - position).sqrMagnitude;
+			if (sqrDist < smallestDist && CanFitOntoCell(cell))
 			{
 				nearestCell = cell;
-				smallestDist = distA;
+				smallestDist = sqrDist;
 			}
 		}
 

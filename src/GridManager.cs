@@ -273,20 +273,20 @@ public class GridManager {
     public void FindAllReachableCells() {
         ClearAllCellReachability();
 
-        var q = new Queue<GridCell>(100);
-        q.Enqueue(Hospital.Instance.HospitalEntrance);
+        var queue = new Queue<GridCell>(100);
+        queue.Enqueue(Hospital.Instance.HospitalEntrance);
 
         var visitedCells = new bool[TotalGridWidth, TotalGridHeight];
 
         GridCell currentCell = null;
-        while (q.Count != 0) {
-            currentCell = q.Dequeue();
+        while (queue.Count != 0) {
+            currentCell = queue.Dequeue();
             if (currentCell == null) continue;
             currentCell.IsCurrentlyReachable = true;
             var neighbours = currentCell.GetCellNeighbours(false);
             for (int i = 0; i < neighbours.Count; i++) {
                 if (neighbours[i] != null && !IsCellVisited(neighbours[i], visitedCells) && ShouldAddCellToBfs(neighbours[i], null)) {
-                    q.Enqueue(neighbours[i]);
+                    queue.Enqueue(neighbours[i]);
                     MarkCellAsVisited(neighbours[i], visitedCells);
                 }
             }
@@ -323,10 +323,10 @@ public class GridManager {
         OverlapCells(currentPlacement, false);
     }
 
-    public void MarkCurrentlyUnreachableItems(List<GridItem> unreachableItems, bool flag) {
+    public void MarkCurrentlyUnreachableItems(List<GridItem> unreachableItems, bool isUnreachable) {
         if (unreachableItems == null) return;
         for (int i = 0; i < unreachableItems.Count; i++) {
-            unreachableItems[i].MarkAsUnreachable(!flag);
+            unreachableItems[i].MarkAsUnreachable(!isUnreachable);
         }
     }
 
@@ -342,20 +342,20 @@ public class GridManager {
 
     List<GridItem> GetUnreachableItems(GridItem currentItem, GridBlock block) {
         if (block == null) return new List<GridItem>();
-        var q = new Queue<GridCell>(100);
+        var queue = new Queue<GridCell>(100);
         var visitedCells = new bool[TotalGridWidth, TotalGridHeight];
 
-        SetupInitialQueue(q, block);
+        SetupInitialQueue(queue, block);
 
         var secondaryTargetCells = new Dictionary<int, GridItem>();
         SetupTargetCells(secondaryTargetCells, currentItem, block);
 
         GridCell currentCell = null;
-        while (q.Count != 0) {
+        while (queue.Count != 0) {
             if (secondaryTargetCells.Keys.Count == 0) {
                 return new List<GridItem>();
             }
-            currentCell = q.Dequeue();
+            currentCell = queue.Dequeue();
             if (currentCell == null) continue;
             if (secondaryTargetCells.ContainsKey(currentCell.CellId)) secondaryTargetCells.Remove(currentCell.CellId);
 
@@ -363,7 +363,7 @@ public class GridManager {
             for (int i = 0; i < neighbours.Count; i++) {
                 if (neighbours[i] != null && !IsCellVisited(neighbours[i], visitedCells) 
                     && neighbours[i].Elevation == block.Elevation && ShouldAddCellToBfs(neighbours[i], currentItem)) {
-                    q.Enqueue(neighbours[i]);
+                    queue.Enqueue(neighbours[i]);
                     MarkCellAsVisited(neighbours[i], visitedCells);
                 }
             }
@@ -386,20 +386,20 @@ public class GridManager {
             }
         }
         for (int i = 0; i < RoomManager.PlacedRooms.Count; i++) {
-            var r = RoomManager.PlacedRooms[i];
-            if (r == null || r.RoomExit == null || r.RoomExit.BlockRegion != block.BlockRegion) continue;
-            targetCells[r.RoomExit.CellId] = r;
+            var room = RoomManager.PlacedRooms[i];
+            if (room == null || room.RoomExit == null || room.RoomExit.BlockRegion != block.BlockRegion) continue;
+            targetCells[room.RoomExit.CellId] = room;
         }
         for (int i = 0; i < RoomManager.ConstructionSites.Count; i++) {
-            var r = RoomManager.ConstructionSites[i];
-            if (r == null || r.RoomExit == null || r.RoomExit.BlockRegion != block.BlockRegion) continue;
-            targetCells[r.RoomExit.CellId] = r;
+            var room = RoomManager.ConstructionSites[i];
+            if (room == null || room.RoomExit == null || room.RoomExit.BlockRegion != block.BlockRegion) continue;
+            targetCells[room.RoomExit.CellId] = room;
         }
         for (int i = 0; i < PropManager.PlacedProps.Count; i++) {
-            var p = PropManager.PlacedProps[i];
-            if (p == null || p.CenterCell == null || p.CenterCell.BlockRegion != block.BlockRegion) continue;
-            if (!p.IsRoomOwned && p.IsInteractable && p.CurrentInteractionCell != null) {
-                targetCells[p.CurrentInteractionCell.CellId] = p;
+            var prop = PropManager.PlacedProps[i];
+            if (prop == null || prop.CenterCell == null || prop.CenterCell.BlockRegion != block.BlockRegion) continue;
+            if (!prop.IsRoomOwned && prop.IsInteractable && prop.CurrentInteractionCell != null) {
+                targetCells[prop.CurrentInteractionCell.CellId] = prop;
             }
         }
     }

@@ -178,10 +178,10 @@ public class InstantTimeDisplay : MonoPoolObject, IInstantTimeDisplay
         displayToggleTimer = DISPLAY_TOGGLE_DURATION;
     }
 
-    public void ToggleActive(bool flag)
+    public void ToggleActive(bool active)
     {
-        SlotObject.SetActive(flag);
-        if (!flag)
+        SlotObject.SetActive(active);
+        if (!active)
         {
             ToggleDisplay(false);
         }

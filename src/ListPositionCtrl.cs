@@ -202,16 +202,16 @@ public class ListPositionCtrl : MonoBehaviour
             // A new press resets the frame count and stops any slide still running on the boxes.
             _numofSlideFrames = 0;
 
-            foreach (ListBox l in listBoxes) {
-                l.keepSliding = false;
+            foreach (ListBox listBox in listBoxes) {
+                listBox.keepSliding = false;
             }
             
         } else if (Input.GetMouseButton(0)) {
             _currentInputPos_L =  Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, canvasDistance));
             _currentInputPos_L = divideComponent(_currentInputPos_L, transform.lossyScale);
             _deltaInputPos_L = _currentInputPos_L - _lastInputPos_L;
-            foreach (ListBox l in listBoxes) {
-                l.updatePosition(_deltaInputPos_L);
+            foreach (ListBox listBox in listBoxes) {
+                listBox.updatePosition(_deltaInputPos_L);
             }
             _lastInputPos_L = _currentInputPos_L;
             _numofSlideFrames++;
@@ -234,15 +234,15 @@ public class ListPositionCtrl : MonoBehaviour
             _lastInputPos_L = divideComponent(_lastInputPos_L, transform.lossyScale);
             _startInputPos_L = _lastInputPos_L;
             _numofSlideFrames = 0;
-            foreach (ListBox l in listBoxes) {
-                l.keepSliding = false;
+            foreach (ListBox listBox in listBoxes) {
+                listBox.keepSliding = false;
             }
         } else if (Input.GetTouch(0).phase == TouchPhase.Moved) {
             _currentInputPos_L =  Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, canvasDistance));
             _currentInputPos_L = divideComponent(_currentInputPos_L, transform.lossyScale);
             _deltaInputPos_L = _currentInputPos_L - _lastInputPos_L;
-            foreach (ListBox l in listBoxes) {
-                l.updatePosition(_deltaInputPos_L);
+            foreach (ListBox listBox in listBoxes) {
+                listBox.updatePosition(_deltaInputPos_L);
             }
             _lastInputPos_L = _currentInputPos_L;
             _numofSlideFrames++;
@@ -268,14 +268,14 @@ public class ListPositionCtrl : MonoBehaviour
         }
 
         if (alignToCenter) {
-            foreach (ListBox l in listBoxes) {
-                l.setSlidingDistance(tempDelta, isFast ? slidingFrames : slidingFrames / 2);
+            foreach (ListBox listBox in listBoxes) {
+                listBox.setSlidingDistance(tempDelta, isFast ? slidingFrames : slidingFrames / 2);
             }
 
             needToAlignToCenter = true;
         } else {
-            foreach (ListBox l in listBoxes) {
-                l.setSlidingDistance(tempDelta, isFast ? slidingFrames * 2 : slidingFrames);
+            foreach (ListBox listBox in listBoxes) {
+                listBox.setSlidingDistance(tempDelta, isFast ? slidingFrames * 2 : slidingFrames);
             }
         }        
 
@@ -314,8 +314,8 @@ public class ListPositionCtrl : MonoBehaviour
 
     public void alignToCenterSlide() {
         Vector3 delta = findDeltaPositionToCenter();
-        foreach (ListBox l in listBoxes) {
-            l.setSlidingDistance(delta, slidingFrames/2);
+        foreach (ListBox listBox in listBoxes) {
+            listBox.setSlidingDistance(delta, slidingFrames/2);
         }
         needToAlignToCenter = false;
     }
@@ -330,17 +330,17 @@ public class ListPositionCtrl : MonoBehaviour
         switch (direction) {
         case Direction.VERTICAL:
             for (int i = 0; i < listBoxes.Length; i++) {
-                float temp = -listBoxes[i].transform.localPosition.y;
-                if (Mathf.Abs(temp) < Mathf.Abs(currentmin)) {
-                    currentmin = temp;
+                float deltaToCenter = -listBoxes[i].transform.localPosition.y;
+                if (Mathf.Abs(deltaToCenter) < Mathf.Abs(currentmin)) {
+                    currentmin = deltaToCenter;
                 }
             }
             return new Vector3(0, currentmin, 0);
         case Direction.HORIZONTAL:
             for (int i = 0; i < listBoxes.Length; i++) {
-                float temp = -listBoxes[i].transform.localPosition.x;
-                if (Mathf.Abs(temp) < Mathf.Abs(currentmin)) {
-                    currentmin = temp;
+                float deltaToCenter = -listBoxes[i].transform.localPosition.x;
+                if (Mathf.Abs(deltaToCenter) < Mathf.Abs(currentmin)) {
+                    currentmin = deltaToCenter;
                 }
             }
             return new Vector3(currentmin, 0, 0);
@@ -352,9 +352,9 @@ public class ListPositionCtrl : MonoBehaviour
     /// <summary>
     /// Divides each component separately; this undoes scale only, not rotation.
     /// </summary>
-    Vector3 divideComponent(Vector3 a, Vector3 b)
+    Vector3 divideComponent(Vector3 dividend, Vector3 divisor)
     {
-        return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
+        return new Vector3(dividend.x / divisor.x, dividend.y / divisor.y, dividend.z / divisor.z);
     }
     public void nextContent()
     {
@@ -388,21 +388,21 @@ public class ListPositionCtrl : MonoBehaviour
         ListBox listBoxNearest = null;
         float min = 10000000;
         for (int i = 0; i < listBoxes.Length; i++) {
-            ListBox lb = listBoxes[i];
-            if (lb == null) {
+            ListBox listBox = listBoxes[i];
+            if (listBox == null) {
                 continue;
             }
             
             float dist;
             if (direction == Direction.HORIZONTAL) {
-                dist = lb.transform.position.x;
+                dist = listBox.transform.position.x;
             } else {
-                dist = lb.transform.position.y;
+                dist = listBox.transform.position.y;
             }
             dist = Mathf.Abs(dist);
             if (dist < min) {
                 min = dist;
-                listBoxNearest = lb;
+                listBoxNearest = listBox;
             }
         }
 

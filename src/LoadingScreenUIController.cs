@@ -38,7 +38,7 @@ public class LoadingScreenUIController : MonoBehaviour {
 	}
 	
 	public void UpdateLoadingBarProgress(int currentPhase) {
-		float progressPercentage = (float)currentPhase / (float)HossimSettings.HospitalLoadingPhases;
+		float progressPercentage = (float)currentPhase / HossimSettings.HospitalLoadingPhases;
 		
 		if(LoadingBar != null) {
 			LoadingBar.ChangeBarFill(progressPercentage);
@@ -71,7 +71,7 @@ public class LoadingScreenUIController : MonoBehaviour {
 		}
 	}
 	
-	public void ToggleLoadingScreen(bool flag) {
-		UIUtil.ShowHideUiElement(LoadingScreen, flag);
+	public void ToggleLoadingScreen(bool show) {
+		UIUtil.ShowHideUiElement(LoadingScreen, show);
 	}
 }

@@ -204,12 +204,12 @@ public class MainUIController : MonoBehaviour
         HospitalAlertManager.Instance.ShouldShowMainUIAlert = false;
     }
 
-    public void ToggleBottomRightButtonList(bool flag)
+    public void ToggleBottomRightButtonList(bool show)
     {
-        UIUtil.ShowHideUiElement(BottomRightButtonsPanel, flag);
+        UIUtil.ShowHideUiElement(BottomRightButtonsPanel, show);
         for (int i = 0; i < BottomRightButtonsList.Count; i++)
         {
-            UIUtil.ShowHideUiElement(BottomRightButtonsList[i], flag);
+            UIUtil.ShowHideUiElement(BottomRightButtonsList[i], show);
         }
     }
 
@@ -342,12 +342,12 @@ public class MainUIController : MonoBehaviour
 
     private void RefreshBeautyBarVisibility()
     {
-        bool flag = AestheticsNeedManager.Instance.IsNeedExpected(AestheticsNeedManager.Instance.GetExpectedBaselineBeautyValue());
+        bool showBeautyBar = AestheticsNeedManager.Instance.IsNeedExpected(AestheticsNeedManager.Instance.GetExpectedBaselineBeautyValue());
 
-        flag = false;
-        if(HospitalBeautyBar != null && HospitalBeautyBar.gameObject.activeInHierarchy != flag)
+        showBeautyBar = false;
+        if(HospitalBeautyBar != null && HospitalBeautyBar.gameObject.activeInHierarchy != showBeautyBar)
         {
-            HospitalBeautyBar.gameObject.SetActive(flag);
+            HospitalBeautyBar.gameObject.SetActive(showBeautyBar);
             CheckBeautyIconAnimation();
         }
     }
@@ -359,9 +359,9 @@ public class MainUIController : MonoBehaviour
             return;
         }
 
-        bool flag = TutorialManager.Instance.IsBeautyTutorialCompleted();
+        bool isBeautyTutorialCompleted = TutorialManager.Instance.IsBeautyTutorialCompleted();
 
-        if(!flag)
+        if(!isBeautyTutorialCompleted)
         {
             HospitalBeautyBar.StartIconAnimation();
         }

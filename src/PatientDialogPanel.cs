@@ -97,10 +97,10 @@ public class PatientDialogPanel : MonoBehaviour
 		}
 		for (; i < optionButtons.Count; i++)
 		{
-			PatientDialogOptionItem patientDialogOptionItem2 = optionButtons[i];
-			if (!(patientDialogOptionItem2 == null))
+			PatientDialogOptionItem unusedOptionItem = optionButtons[i];
+			if (!(unusedOptionItem == null))
 			{
-				patientDialogOptionItem2.gameObject.SetActive(false);
+				unusedOptionItem.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -175,11 +175,11 @@ public class PatientDialogPanel : MonoBehaviour
 		GeneralUIHelpers.GoToWarehouseStore();
 	}
 
-	public void ToggleVisibility(bool flag)
+	public void ToggleVisibility(bool show)
 	{
 		for (int i = 0; i < DoozyUIElements.Length; i++)
 		{
-			UIUtil.ShowHideUiElement(DoozyUIElements[i], flag, false);
+			UIUtil.ShowHideUiElement(DoozyUIElements[i], show, false);
 		}
 	}
 

@@ -64,21 +64,21 @@ public class PatientVipData
 
 	public float GetBeautyScore()
 	{
-		float num = 0f;
+		float averageBeauty = 0f;
 		if (CellsCrossed != 0)
 		{
-			num = (float)TotalBeauty / (float)CellsCrossed;
+			averageBeauty = (float)TotalBeauty / CellsCrossed;
 		}
 		int maximumPlayerReachableLevel = 31;
-		float num2 = 17f / ((float)maximumPlayerReachableLevel - (float)HossimSettings.HelicopterUnlockLevel);
-		float a = 8f + num2 * (PlayerProfile.CurrentPlayer.Level - HossimSettings.HelicopterUnlockLevel);
-		a = Mathf.Clamp(a, 1f, 25f);
-		num /= a;
-		float num3 = 0.025f;
-		float num4 = (float)FilthyCellsCrossed * num3;
-		float num5 = num - num4;
-		num5 += BeautyBonus;
-		return Mathf.Clamp(num5, 0f, 1f);
+		float beautyDivisorPerLevel = 17f / ((float)maximumPlayerReachableLevel - HossimSettings.HelicopterUnlockLevel);
+		float beautyDivisor = 8f + beautyDivisorPerLevel * (PlayerProfile.CurrentPlayer.Level - HossimSettings.HelicopterUnlockLevel);
+		beautyDivisor = Mathf.Clamp(beautyDivisor, 1f, 25f);
+		averageBeauty /= beautyDivisor;
+		float filthPenaltyPerCell = 0.025f;
+		float filthPenalty = FilthyCellsCrossed * filthPenaltyPerCell;
+		float beautyScore = averageBeauty - filthPenalty;
+		beautyScore += BeautyBonus;
+		return Mathf.Clamp(beautyScore, 0f, 1f);
 	}
 
 	public float GetTotalScore()
@@ -107,9 +107,9 @@ public class PatientVipData
 
 	public void ApplyVipBooster()
 	{
-		float num = 0.1f;
-		patient.Health += num * patient.MaxHealth;
-		patient.Happiness += num * patient.MaxHappiness;
-		patient.VipData.AddBeautyBonus(num);
+		float boosterFraction = 0.1f;
+		patient.Health += boosterFraction * patient.MaxHealth;
+		patient.Happiness += boosterFraction * patient.MaxHappiness;
+		patient.VipData.AddBeautyBonus(boosterFraction);
 	}
 }

@@ -167,18 +167,18 @@ public class PersonContainer : HospitalItemContainer
 
 	public static int[] GenerateRandomInfo(PersonGender gender)
 	{
-		int[] array = new int[3];
+		int[] nameIndexes = new int[3];
 		if (gender == PersonGender.Male)
 		{
-			array[0] = Random.Range(0, MaleNamePool.Count);
+			nameIndexes[0] = Random.Range(0, MaleNamePool.Count);
 		}
 		else
 		{
-			array[0] = Random.Range(0, FemaleNamePool.Count);
+			nameIndexes[0] = Random.Range(0, FemaleNamePool.Count);
 		}
-		array[1] = Random.Range(0, SurnamePool.Count);
-		array[2] = (int)gender;
-		return array;
+		nameIndexes[1] = Random.Range(0, SurnamePool.Count);
+		nameIndexes[2] = (int)gender;
+		return nameIndexes;
 	}
 
 	public static string FormName(int[] indexes)
@@ -195,20 +195,20 @@ public class PersonContainer : HospitalItemContainer
 		}
 		else
 		{
-			int index2 = indexes[0];
-			if (index2 >= FemaleNamePool.Count)
+			int femaleNameIndex = indexes[0];
+			if (femaleNameIndex >= FemaleNamePool.Count)
 			{
-				index2 = 0;
+				femaleNameIndex = 0;
 			}
-			text = FemaleNamePool[index2];
+			text = FemaleNamePool[femaleNameIndex];
 		}
-		int index3 = indexes[1];
-		if (index3 >= SurnamePool.Count)
+		int surnameIndex = indexes[1];
+		if (surnameIndex >= SurnamePool.Count)
 		{
-			index3 = 0;
+			surnameIndex = 0;
 		}
-		string text2 = SurnamePool[index3];
-		return text + " " + text2;
+		string surname = SurnamePool[surnameIndex];
+		return text + " " + surname;
 	}
 
 	public override void UpdateLoadedContainer()

@@ -645,11 +645,11 @@ public abstract class PersonModelController : MonoBehaviour, IPersonModelControl
     }
     #endregion
 
-    protected void ToggleProp(GameObject obj, bool flag)
+    protected void ToggleProp(GameObject prop, bool show)
     {
-        if (obj != null)
+        if (prop != null)
         {
-            obj.SetActive(flag);
+            prop.SetActive(show);
         }
     }
 }

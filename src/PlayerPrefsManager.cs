@@ -196,8 +196,8 @@ public class PlayerPrefsManager
 
     public static void SetShowGeneralTips(bool value)
     {
-        string v = value ? "1" : null;
-        SetOrClearValue(ShowGeneralTipsKey, v);
+        string flagStr = value ? "1" : null;
+        SetOrClearValue(ShowGeneralTipsKey, flagStr);
     }
 
     public static bool GetShowGeneralTips()
@@ -219,11 +219,11 @@ public class PlayerPrefsManager
         return GetValueOrNull(PlayerRatedGameKey) != null;
     }
 
-	public static void SetHasPlayerRatedGame(bool flag)
+	public static void SetHasPlayerRatedGame(bool hasRated)
 	{
 		string flagStr = null;
 
-		if(flag)
+		if(hasRated)
 		{
 			flagStr = "1";
 		}
@@ -261,11 +261,11 @@ public class PlayerPrefsManager
 		return GetValueOrNull(PlayerHidRatingDialogKey) != null;
 	}
 
-	public static void SetHasPlayerHidRatingDialog(bool flag)
+	public static void SetHasPlayerHidRatingDialog(bool hasHidDialog)
 	{
 		string flagStr = null;
 
-		if(flag)
+		if(hasHidDialog)
 		{
 			flagStr = "1";
         }
@@ -386,9 +386,9 @@ public class PlayerPrefsManager
         return times;
     }
 
-    public static void SetWasLoggedInToGoogle(bool flag)
+    public static void SetWasLoggedInToGoogle(bool wasLoggedIn)
     {
-        string versionStr = flag ? "1" : null;
+        string versionStr = wasLoggedIn ? "1" : null;
         SetOrClearValue(WasLoggedInToGoogle, versionStr);
     }
 

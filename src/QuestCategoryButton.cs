@@ -23,10 +23,10 @@ public class QuestCategoryButton : TabButtonToggle {
 
         if (AlertIcon == null)
         {
-            var temp = transform.FindDeepChild("alert_icon");
-            if (temp != null)
+            var alertIconTransform = transform.FindDeepChild("alert_icon");
+            if (alertIconTransform != null)
             {
-                AlertIcon = temp.gameObject;
+                AlertIcon = alertIconTransform.gameObject;
             }
         }
 	}
@@ -57,11 +57,11 @@ public class QuestCategoryButton : TabButtonToggle {
         ToggleAlertIcon(false);
     }
 
-    void ToggleAlertIcon(bool flag)
+    void ToggleAlertIcon(bool show)
     {
         if (AlertIcon != null)
         {
-            AlertIcon.gameObject.SetActive(flag);
+            AlertIcon.gameObject.SetActive(show);
         }
     }
 

@@ -142,8 +142,8 @@ public class Room : GridItem
 
     public bool CanBreakDown()
     {
-        int num = RoomDefinition.GetRoomUnlockLevel(RoomType.HandymanCloset);
-        if (PlayerProfile.CurrentPlayer.Level < num)
+        int handymanUnlockLevel = RoomDefinition.GetRoomUnlockLevel(RoomType.HandymanCloset);
+        if (PlayerProfile.CurrentPlayer.Level < handymanUnlockLevel)
         {
             return false;
         }
@@ -384,7 +384,7 @@ public class Room : GridItem
         RoomManager.PlacePropInRoom(this, PropType.ConstructionSite, this.CenterCell, idx);
     }
 
-    private void ToggleProps(bool flag)
+    private void ToggleProps(bool show)
     {
         if (!this.ArePropsPlaced)
         {
@@ -392,10 +392,10 @@ public class Room : GridItem
         }
         for (int i = this.RoomProps.Count - 1; i >= 0; i--)
         {
-            GameObject gameObject = this.RoomProps[i].GridItemController.GetGameObject();
-            if (gameObject != null)
+            GameObject propObject = this.RoomProps[i].GridItemController.GetGameObject();
+            if (propObject != null)
             {
-                gameObject.SetActive(flag);
+                propObject.SetActive(show);
             }
         }
     }
@@ -443,10 +443,10 @@ public class Room : GridItem
                 {
                     continue;
                 }
-                Person p = this.TreatmentSlots[i].CurrentPerson;
-                if (p != null)
+                Person person = this.TreatmentSlots[i].CurrentPerson;
+                if (person != null)
                 {
-                    p.CurrentRoomMoved();
+                    person.CurrentRoomMoved();
                 }
             }
         }
@@ -454,10 +454,10 @@ public class Room : GridItem
         {
             for (int i = 0; i < this.PersonQueue.Count; i++)
             {
-                Person q = this.PersonQueue[i];
-                if (q != null)
+                Person queuedPerson = this.PersonQueue[i];
+                if (queuedPerson != null)
                 {
-                    q.CurrentRoomMoved();
+                    queuedPerson.CurrentRoomMoved();
                 }
             }
         }
@@ -472,15 +472,15 @@ public class Room : GridItem
         {
             for (int i = 0; i < this.StaffSlots.Count; i++)
             {
-                Staff s = this.StaffSlots[i].Staff;
-                if (s != null)
+                Staff staff = this.StaffSlots[i].Staff;
+                if (staff != null)
                 {
-                    if (s.IsResting)
+                    if (staff.IsResting)
                     {
-                        s.RestComplete(false);
+                        staff.RestComplete(false);
                     }
-                    s.BecomeInactive();
-                    s.RemoveFromRoom(true);
+                    staff.BecomeInactive();
+                    staff.RemoveFromRoom(true);
                 }
                 this.StaffSlots[i].DeleteSlot();
             }
@@ -495,10 +495,10 @@ public class Room : GridItem
             {
                 if (TreatmentSlots[i].IsActive)
                 {
-                    Person p = this.TreatmentSlots[i].CurrentPerson;
-                    if (p != null)
+                    Person person = this.TreatmentSlots[i].CurrentPerson;
+                    if (person != null)
                     {
-                        p.CurrentRoomRemoved();
+                        person.CurrentRoomRemoved();
                     }
                 }
                 this.TreatmentSlots[i].DeleteSlot();
@@ -508,10 +508,10 @@ public class Room : GridItem
         {
             for (int i = this.PersonQueue.Count - 1; i >= 0; i--)
             {
-                Person q = this.PersonQueue[i];
-                if (q != null)
+                Person queuedPerson = this.PersonQueue[i];
+                if (queuedPerson != null)
                 {
-                    q.CurrentRoomRemoved();
+                    queuedPerson.CurrentRoomRemoved();
                 }
             }
         }
@@ -865,8 +865,8 @@ public class Room : GridItem
 
     public override GridCell GetGridCellInDirectionForRotation(ItemRotation rotation)
     {
-        Vector2 vector = GridItem.RotationDirectionVectors[rotation];
-        Vector2 offsetValue = new Vector2(vector.x * Mathf.Floor(this.CellWidth / 2), vector.y * Mathf.Floor(this.CellHeight / 2));
+        Vector2 directionVector = GridItem.RotationDirectionVectors[rotation];
+        Vector2 offsetValue = new Vector2(directionVector.x * Mathf.Floor(this.CellWidth / 2), directionVector.y * Mathf.Floor(this.CellHeight / 2));
         return GridManager.Instance.GetGridCell((int)(this.CenterCell.GridX + offsetValue.x), (int)(this.CenterCell.GridY + offsetValue.y));
     }
 
@@ -1018,25 +1018,25 @@ public class Room : GridItem
 
     public Vector3 GetPatientInteractionPosition(int interactionIndex)
     {
-        GameObject transform = this.GetPatientHelper(interactionIndex);
+        GameObject helper = this.GetPatientHelper(interactionIndex);
 
-        if (transform == null)
+        if (helper == null)
         {
             return this.CenterCell.Position;
         }
-        return transform.transform.position;
+        return helper.transform.position;
     }
 
     public Quaternion GetPatientInteractionRotation(int interactionIndex)
     {
-        GameObject transform = this.GetPatientHelper(interactionIndex);
+        GameObject helper = this.GetPatientHelper(interactionIndex);
 
-        if (transform == null)
+        if (helper == null)
         {
             return Quaternion.identity;
         }
 
-        Vector3 euler = transform.transform.rotation.eulerAngles;
+        Vector3 euler = helper.transform.rotation.eulerAngles;
         if (this.CurrentItemRotation == ItemRotation.LEFT || this.CurrentItemRotation == ItemRotation.RIGHT)
         {
             euler += Constants.Rotation180;
@@ -1046,25 +1046,25 @@ public class Room : GridItem
 
     public Vector3 GetStaffInteractionPosition(int interactionIndex)
     {
-        GameObject transform = this.GetStaffHelper(interactionIndex);
+        GameObject helper = this.GetStaffHelper(interactionIndex);
 
-        if (transform == null)
+        if (helper == null)
         {
             return this.CenterCell.Position;
         }
-        return transform.transform.position;
+        return helper.transform.position;
     }
 
     public Quaternion GetStaffInteractionRotation(int interactionIndex)
     {
-        GameObject transform = this.GetStaffHelper(interactionIndex);
+        GameObject helper = this.GetStaffHelper(interactionIndex);
 
-        if (transform == null)
+        if (helper == null)
         {
             return Quaternion.identity;
         }
 
-        Quaternion targetRotation = transform.transform.rotation;
+        Quaternion targetRotation = helper.transform.rotation;
 
         Vector3 euler = targetRotation.eulerAngles;
         if (this.CurrentItemRotation == ItemRotation.LEFT || this.CurrentItemRotation == ItemRotation.RIGHT)
@@ -1207,20 +1207,20 @@ public class Room : GridItem
             return;
         }
 
-        Person p = this.PersonQueue[this.PersonsWalkingToRoom];
-        if (p != null)
+        Person person = this.PersonQueue[this.PersonsWalkingToRoom];
+        if (person != null)
         {
-            p.FinishedQueuingForRoom(this);
+            person.FinishedQueuingForRoom(this);
 
             RoomTreatmentSlot nextAvailableSlot = this.NextAvailableSlot();
 
             if (nextAvailableSlot == null)
             {
-                Debug.LogError("Cannot begin treating " + p.GetName() + " in room " + this.GetDebugDesc() + ", because no available slot could be found!");
+                Debug.LogError("Cannot begin treating " + person.GetName() + " in room " + this.GetDebugDesc() + ", because no available slot could be found!");
                 return;
             }
 
-            nextAvailableSlot.InitSlot(p);
+            nextAvailableSlot.InitSlot(person);
         }
         else
         {
@@ -1572,9 +1572,9 @@ public class Room : GridItem
 
     public int GetTotalIncomePerTreatment()
     {
-        float income = (float)this.BaseTreatmentIncome;
+        float income = this.BaseTreatmentIncome;
 
-        income += (float)this.GetEquipmentIncomeBonus();
+        income += this.GetEquipmentIncomeBonus();
 
         BeautyQualityLevel beautyLevel = AestheticsNeedManager.Instance.GetCurrentBeautyQualityLevel();
         if (beautyLevel != null)
@@ -1587,9 +1587,9 @@ public class Room : GridItem
 
     public float GetTotalTreatmentTime()
     {
-        float totalTime = (float)this.BaseTreatmentTime;
+        float totalTime = this.BaseTreatmentTime;
 
-        totalTime -= (float)this.GetTreatmentTimeBonus();
+        totalTime -= this.GetTreatmentTimeBonus();
 
         return totalTime;
     }
@@ -1615,7 +1615,7 @@ public class Room : GridItem
         if (this.CurrentDoctor != null)
         {
             int doctorSkillCheck = this.CurrentDoctor.SkillCheck();
-            totalHealth += (float)doctorSkillCheck;
+            totalHealth += doctorSkillCheck;
         }
 
         // bonus from global effects
@@ -1652,7 +1652,7 @@ public class Room : GridItem
         if (this.CurrentDoctor != null)
         {
             int doctorSkillCheck = this.CurrentDoctor.CharismaCheck();
-            totalHappiness += (float)doctorSkillCheck;
+            totalHappiness += doctorSkillCheck;
         }
 
         // bonus from global effects
@@ -1939,7 +1939,7 @@ public class Room : GridItem
         }
 
         int cost = upgrade.UpgradeCost;
-        int exp = (int)((float)cost * HossimSettings.RoomUpgradeExpReward);
+        int exp = (int)(cost * HossimSettings.RoomUpgradeExpReward);
         return exp;
     }
 
@@ -2075,7 +2075,7 @@ public class Room : GridItem
     public int GetPlacementExpReward()
     {
         int constructionCost = RoomDefinition.GetRoomPrice(this.RoomType);
-        int barnUseExpReward = (int)((float)constructionCost * HossimSettings.RoomExpReward);
+        int barnUseExpReward = (int)(constructionCost * HossimSettings.RoomExpReward);
         return barnUseExpReward;
     }
 

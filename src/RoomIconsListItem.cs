@@ -93,20 +93,20 @@ public class RoomIconsListItem : MonoBehaviour
         }
     }
 
-	void RefreshRoomAvailable(bool flag) {
+	void RefreshRoomAvailable(bool grayOut) {
 
         //Update gray overlay
 		if (GrayoutPanel != null)
         {
-            GrayoutPanel.ToggleGray(flag);
+            GrayoutPanel.ToggleGray(grayOut);
         }
     }
 
-    void ToggleCheckMark(bool flag)
+    void ToggleCheckMark(bool show)
     {
         if (CheckmarkIcon != null)
         {
-            CheckmarkIcon.gameObject.SetActive(flag);
+            CheckmarkIcon.gameObject.SetActive(show);
         }
     }
 

@@ -213,10 +213,10 @@ public class ServerCommunicator
     /// Every change is logged, but only a ready connection outside the game scene notifies the
     /// login screen, so drops and in-game reconnects leave the login UI untouched.
     /// </summary>
-    public void CommunicationChange(bool flag)
+    public void CommunicationChange(bool isReady)
     {
-        CrashManager.LogCrashlytics("Communication ready: " + flag);
-        if (flag && !SceneController.IsCurrentSceneGame())
+        CrashManager.LogCrashlytics("Communication ready: " + isReady);
+        if (isReady && !SceneController.IsCurrentSceneGame())
         {
             LoginUIController.Instance.CommunicationEstablished();
         }      

@@ -59,11 +59,11 @@ public class StaffHiringListItem : MonoBehaviour
         ToggleSelected(false);
     }
 
-    private void ToggleSelected(bool flag)
+    private void ToggleSelected(bool selected)
     {
         if (SelectedFrame != null)
         {
-            SelectedFrame.SetActive(flag);
+            SelectedFrame.SetActive(selected);
         }
     }
 

@@ -209,17 +209,17 @@ public class TutorialManager
 
     public void LevelPlayerForTutorialSkip()
     {
-        long num = HossimSettings.PlayerLevels[0] + 1L;
-        if (PlayerProfile.CurrentPlayer.Experience < num)
+        long requiredExperience = HossimSettings.PlayerLevels[0] + 1L;
+        if (PlayerProfile.CurrentPlayer.Experience < requiredExperience)
         {
-            PlayerProfile.CurrentPlayer.Experience = num;
-            UIController.Instance.PlayerReceivedExp(num);
+            PlayerProfile.CurrentPlayer.Experience = requiredExperience;
+            UIController.Instance.PlayerReceivedExp(requiredExperience);
         }
-        int num2 = 4;
-        if (PlayerProfile.CurrentPlayer.Reputation < num2)
+        int requiredReputation = 4;
+        if (PlayerProfile.CurrentPlayer.Reputation < requiredReputation)
         {
-            PlayerProfile.CurrentPlayer.Reputation = num2;
-            UIController.Instance.PlayerReceivedRep(num2);
+            PlayerProfile.CurrentPlayer.Reputation = requiredReputation;
+            UIController.Instance.PlayerReceivedRep(requiredReputation);
         }
     }
 
@@ -361,7 +361,7 @@ public class TutorialManager
             return;
         }
         Room room = placedRoomsOfType[0];
-        int num = -1;
+        int targetFrame = -1;
         if (!this.IsGuidedTutorialActive)
         {
             this.StartTutorial(0);
@@ -373,16 +373,16 @@ public class TutorialManager
         }
         if (room.CurrentDoctor != null)
         {
-            bool flag = false;
+            bool canCompleteQuest = false;
             for (int i = 0; i < QuestManager.ActiveQuests.Count; i++)
             {
                 Quest quest = QuestManager.ActiveQuests[i];
                 if (quest.ChainType == QuestChainType.TutorialStart)
                 {
-                    num = lastFrame;
+                    targetFrame = lastFrame;
                     if (quest.CanComplete())
                     {
-                        flag = true;
+                        canCompleteQuest = true;
                         break;
                     }
                     else
@@ -391,14 +391,14 @@ public class TutorialManager
                     }
                 }
             }
-            if (!flag)
+            if (!canCompleteQuest)
             {
                 this.StopTutorial();
                 string exMessage = "Player loaded hire nurse tutorial, Nurse is assigned to pharmacy, but quest cannot be completed!";
                 CrashManager.LogException("FirstTutorial", exMessage);
                 return;
             }
-            if (num >= 15)
+            if (targetFrame >= 15)
             {
                 UIController.Instance.QuestUIController.ToggleVisibility(true);
             }
@@ -407,46 +407,46 @@ public class TutorialManager
         {
             this.ZoomToFirstRoomOfType(RoomType.Pharmacy, true, false);
             UIController.Instance.RoomStaffUIController.Refresh(0);
-            num = 11;
+            targetFrame = 11;
         }
         else if (lastFrame < 0)
         {
-            num = 7;
+            targetFrame = 7;
             this.ZoomToFirstRoomOfType(RoomType.Pharmacy, false, true);
         }
         else
         {
-            num = lastFrame;
-            if (num >= 8)
+            targetFrame = lastFrame;
+            if (targetFrame >= 8)
             {
                 this.ZoomToFirstRoomOfType(RoomType.Pharmacy, true, false);
             }
-            if (num == 9)
+            if (targetFrame == 9)
             {
                 UIController.Instance.RoomStaffUIController.Refresh(0);
             }
-            if (num == 10)
+            if (targetFrame == 10)
             {
                 RoomStaffSlot roomStaffSlot = GameController.Instance.CurrentRoom.StaffSlots[0];
                 UIController.Instance.StaffHiringUIController.ToggleVisibility(true);
                 UIController.Instance.StaffHiringUIController.ShowHiringListForSlot(roomStaffSlot);
             }
-            if (num >= 11)
+            if (targetFrame >= 11)
             {
                 UIController.Instance.RoomStaffUIController.Refresh(0);
             }
-            if (num == 12 && StaffManager.Instance.GetInactiveStaffMembersOfType(PersonType.Nurse).Count > 0)
+            if (targetFrame == 12 && StaffManager.Instance.GetInactiveStaffMembersOfType(PersonType.Nurse).Count > 0)
             {
                 Staff staff = StaffManager.Instance.GetInactiveStaffMembersOfType(PersonType.Nurse)[0];
                 UIController.Instance.RoomStaffUIController.StaffSelectionButtonClicked(staff);
             }
         }
-        if (num == -1)
+        if (targetFrame == -1)
         {
             this.StopTutorial();
             return;
         }
-        this.GoToFrame(num);
+        this.GoToFrame(targetFrame);
         this.TutorialFrameStarted();
     }
 
@@ -466,8 +466,8 @@ public class TutorialManager
                 return;
             }
         }
-        int num = -1;
-        num = lastFrame;
+        int targetFrame = -1;
+        targetFrame = lastFrame;
         if (PersonManager.PatientCount > 0)
         {
             Patient patient = PersonManager.PatientsInHospital[0];
@@ -481,31 +481,31 @@ public class TutorialManager
             List<Room> placedRoomsOfType = RoomManager.GetPlacedRoomsOfType(RoomType.Reception);
             if (placedRoomsOfType.Count > 0 && placedRoomsOfType[0].TreatmentSlots[0].IsActive)
             {
-                num = 2;
+                targetFrame = 2;
             }
             this.ZoomToFirstRoomOfType(RoomType.Reception, false, false);
         }
         if (lastFrame == 5)
         {
-            List<Room> placedRoomsOfType2 = RoomManager.GetPlacedRoomsOfType(RoomType.GP);
-            if (placedRoomsOfType2.Count > 0 && placedRoomsOfType2[0].TreatmentSlots[0].IsActive)
+            List<Room> placedGpRooms = RoomManager.GetPlacedRoomsOfType(RoomType.GP);
+            if (placedGpRooms.Count > 0 && placedGpRooms[0].TreatmentSlots[0].IsActive)
             {
-                num = 6;
+                targetFrame = 6;
             }
         }
         if (lastFrame == 9)
         {
-            List<Room> placedRoomsOfType3 = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy);
-            if (placedRoomsOfType3.Count > 0 && placedRoomsOfType3[0].TreatmentSlots[0].IsActive)
+            List<Room> placedPharmacyRooms = RoomManager.GetPlacedRoomsOfType(RoomType.Pharmacy);
+            if (placedPharmacyRooms.Count > 0 && placedPharmacyRooms[0].TreatmentSlots[0].IsActive)
             {
-                num = 10;
+                targetFrame = 10;
             }
         }
-        if (num < 4)
+        if (targetFrame < 4)
         {
             this.ZoomToFirstRoomOfType(RoomType.Reception, false, false);
         }
-        else if (num < 8)
+        else if (targetFrame < 8)
         {
             this.ZoomToFirstRoomOfType(RoomType.GP, false, false);
         }
@@ -513,9 +513,9 @@ public class TutorialManager
         {
             this.ZoomToFirstRoomOfType(RoomType.Pharmacy, false, false);
         }
-        if (num >= 0)
+        if (targetFrame >= 0)
         {
-            this.GoToFrame(num);
+            this.GoToFrame(targetFrame);
         }
     }
 
@@ -525,16 +525,15 @@ public class TutorialManager
         {
             this.StartTutorial(2);
         }
-        int num = lastFrame;
-        if (num >= 3)
+        if (lastFrame >= 3)
         {
             UIController.Instance.QuestUIController.ToggleVisibility(true);
         }
-        if (num == 4)
+        if (lastFrame == 4)
         {
             UIController.Instance.QuestUIController.ShowQuestCompletePopup();
         }
-        this.GoToFrame(num);
+        this.GoToFrame(lastFrame);
     }
 
     private void InitHandymanTutorial(bool wasTutorialActive, int lastFrame)
@@ -549,8 +548,8 @@ public class TutorialManager
         }
         if (lastFrame == -1)
         {
-            bool flag = RoomManager.GetPlacedRoomsCount(RoomType.HandymanCloset, false) > 0 || RoomManager.GetConstructionSitesOfType(RoomType.HandymanCloset).Count > 0;
-            if (flag)
+            bool hasHandymanCloset = RoomManager.GetPlacedRoomsCount(RoomType.HandymanCloset, false) > 0 || RoomManager.GetConstructionSitesOfType(RoomType.HandymanCloset).Count > 0;
+            if (hasHandymanCloset)
             {
                 this.StopTutorial();
                 return;
@@ -665,10 +664,10 @@ public class TutorialManager
         PatientItemsDialogBlocker patientItemsDialogBlocker = null;
         for (int i = 0; i < PatientBlockerManager.Instance.BlockedPatientCount; i++)
         {
-            Patient patient2 = PatientBlockerManager.Instance.BlockedPatients[i];
-            if (patient2 != null && patient2.CurrentBlocker is PatientItemsDialogBlocker)
+            Patient blockedPatient = PatientBlockerManager.Instance.BlockedPatients[i];
+            if (blockedPatient != null && blockedPatient.CurrentBlocker is PatientItemsDialogBlocker)
             {
-                patient = patient2;
+                patient = blockedPatient;
                 break;
             }
         }
@@ -701,23 +700,23 @@ public class TutorialManager
                 this.GoToFrame(11);
                 return;
             }
-            int num = 0;
+            int herbalTeaInProduction = 0;
             List<WarehouseProductionSlot> productionSlots = Warehouse.PlayerWarehouse.Production.ProductionSlots;
             foreach (WarehouseProductionSlot warehouseProductionSlot in productionSlots)
             {
                 if (warehouseProductionSlot != null && warehouseProductionSlot.ItemType == WarehouseItemType.Booster_HerbalTea)
                 {
-                    num++;
+                    herbalTeaInProduction++;
                 }
             }
             int itemStocks = Warehouse.PlayerWarehouse.GetItemStocks(WarehouseItemType.Booster_HerbalTea);
-            if (num + itemStocks == 2)
+            if (herbalTeaInProduction + itemStocks == 2)
             {
                 UIController.Instance.WarehouseShopController.ToggleVisibility(true);
                 UIController.Instance.WarehouseShopController.ShowProduction();
                 this.GoToFrame(10);
             }
-            else if (num > 0)
+            else if (herbalTeaInProduction > 0)
             {
                 UIController.Instance.WarehouseShopController.ToggleVisibility(true);
                 UIController.Instance.WarehouseShopController.ShowProduction();
@@ -729,23 +728,22 @@ public class TutorialManager
             }
             return;
         }
-        int num2 = lastFrame;
-        if (num2 == 2)
+        if (lastFrame == 2)
         {
             UIController.Instance.AdvisorUIController.ShowPatientAlerts();
         }
-        if (num2 == 3 || num2 == 4 || num2 == 5)
+        if (lastFrame == 3 || lastFrame == 4 || lastFrame == 5)
         {
             this.SelectPersonAnimateCamera(patient);
         }
-        if (num2 >= 7)
+        if (lastFrame >= 7)
         {
             UIController.Instance.WarehouseShopController.ToggleVisibility(true);
             UIController.Instance.WarehouseShopController.ShowProduction();
         }
-        if (num2 != -1)
+        if (lastFrame != -1)
         {
-            this.GoToFrame(num2);
+            this.GoToFrame(lastFrame);
             this.TutorialFrameStarted();
         }
     }
@@ -788,13 +786,13 @@ public class TutorialManager
             this.StopTutorial();
             return;
         }
-        int num = lastFrame;
+        int targetFrame = lastFrame;
         GameController.Instance.DetailsTapped(trackedPatient);
-        if (num == 2)
+        if (targetFrame == 2)
         {
             UIController.Instance.UpdateUIState();
         }
-        if (num >= 3)
+        if (targetFrame >= 3)
         {
             UIController.Instance.ManualCureUIController.ToggleVisibility(true);
             UIController.Instance.ManualCureUIController.Refresh();
@@ -806,9 +804,9 @@ public class TutorialManager
         }
         if (showTextBubble)
         {
-            num = 12;
+            targetFrame = 12;
         }
-        this.GoToFrame(num);
+        this.GoToFrame(targetFrame);
     }
 
     public void TutorialFrameStarted()
@@ -893,9 +891,9 @@ public class TutorialManager
             else if (this.CurrentTutorialFrame == 10)
             {
                 WarehouseItemType heldItemType = WarehouseItemType.Craft_BoosterTea;
-                bool flag = Warehouse.PlayerWarehouse.GetItemStocks(heldItemType) > 0;
-                bool flag2 = HospitalGlobalEffects.Instance.GetInstantBoosterTargetedPatients(heldItemType).Count > 0;
-                if (!flag || !flag2)
+                bool hasBoosterTea = Warehouse.PlayerWarehouse.GetItemStocks(heldItemType) > 0;
+                bool hasTargetedPatients = HospitalGlobalEffects.Instance.GetInstantBoosterTargetedPatients(heldItemType).Count > 0;
+                if (!hasBoosterTea || !hasTargetedPatients)
                 {
                     this.GoToFrame(13);
                 }
@@ -930,8 +928,8 @@ public class TutorialManager
         }
         else if (this.CurrentTutorialIndex == 8 && this.CurrentTutorialFrame == 3)
         {
-            bool flag3 = AestheticsNeedManager.Instance.IsMaxBeautyQuality();
-            if (flag3)
+            bool isMaxBeauty = AestheticsNeedManager.Instance.IsMaxBeautyQuality();
+            if (isMaxBeauty)
             {
                 this.NextFrame();
             }

@@ -92,9 +92,9 @@ public class TutorialUIController : MonoBehaviour {
         int nImages = AdvisorImagesParent.transform.childCount;
         AdvisorImages = new Image[nImages];
         int imageIndex = 0;
-        for (int t = 0; t < nImages; t++)
+        for (int childIndex = 0; childIndex < nImages; childIndex++)
         {
-            Transform child = AdvisorImagesParent.transform.GetChild(t);
+            Transform child = AdvisorImagesParent.transform.GetChild(childIndex);
             Image image = child.GetComponent<Image>();
             if (image != null)
             {
@@ -166,9 +166,9 @@ public class TutorialUIController : MonoBehaviour {
         }
     }
 
-    private void ToggleCardButtons(bool flag) {
-        FullScreenCardButton.SetActive(flag);
-        NextFrameCardButton.gameObject.SetActive(flag);
+    private void ToggleCardButtons(bool show) {
+        FullScreenCardButton.SetActive(show);
+        NextFrameCardButton.gameObject.SetActive(show);
     }
 
     public IEnumerator DelayShowArrow() {
@@ -263,8 +263,8 @@ public class TutorialUIController : MonoBehaviour {
         if (keepUpdatingTutorialDisplay)
         {
             // Have to grab this in case the frame position changes in between
-            var tmp = TutorialMaster.tutorial.tmObject.frame_data;
-            Vector2 rectPos = tmp.tutorialFramePosition;
+            var frameData = TutorialMaster.tutorial.tmObject.frame_data;
+            Vector2 rectPos = frameData.tutorialFramePosition;
             string text = TutorialManager.Instance.GetCurrentTutorialText();
             text = FormatTutorialText(text);
             UpdateTextFrame(rectPos, text);
@@ -278,8 +278,8 @@ public class TutorialUIController : MonoBehaviour {
      */
     private void StartFixingArrow()
     {
-        GameObject go = TutorialManager.Instance.GetCurrentTutorialTarget();
-        if (go == null)
+        GameObject target = TutorialManager.Instance.GetCurrentTutorialTarget();
+        if (target == null)
         {
             return;
         }
@@ -303,9 +303,9 @@ public class TutorialUIController : MonoBehaviour {
         }
     }
 
-    public bool ShouldProcessClick(GameObject go)
+    public bool ShouldProcessClick(GameObject clickedObject)
     {
-        if (go == null)
+        if (clickedObject == null)
         {
             return false;
         }
@@ -317,7 +317,7 @@ public class TutorialUIController : MonoBehaviour {
 
         foreach (GameObject alwaysClickableObj in AlwaysClickableObjects)
         {
-            if (alwaysClickableObj != null && alwaysClickableObj.Equals(go)) return true;
+            if (alwaysClickableObj != null && alwaysClickableObj.Equals(clickedObject)) return true;
         }
         GameObject currentTarget = TutorialManager.Instance.GetCurrentTutorialTarget();
         if (currentTarget == null)
@@ -325,13 +325,13 @@ public class TutorialUIController : MonoBehaviour {
             return true;
         }
 
-        if (go.Equals(currentTarget))
+        if (clickedObject.Equals(currentTarget))
         {
             return true;
         }
 
         // Allow click if clicked on a tutorial target's child object.
-        if (go.name.StartsWith(currentTarget.transform.name)) // setup UI button sometimes auto suffixes with _Button
+        if (clickedObject.name.StartsWith(currentTarget.transform.name)) // setup UI button sometimes auto suffixes with _Button
         {
             TutorialActionManager.ListItemTapped();
             return true;
@@ -340,7 +340,7 @@ public class TutorialUIController : MonoBehaviour {
         {
             if (TutorialManager.Instance.ShouldDetectChildClicks())
             {
-                bool couldFind = currentTarget.transform.FindDeepChild(go.name) != null;
+                bool couldFind = currentTarget.transform.FindDeepChild(clickedObject.name) != null;
                 if (couldFind)
                 {
                     TutorialActionManager.TutorialTargetChildTapped();

@@ -71,8 +71,8 @@ public class UIController : MonoBehaviour
 		{
 			if (movementBar == null && !HossimSettings.IsTesting)
 			{
-				GameObject obj = Instantiate(ResourcesManager.Instance.HorizontalMovementBarPrefab);
-				movementBar = obj.GetComponentInChildren<ItemMovementBar>();
+				GameObject movementBarObj = Instantiate(ResourcesManager.Instance.HorizontalMovementBarPrefab);
+				movementBar = movementBarObj.GetComponentInChildren<ItemMovementBar>();
 			}
 			return movementBar;
 		}
@@ -257,23 +257,23 @@ public class UIController : MonoBehaviour
         ToggleMainLeftRightButtons(true);
     }
 
-    public void ToggleMainLeftRightButtons(bool flag)
+    public void ToggleMainLeftRightButtons(bool show)
     {
-        if (flag && GameStateManager.IsVisitingHospital)
+        if (show && GameStateManager.IsVisitingHospital)
         {
-            flag = false;
+            show = false;
         }
-        UIUtil.ShowHideUiElement("main_right_buttons", flag, false);
-        UIUtil.ShowHideUiElement("main_left_buttons", flag, false);
+        UIUtil.ShowHideUiElement("main_right_buttons", show, false);
+        UIUtil.ShowHideUiElement("main_left_buttons", show, false);
     }
 
-    public void ToggleMainResourceBars(bool flag)
+    public void ToggleMainResourceBars(bool show)
     {
-        if (flag && GameStateManager.IsVisitingHospital)
+        if (show && GameStateManager.IsVisitingHospital)
         {
-            flag = false;
+            show = false;
         }
-        this.MainResourceBars.gameObject.SetActive(flag);
+        this.MainResourceBars.gameObject.SetActive(show);
     }
 
     private void ShowPropDetailsUI()

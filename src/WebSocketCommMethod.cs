@@ -57,9 +57,9 @@ public class WebSocketCommMethod : BaseServerCommMethod
 
         lock (requestQueue)
         {
-            foreach (ServerRequestMessage r in requestQueue)
+            foreach (ServerRequestMessage queuedRequest in requestQueue)
             {
-                if (r.MessageType == request.MessageType)
+                if (queuedRequest.MessageType == request.MessageType)
                 {
                     Debug.Log("Will not enqueue request of type " + request.MessageType + ", as it is already enqueued.");
                     return false;
@@ -215,9 +215,9 @@ public class WebSocketCommMethod : BaseServerCommMethod
         ServerResponseHandler.Instance.HandleResponse(response);
     }
 
-    public override void CommStateChanged(bool flag)
+    public override void CommStateChanged(bool state)
     {
-        ServerCommunicator.Instance.CommunicationChange(flag);
+        ServerCommunicator.Instance.CommunicationChange(state);
     }
 
     private WebSocket socket;

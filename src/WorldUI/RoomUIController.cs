@@ -47,12 +47,12 @@ namespace WorldUI
             ToggleSelection(false);
         }
 
-        private void ToggleSelection(bool flag)
+        private void ToggleSelection(bool selected)
         {
-            isSelected = flag;
+            isSelected = selected;
             if (selectionHighlight != null)
             {
-                selectionHighlight.SetActive(flag && !GameStateManager.IsVisitingHospital);
+                selectionHighlight.SetActive(selected && !GameStateManager.IsVisitingHospital);
             }
         }
     }
