@@ -4,7 +4,7 @@ using Xunit;
 
 public class AdvisorTests
 {
-	// Job 24: with an ambulance free and a special patient waiting, the advisor's info list has the
+	// With an ambulance free and a special patient waiting, the advisor's info list has the
 	// ambulance alert and its count; opening the drawer tells the player once what the alerts are and
 	// lists a patient's complaint; tapping the ambulance alert opens the city map; removed, it is gone.
 	[Fact]
@@ -33,7 +33,7 @@ public class AdvisorTests
 		OnlineTests.Quit();
 	}
 
-	// Job 24: the patient library, opened from its button in the hospital, shows the overall cure
+	// The patient library, opened from its button in the hospital, shows the overall cure
 	// rate, the rooms the selected illness needs and, in its stats tab, each discovered illness with
 	// its admitted and cured patients; its book tab shows the book in place of the stats.
 	[Fact]

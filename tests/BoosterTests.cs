@@ -17,7 +17,7 @@ public class BoosterTests
 		return UIController.Instance.GlobalEffectsController;
 	}
 
-	// Job 17: a timed booster started in the global boosters window is taken from the warehouse and
+	// A timed booster started in the global boosters window is taken from the warehouse and
 	// boosts patients' health from treatments until its time runs out.
 	[Fact]
 	public void TimedBoosterBoostsTreatmentsUntilItRunsOut()
@@ -40,7 +40,7 @@ public class BoosterTests
 		TestGame.Quit();
 	}
 
-	// Job 17: an instant booster used in the window heals at once the patients with the illnesses it treats.
+	// An instant booster used in the window heals at once the patients with the illnesses it treats.
 	[Fact]
 	public void InstantBoosterHealsPatientsWithItsIllnesses()
 	{
@@ -62,7 +62,7 @@ public class BoosterTests
 		TestGame.Quit();
 	}
 
-	// Job 17: a booster the player does not own is not started.
+	// A booster the player does not own is not started.
 	[Fact]
 	public void BoosterNotOwnedIsNotStarted()
 	{
@@ -75,7 +75,7 @@ public class BoosterTests
 		TestGame.Quit();
 	}
 
-	// Job 17: a running booster keeps running, with its effect, on the next run.
+	// A running booster keeps running, with its effect, on the next run.
 	[Fact]
 	public void RunningBoosterKeepsItsEffectOnTheNextRun()
 	{
@@ -97,7 +97,7 @@ public class BoosterTests
 		TestGame.Quit();
 	}
 
-	// Job 17: a second booster slot is bought with diamonds; the next one is refused when they run short.
+	// A second booster slot is bought with diamonds; the next one is refused when they run short.
 	[Fact]
 	public void BoosterSlotBoughtWithDiamondsRefusedWhenShort()
 	{

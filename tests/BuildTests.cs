@@ -67,7 +67,7 @@ public class BuildTests
 
 	static CanvasUI.RoomUIController RoomPanel { get { return UIController.Instance.RoomUIController; } }
 
-	// Job 3: a room bought in the shop (its card's info tells what it is) is put down, paid for,
+	// A room bought in the shop (its card's info tells what it is) is put down, paid for,
 	// built over its timer and opened with a tap.
 	[Fact]
 	public void RoomBoughtInShopIsBuiltAndOpened()
@@ -98,7 +98,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 3: a placed room is moved and turned, put in storage, and placed again from storage for free, opened at once.
+	// A placed room is moved and turned, put in storage, and placed again from storage for free, opened at once.
 	[Fact]
 	public void RoomIsMovedRotatedStoredAndPlacedAgain()
 	{
@@ -132,7 +132,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 3: the upgrade panel takes the coins and the room goes up a level when the upgrade timer ends.
+	// The upgrade panel takes the coins and the room goes up a level when the upgrade timer ends.
 	[Fact]
 	public void RoomUpgradeFinishesAfterItsTimer()
 	{
@@ -154,7 +154,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 3: finishing a construction at once needs the diamonds; without them the room stays a building site.
+	// Finishing a construction at once needs the diamonds; without them the room stays a building site.
 	[Fact]
 	public void InstantConstructionNeedsDiamonds()
 	{
@@ -179,7 +179,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 3: a room the player can't pay for is not placed, and only one room is built at a time.
+	// A room the player can't pay for is not placed, and only one room is built at a time.
 	[Fact]
 	public void RoomShopRefusesWithoutCoinsAndWhileAnotherRoomIsBuilt()
 	{
@@ -200,7 +200,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 3: a room can't be put down over another; cancelling the move puts it back where it was.
+	// A room can't be put down over another; cancelling the move puts it back where it was.
 	[Fact]
 	public void RoomCannotBePutDownOverAnotherRoom()
 	{
@@ -222,7 +222,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 4: a bench bought in the shop is put down and paid for, then moved and turned.
+	// A bench bought in the shop is put down and paid for, then moved and turned.
 	[Fact]
 	public void PropBoughtInShopIsPlacedMovedAndRotated()
 	{
@@ -249,7 +249,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 4: selling a prop from the movement bar removes it and refunds part of its price.
+	// Selling a prop from the movement bar removes it and refunds part of its price.
 	[Fact]
 	public void SoldPropIsRemovedAndRefunded()
 	{
@@ -268,7 +268,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 4: a prop bought with diamonds the player lacks, or not yet unlocked, is refused and nothing is paid.
+	// A prop bought with diamonds the player lacks, or not yet unlocked, is refused and nothing is paid.
 	[Fact]
 	public void PropShopRefusesWithoutDiamondsOrLevel()
 	{
@@ -286,7 +286,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 5: the next region is bought with coins and blueprints from its button in the hospital, and its blocks open.
+	// The next region is bought with coins and blueprints from its button in the hospital, and its blocks open.
 	[Fact]
 	public void RegionIsBoughtWithCoinsAndBlueprints()
 	{
@@ -304,7 +304,7 @@ public class BuildTests
 		TestGame.Quit();
 	}
 
-	// Job 5: a region above the player's level can't be bought; missing blueprints are paid with diamonds once confirmed.
+	// A region above the player's level can't be bought; missing blueprints are paid with diamonds once confirmed.
 	[Fact]
 	public void RegionNeedsLevelAndMissingBlueprintsCostDiamonds()
 	{

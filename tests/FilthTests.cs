@@ -16,7 +16,7 @@ public class FilthTests
 		return (Handyman)closet.StaffSlots[0].Staff;
 	}
 
-	// Job 9: patients walking the corridors leave filth; the handyman of the new closet cleans it,
+	// Patients walking the corridors leave filth; the handyman of the new closet cleans it,
 	// using up his supplies.
 	[Fact]
 	public void HandymanCleansTheFilthPatientsLeave()
@@ -35,7 +35,7 @@ public class FilthTests
 		TestGame.Quit();
 	}
 
-	// Job 9: a worn-out GP breaks down after its next treatment and stays broken while there is no
+	// A worn-out GP breaks down after its next treatment and stays broken while there is no
 	// handyman; once one is hired he walks over and repairs it to full condition.
 	[Fact]
 	public void BrokenRoomWaitsForAHandymanWhoRepairsIt()

@@ -22,7 +22,7 @@ public class GiftTests
 		TestGame.StartLocal(folder);
 	}
 
-	// Job 14: logging in on the next day makes the first streak reward claimable; closing the welcome
+	// Logging in on the next day makes the first streak reward claimable; closing the welcome
 	// dialog opens the streak panel, whose claim button grants it once.
 	[Fact]
 	public void NextDayLoginStreakRewardIsClaimedOnce()
@@ -43,7 +43,7 @@ public class GiftTests
 		TestGame.Quit();
 	}
 
-	// Job 14: days missed beyond the streak jokers start the streak over.
+	// Days missed beyond the streak jokers start the streak over.
 	[Fact]
 	public void MissingMoreDaysThanJokersResetsTheStreak()
 	{
@@ -53,7 +53,7 @@ public class GiftTests
 		TestGame.Quit();
 	}
 
-	// Job 14: opening a held basic box on the gift box panel shows its rewards; confirming grants them
+	// Opening a held basic box on the gift box panel shows its rewards; confirming grants them
 	// and uses up the box. A box the player does not hold does not open.
 	[Fact]
 	public void OpeningGiftBoxGrantsItsRewardsAndUsesItUp()
@@ -85,7 +85,7 @@ public class GiftTests
 		TestGame.Quit();
 	}
 
-	// Job 14: a gift the support team leaves for the player on the server is claimed as the hospital
+	// A gift the support team leaves for the player on the server is claimed as the hospital
 	// loads; a city event's reward gift is claimed when the player opens it. Each claim tells the server,
 	// so neither is given again.
 	[Fact]

@@ -79,7 +79,7 @@ public class OnlineTests
 		return Field<TextMeshProUGUI>(UIController.Instance, "GeneralInfoText").text;
 	}
 
-	// Job 18: the leagues button opens the player's league group; the panel's tabs show the global
+	// The leagues button opens the player's league group; the panel's tabs show the global
 	// leaderboard, ranking the stored players by reputation with the own row marked, and every
 	// league with its bonuses.
 	[Fact]
@@ -134,7 +134,7 @@ public class OnlineTests
 		patient.LeaveHospital();
 	}
 
-	// Job 19: the week's event comes with the login; the player pays the entry fee and registers,
+	// The week's event comes with the login; the player pays the entry fee and registers,
 	// cures a patient of a goal illness for event score, and the score he leaves with ranks him on
 	// the event leaderboard another player sees.
 	[Fact]
@@ -186,7 +186,7 @@ public class OnlineTests
 		});
 	}
 
-	// Job 20 (and 18): the city map shows the other stored player, also on the local leaderboard;
+	// The city map shows the other stored player, also on the local leaderboard;
 	// the player visits his hospital from his pin and comes back to his own.
 	[Fact]
 	public void CityMapVisitNeighbourAndReturn()
@@ -229,7 +229,7 @@ public class OnlineTests
 		});
 	}
 
-	// Job 21: after the login the game asks for the day's sale, the running timed content and the
+	// After the login the game asks for the day's sale, the running timed content and the
 	// player's A/B group: sale packages give their bonus diamonds until the sale ends, the content's
 	// prop is offered, the group's reward video settings apply.
 	[Fact]
@@ -305,7 +305,7 @@ public class OnlineTests
 		Assert.True(EngineHost.RunUntil(() => CityEventManager.IsParticipatingInEvent, 10f), "registration not answered");
 	}
 
-	// Job 19: during the event the player gives the booster of its item goal to a doctor from the
+	// During the event the player gives the booster of its item goal to a doctor from the
 	// staff panel: the event score rises by the goal's value, and the server has it when he is back.
 	[Fact]
 	public void EventItemGoalScoresWhenItsBoosterIsGiven()
@@ -333,7 +333,7 @@ public class OnlineTests
 		});
 	}
 
-	// Job 19: without the coins for the entry fee the player is not registered and pays nothing.
+	// Without the coins for the entry fee the player is not registered and pays nothing.
 	[Fact]
 	public void EventEntryNotAffordableIsRefused()
 	{
@@ -353,7 +353,7 @@ public class OnlineTests
 		});
 	}
 
-	// Job 19: once the event is over, the player's next login brings its ranking reward; the events
+	// Once the event is over, the player's next login brings its ranking reward; the events
 	// panel opens it and the player takes it, once.
 	[Fact]
 	public void EventRankingRewardAfterTheEvent()
@@ -403,7 +403,7 @@ public class OnlineTests
 		}, serverFolder);
 	}
 
-	// Job 20: leaving the app during a visit closes the visit; back in the app the player is home,
+	// Leaving the app during a visit closes the visit; back in the app the player is home,
 	// and nothing of the visited hospital was saved as his.
 	[Fact]
 	public void LeavingTheAppDuringAVisitComesBackHome()
@@ -427,7 +427,7 @@ public class OnlineTests
 		});
 	}
 
-	// Job 20: the trade offer's world button, labelled with its title, opens the blueprint store with the day's offer.
+	// The trade offer's world button, labelled with its title, opens the blueprint store with the day's offer.
 	[Fact]
 	public void TradeOfferButtonOpensBlueprintStore()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 16: the paint shop panel, its cards' buy, apply and preview buttons, and the floor they paint.
+// The paint shop panel, its cards' buy, apply and preview buttons, and the floor they paint.
 public class PaintShopTests
 {
 	static PlayerProfile Player { get { return PlayerProfile.CurrentPlayer; } }
@@ -53,7 +53,7 @@ public class PaintShopTests
 		return PaintDefinition.GetFloorDefinition(paint).MaterialName;
 	}
 
-	// Job 16: a floor paint bought with diamonds is applied, kept over a restart, and an owned paint is
+	// A floor paint bought with diamonds is applied, kept over a restart, and an owned paint is
 	// applied again; the cards stay in the shop.
 	[Fact]
 	public void FloorPaintIsBoughtAppliedAndKept()
@@ -84,7 +84,7 @@ public class PaintShopTests
 		TestGame.Quit();
 	}
 
-	// Job 16: below its level the paint shop shows its locked panel and no paints.
+	// Below its level the paint shop shows its locked panel and no paints.
 	[Fact]
 	public void PaintShopIsLockedBelowItsLevel()
 	{
@@ -96,7 +96,7 @@ public class PaintShopTests
 		TestGame.Quit();
 	}
 
-	// Job 16: a paint the player can't pay for is not bought, and a previewed paint goes when the shop closes.
+	// A paint the player can't pay for is not bought, and a previewed paint goes when the shop closes.
 	[Fact]
 	public void UnpaidPaintIsNotBoughtAndPreviewIsNotKept()
 	{
@@ -117,7 +117,7 @@ public class PaintShopTests
 		TestGame.Quit();
 	}
 
-	// Job 16: a wall paint priced in coins and blueprints takes both, and paints the outer walls.
+	// A wall paint priced in coins and blueprints takes both, and paints the outer walls.
 	[Fact]
 	public void WallPaintTakesCoinsAndBlueprints()
 	{

@@ -33,7 +33,7 @@ public class PatientTests
 		return PlayerStatsManager.GetAllStats().Values.Sum(s => s.PatientsCured);
 	}
 
-	// Job 7: a generated patient checks in at the reception, is diagnosed at the GP, treated at the
+	// A generated patient checks in at the reception, is diagnosed at the GP, treated at the
 	// pharmacy and cured; the player gets the exp, and a room's takings when he taps it.
 	[Fact]
 	public void GeneratedPatientIsDiagnosedTreatedAndCured()
@@ -56,7 +56,7 @@ public class PatientTests
 		TestGame.Quit();
 	}
 
-	// Job 7: with nobody in the pharmacy a diagnosed patient is blocked, waiting for that room; once a
+	// With nobody in the pharmacy a diagnosed patient is blocked, waiting for that room; once a
 	// nurse works there the blocker lifts and he goes on to his treatment.
 	[Fact]
 	public void PatientBlockedForMissingRoomGoesOnWhenItIsStaffed()
@@ -74,7 +74,7 @@ public class PatientTests
 		TestGame.Quit();
 	}
 
-	// Job 7 (needs): at the reputation where patients expect drinks, a patient's panel shows the needs
+	// At the reputation where patients expect drinks, a patient's panel shows the needs
 	// he expects; a waiting patient walks to the player's vending machine, pays for a drink there, and
 	// his drinks need is met with a happy thought.
 	[Fact]
@@ -104,7 +104,7 @@ public class PatientTests
 		TestGame.Quit();
 	}
 
-	// Job 7 (queues): with people waiting for a room, the player taps the room, opens its queue from
+	// With people waiting for a room, the player taps the room, opens its queue from
 	// the room panel and drags the second in line onto the first place: he goes first.
 	[Fact]
 	public void PlayerDragsAPatientToTheFrontOfARoomsQueue()
@@ -143,7 +143,7 @@ public class PatientTests
 		return button.GetComponentInChildren<TextMeshProUGUI>().text;
 	}
 
-	// Job 7 (manual cure): a special patient waits for the player; the player opens his manual cure,
+	// A special patient waits for the player; the player opens his manual cure,
 	// picks for each symptom the treatment that examines it, the patient is examined in its room and
 	// the symptom shows; with all shown the player diagnoses the illness and the patient, diagnosed
 	// right, asks for his cures instead of waiting.
@@ -191,7 +191,7 @@ public class PatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 7 (patient dialogs): a VIP, diagnosed, stops before his treatment room and asks for cures;
+	// A VIP, diagnosed, stops before his treatment room and asks for cures;
 	// the player taps him, reads the request and gives them: the cures leave the warehouse, the
 	// VIP's rewards are paid, and he goes on to his treatment.
 	[Fact]
@@ -229,7 +229,7 @@ public class PatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 7 (mass cure): with instant boosters unlocked, the patient overview's world button opens
+	// With instant boosters unlocked, the patient overview's world button opens
 	// the mass cure, listing the patients in the hospital; the player puts a ginger tea in its slot,
 	// the list narrows to the patients the tea reaches, and using it heals them at once.
 	[Fact]

@@ -80,7 +80,7 @@ public class PremiumTests
 		return cards.OfType<ShopCardDiamondPackage>().First(c => c.cardNameText.text == PremiumPackageDefinitions.GetDiamondPackage(type).Name);
 	}
 
-	// Job 15: in the premium shop diamonds buy coins and coins buy a gift box; a diamond package for real
+	// In the premium shop diamonds buy coins and coins buy a gift box; a diamond package for real
 	// money goes to the store, which declines it (billing is unpaid), and nothing is granted.
 	[Fact]
 	public void PremiumShopTradesCurrenciesAndDeclinedPurchaseGrantsNothing()
@@ -108,7 +108,7 @@ public class PremiumTests
 		TestGame.Quit();
 	}
 
-	// Job 15: a purchase the store takes whose receipt the game's validation rejects grants nothing.
+	// A purchase the store takes whose receipt the game's validation rejects grants nothing.
 	[Fact]
 	public void PaidPurchaseWithRejectedReceiptGrantsNothing()
 	{
@@ -127,7 +127,7 @@ public class PremiumTests
 		TestGame.Quit();
 	}
 
-	// Job 15: the server's premium sale shows in its dialog, whose buy button opens the shop with the
+	// The server's premium sale shows in its dialog, whose buy button opens the shop with the
 	// packages on sale marked; a paid, validated package on sale gives its diamonds with the sale's
 	// bonus and the sale's bonus boxes and blueprints, and the server records the purchase.
 	[Fact]
@@ -171,7 +171,7 @@ public class PremiumTests
 		}, serverFolder);
 	}
 
-	// Job 15: a paid subscription pays its daily diamonds at once and again on a later day's start, and
+	// A paid subscription pays its daily diamonds at once and again on a later day's start, and
 	// cannot be bought again while it runs.
 	[Fact]
 	public void SubscriptionPaysDailyDiamondsAndCannotBeBoughtTwice()
@@ -209,7 +209,7 @@ public class PremiumTests
 		TestGame.Quit();
 	}
 
-	// Job 15: a reward video asked for in the shop or on a video button is watched on the next frame and
+	// A reward video asked for in the shop or on a video button is watched on the next frame and
 	// pays its reward; once the day's videos of a kind are used up no more are shown.
 	[Fact]
 	public void RewardVideosPayOnTheNextFrameUpToTheDaysLimit()

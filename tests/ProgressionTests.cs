@@ -14,7 +14,7 @@ public class ProgressionTests
 		return panel.GetComponentsInChildren<SimpleItemDisplayCard>().Length;
 	}
 
-	// Job 13: experience past the level's need levels the player up and pops up the new level; the
+	// Experience past the level's need levels the player up and pops up the new level; the
 	// level dialog shows it, each with the rooms and props the level unlocks. Reputation past a reputation
 	// level pops that level up with the needs it expects and brings a basic gift box; the reputation dialog shows the new level,
 	// the next one and the needs it expects.
@@ -54,7 +54,7 @@ public class ProgressionTests
 		TestGame.Quit();
 	}
 
-	// Job 13: reputation lost never takes the hospital below the reputation level it has reached.
+	// Reputation lost never takes the hospital below the reputation level it has reached.
 	[Fact]
 	public void ReputationLossStopsAtTheReachedLevel()
 	{
@@ -69,7 +69,7 @@ public class ProgressionTests
 		TestGame.Quit();
 	}
 
-	// Job 13: the reputation dialog's happy-patients gift is claimable only once enough patients left
+	// The reputation dialog's happy-patients gift is claimable only once enough patients left
 	// happily cured; claiming gives a basic box and starts the count over.
 	[Fact]
 	public void HappyPatientsGiftNeedsEnoughHappyCures()

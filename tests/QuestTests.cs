@@ -27,7 +27,7 @@ public class QuestTests
 		return cells.Single(c => ReferenceEquals(typeof(QuestListItem).GetField("quest", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c), quest));
 	}
 
-	// Job 12 (issue 8): placing a bench completes the first main quest's goal; claiming it on the quest
+	// Placing a bench completes the first main quest's goal; claiming it on the quest
 	// panel grants its reward through QuestManager and starts the next quest of the chain. Before the
 	// goal is met the claim does nothing.
 	[Fact]
@@ -58,7 +58,7 @@ public class QuestTests
 		TestGame.Quit();
 	}
 
-	// Job 12: the next run keeps the claimed quest done, the chain's next quest active and the progress
+	// The next run keeps the claimed quest done, the chain's next quest active and the progress
 	// counted so far on a quest that counts events.
 	[Fact]
 	public void QuestProgressIsKeptForTheNextRun()
@@ -80,7 +80,7 @@ public class QuestTests
 		TestGame.Quit();
 	}
 
-	// Job 12: a claimed daily quest stays done for the day and the daily challenge reward stays locked
+	// A claimed daily quest stays done for the day and the daily challenge reward stays locked
 	// until every daily quest is done; at the daily reset time the loop hands out fresh daily quests.
 	[Fact]
 	public void DailyQuestsRenewAtTheResetTime()
@@ -106,7 +106,7 @@ public class QuestTests
 		TestGame.Quit();
 	}
 
-	// Job 12: placing benches reaches the first level of the benches achievement, which is reported to
+	// Placing benches reaches the first level of the benches achievement, which is reported to
 	// the platform; its achievement quest pays its diamonds and the next one aims at the next level.
 	[Fact]
 	public void BenchAchievementUnlocksAndItsQuestPaysDiamonds()
@@ -130,7 +130,7 @@ public class QuestTests
 		TestGame.Quit();
 	}
 
-	// Job 12: buying a region of blocks counts for the expand-hospital achievement, so its first
+	// Buying a region of blocks counts for the expand-hospital achievement, so its first
 	// achievement quest can be claimed.
 	[Fact]
 	public void BuyingBlockRegionCountsForTheExpandAchievement()

@@ -28,7 +28,7 @@ public class ResearchTests
 		return Warehouse.PlayerWarehouse.GetItemStocks(item);
 	}
 
-	// Job 11: researching a recipe from its node in the research tree (shown researchable at the
+	// Researching a recipe from its node in the research tree (shown researchable at the
 	// tree's first opening) costs coins, takes its time and gives the first cure, shown in the open
 	// window; the discovered recipe is then crafted in the pharma factory from its ingredients and
 	// claimed from its production slot.
@@ -71,7 +71,7 @@ public class ResearchTests
 		TestGame.Quit();
 	}
 
-	// Job 11: a research underway goes on over a restart and finishes after its time.
+	// A research underway goes on over a restart and finishes after its time.
 	[Fact]
 	public void ResearchUnderwayFinishesAfterRestart()
 	{
@@ -89,7 +89,7 @@ public class ResearchTests
 		TestGame.Quit();
 	}
 
-	// Job 11: research short of coins waits for the player to pay the shortfall in diamonds and can
+	// Research short of coins waits for the player to pay the shortfall in diamonds and can
 	// be finished at once for diamonds; the lab runs one research at a time.
 	[Fact]
 	public void ShortCoinsPaidWithDiamondsAndOneResearchAtATime()
@@ -121,7 +121,7 @@ public class ResearchTests
 		TestGame.Quit();
 	}
 
-	// Job 11: crafting without the ingredients takes nothing until the player pays the missing ones in diamonds.
+	// Crafting without the ingredients takes nothing until the player pays the missing ones in diamonds.
 	[Fact]
 	public void CraftingWithMissingIngredientsPaidWithDiamonds()
 	{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 2: the game saves locally and to the server (autosave, and on leaving); the next start on the
+// The game saves locally and to the server (autosave, and on leaving); the next start on the
 // same device gives the hospital and the player back.
 public class SaveTests
 {
@@ -24,7 +24,7 @@ public class SaveTests
 		Assert.Equal(cell.GridY, now.GridY);
 	}
 
-	// Job 2: in local play the hospital and the player saved on leaving come back on the next start.
+	// In local play the hospital and the player saved on leaving come back on the next start.
 	[Fact]
 	public void LocalPlayRestoresHospitalAndPlayerOnNextStart()
 	{
@@ -44,7 +44,7 @@ public class SaveTests
 		TestGame.Quit();
 	}
 
-	// Job 2: against the server, what is saved on leaving comes back from the server on the device's next start.
+	// Against the server, what is saved on leaving comes back from the server on the device's next start.
 	[Fact]
 	public void ServerGivesSavedHospitalBackOnNextStart()
 	{
@@ -72,7 +72,7 @@ public class SaveTests
 		});
 	}
 
-	// Job 2: the local autosave runs while playing, so progress survives the app being killed.
+	// The local autosave runs while playing, so progress survives the app being killed.
 	[Fact]
 	public void LocalAutosaveKeepsProgressWhenTheAppIsKilled()
 	{
@@ -88,7 +88,7 @@ public class SaveTests
 		TestGame.Quit();
 	}
 
-	// Job 2: a local save changed outside the game (its checksum no longer matches) is not used; the server's is.
+	// A local save changed outside the game (its checksum no longer matches) is not used; the server's is.
 	[Fact]
 	public void TamperedLocalSaveIsIgnoredForTheServerSave()
 	{
@@ -110,7 +110,7 @@ public class SaveTests
 		});
 	}
 
-	// Job 2: progress made in local play while the server was out of reach is kept when the server is back.
+	// Progress made in local play while the server was out of reach is kept when the server is back.
 	[Fact]
 	public void ProgressMadeOfflineIsKeptWhenTheServerIsBack()
 	{
@@ -135,7 +135,7 @@ public class SaveTests
 		});
 	}
 
-	// Job 2: a room left building is restored with its timer, and finishes building after the restart.
+	// A room left building is restored with its timer, and finishes building after the restart.
 	[Fact]
 	public void RestoredConstructionSiteFinishesItsTimer()
 	{

@@ -14,7 +14,7 @@ public class SettingsTests
 		UIController.Instance.MainUIController.HospitalSignNameText.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 	}
 
-	// Job 23: in the settings the player turns the sound off; he taps the hospital's sign, which
+	// In the settings the player turns the sound off; he taps the hospital's sign, which
 	// opens the name dialog with his name, and renames his hospital with a name with accents (the
 	// server checks and keeps it); the next start brings the sound setting and the name back.
 	[Fact]
@@ -50,7 +50,7 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23 (local play): the name with accents is kept by the local save across a restart.
+	// In local play, the name with accents is kept by the local save across a restart.
 	[Fact]
 	public void NameWithAccentsKeptInLocalPlay()
 	{
@@ -66,7 +66,7 @@ public class SettingsTests
 		TestGame.Quit();
 	}
 
-	// Job 23: a name the server refuses (too short) is not taken; the dialog says why.
+	// A name the server refuses (too short) is not taken; the dialog says why.
 	[Fact]
 	public void NameRefusedByServerIsNotTaken()
 	{
@@ -85,7 +85,7 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23 (and 18): two friends link their hospitals to Facebook in the settings; each one's friends
+	// Two friends link their hospitals to Facebook in the settings; each one's friends
 	// board lists both with their scores from the server. The login is kept: the first is still
 	// connected at his next start; a new device of his, connected in the settings, takes the linked
 	// hospital it is offered.
@@ -154,7 +154,7 @@ public class SettingsTests
 		return OnlineTests.Rows<FacebookUserItem>(list).Select(r => r.FriendName.text + " " + r.FriendScore.text).ToArray();
 	}
 
-	// Job 23: a Facebook account already linked to another hospital is not linked again: the game
+	// A Facebook account already linked to another hospital is not linked again: the game
 	// offers that hospital; declining logs out of Facebook and keeps the player's own hospital.
 	[Fact]
 	public void FacebookOfAnotherHospitalIsOfferedAndDeclined()
@@ -193,7 +193,7 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23: the player taps the settings' Google button: he is signed out and the game starts again
+	// The player taps the settings' Google button: he is signed out and the game starts again
 	// signed out (the platform declines the sign-in at the start), on his hospital; tapping it again
 	// signs him in and links the hospital; a new device signed in with that account gets it.
 	[Fact]
@@ -222,7 +222,7 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23: closing a quest-complete popup at level 8 brings the rating prompt; "Not really" opens
+	// Closing a quest-complete popup at level 8 brings the rating prompt; "Not really" opens
 	// the feedback dialog, whose feedback the server records.
 	[Fact]
 	public void RatingPromptAfterQuestCompleteLeadsToFeedback()
@@ -253,7 +253,7 @@ public class SettingsTests
 		Assert.Equal("More toilets, please.", (string)stored["Feedback"].Single()["text"]);
 	}
 
-	// Job 23: the player taps rate us, goes to the store and comes back: two diamonds and thanks,
+	// The player taps rate us, goes to the store and comes back: two diamonds and thanks,
 	// once.
 	[Fact]
 	public void RatingRewardsOnReturnOnce()
@@ -279,7 +279,7 @@ public class SettingsTests
 		});
 	}
 
-	// Job 23: a language button of the settings saves the player's choice and reloads the game in it;
+	// A language button of the settings saves the player's choice and reloads the game in it;
 	// the settings show their text in it, and again at the next start.
 	[Fact]
 	public void LanguageChoiceIsSavedAndTheGameReloadsInIt()

@@ -59,7 +59,7 @@ public class SpecialPatientTests
 		return UIController.Instance.CityUIController.GetComponentsInChildren<MapPatientGroupItem>(true).Single(p => p.transform.GetSiblingIndex() == place);
 	}
 
-	// Job 8: from level 6 two ambulances stand ready and special patients wait in the city; the
+	// From level 6 two ambulances stand ready and special patients wait in the city; the
 	// player opens the ambulances from their world button, goes on to the map and sends one from a
 	// patient's pin; its trip over, the patient is in the hospital, the ambulance panel names him
 	// and a new patient waits at his place.
@@ -100,7 +100,7 @@ public class SpecialPatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 8: from level 9 a helicopter flies VIPs in: the helicopters' panel, opened from its world
+	// From level 9 a helicopter flies VIPs in: the helicopters' panel, opened from its world
 	// button, shows the one helicopter; sent from the VIP's pin, it comes back with him, and his
 	// panel shows the rewards he may give.
 	[Fact]
@@ -138,7 +138,7 @@ public class SpecialPatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 8: with one ambulance out and the other still holding the patient it brought in, the
+	// With one ambulance out and the other still holding the patient it brought in, the
 	// patient waiting at the freed place can't be fetched: the pin sends none and says so.
 	[Fact]
 	public void NoAmbulanceFreeSendsNone()
@@ -163,7 +163,7 @@ public class SpecialPatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 8: a patient group in the city is paid for from its pin and fetched by an ambulance; its
+	// A patient group in the city is paid for from its pin and fetched by an ambulance; its
 	// patients are admitted when it is back, then the ambulance refuels before it is free again.
 	[Fact]
 	public void PatientGroupIsPaidForAndAdmitted()
@@ -196,7 +196,7 @@ public class SpecialPatientTests
 		OnlineTests.Quit();
 	}
 
-	// Job 8: a group the player can't pay for stays in the city and no ambulance leaves.
+	// A group the player can't pay for stays in the city and no ambulance leaves.
 	[Fact]
 	public void PatientGroupNotAffordableStays()
 	{

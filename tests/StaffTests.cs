@@ -22,7 +22,7 @@ public class StaffTests
 		UIController.Instance.StaffHiringUIController.StaffSelectedPanel.HireButtonClicked();
 	}
 
-	// Job 6: the player hires a nurse from the pharmacy's staff panel and puts her in the pharmacy:
+	// The player hires a nurse from the pharmacy's staff panel and puts her in the pharmacy:
 	// her price is paid, she leaves the hiring list and the pharmacy starts working.
 	[Fact]
 	public void HiringANurseForThePharmacyPaysAndOpensIt()
@@ -43,7 +43,7 @@ public class StaffTests
 		TestGame.Quit();
 	}
 
-	// Job 6: a player who can't pay for the candidate is refused: nothing is spent and nobody is hired.
+	// A player who can't pay for the candidate is refused: nothing is spent and nobody is hired.
 	[Fact]
 	public void HiringWithoutTheMoneyIsRefused()
 	{
@@ -61,7 +61,7 @@ public class StaffTests
 		TestGame.Quit();
 	}
 
-	// Job 6: from the staff panel the player sends a doctor who has worked a while to rest (his room
+	// From the staff panel the player sends a doctor who has worked a while to rest (his room
 	// stops taking patients) and calls him back to work early, which costs him happiness.
 	[Fact]
 	public void DoctorSentToRestAndCalledBackLosesHappiness()
@@ -84,7 +84,7 @@ public class StaffTests
 		TestGame.Quit();
 	}
 
-	// Job 6: a doctor tired and unhappy from his treatments is picked in the staff panel; the player
+	// A doctor tired and unhappy from his treatments is picked in the staff panel; the player
 	// opens the booster slot, picks the herbal tea he holds and gives it: the tea leaves the
 	// warehouse and the doctor's energy and happiness rise by its bonus.
 	[Fact]
@@ -111,7 +111,7 @@ public class StaffTests
 		TestGame.Quit();
 	}
 
-	// Job 6 (staff gear): an epic gift box's doctor gear lands in the warehouse beside a handyman's drill;
+	// An epic gift box's doctor gear lands in the warehouse beside a handyman's drill;
 	// in the staff panel the player taps the first doctor's first gear slot, which offers the doctor's
 	// gear but not the drill, picks the gear and equips it: it leaves the warehouse, the doctor's stats
 	// rise by its bonus, an equip quest counts it and the next run keeps it on him.

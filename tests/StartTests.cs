@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartTests
 {
-	// Job 1: with no server the game falls back to local play and a new player gets the starting layout.
+	// With no server the game falls back to local play and a new player gets the starting layout.
 	[Fact]
 	public void WithoutServerFallsBackToLocalPlayWithStartingLayout()
 	{
@@ -16,7 +16,7 @@ public class StartTests
 		TestGame.Quit();
 	}
 
-	// Job 1: against the server stand-in a new device registers, logs in and loads its hospital.
+	// Against the server stand-in a new device registers, logs in and loads its hospital.
 	[Fact]
 	public void AgainstServerRegistersLogsInAndLoads()
 	{

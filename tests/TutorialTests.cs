@@ -29,7 +29,7 @@ public class TutorialTests
 		EngineHost.Step();
 	}
 
-	// Job 22: a new player's hospital opens in the first guided tutorial, which holds patients back;
+	// A new player's hospital opens in the first guided tutorial, which holds patients back;
 	// the player goes through its frames by tapping the card and what the frames point at (the
 	// pharmacy, its staff, the hiring list, his new nurse, the quest's claim); after its last frame it
 	// ends and the patient-tracking tutorial starts with the first patient. The player follows him,

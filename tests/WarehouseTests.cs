@@ -21,7 +21,7 @@ public class WarehouseTests
 		return Warehouse.PlayerWarehouse.GetItemStocks(item);
 	}
 
-	// Job 10: a supply ordered in the medical store is paid in coins, made in a production slot,
+	// A supply ordered in the medical store is paid in coins, made in a production slot,
 	// claimed into the warehouse when done, and still there on the next run.
 	[Fact]
 	public void OrderedSupplyIsMadeClaimedAndKeptForTheNextRun()
@@ -50,7 +50,7 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: an order is refused, and nothing is paid, when the coins are short or every slot is
+	// An order is refused, and nothing is paid, when the coins are short or every slot is
 	// busy; a slot unlocked with diamonds takes the next one.
 	[Fact]
 	public void OrderRefusedWhenCoinsShortOrEverySlotBusyUntilASlotIsUnlocked()
@@ -84,7 +84,7 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: the daily store sells an offer until it is sold out; a new run does not restock it, the next day does.
+	// The daily store sells an offer until it is sold out; a new run does not restock it, the next day does.
 	[Fact]
 	public void DailyStoreSellsOfferUntilSoldOutAcrossRuns()
 	{
@@ -116,7 +116,7 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: the trade offer shows the items it asks for and takes them for a blueprint, once a day.
+	// The trade offer shows the items it asks for and takes them for a blueprint, once a day.
 	[Fact]
 	public void BlueprintTradedForItemsOncePerDay()
 	{
@@ -137,7 +137,7 @@ public class WarehouseTests
 		TestGame.Quit();
 	}
 
-	// Job 10: items beyond the storage wait in the overflow; a storage slot bought with diamonds in
+	// Items beyond the storage wait in the overflow; a storage slot bought with diamonds in
 	// the warehouse window takes them in.
 	[Fact]
 	public void OverflowStoredInNewlyBoughtStorageSlot()
