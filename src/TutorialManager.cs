@@ -466,8 +466,7 @@ public class TutorialManager
                 return;
             }
         }
-        int targetFrame = -1;
-        targetFrame = lastFrame;
+        int targetFrame = lastFrame;
         if (PersonManager.PatientCount > 0)
         {
             Patient patient = PersonManager.PatientsInHospital[0];
