@@ -8,7 +8,7 @@ public class QuestTrigger
     public static HashSet<QuestChainType> CompletedQuestTriggers = new HashSet<QuestChainType>();
     public static List<QuestTrigger> DefinedTriggers;
 
-    // Trigger for starting the ambulance tutorial chain after completing the sixth quest of the main chain.
+    // Trigger for starting the apply booster tutorial chain after completing the sixth quest of the main chain.
     public static QuestTrigger applyBoosterTutTrigger;
     // Trigger for starting the second tutorial chain after unlocking the ambulance.
     public static QuestTrigger ambulanceTutTrigger;
@@ -37,7 +37,7 @@ public class QuestTrigger
     static QuestTrigger()
     {
         applyBoosterTutTrigger = new QuestTrigger(
-            QuestChainType.TutorialAmbulance,
+            QuestChainType.TutorialApplyBooster,
             () => {return CheckQuestComplete(QuestChainType.GeneralMain, 6);});
 
         ambulanceTutTrigger = new QuestTrigger(

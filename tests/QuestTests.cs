@@ -55,6 +55,13 @@ public class QuestTests
 		Assert.True(QuestManager.IsQuestCompleted(quest));
 		Assert.DoesNotContain(quest, QuestManager.ActiveQuests);
 		Assert.NotNull(Active(QuestChainType.GeneralMain, 1));
+
+		// the main chain's quest 6 done starts the apply booster tutorial quest, and the ambulance's
+		// level still starts the ambulance tutorial quest
+		for (int i = 1; i <= 6; i++) Active(QuestChainType.GeneralMain, i).CompleteQuest();
+		Assert.NotNull(Active(QuestChainType.TutorialApplyBooster));
+		SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
+		Assert.NotNull(Active(QuestChainType.TutorialAmbulance));
 		TestGame.Quit();
 	}
 
