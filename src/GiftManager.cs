@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using System;
 using System.Text;
@@ -787,7 +788,9 @@ public class GiftRewardDefinition
                 return;
             }
         }
-        currReward = basicGiftBoxRewards[basicGiftBoxRewards.Count - 1];
+        // A roll past the chances' sum (a box whose optional rewards are left out) gets the box's
+        // most common reward.
+        currReward = rewards.OrderByDescending(reward => reward.GiftChance).First();
         currReward.GiftAction(package);
         package.Quality = currReward.GiftQuality;
     }

@@ -82,6 +82,10 @@ public class GiftTests
 		Assert.Equal(diamonds, player.PremiumMoney);
 		Assert.Equal(items, Warehouse.PlayerWarehouse.GetStoredItemsCount());
 		Assert.Equal(0, GiftManager.Instance.GetGiftBoxCount(GiftBoxType.Basic));
+
+		// with no recipe discovered a super box leaves out its crafted cure, and still gives super rewards: never coins
+		Assert.Empty(ResearchCraftManager.Instance.DiscoveredRecipes);
+		for (int i = 0; i < 30; i++) Assert.All(GiftManager.Instance.GetGiftBoxRewards(GiftBoxType.Super), r => Assert.Equal(0, r.Rewards.MoneyReward));
 		TestGame.Quit();
 	}
 
