@@ -246,7 +246,7 @@ public class Patient : Person
 				if (neighbours[i] != null && neighbours[i].IsCurrentlyReachable && !neighbours[i].IsRoomOwned)
 				{
 					CurrentDestination = neighbours[i];
-					return;
+					break;
 				}
 			}
 		}
