@@ -110,7 +110,15 @@ public class GiftBoxUIController : UISingleton<GiftBoxUIController>
 
             item.gameObject.SetActive(true);
 
-            if (i == rewards.Count-1)
+            if (doTween == null)
+            {
+                // No animation to wait for: the last card shows the confirm button at once.
+                if (i == rewards.Count-1)
+                {
+                    ConfirmRewardButton.gameObject.SetActive(true);
+                }
+            }
+            else if (i == rewards.Count-1)
             {
                 doTween.onComplete.AddListener(() =>
                 {
