@@ -20,7 +20,7 @@ public class PremiumSale  {
     public List<DiamondPackageType> TargetPackages;
 
     /// <summary>
-    /// Percentage value (100=100%) bonus on diamonds
+    /// Bonus on diamonds as a fraction (1 = 100%)
     /// </summary>
     public float DiamondsBonus;
 
