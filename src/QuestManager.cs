@@ -24,6 +24,7 @@ public class QuestManager
 	{
 		ActiveQuests.Clear ();
 		CompletedQuests.Clear ();
+		QuestTrigger.CompletedQuestTriggers.Clear ();
 	}
 
 	// database does not hold any active quests, because active quests can be calculated from completed quests

@@ -63,6 +63,12 @@ public class QuestTests
 		SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
 		Assert.NotNull(Active(QuestChainType.TutorialAmbulance));
 		TestGame.Quit();
+
+		// a new hospital started after this one closed, in the same run, starts its tutorial quests again
+		TestGame.StartLocal();
+		SpecialPatientTests.ReachLevel(HossimSettings.AmbulanceUnlockLevel);
+		Assert.NotNull(Active(QuestChainType.TutorialAmbulance));
+		TestGame.Quit();
 	}
 
 	// The next run keeps the claimed quest done, the chain's next quest active and the progress
